@@ -1,0 +1,41 @@
+/*
+ * Rebuilds an amplitude and phase response at any frequency from a measured series. It
+ * interpolates log amplitude and phase separately, then exponentiates the interpolated log
+ * amplitude.
+ */
+#region Using Directives
+
+using System;
+
+#endregion
+
+public class InterpolatedResponse : IResponseTransformer
+{
+    readonly QuickInterp expInterp;
+    readonly QuickInterp phaseInterp;
+
+    public InterpolatedResponse(IResultSeries _series)
+    {
+        var frequencies = new double[_series.Length];
+        var amplitudes = new double[_series.Length];
+        var phases = new double[_series.Length];
+
+        for (var i = 0; i < _series.Length; i++)
+        {
+            frequencies[i] = _series.Axis[i];
+            // Amplitudes are stored as natural logarithms, so they must be positive: zero gives
+            // negative infinity and a negative value gives NaN. Working in the log domain keeps
+            // the rebuilt amplitude positive after Math.Exp.
+            amplitudes[i] = Math.Log(_series[i].Amplitude.Value);
+            phases[i] = _series[i].Phase.Radians;
+        }
+        expInterp = new QuickInterp(frequencies, amplitudes);
+        phaseInterp = new QuickInterp(frequencies, phases);
+    }
+
+    public AmplitudePhaseUnwrapped Transform(double _frequency)
+    {
+        return new AmplitudePhaseUnwrapped(new Amplitude(Math.Exp(expInterp.GetValue(_frequency))),
+            new PhaseUnwrapped(phaseInterp.GetValue(_frequency)));
+    }
+}

@@ -1,0 +1,77 @@
+/*
+ * Holds a CurveKind chosen from a fixed list of allowed values, with a default that must be in
+ * that list. TryValidate is the one check used by both setters. Value rejects bad input with an
+ * exception, while SetValue replaces bad input with the default before assigning.
+ */
+#region Using Directives
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+#endregion
+
+#region ChoiceParameter
+
+public class ChoiceParameter : IMutableValue<CurveKind>
+{
+    CurveKind currentValue;
+    readonly IReadOnlyList<CurveKind> validValues;
+    readonly CurveKind defaultValue;
+
+    public ChoiceParameter(IReadOnlyList<CurveKind> _validValues, CurveKind _defaultValue)
+    {
+        // This check makes the current value one of the valid values from the start.
+        if (!_validValues.Contains(_defaultValue))
+            throw new ArgumentException("The default value must be valid!");
+
+        validValues = _validValues;
+        defaultValue = _defaultValue;
+        currentValue = _defaultValue;
+    }
+
+    public IReadOnlyList<CurveKind> ValidValues
+    {
+        get { return validValues; }
+    }
+
+    public ValidationResult<CurveKind> TryValidate(CurveKind _value)
+    {
+        if (!ValidValues.Contains(_value))
+            return new ValidationResult<CurveKind>(false, DefaultValue);
+
+        return new ValidationResult<CurveKind>(true, _value);
+    }
+
+    public void SetValue(CurveKind _value)
+    {
+        // An invalid input yields the default, which the constructor proved valid, so the setter
+        // never throws on this path.
+        var result = TryValidate(_value);
+        Value = result.Value;
+    }
+
+    public CurveKind Value
+    {
+        get { return currentValue; }
+        set
+        {
+            // An invalid value throws before currentValue changes. A valid one raises ValueChanged
+            // even when it equals the old value.
+            if (!(bool)TryValidate(value))
+                throw new ArgumentException("Value is not valid! Use IsValid or ValidFilterShapes to find valid values.");
+
+            currentValue = value;
+            TypeHelper.Notify(ValueChanged);
+        }
+    }
+
+    public CurveKind DefaultValue
+    {
+        get { return defaultValue; }
+    }
+
+    public event Action ValueChanged;
+}
+
+#endregion

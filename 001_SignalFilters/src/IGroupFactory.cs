@@ -1,0 +1,6 @@
+/// <summary>
+/// Opens and returns a device group.
+/// </summary>
+public interface IGroupFactory {
+		IDeviceGroup Open();
+	}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Creates a named track from an event handle.
+/// </summary>
+public interface IScalarFactory {
+		INamedTrack Create(EventHandle handle);
+	}

@@ -1,0 +1,48 @@
+using SignalCore;
+using Serialization;
+
+namespace SignalFilters
+{
+    /// <summary>
+    /// Implements a high shelving filter function.
+    /// </summary>
+    public class HighShelfFilter : ShelvingFilterBase, IComplexResponse, IPersistentObject, ISerializable, ICloneable2, IDescribable
+    {
+        private readonly ObjectIdentity id = new ObjectIdentity();
+
+        /// <summary>
+        /// Returns the <see cref="ObjectIdentity"/> of the current <see cref="HighShelfFilter"/> instance.
+        /// </summary>
+        public ObjectIdentity Id => id;
+        /// <summary>
+        /// Returns a string associated with the current instance.
+        /// </summary>
+        public string TypeName => TypeIdentifier;
+        /// <summary>
+        /// Returns the type descriptor that corresponds to a <see cref="HighShelfFilter"/> instance.
+        /// </summary>
+        public TypeDescriptor Descriptor => DescriptorValue;
+
+        /// <summary>
+        /// Called from the base constructor before this class's fields are set, so it may use only
+        /// the base properties.
+        /// </summary>
+        protected override IResponseModel CreateFilterFunction()
+        {
+            FilterFactory factory = new FilterFactory();
+            // The gain is passed to the factory in decibels.
+            double a = Gain.Decibels;
+            return factory.CreateChebyshevModel( ShelvingFrequency, 1.0, a );
+        }
+
+        /// <summary>
+        /// The stored type name maps saved data back to CreateInstance; keep it stable.
+        /// </summary>
+        internal static void Register() => TypeRegistry.Register(
+            TypeIdentifier, DescriptorValue, CreateInstance );
+        private static IPersistentObject CreateInstance() => ( new HighShelfFilter() );
+
+        private static readonly TypeDescriptor DescriptorValue = new TypeDescriptor( 1, 0 );
+        private static readonly string TypeIdentifier = "BRASATRA.SignalProc.HighShelfFilter";
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+
+namespace s4sogll
+{
+	/// <summary>
+	/// Internal use only.
+	/// Encapsulates events and handles the logic.
+	/// </summary>
+	internal class BytesEdit : s4ob.IBoxView
+	{
+		private readonly byte[] payload;
+		private readonly BoxCluster target;
+
+		public BytesEdit(byte[] tempStateArray, BoxCluster assignedGLLBase)
+		{
+			payload = tempStateArray;
+			target = assignedGLLBase;
+		}
+
+		public string Name => throw new NotSupportedException();
+		public bool CanExecute => true;
+		public bool CanMerge => false;
+
+		public void Execute()
+		{
+			target.Payload = payload;
+		}
+
+		public void Undo()
+		{
+			throw new NotSupportedException();
+		}
+
+		public s4ob.IBoxView MergeWith(s4ob.IBoxView other)
+		{
+			throw new NotSupportedException();
+		}
+	}
+}

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+
+namespace s4sogll
+{
+    public class InputDefinition : s4ob.CloneableModel, s4sogll.IRegionInfo
+    {
+        private readonly List<InputBinding> bindings;
+        private readonly string kind;
+        private string name;
+
+        private InputDefinition()
+        {
+        }
+
+        internal InputDefinition(eaba.ProjectModel project, eaba.atag source, eaba.LinkedNode node)
+        {
+            name = source.surw;
+            kind = source.ffbv;
+
+            bindings = new List<InputBinding>();
+            for (var i = 0; i < source.ffbv.xaqz; i++)
+            {
+                bindings.Add(new InputBinding(project, source.ffbv.get_xaqz(i), node));
+            }
+
+            if (source.surw == "noinput")
+            {
+                bindings = new List<InputBinding>();
+            }
+        }
+
+        public string Name
+        {
+            get
+            {
+                return name;
+            }
+        }
+        public string Kind
+        {
+            get
+            {
+                return kind;
+            }
+        }
+        public IEnumerable<s4sogll.IZoneGroup> Children
+        {
+            get
+            {
+                return new List<InputBinding>(bindings);
+            }
+        }
+
+        protected override void LockForCloneImpl()
+        {
+            foreach (var binding in bindings)
+            {
+                binding.seht();
+            }
+        }
+
+        protected override void UnlockAfterCloneImpl()
+        {
+            foreach (var binding in bindings)
+            {
+                binding.sehu();
+            }
+        }
+
+        protected override object GetEmptyClone()
+        {
+            return new InputDefinition();
+        }
+
+        protected override void FillEmptyClone(object target, IDictionary<s4co.CloneKey, object> clones)
+        {
+            var clone = target as InputDefinition;
+            clone.name = name;
+            foreach (var binding in bindings)
+            {
+                clone.bindings.Add(binding.sehv(clones) as InputBinding);
+            }
+        }
+    }
+}

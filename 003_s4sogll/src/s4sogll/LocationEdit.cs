@@ -1,0 +1,40 @@
+using System;
+using s3;
+
+namespace s4sogll
+{
+	/// <summary>
+	/// Internal use only.
+	/// Encapsulates events and handles the logic.
+	/// </summary>
+	internal class LocationEdit : s4ob.IBoxView
+	{
+		private readonly Vector3 position;
+		private readonly SingleSourceModel target;
+
+		public LocationEdit(Vector3 position, SingleSourceModel assignedGllBase)
+		{
+			target = assignedGllBase;
+			this.position = position;
+		}
+
+		public string Name => throw new NotSupportedException();
+		public bool CanExecute => true;
+		public bool CanMerge => false;
+
+		public void Execute()
+		{
+			target.Position = position;
+		}
+
+		public void Undo()
+		{
+			throw new NotSupportedException();
+		}
+
+		public s4ob.IBoxView MergeWith(s4ob.IBoxView other)
+		{
+			throw new NotSupportedException();
+		}
+	}
+}

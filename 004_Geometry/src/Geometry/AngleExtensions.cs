@@ -1,0 +1,23 @@
+namespace Geometry
+{
+    using static System.Math;
+
+    public static class AngleExtensions
+    {
+        /// <summary>
+        /// Counter-clockwise angle from from to to in 0..2π; a zero-length vector gives NaN.
+        /// </summary>
+        public static Rotation2D AngleTo(this Point2D from, Point2D to)
+        {
+            double theta = Acos(from * to / (from.Length() * to.Length()));
+            // A non-positive cross product means a clockwise turn, so the angle is measured the
+            // long way round.
+            if (from.X * to.Y - from.Y * to.X <= 0)
+            {
+                theta = 2 * PI - theta;
+            }
+
+            return new Rotation2D(theta);
+        }
+    }
+}

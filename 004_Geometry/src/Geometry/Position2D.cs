@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using s4co;
+
+
+
+namespace Geometry
+{
+
+
+
+///<summary>
+///<para>A class to represent a position in a 2D coordinate system.</para>
+///</summary>
+///
+internal class Position2D:
+	IPointMapper,
+	s4lo.IPersistable,
+	s4lo.ISaveable,
+	s4lo.IBinaryPersistable,
+	s4lo.IDescribable
+{
+	/// <summary>
+	/// Only this constructor subscribes to Refreshed. A Position2D built from a vector never raises
+	/// Remapped when its translation changes.
+	/// </summary>
+	public Position2D ()
+	{
+		translation = new Translation2D();
+		translation.Refreshed += OnTranslationRefreshed;
+	}
+
+	public Position2D (Translation2D vector) { translation = new Translation2D ( vector ); }
+
+
+
+	public Translation2D Translation { get { return translation; }}
+
+
+
+	///<summary>An event which triggers when this object is changed.</summary>
+	///
+	public event System.Action Remapped {
+		add {
+			System.Action local2;
+			System.Action local = this.remapped;
+			do {
+				local2 = local;
+				System.Action handler3 = (System.Action) System.Delegate.Combine ( local2, value );
+				local = System.Threading.Interlocked.CompareExchange<System.Action> ( ref this.remapped,
+				 handler3, local2 ); }
+			while ( local != local2 ); }
+		remove {
+			System.Action local2;
+			System.Action local = this.remapped;
+			do {
+				local2 = local;
+				System.Action handler3 = (System.Action) System.Delegate.Remove ( local2, value );
+				local = System.Threading.Interlocked.CompareExchange<System.Action> ( ref this.remapped,
+				 handler3, local2 ); }
+			while ( local != local2 ); }}
+
+
+
+	public void Translate ( Translation2D vector ) {
+		translation . TranslateBy ( vector ); }
+
+	/// <summary>
+	/// Subtracts the offset to move from parent to child coordinates. With an offset of (2,3), the
+	/// point (5,5) becomes (3,2).
+	/// </summary>
+	public s4co.Point2D MapForward ( s4co.Point2D p ) {
+		translation . UntranslatePointInPlace ( ref p );
+		return p; }
+
+	/// <summary>
+	/// Adds the offset back, which is the inverse of MapForward.
+	/// </summary>
+	public s4co.Point2D MapBackward ( s4co.Point2D p ) {
+		translation . TranslatePointInPlace ( ref p );
+		return p; }
+
+
+
+	public s4co.Identifier Id =>
+		id;
+
+
+
+	public string TypeName =>
+		typeName;
+
+
+
+	public s4lo.SchemaVersion TypeDescriptor =>
+		descriptor;
+
+
+
+	readonly Translation2D translation;
+	System.Action remapped = null;
+	const string typeName = "BRASATRA.Geometry.Position2D";
+	static readonly s4lo.SchemaVersion descriptor = new s4lo.SchemaVersion ( 1, 0 );
+	readonly s4co.Identifier id = new s4co.Identifier();
+
+	/// <summary>
+	/// Position2D cannot be loaded or saved through the persistence interfaces. Both calls always
+	/// throw.
+	/// </summary>
+	public void Load (
+		s4lo.DataWriter loadSave,
+		s4lo.PropertyName localDataItemLabel,
+		s4lo.IReadContext sequenceStack
+	) {
+		throw new System.NotSupportedException(); }
+
+	public void Save (
+		s4lo.DataWriter loadSave,
+		s4lo.PropertyName localDataItemLabel,
+		s4lo.DataReader sequenceStack
+	) {
+		throw new System.NotSupportedException (); }
+
+
+
+	void OnTranslationRefreshed (
+	) {
+		RaiseRemapped(); }
+
+	/// <summary>
+	/// The delegate is invoked only when it is non-null, so raising the event with no subscribers
+	/// does nothing.
+	/// </summary>
+	void RaiseRemapped (
+	) {
+		remapped?.Invoke();
+	}}}

@@ -1,0 +1,20 @@
+using System.Linq;
+
+namespace Geometry
+{
+    public static class SequenceExtensions
+    {
+        /// <summary>
+        /// Maps each vertex through the node; the triangle's orientation may change.
+        /// </summary>
+        public static Triangle2 ApplyForward(this ICoordinateNode node, Triangle2 triangle)
+        {
+            return new Triangle2(triangle.Area.Select(vertex => node.Forward(vertex)));
+        }
+
+        public static Triangle2 ApplyReverse(this ICoordinateNode node, Triangle2 triangle)
+        {
+            return new Triangle2(triangle.Area.Select(vertex => node.Reverse(vertex)));
+        }
+    }
+}

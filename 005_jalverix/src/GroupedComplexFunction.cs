@@ -1,0 +1,108 @@
+/*
+ * Objective for one frequency. x holds a real and an imaginary part for every area of every
+ * channel group, and each area's transfer factor multiplies that area's complex weight. The
+ * squared magnitudes of the per-group sums are then added together. Value and gradient walk the
+ * groups and areas in the same order as the constructor, so that enumeration order must stay the
+ * same between calls.
+ */
+using System.Linq.Expressions;
+using System.Numerics;
+
+/// <summary>
+/// Objective function that sums the squared magnitudes of the complex sums of the channel groups.
+/// </summary>
+internal class GroupedComplexFunction : ObjectiveFunction
+{
+	private readonly int dimension;
+	
+	private readonly int frequencyIndex;
+	
+	private readonly ChannelResult channelResult;
+
+	/// <summary>
+	/// Initializes a new instance of the <see cref="GroupedComplexFunction"/> class.
+	/// </summary>
+	/// <param name="portFixedReceiverPressureCalculator">The channel groups whose complex sums are evaluated.</param>
+	/// <param name="frequencyIndex">
+	/// The frequency index at which the objective function is evaluated.
+	/// </param>
+	internal GroupedComplexFunction(ChannelResult portFixedReceiverPressureCalculator, int frequencyIndex)
+	{
+		this.channelResult = portFixedReceiverPressureCalculator;
+		this.frequencyIndex = frequencyIndex;
+		this.dimension = 0;
+		foreach (var contributingReceiverPressureCalculator in portFixedReceiverPressureCalculator.Channels)
+		{
+			// Each area adds two entries; for example, groups with 3 and 2 areas give a dimension
+			// of 10.
+			this.dimension += 2 * contributingReceiverPressureCalculator.Level.Count;
+		}
+	}
+	public override int Dimension => this.dimension;
+
+	protected override double ComputeValue(double[] x)
+	{
+		double result = 0;
+		int index = 0;
+		foreach (var contributingReceiverPressureCalculator in this.channelResult.Channels)
+		{
+			double re = 0, im = 0;
+			// Example: one area with factor 1+2i and x = (3, 4) gives re = -5 and im = 10, so the
+			// value is 125.
+			this.SumGroup(x, contributingReceiverPressureCalculator, out re, out im, ref index);
+
+			result += (re * re) + (im * im);
+		}
+		return result;
+	}
+
+	protected override double[] ComputeGradient(double[] x)
+	{
+		double[] result = new double[this.dimension];
+
+		int index = 0;
+		foreach (var contributingReceiverPressureCalculator in this.channelResult.Channels)
+		{
+			double re = 0, im = 0;
+			int u = index;
+			this.SumGroup(x, contributingReceiverPressureCalculator, out re, out im, ref index);
+			// SumGroup advances index past the group; restoring it lets AddGroupGradient write to
+			// the same slots SumGroup just read.
+			index = u;
+			this.AddGroupGradient(contributingReceiverPressureCalculator, re, im, result, ref index);
+		}
+		return result;
+	}
+
+	private void SumGroup(double[] x, ChannelGroupResult group, out double re, out double im, ref int index)
+	{
+		re = 0; im = 0;
+		foreach (var area in group.Level)
+		{
+			Complex factor = area.get_Transfer(this.frequencyIndex);
+
+			re += factor.Real * x[index] - factor.Imaginary * x[index + 1];
+			im += factor.Real * x[index + 1] + factor.Imaginary * x[index];
+			index += 2;
+		}
+	}
+
+	private void AddGroupGradient(ChannelGroupResult group, double re, double im, double[] result, ref int index)
+	{
+		foreach (var area in group.Level)
+		{
+			var factor = area.get_Transfer(this.frequencyIndex);
+
+			double reqw = factor.Real;
+			double impc = -factor.Imaginary;
+			double impf = factor.Imaginary;
+			double req = factor.Real;
+
+			// These are the partial derivatives of re² + im² with respect to the real and
+			// imaginary parts of the weight; for the example above they are 30 and 40.
+			result[index] = 2.0 * ( re * reqw + im * impf );
+			result[index + 1] = 2.0 * ( re * impc + im * req );
+			index += 2;
+		}
+	}
+}

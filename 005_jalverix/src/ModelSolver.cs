@@ -1,0 +1,599 @@
+/*
+ * Turns simulated per-area curves and optimizer settings into one composite objective per
+ * frequency inside the selected band, and writes them into the scene. UpdateSink first checks that
+ * the counts agree and locates the band. It then counts curves, derives per-curve delays and
+ * weights, wraps every curve and frequency in function objects, and assembles each frequency's
+ * objective from weighted terms. Curves are flattened area by area and entry by entry, and that
+ * one index order ties delays, weights, isAcausal and both function grids together.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BRASATRA.ObjectModel;
+using BRASATRA.ObjectModel.Data_Processing_Abstraction;
+using BRASATRA.ObjectModel.Data_Processing_Logic;
+
+internal class ModelSolver : SinkBase
+{
+    private readonly ItemHolder dependencies = new ItemHolder();
+    private IRenderJob setup;
+    private IOptimizerInputs inputs;
+    private OptimizationSettings settings;
+    private IScene scene;
+    /// <summary>
+    /// Indexed as [flat curve index, frequency index].
+    /// </summary>
+    private ObjectiveFunction[,] curveFunctions;
+    private ObjectiveFunction[,] conjugatedFunctions;
+    private int variableCount;
+    private int curveCount;
+    private int causalCount;
+    private int acausalCount;
+    private int frequencyCount;
+    private double[] delays;
+    private double[] weights;
+    private bool[] isAcausal;
+    /// <summary>
+    /// average, sumOfSquares, conjugate and the six term fields below are rebuilt for each
+    /// frequency and read by SumTerms. Objectives must therefore be built one frequency at a time.
+    /// </summary>
+    private tetm average;
+    private SumOfSquaresFunction sumOfSquares;
+    private tetj conjugate;
+    private ObjectiveFunction deviationTerm;
+    private ObjectiveFunction spreadTerm;
+    private ObjectiveFunction acausalTerm;
+    private ObjectiveFunction normTerm;
+    private ObjectiveFunction powerTerm;
+    private ObjectiveFunction stabilityTerm;
+    /// <summary>
+    /// When true, no stability term is added; SolverFactory always passes true.
+    /// </summary>
+    private bool bypassOptimization;
+
+    public ModelSolver(IRenderJob loudspeakerSetup, IOptimizerInputs soundSource, OptimizationSettings objectiveParameters, IScene output, bool bypassOptimization = false) : base (output)
+    {
+        Initialize(loudspeakerSetup, soundSource, objectiveParameters, output, bypassOptimization);
+        base.bqwx();
+    }
+
+    private ModelSolver(FilterDesignData upperBands) : base(upperBands)
+    {
+    }
+
+    internal ItemHolder Dependencies
+    {
+        get { return dependencies; }
+    }
+
+    /// <summary>
+    /// Uses the private constructor, whose base receives the FilterDesignData, and then registers
+    /// the inputs through Initialize.
+    /// </summary>
+    public static ModelSolver Create(ResultSink loudspeakerSetup, IOptimizerInputs soundSource, OptimizationSettings objectiveParameters, FilterDesignData output, bool bypassOptimization = false)
+    {
+        ModelSolver optimizationHoleBase = new ModelSolver(output);
+
+        optimizationHoleBase.Initialize(loudspeakerSetup, soundSource, objectiveParameters, output, bypassOptimization);
+
+        return optimizationHoleBase;
+    }
+
+    protected override void Terminate()
+    {
+    }
+
+    /// <summary>
+    /// Either failed check calls scene.xeri and returns before xerg, so nothing in the scene is
+    /// written. After xerg the order matters: CountCurves sizes the arrays used by ComputeDelays
+    /// and BuildFunctions, and BuildObjectives reads Depth, Height and the conjugated functions.
+    /// </summary>
+    protected override void UpdateSink(IList<IDataObject> notificationSources)
+    {
+        if (!HasConsistentShapes())
+        {
+            scene.xeri();
+            return;
+        }
+        if(!TryGetFrequencyRange(out ListenerState frequencyVector, out int loIdx, out int hiIdx))
+        {
+            scene.xeri();
+            return;
+        }
+        scene.xerg();
+        scene.Listener = frequencyVector;
+        scene.Depth = loIdx;
+        scene.Height = hiIdx;
+        CountCurves();
+        scene.Width = variableCount;
+        ComputeDelays();
+        BuildFunctions();
+        BuildObjectives();
+        scene.xerj();
+    }
+
+    /// <summary>
+    /// The inputs are added to the item CurrentItem holds before CurrentItem is switched to the
+    /// scene, so these lines must keep their order.
+    /// </summary>
+    private void Initialize(IRenderJob loudspeakerSetup, IOptimizerInputs soundSource, OptimizationSettings objectiveParameters, IScene output, bool bypassOptimization)
+    {
+        setup = loudspeakerSetup;
+        inputs = soundSource;
+        settings = objectiveParameters;
+        scene = output;
+        base.bqwx(setup);
+        base.bqwx(inputs);
+        base.bqwx(settings);
+        dependencies.CurrentItem.Add(setup);
+        dependencies.CurrentItem.Add(inputs);
+        dependencies.CurrentItem.Add(settings);
+        dependencies.CurrentItem = scene;
+        this.bypassOptimization = bypassOptimization;
+    }
+
+    /// <summary>
+    /// Requires one tqbq entry per area, the same xphg count in every entry, and that many Channels
+    /// in every curve. Later steps index tqbq by area position, and DistanceLog pairs xphg[k] with
+    /// channel k.
+    /// </summary>
+    private bool HasConsistentShapes()
+    {
+        if (inputs.tqbq.Count != setup.Elements.Count)
+        {
+            return false;
+        }
+        int nCoeff = inputs.tqbq[0].xphg.Count;
+        if (inputs.tqbq.Any(x => x.xphg.Count != nCoeff))
+        {
+            return false;
+        }
+        foreach (AreaResult vv in setup.Elements)
+        {
+            foreach (ChannelResult r in vv.Entries)
+            {
+                if(r.Channels.Count != nCoeff)
+                {
+                    return false;
+                }
+            }
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Uses the frequencies of the first area with entries and returns an inclusive index range,
+    /// taking the smaller and larger pxtf item as bounds. With frequencies 100, 200, 400, 800 and
+    /// pxtf (300, 150), loIdx is 1; the second loop stops at 400 &gt; 300, so hiIdx is 1. Bounds
+    /// (250, 300) give loIdx 2 and hiIdx 1, so the method returns false.
+    /// </summary>
+    private bool TryGetFrequencyRange(out ListenerState frequencyVector, out int loIdx, out int hiIdx)
+    {
+        loIdx = 0;
+        hiIdx = 0;
+        frequencyVector = setup.Elements.Where(vv => vv.Entries.Count > 0).Select(v => v.Entries[0].Channels[0].Level[0].snlv).FirstOrDefault();
+        if(frequencyVector == null)
+        {
+            return false;
+        }
+        int i = 0;
+        while(frequencyVector[i] < Math.Min(settings.pxtf.Item1, settings.pxtf.Item2) && i < frequencyVector.Count - 1)
+        {
+            ++i;
+        }
+        loIdx = i;
+        while (frequencyVector[i] <= Math.Max(settings.pxtf.Item1, settings.pxtf.Item2) && i < frequencyVector.Count - 1)
+        {
+            ++i;
+        }
+        // The loop may stop on the first frequency above the bound or on the last index while
+        // still inside the band; this test tells the two cases apart.
+        if(frequencyVector[i] <= Math.Max(settings.pxtf.Item1, settings.pxtf.Item2))
+        {
+            hiIdx = i;
+        }
+        else
+        {
+            hiIdx = i - 1;
+        }
+        return loIdx <= hiIdx;
+    }
+
+    /// <summary>
+    /// Surfaces[n] and Sources[n] both belong to frequency index Depth + n.
+    /// </summary>
+    private void BuildObjectives()
+    {
+        scene.Surfaces.Clear();
+        scene.Sources.Clear();
+        for (int i = scene.Depth; i <= scene.Height; ++i)
+        {
+            TargetHolder diffVector = new TargetHolder();
+            scene.Surfaces.Add(diffVector);
+            scene.Sources.Add(BuildObjective(i, diffVector));
+        }
+    }
+
+    private SoundSource BuildObjective(int fIdx, TargetHolder cVector)
+    {
+        CheckWeights();
+        BuildTerms(fIdx, cVector);
+        return SumTerms();
+    }
+
+    /// <summary>
+    /// A negative weight throws before any term of the current frequency is built; zero is allowed
+    /// and disables the matching term.
+    /// </summary>
+    private void CheckWeights()
+    {
+        if (new[] { settings.pxte.ymmk, settings.pxte.ymml, settings.pxte.ymmm, settings.pxte.ymmn, settings.pxte.ymmo }.Any(x => x < 0))
+        {
+            throw new Exception("Objective function weight factors must not be negative.");
+        }
+    }
+
+    private void BuildTerms(int fIdx, TargetHolder cVector)
+    {
+        BuildBase(fIdx);
+        BuildWeightedTerms(fIdx, cVector);
+    }
+
+    /// <summary>
+    /// average is rebuilt only when causal curves exist; otherwise it is not read, because every
+    /// term that uses it also needs causalCount &gt; 0. Every tetl constant has dimension 2 *
+    /// variableCount, matching the SumOfSquaresFunction.
+    /// </summary>
+    private void BuildBase(int fIdx)
+    {
+        if (causalCount > 0)
+        {
+            List<ObjectiveFunction> sourceExprs = new List<ObjectiveFunction>();
+            for (int j = 0; j < curveCount; ++j)
+            {
+                if (!isAcausal[j])
+                {
+                    sourceExprs.Add(conjugatedFunctions[j, fIdx]);
+                }
+            }
+            average = new tetm(new tetp(sourceExprs), new tetl(2 * variableCount, 1d / causalCount));
+        }
+        sumOfSquares = new SumOfSquaresFunction(variableCount * 2);
+        conjugate = new tetj(sumOfSquares);
+    }
+
+    /// <summary>
+    /// The first four weights are divided by MaxWeight: with ymmk 2 and ymml 4, the deviation
+    /// factor is 0.5 and the spread factor is 1. ymmo is passed unscaled. If only ymmo is positive,
+    /// MaxWeight is 0, but no division by it runs.
+    /// </summary>
+    private void BuildWeightedTerms(int fIdx, TargetHolder cVector)
+    {
+        double max = MaxWeight();
+        deviationTerm = settings.pxte.ymmk > 0 && causalCount > 0 ? CreateDeviationTerm(conjugate, average, settings.pxte.ymmk / max) : null;
+        spreadTerm = settings.pxte.ymml > 0 && causalCount > 0 ? CreateSpreadTerm(average, fIdx, settings.pxte.ymml / max) : null;
+        acausalTerm = settings.pxte.ymmm > 0 && acausalCount > 0 ? CreateAcausalTerm(conjugate, fIdx, settings.pxte.ymmm / max) : null;
+        normTerm = settings.pxte.ymmn > 0 ? CreateNormTerm(sumOfSquares, settings.pxte.ymmn / max) : null;
+        powerTerm = settings.pxte.ymmo > 0 ? CreatePowerTerm(sumOfSquares, cVector, settings.pxte.ymmo) : null;
+        stabilityTerm = !bypassOptimization ? CreateStabilityTerm(sumOfSquares) : null;
+    }
+
+    /// <summary>
+    /// With every weight 0 and bypassOptimization set, tetp receives an empty list.
+    /// </summary>
+    private ObjectiveFunction SumTerms()
+    {
+        List<ObjectiveFunction> terms = new List<ObjectiveFunction>();
+        if (deviationTerm != null)
+        {
+            terms.Add(deviationTerm);
+        }
+        if (spreadTerm != null)
+        {
+            terms.Add(spreadTerm);
+        }
+        if (acausalTerm != null)
+        {
+            terms.Add(acausalTerm);
+        }
+        if (normTerm != null)
+        {
+            terms.Add(normTerm);
+        }
+        if (powerTerm != null)
+        {
+            terms.Add(powerTerm);
+        }
+        if (stabilityTerm != null)
+        {
+            terms.Add(stabilityTerm);
+        }
+        return new tetp(terms);
+    }
+
+    private double MaxWeight()
+    {
+        double max = settings.pxte.ymmk;
+        if (max < settings.pxte.ymml)
+        {
+            max = settings.pxte.ymml;
+        }
+        if (max < settings.pxte.ymmm)
+        {
+            max = settings.pxte.ymmm;
+        }
+        if (max < settings.pxte.ymmn)
+        {
+            max = settings.pxte.ymmn;
+        }
+        return max;
+    }
+
+    private ObjectiveFunction CreateDeviationTerm(ObjectiveFunction xconj, ObjectiveFunction filterExpr, double factor)
+    {
+        teto conjMulAbsx = new teto(xconj, filterExpr);
+        return new tetm(new tetl(2 * variableCount, factor), conjMulAbsx);
+    }
+
+    /// <summary>
+    /// xconj receives the causal combination average, not the conjugate. Each causal curve's term
+    /// uses delays[j] and weights[j]. The sum is paired with 1 / total causal weight inside a tetn;
+    /// for weights 1 and 3, that constant is 0.25.
+    /// </summary>
+    private ObjectiveFunction CreateSpreadTerm(ObjectiveFunction xconj, int ifs, double factor)
+    {
+        List<ObjectiveFunction> mmAbs2 = new List<ObjectiveFunction>();
+        double absOfBW = 0;
+        for (int j = 0; j < curveCount; ++j)
+        {
+            if (!isAcausal[j])
+            {
+                teto conjMulAbsx = new teto(conjugatedFunctions[j, ifs], xconj);
+                tetl absOfTauDirOfMm = new tetl(2 * variableCount, delays[j]);
+                teto mulAbsOfTauDir = new teto(conjMulAbsx, absOfTauDirOfMm);
+                tetm squaredMulAbsOfTauDir = new tetm(mulAbsOfTauDir, mulAbsOfTauDir);
+                tetl absOfBM = new tetl(2 * variableCount, weights[j]);
+                absOfBW += weights[j];
+                tetm mmAbs2expr = new tetm(absOfBM, squaredMulAbsOfTauDir);
+                mmAbs2.Add(mmAbs2expr);
+            }
+        }
+        tetp sumOfMmAbs2 = new tetp(mmAbs2);
+        tetn sumSquareMag = new tetn(new tetm(new tetl(2 * variableCount, 1d / absOfBW), sumOfMmAbs2));
+        return new tetm(new tetl(2 * variableCount, factor), sumSquareMag);
+    }
+
+    /// <summary>
+    /// Mirrors BuildBase for acausal curves: their conjugated functions go into a tetp paired with
+    /// 1 / acausalCount, then into a teto with the conjugate.
+    /// </summary>
+    private ObjectiveFunction CreateAcausalTerm(ObjectiveFunction xconj, int ifs, double factor)
+    {
+        List<ObjectiveFunction> acausalMms = new List<ObjectiveFunction>();
+        for (int j = 0; j < curveCount; ++j)
+        {
+            if (isAcausal[j])
+            {
+                acausalMms.Add(conjugatedFunctions[j, ifs]);
+            }
+        }
+        tetp sumOfMms = new tetp(acausalMms);
+        tetm massAmp = new tetm(sumOfMms, new tetl(2 * variableCount, 1d / acausalCount));
+        teto conjMassMulAmp = new teto(massAmp, xconj);
+
+        return new tetm(new tetl(2 * variableCount, factor), conjMassMulAmp);
+    }
+
+    private ObjectiveFunction CreateNormTerm(ObjectiveFunction xconj, double factor)
+    {
+        tete correls = new tete(new PNormFunction(variableCount, 20), xconj);
+        tetj absCorrels = new tetj(correls);
+        return new tetm(new tetl(2 * variableCount, factor), absCorrels);
+    }
+
+    /// <summary>
+    /// Slot 0 holds the sum of squares, and each later slot pairs the previous slot with itself.
+    /// The TargetHolder passed in is the same object BuildObjectives adds to scene.Surfaces.
+    /// </summary>
+    private ObjectiveFunction CreatePowerTerm(ObjectiveFunction xconj, TargetHolder cVector, double factor)
+    {
+        SpeakerPowerFunction diffMatrix = new SpeakerPowerFunction(variableCount, cVector, 3);
+
+        ObjectiveFunction[] powerMultipliers = new ObjectiveFunction[3];
+        powerMultipliers[0] = xconj;
+        for (int i = 1; i < 3; ++i)
+        {
+            powerMultipliers[i] = new tetm(powerMultipliers[i - 1], powerMultipliers[i - 1]);
+        }
+
+        tete cVectorMatMulPower = new tete(diffMatrix, powerMultipliers[2]);
+        return new tetm(new tetl(2 * variableCount, factor), cVectorMatMulPower);
+    }
+
+    private ObjectiveFunction CreateStabilityTerm(ObjectiveFunction xconj)
+    {
+        tetj abs2X = new tetj(xconj);
+        return new tetm(abs2X, abs2X);
+    }
+
+    /// <summary>
+    /// Sizes come from the first curve of the first non-empty area, which exists because
+    /// TryGetFrequencyRange has already succeeded. Channel groups with 2 and 3 levels give
+    /// variableCount 5. Areas of 3 and 2 entries, the second of kind awjd, give curveCount 5,
+    /// causalCount 3 and acausalCount 2.
+    /// </summary>
+    private void CountCurves()
+    {
+        foreach (AreaResult coil in setup.Elements)
+        {
+            if (coil.Entries.Count > 0)
+            {
+                frequencyCount = coil.Entries[0].Channels[0].Level[0].snlv.Count;
+                variableCount = 0;
+                foreach(ChannelGroupResult seg in coil.Entries[0].Channels)
+                {
+                    variableCount += seg.Level.Count;
+                }
+                break;
+            }
+        }
+        curveCount = 0;
+        causalCount = 0;
+        acausalCount = 0;
+        for (int coilIdx = 0; coilIdx < setup.Elements.Count; ++coilIdx)
+        {
+            int coilCount = setup.Elements[coilIdx].Entries.Count;
+            curveCount += coilCount;
+            if (inputs.tqbq[coilIdx].xpha == AreaKind.awjd)
+            {
+                acausalCount += coilCount;
+            }
+            else
+            {
+                causalCount += coilCount;
+            }
+        }
+    }
+
+    /// <summary>
+    /// For causal areas, raw delays are stored first; dstIdx is then rewound to coilStart so
+    /// NormalizeDelays rewrites the same slots rather than the next area's.
+    /// </summary>
+    private void ComputeDelays()
+    {
+        delays = new double[curveCount];
+        weights = new double[curveCount];
+        isAcausal = new bool[curveCount];
+
+        double avMagnitude = AverageMagnitude();
+        int dstIdx = 0;
+
+        for (int i = 0; i < setup.Elements.Count; ++i)
+        { 
+            int coilStart = dstIdx;
+            AreaResult coil = setup.Elements[i];
+            if (inputs.tqbq[i].xpha == AreaKind.awjd)
+            {
+                MarkAcausal(coil, ref dstIdx, i);
+                continue;
+            }
+            for (int j = 0; j < coil.Entries.Count; ++j)
+            {
+                ComputeDelay(coil, j, ref dstIdx, i);
+            }
+            dstIdx = coilStart;
+            NormalizeDelays(coil, ref dstIdx, i, avMagnitude);
+        }
+    }
+
+    private void MarkAcausal(AreaResult coilToCopy, ref int dstIdx, int coilIdx)
+    {
+        for (int j = 0; j < coilToCopy.Entries.Count; ++j)
+        {
+            isAcausal[dstIdx] = true;
+            weights[dstIdx] = inputs.tqbq[coilIdx].xphb;
+            ++dstIdx;
+        }
+    }
+
+    private void ComputeDelay(AreaResult coil, int curvIdx, ref int dstIdx, int coilIdx)
+    {
+        ChannelResult curve = coil.Entries[curvIdx];
+        double[] corrLines = new double[curve.Channels.Count];
+        for (int k = 0; k < curve.Channels.Count; ++k)
+        {
+            corrLines[k] = curve.Channels[k].Level;
+        }
+        delays[dstIdx] = DistanceLog(coilIdx, corrLines);
+        weights[dstIdx] = inputs.tqbq[coilIdx].xphb;
+        isAcausal[dstIdx] = false;
+        ++dstIdx;
+    }
+
+    /// <summary>
+    /// Weights xphc by curve count: 3 curves at 2 and 1 curve at 5 give (6 + 5) / 4 = 2.75. With no
+    /// causal area the result is NaN, and then NormalizeDelays never runs.
+    /// </summary>
+    private double AverageMagnitude()
+    {
+        int count = 0;
+        double sumOfMagnitudes = 0;
+        for (int i = 0; i < inputs.tqbq.Count; ++i)
+        {
+            if (inputs.tqbq[i].xpha != AreaKind.awjd)
+            {
+                int curveCount = setup.Elements[i].Entries.Count;
+                sumOfMagnitudes += inputs.tqbq[i].xphc * curveCount;
+                count += curveCount;
+            }
+        }
+        return sumOfMagnitudes / count;
+    }
+
+    /// <summary>
+    /// The area's mean raw delay is taken once before the loop. The added term 0.1 * ln 10 *
+    /// difference equals ln(10^(difference / 10)), so a difference of 10 leaves the area's delays
+    /// averaging ln 10, about 2.303.
+    /// </summary>
+    private void NormalizeDelays(AreaResult coil, ref int dstIdx, int coilIdx, double avMagnitude)
+    {
+        double currentAvDelay = AverageDelay(coil, dstIdx);
+        double log10 = Math.Log(10);
+        for (int j = 0; j < coil.Entries.Count; ++j)
+        {
+            delays[dstIdx] += -currentAvDelay + 0.1 * log10 * (inputs.tqbq[coilIdx].xphc.sqkj - avMagnitude);
+            ++dstIdx;
+        }
+    }
+
+    /// <summary>
+    /// An area without entries yields NaN, but the NormalizeDelays loop then does not run.
+    /// </summary>
+    private double AverageDelay(AreaResult coil, int srcIdx)
+    {
+        double av = 0;
+        for (int j = 0; j < coil.Entries.Count; ++j)
+        {
+            av += delays[srcIdx];
+            ++srcIdx;
+        }
+        return av / coil.Entries.Count;
+    }
+
+    /// <summary>
+    /// With one group, xphg 1, corrLine 4 and xphd.sqkj 10: log2 4 = 2, so the term is 10^-2 = 0.01
+    /// and the result is ln 0.01, about -4.605.
+    /// </summary>
+    private double DistanceLog(int coilIdx, double[] corrLine)
+    {
+        double sqDist = 0;
+        for (int k = 0; k < corrLine.Length; ++k)
+        {
+            sqDist += inputs.tqbq[coilIdx].xphg[k] * Math.Pow(10, -Math.Log(corrLine[k], 2) * inputs.tqbq[coilIdx].xphd.sqkj / 10);
+        }
+        return Math.Log(sqDist);
+    }
+
+    /// <summary>
+    /// Row j of both grids matches delays[j], weights[j] and isAcausal[j].
+    /// </summary>
+    private void BuildFunctions()
+    {
+        curveFunctions = new ObjectiveFunction[curveCount, frequencyCount];
+        conjugatedFunctions = new ObjectiveFunction[curveCount, frequencyCount];
+        int count = 0;
+        foreach (AreaResult coil in setup.Elements)
+        {
+            foreach (ChannelResult curve in coil.Entries)
+            {
+                for (int fs = 0; fs < frequencyCount; ++fs)
+                {
+                    curveFunctions[count, fs] = new GroupedComplexFunction(curve, fs);
+                    conjugatedFunctions[count, fs] = new tetj(curveFunctions[count, fs]);
+                }
+                ++count;
+            }
+        }
+    }
+
+}

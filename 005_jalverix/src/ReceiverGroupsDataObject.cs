@@ -1,0 +1,27 @@
+/*
+ * A dynamic-input data object that serves the AvailableIirFilters contract with a list of receiver
+ * group sets, which starts empty.
+ */
+using System.Collections.Generic;
+using BRASATRA.ObjectModel.Interfaces;
+
+internal class ReceiverGroupsDataObject : DataObjectBase,
+                                          AvailableIirFilters,
+                                          IDataObject
+{
+    #region Constructors
+
+    public ReceiverGroupsDataObject()
+        : base(DataObjectType.DynamicInput)
+    {
+        GroupSets = new List<ReceiverGroupSet>();
+    }
+
+    #endregion
+
+    #region AvailableIirFilters Members
+
+    public IList<ReceiverGroupSet> GroupSets { get; private set; }
+
+    #endregion
+}

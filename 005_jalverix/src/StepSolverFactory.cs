@@ -1,0 +1,15 @@
+/*
+ * Exported factory that returns a new ReceiverPlacementSink from its five arguments, passed in the
+ * order received.
+ */
+using System.ComponentModel.Composition;
+using BRASATRA.ObjectModel.Data_Processing_Logic;
+
+[Export]
+public class StepSolverFactory : IOcclusionModel
+{
+    public Agent Occlude(ReceiverAreas sqxj, IOptimizerInputs sqxk, FilterChannelGroups sqxl, OptimizationSettings sqxm, IFilterSet sqxn)
+    {
+        return new ReceiverPlacementSink(sqxj, sqxk, sqxl, sqxm, sqxn);
+    }
+}

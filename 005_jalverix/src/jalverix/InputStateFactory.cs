@@ -1,0 +1,11 @@
+namespace jalverix
+{
+    [System.ComponentModel.Composition.Export()]
+    public class InputStateFactory : IStageModelFactory
+    {
+        public IStageModel Create()
+        {
+            return new AreaSource();
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+
+namespace jalverix
+{
+    internal class AreaTargetListController : IReportBuilder
+    {
+        private readonly IFilterDesignFactory designFactory;
+        private readonly IFilterDesignCollection designs;
+        private readonly IStageSource stages;
+        private readonly s4sisigui.IAreaTargetListEditor listEditor;
+        private List<IFilterDesignHandle> handles;
+
+        public AreaTargetListController(IFilterDesignFactory factory
+          , s4sisigui.IPluginSettings pluginSettings
+          , IFilterDesignCollection designCollection
+          , IStageSource stageSource)
+        {
+            designFactory = factory;
+            designs = designCollection;
+            listEditor = pluginSettings.CreateAreaTargetListEditor();
+            stages = stageSource;
+            stages.Changed += this.Rebuild;
+            this.Rebuild();
+        }
+
+        public object Report()
+        {
+            return listEditor.GetView();
+        }
+
+        public void Flush()
+        {
+            this.DisposeHandles();
+        }
+
+        private void Rebuild()
+        {
+            this.DisposeHandles();
+            handles = new List<IFilterDesignHandle>();
+            // For each target information element, create a matching editor...
+            for (int index = 0; index < stages.Stages.Count; index++)
+            {
+                // ... but only if the area has receivers that can be edited.
+                if (stages.Stages[index].Receivers.Count > 0
+                  || designs.Designs[index].Kind == InputKind.Always)  // Handle always arrays.
+                {
+                    handles.Add(designFactory.Create(designs.Designs[index]));
+                }
+            }
+            listEditor.SetItems((IEnumerable<s4sisigui.IAreaTargetInfo>)handles);
+        }
+
+        private void DisposeHandles()
+        {
+            if (handles == null)
+            {
+                return;
+            }
+            foreach (IFilterDesignHandle handle in handles)
+            {
+                ((IDisposable)handle).Dispose();
+            }
+        }
+    }
+}

@@ -1,0 +1,316 @@
+namespace s4fgwi
+{
+    using System;
+    using System.ComponentModel;
+    using System.ComponentModel.Composition;
+    using System.Drawing;
+    using System.Windows.Forms;
+    using s4dti;
+    using s4fgi;
+    using s4gwe;
+    using s4un;
+    using s4ut;
+
+    /// <summary>
+    /// Editor for a channel's gain, delay and polarity inversion. Each change is raised as its own
+    /// event.
+    /// </summary>
+    public class sidt : UserControl, hxxd
+    {
+        // Value constants
+        private const String Gain = "Gain";
+        private const String Delay = "Delay";
+
+        private IContainer components;
+        private CheckBox _checkBoxInvertPolarity;
+        private svfw _unitValueUpDownDelay;
+        private Label _labelDelay;
+        private svfw _unitValueUpDownGain;
+        private Label _labelGain;
+        private TableLayoutPanel _tableLayoutPanel1;
+        private Panel gainPanel;
+        private Panel delayPanel;
+        private PictureBox _warningPictureBox;
+        private ToolTip toolTip1;
+        private FlowLayoutPanel flowLayoutPanel1;
+        private Label _shortWarningLabel;
+
+        
+        /// <summary>
+        /// A null provider is replaced by a default one, so the control can be built without MEF.
+        /// </summary>
+        public sidt(aitz imageProvider = null)
+        {
+            if (imageProvider == null)
+            {
+                imageProvider = new s4dth.qogj();
+            }
+            // The image is fetched before InitializeComponent builds the picture box, and assigned
+            // after it.
+            aity warningImage = imageProvider.byyn("warning");
+            InitializeComponent();
+            _warningPictureBox.Image = warningImage.qovc;
+
+            // One manager, built here, serves both fields. It replaces the managers and quantities
+            // set in InitializeComponent.
+            lhym manager = CreateUnitSystemManager();
+            _unitValueUpDownDelay.rvmt = Delay;
+            _unitValueUpDownDelay.rvmt = manager;
+
+            _unitValueUpDownGain.rvmt = Gain;
+            _unitValueUpDownGain.rvmt = manager;
+
+            // Subscribed after the setup above, so the setup writes raise no change events.
+            _unitValueUpDownGain.irjr += OnGainValueChanged;
+            _unitValueUpDownDelay.irjr += OnDelayValueChanged;
+        }
+
+        
+        public event Action xhxx;
+
+        
+        public event Action xhxy;
+
+        
+        public event Action xhxz;
+
+        
+        public void qbei()
+        {
+            _warningPictureBox.Visible = true;
+            _shortWarningLabel.Visible = true;
+        }
+
+        
+        public void qbej()
+        {
+            _warningPictureBox.Visible = false;
+            _shortWarningLabel.Visible = false;
+        }
+
+        
+        public Double gchd
+        {
+            get
+            {
+                return _unitValueUpDownGain.rvmt;
+            }
+            set
+            {
+                _unitValueUpDownGain.rvmt = value;
+            }
+        }
+
+        
+        public Double gche
+        {
+            get
+            {
+                return _unitValueUpDownDelay.rvmt;
+            }
+            set
+            {
+                _unitValueUpDownDelay.rvmt = value;
+            }
+        }
+
+        
+        public Boolean gchf
+        {
+            get
+            {
+                return _checkBoxInvertPolarity.Checked;
+            }
+            set
+            {
+                _checkBoxInvertPolarity.Checked = value;
+            }
+        }
+
+        
+        /// <summary>
+        /// Builds a unit collection with one range for gain and one for delay, under the Gain and
+        /// Delay keys. Those keys must match the quantity names given to the up-downs.
+        /// </summary>
+        private static lhym CreateUnitSystemManager()
+        {
+            lhyl collection = new lhyl();
+            lhzy gainRange = new lhzy();
+            gainRange.ucat = default(lhyn);
+            gainRange.ucat = 1;
+            gainRange.ucat = 0.1;
+            collection.nqgr(Gain, gainRange);
+            lhyu<libg, libt> delayRange = new lhyu<libg, libt>();
+            delayRange.ucat = default(lhyn);
+            delayRange.ucat = 3;
+            delayRange.ucat = 1D;
+            collection.nqgr(Delay, delayRange);
+            lhym manager = new lhym();
+            manager.nrvw(collection);
+            return manager;
+        }
+
+        
+        private void innerPolarityCheckboxChangedHandler(object sender, EventArgs e)
+        {
+            sucz.oglk(xhxz);
+        }
+
+        
+        private void sidtResizeHandler(object sender, EventArgs e)
+        {
+            // Each up-down is a quarter of the table's width and ends 16 pixels left of its
+            // centre. For example, a width of 400 gives width 100 and left 400/2 - 100 - 16 = 84.
+            Int32 width = (Int32)(_tableLayoutPanel1.Width / 4.0);
+            Int32 left = (int)(((Double)_tableLayoutPanel1.Width) / 2) - width - 16;
+            PlaceControl(left, width, _unitValueUpDownGain);
+            PlaceControl(left, width, _unitValueUpDownDelay);
+            // Raised to the front so the labels that share their panels do not cover the resized
+            // up-downs.
+            BringUpDownsToFront();
+        }
+
+        
+        private void BringUpDownsToFront()
+        {
+            _unitValueUpDownGain.BringToFront();
+            _unitValueUpDownDelay.BringToFront();          
+        }
+
+        
+        private void PlaceControl(Int32 left, Int32 width, Control control)
+        {
+            control.Location = new Point(left, control.Location.Y);
+            control.Width = width;
+        }
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "System.Windows.Forms.Control.set_Text(System.String)", Justification = "No need to localize strings that will never be seen by the user.")]
+        private void InitializeComponent()
+        {
+            components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(s4fgwi.sidt));
+            s4un.lhyi delayUnitSystemManager = new s4un.lhyi();
+            s4un.lhyi gainUnitSystemManager = new s4un.lhyi();
+            _checkBoxInvertPolarity = new System.Windows.Forms.CheckBox();
+            _unitValueUpDownDelay = new global::s4gwe.svfw();
+            _labelDelay = new System.Windows.Forms.Label();
+            _unitValueUpDownGain = new global::s4gwe.svfw();
+            _labelGain = new System.Windows.Forms.Label();
+            _tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
+            gainPanel = new System.Windows.Forms.Panel();
+            delayPanel = new System.Windows.Forms.Panel();
+            flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
+            _warningPictureBox = new System.Windows.Forms.PictureBox();
+            _shortWarningLabel = new System.Windows.Forms.Label();
+            toolTip1 = new System.Windows.Forms.ToolTip(components);
+            _tableLayoutPanel1.SuspendLayout();
+            gainPanel.SuspendLayout();
+            delayPanel.SuspendLayout();
+            flowLayoutPanel1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(_warningPictureBox)).BeginInit();
+            SuspendLayout();
+            resources.ApplyResources(_checkBoxInvertPolarity, "_checkBoxInvertPolarity");
+            _checkBoxInvertPolarity.Name = "_checkBoxInvertPolarity";
+            _checkBoxInvertPolarity.UseVisualStyleBackColor = true;
+            _checkBoxInvertPolarity.CheckedChanged += new System.EventHandler(innerPolarityCheckboxChangedHandler);
+            resources.ApplyResources(_unitValueUpDownDelay, "_unitValueUpDownDelay");
+            _unitValueUpDownDelay.rvmt = "Length";
+            _unitValueUpDownDelay.Name = "_unitValueUpDownDelay";
+            _unitValueUpDownDelay.rvmt = delayUnitSystemManager;
+            _unitValueUpDownDelay.rvmt = 1D;
+            resources.ApplyResources(_labelDelay, "_labelDelay");
+            _labelDelay.Name = "_labelDelay";
+            resources.ApplyResources(_unitValueUpDownGain, "_unitValueUpDownGain");
+            _unitValueUpDownGain.rvmt = "Length";
+            _unitValueUpDownGain.Name = "_unitValueUpDownGain";
+            _unitValueUpDownGain.rvmt = gainUnitSystemManager;
+            _unitValueUpDownGain.rvmt = 1D;
+            resources.ApplyResources(_labelGain, "_labelGain");
+            _labelGain.Name = "_labelGain";
+            resources.ApplyResources(_tableLayoutPanel1, "_tableLayoutPanel1");
+            _tableLayoutPanel1.Controls.Add(gainPanel, 0, 0);
+            _tableLayoutPanel1.Controls.Add(delayPanel, 0, 1);
+            _tableLayoutPanel1.Controls.Add(_checkBoxInvertPolarity, 1, 0);
+            _tableLayoutPanel1.Controls.Add(flowLayoutPanel1, 1, 1);
+            _tableLayoutPanel1.Name = "_tableLayoutPanel1";
+            resources.ApplyResources(gainPanel, "gainPanel");
+            gainPanel.BackColor = System.Drawing.SystemColors.Control;
+            gainPanel.Controls.Add(_labelGain);
+            gainPanel.Controls.Add(_unitValueUpDownGain);
+            gainPanel.Name = "gainPanel";
+            resources.ApplyResources(delayPanel, "delayPanel");
+            delayPanel.BackColor = System.Drawing.SystemColors.Control;
+            delayPanel.Controls.Add(_unitValueUpDownDelay);
+            delayPanel.Controls.Add(_labelDelay);
+            delayPanel.Name = "delayPanel";
+            resources.ApplyResources(flowLayoutPanel1, "flowLayoutPanel1");
+            flowLayoutPanel1.Controls.Add(_warningPictureBox);
+            flowLayoutPanel1.Controls.Add(_shortWarningLabel);
+            flowLayoutPanel1.Name = "flowLayoutPanel1";
+            resources.ApplyResources(_warningPictureBox, "_warningPictureBox");
+            _warningPictureBox.Name = "_warningPictureBox";
+            _warningPictureBox.TabStop = false;
+            toolTip1.SetToolTip(_warningPictureBox, resources.GetString("_warningPictureBox.ToolTip"));
+            resources.ApplyResources(_shortWarningLabel, "_shortWarningLabel");
+            _shortWarningLabel.Name = "_shortWarningLabel";
+            resources.ApplyResources(this, "$this");
+            AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            Controls.Add(_tableLayoutPanel1);
+            Name = "GainDelayPolarityEditor";
+            Resize += new System.EventHandler(sidtResizeHandler);
+            _tableLayoutPanel1.ResumeLayout(false);
+            gainPanel.ResumeLayout(false);
+            gainPanel.PerformLayout();
+            delayPanel.ResumeLayout(false);
+            delayPanel.PerformLayout();
+            flowLayoutPanel1.ResumeLayout(false);
+            flowLayoutPanel1.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(_warningPictureBox)).EndInit();
+            ResumeLayout(false);
+        }
+
+        private void OnGainValueChanged()
+        {
+            sucz.oglk(xhxx);
+        }
+
+        private void OnDelayValueChanged()
+        {
+            sucz.oglk(xhxy);
+        }
+    }
+
+    /// <summary>
+    /// MEF export. The provider may be null, and sidt then uses its default.
+    /// </summary>
+    [Export]
+    public class sidu : hxxe
+    {
+        private readonly aitz _imageProvider;
+
+        public sidu(aitz imageProvider)
+        {
+            _imageProvider = imageProvider;
+        }
+
+        
+        public hxxd txez()
+        {
+            return new sidt(_imageProvider);
+        }
+    }
+}

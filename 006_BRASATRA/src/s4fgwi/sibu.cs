@@ -1,0 +1,259 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+using s4dti;
+using s4gwe;
+using s4un;
+using s4ut;
+
+namespace s4fgwi
+{
+    public partial class sibu : UserControl, IDisposable, s4fgi.hxvh
+    {
+        private readonly aitz iconProvider;
+
+        /// <summary>
+        /// Chains to the private constructor first, so the designer controls exist before units and
+        /// handlers are assigned.
+        /// </summary>
+        public sibu(lhyh units, aitz icons)
+            : this()
+        {
+            iconProvider = icons;
+
+            // Both up-down and label pairs share one units object, so the displayed step and the
+            // entered step use the same unit conversion.
+            this.stepMoveUpDown.rvmt = units;
+            this.stepMoveLabel.newi = units;
+
+            this.stepTurnUpDown.rvmt = units;
+            this.stepTurnLabel.newi = units;
+
+            Load += new EventHandler(sibu_Load);
+
+            // The key table is built only by this constructor. The private parameterless
+            // constructor leaves it null, and ProcessCmdKey would then throw.
+            InitializeKeyActions();
+        }
+
+        private void sibu_Load(object sender, EventArgs e)
+        {
+            SetButtonIcon("move_plusX", plusXButton);
+            SetButtonIcon("move_minusX", minusXButton);
+            SetButtonIcon("move_plusY", plusYButton);
+            SetButtonIcon("move_minusY", minusYButton);
+            SetButtonIcon("move_plusZ", plusZButton);
+            SetButtonIcon("move_minusZ", minusZButton);
+
+            // The plus turn button shows the left-turn icon and the minus button the right-turn
+            // icon.
+            SetButtonIcon("turn_left", plusHorButton);
+            SetButtonIcon("turn_right", minusHorButton);
+
+            // Runs after the resources have set the labels, so the unit suffix built from the
+            // label's own values replaces the designer text.
+            this.stepMoveLabel.newi = string.Format("{0} [{1}]", BRASATRA.Focus.GUI.WinForms.GuiStrings.vvos, stepMoveLabel.newi.nrvy(stepMoveLabel.newj));
+            this.stepTurnLabel.newi = string.Format("{0} [{1}]", BRASATRA.Focus.GUI.WinForms.GuiStrings.vvos, stepTurnLabel.newi.nrvy(stepTurnLabel.newj));
+        }
+
+        private void SetButtonIcon(string iconName, Button button)
+        {
+            // Icons fill 70% of the button height, so a 40-pixel button gets a 28-pixel icon.
+            // Button sizes come from resources, so this must run after layout, which is why it is
+            // called from Load and not from the constructor.
+            int height = (int)(0.7 * button.Height);
+            System.Drawing.Image icon = this.iconProvider.byyn(iconName).qovc;
+            button.Image = ScaleImage(icon, height);
+        }
+
+        /// <summary>
+        /// Renders through an intermediate bitmap eight times the target size, then downsamples
+        /// with high-quality interpolation. At height 28 and aspect 1.5, width is 42 and the
+        /// intermediate is 336 by 224.
+        /// </summary>
+        private Bitmap ScaleImage(System.Drawing.Image image, int height)
+        {
+            double aspectRatio = (double)image.Width / (double)image.Height;
+            int width = (int)Math.Round(height * aspectRatio);
+
+            Bitmap result = new Bitmap(width, height);
+
+            // Avoid aliasing.
+            using (Bitmap large = new Bitmap(8 * width, 8 * height))
+            {
+                using (Graphics largeGraphics = Graphics.FromImage(large))
+                {
+                    // The 8-pixel shortfall on the large canvas and the 1-pixel shortfall on the
+                    // result leave the right and bottom edge transparent, so edge smoothing does
+                    // not clip the icon.
+                    largeGraphics.DrawImage(image, new Rectangle(0, 0, 8 * width - 8, 8 * height - 8));
+
+                    using (Graphics resultGraphics = Graphics.FromImage(result))
+                    {
+                        resultGraphics.InterpolationMode = InterpolationMode.High;
+                        resultGraphics.CompositingQuality = CompositingQuality.HighQuality;
+                        resultGraphics.SmoothingMode = SmoothingMode.AntiAlias;
+                        resultGraphics.DrawImage(large, new Rectangle(0, 0, width - 1, height - 1));
+                    }
+                }
+            }
+
+            return result;
+        }
+
+        public object idkw()
+        {
+            return this;
+        }
+
+        public double nccy
+        {
+            get
+            {
+                return this.stepMoveUpDown.rvmt;
+            }
+
+            set
+            {
+                this.stepMoveUpDown.rvmt = value;
+            }
+        }
+
+        public double nccz
+        {
+            get
+            {
+                return this.stepTurnUpDown.rvmt;
+            }
+
+            set
+            {
+                this.stepTurnUpDown.rvmt = value;
+            }
+        }
+
+        /// <summary>
+        /// Explicit interface implementation: this runs only when the control is disposed through
+        /// an IDisposable reference.
+        /// </summary>
+        void IDisposable.Dispose()
+        {
+            stepMoveUpDown.Dispose();
+            stepMoveLabel.Dispose();
+            base.Dispose();
+        }
+
+        private void minusXButton_Click(object sender, EventArgs e)
+        {
+            sucz.oglk(this.pohl);
+        }
+
+        private void plusXButton_Click(object sender, EventArgs e)
+        {
+            sucz.oglk(this.pohi);
+        }
+
+        private void stepMoveUpDown_ValueChanged()
+        {
+            sucz.oglk(this.poho);
+        }
+
+        private void minusYButton_Click(object sender, EventArgs e)
+        {
+            sucz.oglk(this.pohm);
+        }
+
+        private void plusYButton_Click(object sender, EventArgs e)
+        {
+            sucz.oglk(this.pohj);
+        }
+
+        private void minusZButton_Click(object sender, EventArgs e)
+        {
+            sucz.oglk(this.pohn);
+        }
+
+        private void plusZButton_Click(object sender, EventArgs e)
+        {
+            sucz.oglk(this.pohk);
+        }
+
+        private void closeButton_Click(object sender, EventArgs e)
+        {
+            sucz.oglk(this.pohh);
+        }
+
+        private void plusHorButton_Click(object sender, EventArgs e)
+        {
+            sucz.oglk(this.pohq);
+        }
+
+        private void minusHorButton_Click(object sender, EventArgs e)
+        {
+            sucz.oglk(this.pohp);
+        }
+
+        private void stepTurnUpDown_ValueChanged()
+        {
+            sucz.oglk(this.pohr);
+        }
+
+        public event Action pohh;
+        public event Action pohi;
+        public event Action pohj;
+        public event Action pohk;
+        public event Action pohl;
+        public event Action pohm;
+        public event Action pohn;
+        public event Action poho;
+        public event Action pohp;
+        public event Action pohq;
+        public event Action pohr;
+
+        private sibu()
+        {
+            this.InitializeComponent();
+        }
+
+        private Dictionary<Keys, Action> keyActions;
+
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            Action action;
+            // Matched shortcuts still fall through to the base call, so the key is not marked
+            // handled here and parent controls may also react to it.
+            if (this.keyActions.TryGetValue(keyData, out action))
+            {
+                action();
+            }
+
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        private void InitializeKeyActions()
+        {
+            // Both the main-keyboard and numeric-keypad plus and minus keys map to the same turn
+            // events, so either keyboard layout works. Left, Down and PageDown raise the same
+            // events as the minus buttons, and the others raise the plus events.
+            this.keyActions = new Dictionary<Keys, Action>
+            {
+                { Keys.Control | Keys.Left, () => sucz.oglk(this.pohl) },
+                { Keys.Control | Keys.Right, () => sucz.oglk(this.pohi) },
+                { Keys.Control | Keys.Up, () => sucz.oglk(this.pohj) },
+
+                { Keys.Control | Keys.Down, () => sucz.oglk(this.pohm) },
+
+                { Keys.Control | Keys.PageUp, () => sucz.oglk(this.pohk) },
+                { Keys.Control | Keys.PageDown, () => sucz.oglk(this.pohn) },
+
+                { Keys.Control | Keys.Oemplus, () => sucz.oglk(this.pohq) },
+                { Keys.Control | Keys.OemMinus, () => sucz.oglk(this.pohp) },
+
+                { Keys.Control | Keys.Add, () => sucz.oglk(this.pohq) },
+                { Keys.Control | Keys.Subtract, () => sucz.oglk(this.pohp) },
+            };
+        }
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+using s4fgi;
+using s4gwe;
+using BRASATRA.Focus.GUI.WinForms;
+
+
+namespace s4fgwi {
+	public partial class sicp : UserControl, hxvm, hxvo {
+		int progressValue;
+		hxvk state = hxvk.Ready;
+		hxvl warningLevel;
+		string warningText = "";
+		Action cancelClicked;
+		Action<string> resultNameChanged;
+		Action startClicked;
+		Action stopClicked;
+		Action defaultClicked;
+		public sicp() : base() {
+
+			//This call is required by the Windows.Forms Designer.
+			InitializeComponent();
+
+
+		}
+		public string xqak {
+			get => resultNameTextBox.Text;
+			set => resultNameTextBox.Text = value;
+		}
+		public double jfaq {
+			set {
+				// Fraction to percent, truncated: 0.257 becomes 25. Values outside the bar's range
+				// are not clamped here.
+				progressValue = (int)(value * 100);
+				// Stores the value first, then queues the UI update through svfl, so setters may
+				// be called off the UI thread.
+				svfl.mbpf(UpdateProgress);
+			}
+		}
+		public hxvk jfar {
+			set {
+				state = value;
+				svfl.mbpf(UpdateState);
+			}
+		}
+		public hxvl jfap {
+			set {
+				warningLevel = value;
+				svfl.mbpf(UpdateWarningIcon);
+			}
+		}
+		public string jfao {
+			set {
+				warningText = value;
+				svfl.mbpf(UpdateWarningText);
+			}
+		}
+		public event Action vimn { add => cancelClicked += value; remove => cancelClicked -= value; }
+		public event Action<string> bube { add => resultNameChanged += value; remove => resultNameChanged -= value; }
+		public event Action vimp { add => startClicked += value; remove => startClicked -= value; }
+		public event Action vimm { add => stopClicked += value; remove => stopClicked -= value; }
+		public event Action vimo { add => defaultClicked += value; remove => defaultClicked -= value; }
+		/// <summary>
+		/// Intentionally empty.
+		/// </summary>
+		public void ghis(object vj) {
+		}
+		public void xcay(object vk) {
+			var view = vk as Control;
+			// Grows the control by however much the hosted view is taller than the panel, e.g. 459
+			// + 300 - 200 = 559.
+			var height = Height + view.Height - optimizationControlPanel.Height;
+			var widthDifference = optimizationControlPanel.Width - view.Width;
+			var width = Width - widthDifference;
+			// Width is pinned by setting minimum and maximum to the same value, so the control
+			// cannot be resized horizontally.
+			MaximumSize = new Size(width, MaximumSize.Height);
+			MinimumSize = new Size(width, MinimumSize.Height);
+			optimizationControlPanel.Width = view.Width;
+			Height = height;
+			view.Dock = DockStyle.Fill;
+			optimizationControlPanel.Controls.Add(view);
+		}
+		protected override void OnLoad(EventArgs e) {
+			base.OnLoad(e);
+			//スタートウィンドウのサイズを指定
+			Size = new Size(538, 459);
+		}
+		void UpdateProgress() {
+			var max = progressBar1.Maximum;
+			// Setting the value one step higher and then back makes the bar jump to the new value
+			// at once; only possible below Maximum, so at Maximum the value is set directly.
+			if (progressValue < max) progressBar1.Value = progressValue + 1;
+			progressBar1.Value = progressValue;
+		}
+		void UpdateState() {
+			switch (state) {
+				case hxvk.Disabled:
+					startButton.Enabled = false;
+					startButton.Text = GuiStrings.vvor;
+					progressBar1.Visible = false;
+					resultNameTextBox.Enabled = true;
+					statusLabel.Text = GuiStrings.vvob;
+					break;
+				case hxvk.Ready:
+					startButton.Enabled = true;
+					startButton.Text = GuiStrings.vvor;
+					resultNameTextBox.Enabled = true;
+					statusLabel.Text = GuiStrings.vvob;
+					progressBar1.Visible = false;
+					break;
+				case hxvk.Running:
+					startButton.Enabled = true;
+					startButton.Text = GuiStrings.vvng;
+					resultNameTextBox.Enabled = false;
+					statusLabel.Text = GuiStrings.vvoc;
+					progressBar1.Visible = true;
+					break;
+			}
+		}
+		void buttonCancel_Click(object sender, EventArgs e) {
+			cancelClicked?.Invoke();
+		}
+		void defaultButton_Click(object sender, EventArgs e) {
+			defaultClicked?.Invoke();
+		}
+		void startButton_Click(object sender, EventArgs e) {
+			// The start button toggles: it starts when Ready and stops when Running; in any other
+			// state a click does nothing.
+			switch (state) {
+				case hxvk.Ready:
+					startClicked?.Invoke();
+					break;
+				case hxvk.Running:
+					stopClicked?.Invoke();
+					break;
+			}
+		}
+		void UpdateWarningText() {
+			warningLabel.Text = warningText;
+		}
+		void UpdateWarningIcon() {
+			switch (warningLevel) {
+				case hxvl.None:
+					warningLabel.Image = null;
+					break;
+				case hxvl.Information:
+					warningLabel.Image = SystemIcons.Information.ToBitmap();
+					break;
+				case hxvl.Warning:
+					warningLabel.Image = SystemIcons.Warning.ToBitmap();
+					break;
+				case hxvl.Error:
+					warningLabel.Image = SystemIcons.Error.ToBitmap();
+					break;
+			}
+		}
+	}
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace Core
+{
+    public class DoubleParameter
+    {
+        public DoubleParameter(Double defaultValue, Double minimum, Double maximum)
+        {
+            bounded = new BoundedDouble(defaultValue, minimum, maximum);
+        }
+
+        private readonly BoundedDouble bounded;
+
+        public Double Value { get => bounded.Value; set => bounded.Value = bounded.Validate(value).Value; }
+
+        public static implicit operator Double(DoubleParameter scd) => scd.Value;
+
+        public override String ToString()
+        {
+            return bounded.ToString();
+        }
+    }
+}

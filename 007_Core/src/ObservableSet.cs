@@ -1,0 +1,71 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Core
+{
+    public class ObservableSet<T> : IObservableCollection<T>, IMutableCollection<T>, IReadOnlyCollection<T>
+    {
+        private readonly HashSet<T> items = new HashSet<T>();
+
+        #region events
+        public event Action<IEnumerable<T>> ItemsAdded;
+
+        public event Action<IEnumerable<T>> ItemsRemoved;
+        #endregion
+
+        #region IReadOnlyCollection
+        public IEnumerator<T> GetEnumerator()
+        {
+            return items.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        public Int32 Count
+        {
+            get { return items.Count; }
+        }
+        #endregion
+
+        public void Add(T item)
+        {
+            items.Add(item);
+            ItemsAdded.SafeInvoke(new[] { item });
+        }
+
+        // ReSharper disable PossibleMultipleEnumeration
+        public void Add(IEnumerable<T> newItems)
+        {
+            var added = newItems as T[] ?? newItems.ToArray();
+            foreach (var item in added)
+            {
+                items.Add(item);
+            }
+
+            ItemsAdded.SafeInvoke(added);
+        }
+
+        public void Remove(T item)
+        {
+            items.Remove(item);
+            ItemsRemoved.SafeInvoke(new[] { item });
+        }
+
+        public void Remove(IEnumerable<T> oldItems)
+        {
+            var removed = oldItems as T[] ?? oldItems.ToArray();
+            foreach (var item in removed)
+            {
+                items.Remove(item);
+            }
+
+            ItemsRemoved.SafeInvoke(removed);
+        }
+        // ReSharper restore PossibleMultipleEnumeration
+    }
+}

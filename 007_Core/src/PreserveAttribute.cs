@@ -1,0 +1,10 @@
+using System;
+namespace Core
+{
+	public class PreserveAttribute:Attribute
+	{
+		public PreserveAttribute()
+		{
+		}
+	}
+}

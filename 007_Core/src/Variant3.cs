@@ -1,0 +1,146 @@
+using System;
+
+namespace Core
+{
+    public class Variant3<T1, T2, T3> : IVariant3<T1, T2, T3>
+    {
+        private readonly T1 first;
+        private readonly T2 second;
+        private readonly T3 third;
+        private readonly Type activeType;
+
+        public Variant3(T1 value)
+        {
+            if (value == null)
+            {
+                throw new ArgumentNullException(nameof(value));
+            }
+
+            first = value;
+            activeType = typeof(T1);
+        }
+
+        public Variant3(T2 value)
+        {
+            if (value == null)
+            {
+                throw new ArgumentNullException(nameof(value));
+            }
+
+            second = value;
+            activeType = typeof(T2);
+        }
+
+        public Variant3(T3 value)
+        {
+            if (value == null)
+            {
+                throw new ArgumentNullException(nameof(value));
+            }
+
+            third = value;
+            activeType = typeof(T3);
+        }
+
+        public Type ActiveType => activeType;
+
+        public T1 First => CheckType(first);
+        public T2 Second => CheckType(second);
+        public T3 Third => CheckType(third);
+
+        public static implicit operator T1(Variant3<T1, T2, T3> variant)
+        {
+            return variant.First;
+        }
+
+        public static implicit operator T2(Variant3<T1, T2, T3> variant)
+        {
+            return variant.Second;
+        }
+
+        public static implicit operator T3(Variant3<T1, T2, T3> variant)
+        {
+            return variant.Third;
+        }
+
+        public static implicit operator Variant3<T1, T2, T3>(T1 t1)
+        {
+            return new Variant3<T1, T2, T3>(t1);
+        }
+
+        public static implicit operator Variant3<T1, T2, T3>(T2 t2)
+        {
+            return new Variant3<T1, T2, T3>(t2);
+        }
+
+        public static implicit operator Variant3<T1, T2, T3>(T3 t3)
+        {
+            return new Variant3<T1, T2, T3>(t3);
+        }
+
+        public bool Contains(IVariant3<T1, T2, T3> other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            return other.Contains(first) || other.Contains2(second) || other.Contains3(third);
+        }
+
+        public bool Contains(Variant3<T1, T2, T3> other)
+        {
+            return Contains((IVariant3<T1, T2, T3>)other);
+        }
+
+        public bool Contains(T1 value)
+        {
+            if (IsType<T1>())
+            {
+                return First.Equals(value);
+            }
+
+            return false;
+        }
+
+        public bool Contains2(T2 value)
+        {
+            if (IsType<T2>())
+            {
+                return Second.Equals(value);
+            }
+
+            return false;
+        }
+
+        public bool Contains3(T3 value)
+        {
+            if (IsType<T3>())
+            {
+                return Third.Equals(value);
+            }
+
+            return false;
+        }
+
+        public bool IsType<T>()
+        {
+            return typeof(T) == ActiveType;
+        }
+
+        private T CheckType<T>(T value)
+        {
+            if (ActiveType != typeof(T))
+            {
+                ThrowWrongType<T>(ActiveType);
+            }
+
+            return value;
+        }
+
+        private static void ThrowWrongType<T>(Type actualType)
+        {
+            throw new InvalidOperationException(string.Format("This instance is of type {0} (and not {1}). Never read this without checking which type is present!", actualType, typeof(T)));
+        }
+    }
+}

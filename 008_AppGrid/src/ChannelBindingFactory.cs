@@ -1,0 +1,13 @@
+using s4gvg;
+using s4gvm;
+
+namespace App.Grid
+{
+    public class ChannelBindingFactory : IEditorSessionFactory
+    {
+        public IEditorSession OpenSession(HostContext host, CurveFactory handle)
+        {
+            return new ChannelBinding(host, handle);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using System.Drawing.Text;
+
+namespace BRASATRA.Report.Styles
+{
+    public enum Fonts { Arial, TimesNewRoman, Verdana }
+}

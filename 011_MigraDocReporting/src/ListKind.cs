@@ -1,0 +1,12 @@
+namespace MigraDocReporting
+{
+    /// <summary>
+    /// Marker style for lists.
+    /// </summary>
+    public enum ListKind
+    {
+        None,
+        Numbered,
+        Bulleted
+    } ;
+}

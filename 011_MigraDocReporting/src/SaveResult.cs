@@ -1,0 +1,13 @@
+namespace MigraDocReporting
+{
+    /// <summary>
+    /// Outcome of HtmlReporter.Save, mapped from exception types.
+    /// </summary>
+    public enum SaveResult
+    {
+        Success,
+        IoError,
+        InvalidPath,
+        UnknownError
+    } ;
+}

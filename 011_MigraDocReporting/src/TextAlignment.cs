@@ -1,0 +1,14 @@
+namespace MigraDocReporting
+{
+    public enum TextAlignment
+    {
+        /// <summary>
+        /// Start is rendered the same as Left in HTML.
+        /// </summary>
+        Left,
+        Start,
+        Center,
+        Right,
+        Justify
+    }
+}

@@ -1,0 +1,11 @@
+namespace MigraDocReporting
+{
+    /// <summary>
+    /// Two-state switch.
+    /// </summary>
+    public enum ToggleState
+    {
+        Off,
+        On
+    } ;
+}

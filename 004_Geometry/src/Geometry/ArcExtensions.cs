@@ -10,17 +10,17 @@ namespace Geometry
         /// </summary>
         public static double ArcPoint(Point2D center, Point2D start, Point2D direction, Point2D target)
         {
-            double radius = (target - center).Length();
-            double offset = (start - center).Length();
+            double radius = (target - center).Magnitude();
+            double offset = (start - center).Magnitude();
             // Start at the center: the ray direction already points at the arc.
             if (offset < 1e-07)
             {
-                return Point2D.AngleBetween(direction, target - center);
+                return Point2D.Angle(direction, target - center);
             }
 
             Point2D toCenter = center - start;
 
-            double cosRepresentation = direction * toCenter / (direction.Length() * toCenter.Length());
+            double cosRepresentation = direction * toCenter / (direction.Magnitude() * toCenter.Magnitude());
 
             // Clamps rounding error so Acos does not return NaN.
             if (cosRepresentation > 1.0)
@@ -38,7 +38,7 @@ namespace Geometry
             // Ray through the center, where the sine rule below would divide by nearly zero.
             if (psi < 1e-07 || psi > Math.PI - 1e-07)
             {
-                return Point2D.AngleBetween(direction, target - center);
+                return Point2D.Angle(direction, target - center);
             }
 
             // Sine rule in the triangle of center, start and arc point; needs the start inside the
@@ -49,7 +49,7 @@ namespace Geometry
             double n = Math.Sin(Math.PI - psi - sinModification) * radius / Math.Sin(psi);
             Point2D arcPoint = start + direction.Normalized() * n - center;
             Point2D toTarget = target - center;
-            return Point2D.AngleBetween(arcPoint, toTarget);
+            return Point2D.Angle(arcPoint, toTarget);
         }
     }
 }

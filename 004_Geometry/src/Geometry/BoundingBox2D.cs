@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using s4co;
+using Core;
 
 
 
@@ -10,12 +10,12 @@ namespace Geometry
 /// An immutable value form of a box. The With methods return new copies instead of changing this
 /// one.
 /// </summary>
-public struct BoundingBox2D : s4lo.IBinaryStruct
+public struct BoundingBox2D : IBinaryStruct
 {
 	public
 	BoundingBox2D (
-		s4co.Point2D lowerLeft,
-		s4co.Point2D upperRight
+		Point2D lowerLeft,
+		Point2D upperRight
 	) {
 		// Assigning default first lets the auto-style property setters run on a fully assigned
 		// struct.
@@ -23,14 +23,14 @@ public struct BoundingBox2D : s4lo.IBinaryStruct
 		LowerLeft = lowerLeft;
 		UpperRight = upperRight; }
 
-	public s4co.Point2D LowerLeft {
+	public Point2D LowerLeft {
 		get {
 			return
 				lowerLeftCorner; }
 		private set {
 			lowerLeftCorner = value; }}
 
-	public s4co.Point2D UpperRight {
+	public Point2D UpperRight {
 		get {
 			return
 				upperRightCorner; }
@@ -59,7 +59,7 @@ public struct BoundingBox2D : s4lo.IBinaryStruct
 	///
 	///<returns>The requested value.</returns>
 	///
-	public BoundingBox2D WithLowerLeft ( s4co.Point2D lowerLeft ) {
+	public BoundingBox2D WithLowerLeft ( Point2D lowerLeft ) {
 		return
 			new BoundingBox2D(
 				lowerLeft,
@@ -75,7 +75,7 @@ public struct BoundingBox2D : s4lo.IBinaryStruct
 	///
 	///<returns>The requested value.</returns>
 	///
-	public BoundingBox2D WithUpperRight ( s4co.Point2D upperRight ) {
+	public BoundingBox2D WithUpperRight ( Point2D upperRight ) {
 		return
 			new BoundingBox2D(
 				LowerLeft,
@@ -106,14 +106,14 @@ public struct BoundingBox2D : s4lo.IBinaryStruct
 			return false;
 		return true; }
 
-	public s4lo.IBinaryStruct
-	Deserialize (
+	public IBinaryStruct
+	LoadBytes (
 		byte[] dataStackItem
 	) {
 		// The layout is four doubles of 8 bytes each: lower-left X at 0, Y at 8, upper-right X at
 		// 16, Y at 24. The array needs at least 32 bytes, or BitConverter throws.
 		var lowerLeft =
-			new s4co.Point2D (
+			new Point2D (
 				System.BitConverter.ToDouble (
 					dataStackItem,
 					0 ),
@@ -122,7 +122,7 @@ public struct BoundingBox2D : s4lo.IBinaryStruct
 					8 ) );
 
 		var upperRight =
-			new s4co.Point2D (
+			new Point2D (
 				System.BitConverter.ToDouble (
 					dataStackItem,
 					16 ),
@@ -138,14 +138,14 @@ public struct BoundingBox2D : s4lo.IBinaryStruct
 
 
 	public string
-	TypeName (
+	ToText (
 	) =>
 		"BRASATRA.Geometry._2D.RectangleStruct";
 
 
 
 	public byte[]
-	Serialize (
+	ToBytes (
 	) {
 		// The write order must match the offsets that Deserialize reads. BitConverter uses the
 		// machine's byte order.
@@ -158,5 +158,5 @@ public struct BoundingBox2D : s4lo.IBinaryStruct
 
 
 
-	s4co.Point2D lowerLeftCorner;
-	s4co.Point2D upperRightCorner; }}
+	Point2D lowerLeftCorner;
+	Point2D upperRightCorner; }}

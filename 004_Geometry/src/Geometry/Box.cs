@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using Core;
-using LoadSave;
+using Persistence;
 
 namespace Geometry
 {
@@ -103,7 +103,7 @@ namespace Geometry
                 if (bottomLowerLeft.X != value.X || bottomLowerLeft.Y != value.Y || bottomLowerLeft.Z != value.Z)
                 {
                     bottomLowerLeft = value;
-                    Notifier.Raise(valueChanged);
+                    Notifier.SafeInvoke(valueChanged);
                 }
             }
         }
@@ -120,7 +120,7 @@ namespace Geometry
                 if (topUpperRight.X != value.X || topUpperRight.Y != value.Y || topUpperRight.Z != value.Z)
                 {
                     topUpperRight = value;
-                    Notifier.Raise(valueChanged);
+                    Notifier.SafeInvoke(valueChanged);
                 }
             }
         }
@@ -136,31 +136,31 @@ namespace Geometry
         /// <summary>
         /// The qualified type name used for persistence.
         /// </summary>
-        public string TypeName => Registration.QualifiedName;
+        public string Label => Registration.QualifiedName;
 
         /// <summary>
         /// The schema version used for persistence.
         /// </summary>
-        public SchemaVersion TypeDescriptor => Registration.Descriptor;
+        public SchemaVersion Metadata => Registration.Descriptor;
 
         /// <summary>
         /// Reads the corners of the box from the given store.
         /// </summary>
-        public void Deserialize(DataWriter store, PropertyName tag, IReadContext context)
+        public void Push(DataWriter store, PropertyName tag, IReadContext context)
         {
             // Both corners use their own keys, which must match the names Serialize writes.
             // Restoring does not raise Changed.
-            ListSerializer.Restore(store, tag + Registration.BottomLowerLeftName, ref bottomLowerLeft);
-            ListSerializer.Restore(store, tag + Registration.TopUpperRightName, ref topUpperRight);
+            ListSerializer.ReadVector3(store, tag + Registration.BottomLowerLeftName, out bottomLowerLeft);
+            ListSerializer.ReadVector3(store, tag + Registration.TopUpperRightName, out topUpperRight);
         }
 
         /// <summary>
         /// Writes the corners of the box to the given store.
         /// </summary>
-        public void Serialize(DataWriter store, PropertyName tag, DataReader reader)
+        public void Read(DataWriter store, PropertyName tag, DataReader reader)
         {
-            ListSerializer.Store(store, tag + Registration.BottomLowerLeftName, bottomLowerLeft);
-            ListSerializer.Store(store, tag + Registration.TopUpperRightName, topUpperRight);
+            ListSerializer.WriteVector3(store, tag + Registration.BottomLowerLeftName, bottomLowerLeft);
+            ListSerializer.WriteVector3(store, tag + Registration.TopUpperRightName, topUpperRight);
         }
 
         private static IPersistable Create()
@@ -171,7 +171,7 @@ namespace Geometry
 
         internal static void RegisterType()
         {
-            ObjectRegistry.RegisterGenerator(Registration.QualifiedName, Registration.Descriptor, new ObjectFactory(Create));
+            ObjectRegistry.RegisterCreator(Registration.QualifiedName, Registration.Descriptor, new ObjectFactory(Create));
         }
 
         private static class Registration

@@ -1,4 +1,4 @@
-using s4co;
+using Core;
 
 
 
@@ -18,7 +18,7 @@ public class CoordinateFrame
 		Plane axis
 	) {
 		var normal =
-			axis.Normal . IsParallel ( UnitY, 0.000001 ) ?
+			axis.Normal . IsParallelTo ( UnitY, 0.000001 ) ?
 				UnitX :
 				UnitY;
 		Initialize (
@@ -50,10 +50,10 @@ public class CoordinateFrame
 		// Removes the normal component, so that xAxis lies in the plane. It is zero when arm2End
 		// is parallel to the normal, and normalizing then has no valid direction.
 		xAxis = arm2End - normal * ( normal * arm2End );
-		xAxis = xAxis . Normalize();
+		xAxis = xAxis . Normalized();
 
 		yAxis = normal . Cross ( xAxis );
-		yAxis = yAxis . Normalize();
+		yAxis = yAxis . Normalized();
 
 		if ( yAxis * direction < 0 )
 			yAxis = yAxis * ( -1.0 );
@@ -73,7 +73,7 @@ public class CoordinateFrame
 	public Vector3 Offset {
 		get {
 			return
-				ToWorld ( Point2D.Origin() ); }}
+				ToWorld ( Point2D.Zero() ); }}
 
 
 	public Plane ReferencePlane {
@@ -104,8 +104,8 @@ public class CoordinateFrame
 	) {
 		var cp = offset . Unproject ( position );
 		return
-			xAxis * cp . GetCoordinate ( 0 ) +
-			yAxis * cp . GetCoordinate ( 1 ) +
+			xAxis * cp [ 0 ] +
+			yAxis * cp [ 1 ] +
 			origin; }
 
 
@@ -118,19 +118,19 @@ public class CoordinateFrame
 		origin = axis.Normal * axis.Distance;
 
 		xAxis = arm2End - normal * ( normal * arm2End );
-		xAxis = xAxis . Normalize();
+		xAxis = xAxis . Normalized();
 
 		yAxis = normal . Cross ( xAxis );
-		yAxis = yAxis . Normalize();
+		yAxis = yAxis . Normalized();
 
 		var temp = new Point2D ( arm1End * xAxis, arm1End * yAxis );
 		offset = new Translation2D(-temp); }
 
-	static readonly s4co.Vector3 UnitX = new s4co.Vector3 ( 1, 0, 0 );
-	static readonly s4co.Vector3 UnitY = new s4co.Vector3 ( 0, 1, 0 );
+	static readonly Vector3 UnitX = new Vector3 ( 1, 0, 0 );
+	static readonly Vector3 UnitY = new Vector3 ( 0, 1, 0 );
 
 
-	s4co.Vector3 origin;
+	Vector3 origin;
 	Translation2D offset;
-	s4co.Vector3 xAxis;
-	s4co.Vector3 yAxis; }}
+	Vector3 xAxis;
+	Vector3 yAxis; }}

@@ -1,7 +1,7 @@
 #region Using
 
 using System;
-using s4co;
+using Core;
 
 #endregion
 
@@ -72,10 +72,10 @@ namespace Geometry
 		{
 			double x, y, z;
 
-			double qw = rotation.Matrix.kijp;
-			double qx = rotation.Matrix.kijp[0];
-			double qy = rotation.Matrix.kijp[1];
-			double qz = rotation.Matrix.kijp[2];
+			double qw = rotation.Matrix.Real;
+			double qx = rotation.Matrix.Imaginary[0];
+			double qy = rotation.Matrix.Imaginary[1];
+			double qz = rotation.Matrix.Imaginary[2];
 
 			double r11 = 1 - 2 * (qy * qy + qz * qz);
 			// Each matrix entry is clamped to [-1, 1] so that rounding cannot push Asin or Atan2

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using s4co;
+using Core;
 
 namespace Geometry
 {
@@ -113,7 +113,7 @@ namespace Geometry
                 if (!merges.ContainsKey(candidates[i]))
                     for (var j = i + 1; j < candidates.Count; j++)
                         if (!merges.ContainsKey(candidates[j]))
-                            if ((candidates[i].Position - candidates[j].Position).LengthSquared < limit)
+                            if ((candidates[i].Position - candidates[j].Position).SqrMagnitude < limit)
                                 merges.Add(candidates[j], candidates[i]);
 
             return merges;
@@ -410,7 +410,7 @@ namespace Geometry
         private Node GetOrCreateNode(Point2D point)
         {
             foreach (var existing in nodes)
-                if ((point - existing.Position).LengthSquared < toleranceSquared)
+                if ((point - existing.Position).SqrMagnitude < toleranceSquared)
                     return existing;
 
             var node = new Node(point, NextRandom);
@@ -521,7 +521,7 @@ namespace Geometry
 
             private double ComputeAngle(Point2D reference, Point2D direction)
             {
-                var angle = AngleExtensions.AngleTo(reference, direction).Radians;
+                var angle = AngleExtensions.AngleTo(reference, direction).Angle;
 
                 // Maps negative angles into [0, 2π) so turn sizes compare consistently.
                 if (angle < 0.0) angle += 6.283185307179586;

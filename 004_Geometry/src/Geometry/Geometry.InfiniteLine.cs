@@ -8,20 +8,20 @@ namespace Geometry
     /// </summary>
     public class InfiniteLine
     {
-        private readonly s4co.Point2D normal;
+        private readonly Point2D normal;
         private readonly double offset;
 
-        public InfiniteLine(s4co.Point2D first, s4co.Point2D second)
+        public InfiniteLine(Point2D first, Point2D second)
         {
-            s4co.Point2D delta = first - second;
+            Point2D delta = first - second;
             // Rotating the direction a quarter turn yields the normal; identical points give a
             // zero direction, which Normalize cannot make unit length.
-            s4co.Point2D perpendicular = new s4co.Point2D(-delta.Y, delta.X);
-            normal = perpendicular.Normalize();
+            Point2D perpendicular = new Point2D(-delta.Y, delta.X);
+            normal = perpendicular.Normalized();
             offset = normal * first;
         }
 
-        public s4co.Point2D Project(s4co.Point2D point)
+        public Point2D Project(Point2D point)
         {
             // Signed distance of the point from the line along the normal; subtracting normal
             // times it lands on the line.
@@ -29,7 +29,7 @@ namespace Geometry
             return point - normal * distance;
         }
 
-        public bool TryIntersect(InfiniteLine other, ref s4co.Point2D intersection)
+        public bool TryIntersect(InfiniteLine other, ref Point2D intersection)
         { //输出是交点 
             //输入是另一条线 
             double a1 = normal.X;
@@ -53,7 +53,7 @@ namespace Geometry
                 // Cramer's rule on a1*x + b1*y = c1 and a2*x + b2*y = c2.
                 var x = inverse * (c1 * b2 - c2 * b1);
                 var y = inverse * (c2 * a1 - c1 * a2);
-                intersection = new s4co.Point2D(x, y);
+                intersection = new Point2D(x, y);
                 return true;
             }
         }

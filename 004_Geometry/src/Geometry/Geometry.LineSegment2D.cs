@@ -7,21 +7,21 @@ namespace Geometry
     /// Holds exactly two points, start then end; the private constructor exists only so the
     /// registry factory can build an empty one before Load fills it.
     /// </summary>
-    public class LineSegment2D : s4lo.IPersistable, s4lo.ISaveable, s4lo.IBinaryPersistable, s4lo.IDescribable
+    public class LineSegment2D : IPersistable, ISaveable, IBinaryPersistable, IDescribable
     {
         // Fields
-        private s4co.Point2D[] points;
-        private readonly s4co.Identifier identity = new s4co.Identifier();
+        private Point2D[] points;
+        private readonly Identifier identity = new Identifier();
 
         // Constructors
         private LineSegment2D()
         {
-            this.points = new s4co.Point2D[2];
+            this.points = new Point2D[2];
         }
 
-        public LineSegment2D(s4co.Point2D start, s4co.Point2D end)
+        public LineSegment2D(Point2D start, Point2D end)
         {
-            this.points = new s4co.Point2D[2];
+            this.points = new Point2D[2];
             this.points[0] = start;
             this.points[1] = end;
         }
@@ -29,44 +29,45 @@ namespace Geometry
         public LineSegment2D(LineSegment2D other)
         {
             // Copies the array so the two segments never share point storage.
-            this.points = other.points.ToArray<s4co.Point2D>();
+            this.points = other.points.ToArray<Point2D>();
         }
 
         // Properties
-        public s4co.Point2D Start => points[0];
-        public s4co.Point2D End => points[1];
-        public s4co.Point2D Direction => (points[1] - points[0]);
+        public Point2D Start => points[0];
+        public Point2D End => points[1];
+        public Point2D Direction => (points[1] - points[0]);
 
-        public double Length => (points[0] - points[1]).Length();
+        public double Length => (points[0] - points[1]).Magnitude();
+        public double LengthSquared => (points[0] - points[1]).SqrMagnitude;
         /// <summary>
         /// Measured from end toward start, the opposite of Direction.
         /// </summary>
-        public double Angle => (points[0] - points[1]).Angle;
+        public double Angle => Point2D.Angle(new Point2D(1, 0), points[0] - points[1]);
 
-        public s4co.Identifier Identity => identity;
-        public string TypeName => Metadata.TypeNameKey;
-        public s4lo.SchemaVersion Descriptor => Metadata.TypeDescriptor;
+        public Identifier Id => identity;
+        public string Label => Metadata.TypeNameKey;
+        SchemaVersion ISaveable.Metadata => Metadata.TypeDescriptor;
 
         // Methods
-        public void Load(s4lo.DataWriter data, s4lo.PropertyName name, s4lo.IReadContext context)
+        public void Push(DataWriter data, PropertyName name, IReadContext context)
         {
-            s4lo.ListSerializer.Transfer(data, name + "Points", ref this.points);
+            ListSerializer.ReadVector2Array(data, name + "Points", out this.points);
         }
 
-        public void Save(s4lo.DataWriter writer, s4lo.PropertyName name, s4lo.DataReader reader)
+        public void Read(DataWriter writer, PropertyName name, DataReader reader)
         {
-            s4lo.ListSerializer.Transfer(writer, name + "Points", this.points);
+            ListSerializer.WriteVector2Array(writer, name + "Points", this.points);
         }
 
-        public double DistanceTo(s4co.Point2D point)
+        public double DistanceTo(Point2D point)
         {
             var line = new InfiniteLine(points[0], points[1]);
             var projected = line.Project(point);
             // Distance along the segment from Start; values from 0 to Length lie between the
             // endpoints, otherwise the nearer endpoint is the closest point.
             double parameter = ProjectParameter(projected);
-            if (parameter >= 0 && parameter <= Length) return (point - projected).Length();
-            else return Math.Min((point - points[0]).Length(), (point - points[1]).Length());
+            if (parameter >= 0 && parameter <= Length) return (point - projected).Magnitude();
+            else return Math.Min((point - points[0]).Magnitude(), (point - points[1]).Magnitude());
         }
 
         public LineSegment2D CenteredPortion(double fraction)
@@ -82,7 +83,7 @@ namespace Geometry
 
         //求两线段的交点，需保证交点在段内
         //若交点在线段所在的直线内则不能判断
-        public bool Intersect(LineSegment2D other, ref s4co.Point2D intersection)
+        public bool Intersect(LineSegment2D other, ref Point2D intersection)
         {
             InfiniteLine thisLine = new InfiniteLine(points[0], points[1]);
             InfiniteLine otherLine = new InfiniteLine(other.points[0], other.points[1]);
@@ -97,22 +98,22 @@ namespace Geometry
             return true;
         }
 
-        public double ProjectParameter(s4co.Point2D point)
+        public double ProjectParameter(Point2D point)
         {
             // Unit direction dotted with the offset from Start, so the result is in length units
             // rather than a 0..1 fraction.
-            var parameter = (points[1] - points[0]).Normalize() * (point - points[0]);
+            var parameter = (points[1] - points[0]).Normalized() * (point - points[0]);
             return parameter;
         }
 
-        private static s4lo.IPersistable Create()
+        private static IPersistable Create()
         {
             return new LineSegment2D();
         }
 
         internal static void RegisterType()
         {
-            s4lo.ObjectRegistry.Register(Metadata.TypeNameKey, Metadata.TypeDescriptor, new s4lo.ObjectFactory(Create));
+            ObjectRegistry.RegisterCreator(Metadata.TypeNameKey, Metadata.TypeDescriptor, new ObjectFactory(Create));
         }
 
         private static class Metadata
@@ -122,10 +123,10 @@ namespace Geometry
             public const string PointsKey = "Points";
 
             // Properties
-            public static s4lo.SchemaVersion TypeDescriptor => descriptor;
+            public static SchemaVersion TypeDescriptor => descriptor;
 
             // Fields
-            private static readonly s4lo.SchemaVersion descriptor = new s4lo.SchemaVersion(1, 0);
+            private static readonly SchemaVersion descriptor = new SchemaVersion(1, 0);
         }
     }
 }

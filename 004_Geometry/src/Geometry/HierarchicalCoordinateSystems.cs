@@ -3,8 +3,8 @@
 using System;
 using System.ComponentModel.Composition;
 using System.Linq;
-using s4co;
-using s4lo;
+using Core;
+using Persistence;
 
 #endregion
 
@@ -212,9 +212,9 @@ namespace Geometry
 		/// Must stay equal to Registration.TypeName, otherwise saved data names a type the registry
 		/// does not know.
 		/// </summary>
-		public string Name => "BRASATRA.Geometry.HierarchicalCoordinateSystems";
+		public string Label => "BRASATRA.Geometry.HierarchicalCoordinateSystems";
 
-		public SchemaVersion SchemaVersion
+		public SchemaVersion Metadata
 		{
 			get
 			{
@@ -222,16 +222,16 @@ namespace Geometry
 			}
 		}
 
-		public void ReadFrom(DataWriter data, PropertyName name, IReadContext context)
+		public void Push(DataWriter data, PropertyName name, IReadContext context)
 		{
 			// Loads into the existing list, so systems read this way are not subscribed to through
 			// AddSystem and their changes are not forwarded.
-			ObjectRegistry.jlku<ICoordinateNode>(systems, data, name + "Systems", context);
+			ObjectRegistry.LoadCollection<ICoordinateNode>(systems, data, name + "Systems", context);
 		}
 
-		public void WriteTo(DataWriter data, PropertyName name, DataReader context)
+		public void Read(DataWriter data, PropertyName name, DataReader context)
 		{
-			ObjectRegistry.jlku<ICoordinateNode>(systems, data, name + "Systems", context);
+			ObjectRegistry.SaveCollection<ICoordinateNode>(systems, data, name + "Systems", context);
 		}
 
 		private static IPersistable Create()
@@ -243,7 +243,7 @@ namespace Geometry
 		{
 			// Registers the parameterless factory so that loading can create an empty chain before
 			// reading its systems.
-			ObjectRegistry.jlku(Registration.TypeName, Registration.Version, new ObjectFactory(Create));
+			ObjectRegistry.RegisterCreator(Registration.TypeName, Registration.Version, new ObjectFactory(Create));
 		}
 
 		#endregion

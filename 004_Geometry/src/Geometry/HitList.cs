@@ -1,7 +1,7 @@
 #region Using
 
 using System.ComponentModel.Composition;
-using s4co;
+using Core;
 
 #endregion
 

@@ -12,6 +12,6 @@ namespace Geometry
 
         IMutableFrame ToMutable();
 
-        Matrix3 Matrix { get; }
+        Quaternion Matrix { get; }
     }
 }

@@ -1,7 +1,7 @@
 #region Using
 
 using System;
-using s4co;
+using Core;
 
 #endregion
 
@@ -39,7 +39,7 @@ namespace Geometry
 			// normalized.
 			this.basePoint = first;
 			// The direction runs from second to first, not first to second.
-			this.direction = (first - second).bsyl();
+			this.direction = (first - second).Normalized();
 		}
 
 		#endregion
@@ -73,16 +73,16 @@ namespace Geometry
 		/// <param name="other">The other line.</param>
 		/// <returns>The connecting segment, or nothing if the lines are
 		/// parallel.</returns>
-		public obir<LineSegment> IntersectLine(Line other)
+		public Optional<LineSegment> IntersectLine(Line other)
 		{
-			Vector3 cross = this.Direction.bsyl(other.Direction);
+			Vector3 cross = this.Direction.Cross(other.Direction);
 
 			// A near-zero cross product means the lines are parallel and no single shortest
 			// segment exists.
-			if (cross.yiyv < 1e-16)
-				return default(obhb<LineSegment>);
+			if (cross.SqrMagnitude < 1e-16)
+				return default(Optional<LineSegment>);
 
-			Vector3 normal = cross.bsyl();
+			Vector3 normal = cross.Normalized();
 			Plane plane = new Plane(this.basePoint, this.Direction, normal);
 			// The plane holds this line and the common normal, so the other line always crosses it
 			// when the lines are not parallel and Value cannot be null here.
@@ -91,7 +91,7 @@ namespace Geometry
 			// moves the point onto this line.
 			Vector3 offset = (other.basePoint * normal - this.basePoint * normal) * normal;
 
-			return new obhb<LineSegment>(new LineSegment(pointOnOther - offset, pointOnOther));
+			return new Optional<LineSegment>(new LineSegment(pointOnOther - offset, pointOnOther));
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace Geometry
 		/// to the plane.</returns>
 		public Vector3? IntersectPlane(Plane plane)
 		{
-			double denominator = plane.Distance * this.Direction;
+			double denominator = plane.Normal * this.Direction;
 
 			// A direction nearly parallel to the plane would make the division below blow up.
 			if (Math.Abs(denominator) < 1e-08)
@@ -122,7 +122,7 @@ namespace Geometry
 		/// <returns>The signed distance.</returns>
 		public double SignedDistanceTo(Vector3 point)
 		{
-			return (point - this.Project(point)).yiyw;
+			return (point - this.Project(point)).Magnitude;
 		}
 
 		/// <summary>
@@ -132,7 +132,7 @@ namespace Geometry
 		/// <returns>The distance.</returns>
 		public double DistanceTo(Vector3 point)
 		{
-			return (point - this.Project(point)).yiyv;
+			return (point - this.Project(point)).SqrMagnitude;
 		}
 
 		/// <summary>

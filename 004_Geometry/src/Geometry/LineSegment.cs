@@ -2,8 +2,8 @@
 
 using System;
 using System.Linq;
-using s4co;
-using s4lo;
+using Core;
+using Persistence;
 
 #endregion
 
@@ -185,14 +185,14 @@ namespace Geometry
 			set
 			{
 				// The change event is raised only when at least one component actually differs.
-				if ((this.start.yiyr != value.yiyr) ||
-					(this.start.yiys != value.yiys) ||
-					(this.start.yiyt != value.yiyt))
+				if ((this.start.X != value.X) ||
+					(this.start.Y != value.Y) ||
+					(this.start.Z != value.Z))
 				{
 					this.start = value;
 					// The new value is stored before subscribers are told, so handlers read the
 					// updated point.
-					Notifier.sqgm(this.changed);
+					Notifier.SafeInvoke(this.changed);
 				}
 			}
 		}
@@ -206,12 +206,12 @@ namespace Geometry
 
 			set
 			{
-				if ((this.end.yiyr != value.yiyr) ||
-					(this.end.yiys != value.yiys) ||
-					(this.end.yiyt != value.yiyt))
+				if ((this.end.X != value.X) ||
+					(this.end.Y != value.Y) ||
+					(this.end.Z != value.Z))
 				{
 					this.end = value;
-					Notifier.sqgm(this.changed);
+					Notifier.SafeInvoke(this.changed);
 				}
 			}
 		}
@@ -228,7 +228,7 @@ namespace Geometry
 		{
 			// Direction points from start to end, while the length is taken from end to start;
 			// only the magnitude matters here.
-			get { return (this.start - this.end).yiyw; }
+			get { return (this.start - this.end).Magnitude; }
 		}
 
 		/// <summary>
@@ -279,9 +279,9 @@ namespace Geometry
 			#endregion
 		}
 
-		public string Name { get { return Registration.TypeName; } }
+		public string Label { get { return Registration.TypeName; } }
 
-		public SchemaVersion SchemaVersion
+		public SchemaVersion Metadata
 		{
 			get
 			{
@@ -289,17 +289,17 @@ namespace Geometry
 			}
 		}
 
-		public void ReadFrom(DataWriter data, PropertyName name, IReadContext context)
+		public void Push(DataWriter data, PropertyName name, IReadContext context)
 		{
 			// Writes straight into the fields, so loading does not raise Changed.
-			ListSerializer.lusl(data, name + "StartPoint", ref this.start);
-			ListSerializer.lusl(data, name + "EndPoint", ref this.end);
+			ListSerializer.ReadVector3(data, name + "StartPoint", out this.start);
+			ListSerializer.ReadVector3(data, name + "EndPoint", out this.end);
 		}
 
-		public void WriteTo(DataWriter data, PropertyName name, DataReader context)
+		public void Read(DataWriter data, PropertyName name, DataReader context)
 		{
-			ListSerializer.lusl(data, name + "StartPoint", this.start);
-			ListSerializer.lusl(data, name + "EndPoint", this.end);
+			ListSerializer.WriteVector3(data, name + "StartPoint", this.start);
+			ListSerializer.WriteVector3(data, name + "EndPoint", this.end);
 		}
 
 		private static IPersistable Create()
@@ -309,7 +309,7 @@ namespace Geometry
 
 		internal static void RegisterType()
 		{
-			ObjectRegistry.jlku(Registration.TypeName, Registration.Version, new ObjectFactory(Create));
+			ObjectRegistry.RegisterCreator(Registration.TypeName, Registration.Version, new ObjectFactory(Create));
 		}
 
 		#endregion

@@ -1,5 +1,5 @@
-using s4co;
-using s4lo;
+using Core;
+using Persistence;
 using System;
 
 
@@ -45,27 +45,27 @@ namespace Geometry
         public Identifier Id => _Id;
 
         /// <inheritdoc />
-        public string Name => OrientationMeta.TypeName;
+        public string Label => OrientationMeta.TypeName;
 
         /// <inheritdoc />
-        public SchemaVersion Descriptor => OrientationMeta.Descriptor;
+        public SchemaVersion Metadata => OrientationMeta.Descriptor;
 
         /// <inheritdoc />
-        public void ReadFrom(DataWriter reader, PropertyName name, IReadContext context)
+        public void Push(DataWriter reader, PropertyName name, IReadContext context)
         {
             // The handler is detached before the rotation is replaced, so the old rotation no
             // longer raises Updated here.
             _Rotation.Modified -= RotationChanged;
-            _Rotation = (Rotation)ObjectRegistry.Read(reader, name + "Orientation", context);
+            _Rotation = (Rotation)ObjectRegistry.LoadDictionary(reader, name + "Orientation", context);
             // The registry may return null, so the handler is attached only when a rotation was
             // read.
             if (_Rotation != null) _Rotation.Modified += RotationChanged;
         }
 
         /// <inheritdoc />
-        public void WriteTo(DataWriter writer, PropertyName name, DataReader context)
+        public void Read(DataWriter writer, PropertyName name, DataReader context)
         {
-            ObjectRegistry.Write(_Rotation, writer, name + "Orientation", context);
+            ObjectRegistry.SaveObject(_Rotation, writer, name + "Orientation", context);
         }
 
         private static IPersistable Load()
@@ -75,7 +75,7 @@ namespace Geometry
 
         internal static void RegisterType()
         {
-            ObjectRegistry.Register(OrientationMeta.TypeName, OrientationMeta.Descriptor, Load);
+            ObjectRegistry.RegisterCreator(OrientationMeta.TypeName, OrientationMeta.Descriptor, Load);
         }
 
         /// <inheritdoc />

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Numerics;
-using s4co;
+using Core;
 
 
 
@@ -15,10 +15,10 @@ namespace Geometry
 ///
 public class Orientation2D :
 	IPointMapper,
-	s4lo.IPersistable,
-	s4lo.ISaveable,
-	s4lo.IBinaryPersistable,
-	s4lo.IDescribable
+	IPersistable,
+	ISaveable,
+	IBinaryPersistable,
+	IDescribable
 {
 	/// <summary>
 	/// A pose that holds only a rotation. Its rotation field is readonly, so the same instance is
@@ -35,7 +35,7 @@ public class Orientation2D :
 	///
 	///<returns>The position in the child space.</returns>
 	///
-	public s4co.Point2D MapForward ( s4co.Point2D vector )
+	public Point2D MapForward ( Point2D vector )
 	{
 		return rotation . Unproject(vector); }
 
@@ -49,7 +49,7 @@ public class Orientation2D :
 	///
 	///<returns>The position in the parent space.</returns>
 	///
-	public s4co.Point2D MapBackward ( s4co.Point2D vector )
+	public Point2D MapBackward ( Point2D vector )
 	{
 		return rotation . Project(vector); }
 
@@ -77,53 +77,53 @@ public class Orientation2D :
 	///<inheritdoc/>
 	public event System.Action Remapped { add { System.Action handler = this . remapped; System.Action handler2; do { handler2 = handler; System.Action handler3 = (System.Action) System.Delegate . Combine ( handler2, value ); handler = System . Threading . Interlocked.CompareExchange < System.Action > ( ref this . remapped, handler3, handler2 ); } while ( handler != handler2 ); } remove { System.Action handler = this.remapped; System.Action handler2; do { handler2 = handler; System.Action handler3 = (System.Action) System.Delegate.Remove ( handler2, value ); handler = System.Threading.Interlocked.CompareExchange<System.Action> ( ref this.remapped, handler3, handler2 ); } while ( handler != handler2 ); }}
 
-	public s4co.Identifier Id =>
+	public Identifier Id =>
 		id;
 
 
 
-	public string TypeName =>
+	public string Label =>
 		"BRASATRA.Geometry.Orientation2D";
 
-	public s4lo.SchemaVersion TypeDescriptor =>
+	public SchemaVersion Metadata =>
 		OrientationRegistration.Descriptor;
 
 
 
 	private readonly Rotation2D rotation;
 	private System.Action remapped = null;
-	private readonly s4co.Identifier id = new s4co.Identifier();
+	private readonly Identifier id = new Identifier();
 
-	public void Load (
-		s4lo.DataWriter loadSave,
-		s4lo.PropertyName localDataItemLabel,
-		s4lo.IReadContext sequenceStack
+	public void Push (
+		DataWriter loadSave,
+		PropertyName localDataItemLabel,
+		IReadContext sequenceStack
 	) {
 		// Load goes through SetRotation, so the loaded rotation is multiplied onto the current
 		// one. It equals the stored value only when the current one is the identity, as it is
 		// after Create.
-		var orientation = (Rotation2D) (object) s4lo.ObjectRegistry.Load (loadSave, localDataItemLabel + "Rotation", sequenceStack);
+		var orientation = (Rotation2D) (object) ObjectRegistry.LoadDictionary (loadSave, localDataItemLabel + "Rotation", sequenceStack);
 		SetRotation(orientation); }
 
-	public void Save (
-		s4lo.DataWriter loadSave,
-		s4lo.PropertyName localDataItemLabel,
-		s4lo.DataReader sequenceStack
+	public void Read (
+		DataWriter loadSave,
+		PropertyName localDataItemLabel,
+		DataReader sequenceStack
 	) {
 		// Save writes the fields directly under the "Rotation" suffix, while Load reads through
 		// ObjectRegistry. The two formats must stay compatible.
-		rotation . Save ( loadSave, localDataItemLabel + "Rotation", sequenceStack ); }
+		ObjectRegistry.SaveObject ( rotation, loadSave, localDataItemLabel + "Rotation", sequenceStack ); }
 
 
 
-	static s4lo.IPersistable Create (
+	static IPersistable Create (
 	) {
 		return new Orientation2D();
 	}
 
 	static internal void RegisterType (
 	) {
-		s4lo.ObjectRegistry.Register ( "BRASATRA.Geometry.Orientation2D", OrientationRegistration.Descriptor, Create ); }
+		ObjectRegistry.RegisterCreator ( "BRASATRA.Geometry.Orientation2D", OrientationRegistration.Descriptor, Create ); }
 
 
 	static class OrientationRegistration
@@ -131,5 +131,5 @@ public class Orientation2D :
 		public const string TypeName = "BRASATRA.Geometry.Orientation2D";
 		public const string RotationName = "Rotation";
 
-		static readonly s4lo.SchemaVersion descriptor = new s4lo.SchemaVersion ( 1, 0 );
-		public static s4lo.SchemaVersion Descriptor => descriptor; }}}
+		static readonly SchemaVersion descriptor = new SchemaVersion ( 1, 0 );
+		public static SchemaVersion Descriptor => descriptor; }}}

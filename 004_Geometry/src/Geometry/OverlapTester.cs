@@ -23,7 +23,7 @@ namespace Geometry
             {
                 // All eight box corners are projected on each axis.
                 var spanBB = ProjectOntoAxis(CornersOfBoundingBox(aabb), axis);
-                var spanTri = ProjectOntoAxis(triangle.Points, axis);
+                var spanTri = ProjectOntoAxis(triangle.Vertices, axis);
 
                 if (!spanBB.Overlaps(spanTri))
                 {
@@ -65,13 +65,13 @@ namespace Geometry
 
             for (int i = 0; i < 3; ++i)
             {
-                var edge = triangle.Points[i] - triangle.Points[(i + 1) % 3];
+                var edge = triangle.Vertices[i] - triangle.Vertices[(i + 1) % 3];
 
                 for (int j = 0; j < 3; ++j)
                 {
                     // An edge parallel to a box axis gives the zero vector. Every projection onto
                     // it is 0, so that axis always overlaps and never separates.
-                    yield return edge.CrossProduct(axesToCheck[j]);
+                    yield return edge.Cross(axesToCheck[j]);
                 }
             }
         }
@@ -104,7 +104,7 @@ namespace Geometry
 
             foreach (var p in points)
             {
-                var currentProjection= p.DotProduct(axis);
+                var currentProjection= p.Dot(axis);
 
                 min = Math.Min(currentProjection, min);
                 max = Math.Max(currentProjection, max);

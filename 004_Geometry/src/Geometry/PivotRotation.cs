@@ -48,12 +48,12 @@ namespace Geometry
             // Rotates the object about the pivot: take the vector from pivot to object, rotate it,
             // and add it back to the pivot. Example: with pivot (1,0) and object (2,0), if the
             // rotation maps (1,0) to (0,1), the object ends at (1,1).
-            var position = rotationPosition.Value.Value;
-            var pointingVectorToChange = toChange.Forward2.Value - position;
+            var position = rotationPosition.Value.Translation2;
+            var pointingVectorToChange = toChange.Forward2.Translation2 - position;
             var pointingVectorTransformed = rotation.MapForward(pointingVectorToChange);
             var positionTransformed = position + pointingVectorTransformed;
 
-            toChange.Forward2.Value = positionTransformed;
+            toChange.Forward2.Translation2 = positionTransformed;
             // The orientation is set to the given rotation itself, not composed with the object's
             // previous one.
             toChange.Inverse.CopyFrom(rotation);

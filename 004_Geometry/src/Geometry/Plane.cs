@@ -1,5 +1,5 @@
-using s4co;
-using s4lo;
+using Core;
+using Persistence;
 using System;
 
 
@@ -65,7 +65,7 @@ namespace Geometry
             var otherNormal = vector.Cross(otherVector);
             // The threshold scales with the squared span lengths, so the collinearity test does
             // not depend on the units of the input.
-            if (otherNormal.SquaredLength < (vector.SquaredLength + otherVector.SquaredLength) * epsilon) throw new Exception("The two span vectors must not be null or collinear.");
+            if (otherNormal.SqrMagnitude < (vector.SqrMagnitude + otherVector.SqrMagnitude) * epsilon) throw new Exception("The two span vectors must not be null or collinear.");
 
             SetFromPointAndNormal(point, otherNormal);
         }
@@ -89,12 +89,12 @@ namespace Geometry
 
             set
             {
-                if (value.Length == 0) throw new Exception("The normal vector must not be zero.");
+                if (value.Magnitude == 0) throw new Exception("The normal vector must not be zero.");
 
                 var normalized = value.Normalized();
                 // A change smaller than double.Epsilon in squared length is ignored and the old
                 // normal stays.
-                if ((normalized - _Normal).SquaredLength >= double.Epsilon) _Normal = normalized;
+                if ((normalized - _Normal).SqrMagnitude >= double.Epsilon) _Normal = normalized;
             }
         }
 
@@ -128,36 +128,36 @@ namespace Geometry
         public double SignedDistance(Vector3 point)
         {
             // Uses the Hesse normal form, n·p − d, which assumes the normal has unit length.
-            return _Normal.ScalarProduct(point) - _DistanceFromOrigin;
+            return _Normal.Dot(point) - _DistanceFromOrigin;
         }
 
         /// <inheritdoc />
         public Identifier Id => _Id;
 
         /// <inheritdoc />
-        public string Name => PlaneMeta.TypeName;
+        public string Label => PlaneMeta.TypeName;
 
         /// <inheritdoc />
-        public SchemaVersion Descriptor => PlaneMeta.Descriptor;
+        public SchemaVersion Metadata => PlaneMeta.Descriptor;
 
         /// <summary>
         /// Load function for the xml. Should not be used by the user
         /// </summary>
-        public void ReadFrom(DataWriter reader, PropertyName name, IReadContext context)
+        public void Push(DataWriter reader, PropertyName name, IReadContext context)
         {
-            ListSerializer.Read(reader, name + "NormalVector", ref _Normal);
+            ListSerializer.ReadVector3(reader, name + "NormalVector", out _Normal);
             // When the value is missing it defaults to 0, and the normal keeps its previous value
             // unless one is read.
-            reader.Read(name + "DistanceFromOrigin", out _DistanceFromOrigin, 0d);
+            reader.ExchangePrimitive(name + "DistanceFromOrigin", out _DistanceFromOrigin, 0d);
         }
 
         /// <summary>
         /// Store function for the Xml. Should not be used by the user
         /// </summary>
-        public void WriteTo(DataWriter writer, PropertyName name, DataReader context)
+        public void Read(DataWriter writer, PropertyName name, DataReader context)
         {
-            ListSerializer.Write(writer, name + "NormalVector", _Normal);
-            writer.Write(name + "DistanceFromOrigin", _DistanceFromOrigin);
+            ListSerializer.WriteVector3(writer, name + "NormalVector", _Normal);
+            writer.WriteValue(name + "DistanceFromOrigin", _DistanceFromOrigin);
         }
 
         private static IPersistable LoadPlane()
@@ -167,7 +167,7 @@ namespace Geometry
 
         internal static void RegisterType()
         {
-            ObjectRegistry.Register(PlaneMeta.TypeName, PlaneMeta.Descriptor, LoadPlane);
+            ObjectRegistry.RegisterCreator(PlaneMeta.TypeName, PlaneMeta.Descriptor, LoadPlane);
         }
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace Geometry
         /// </summary>
         public Vector3 Project(Vector3 vector)
         {
-            double distanceInNormalDirection = vector.ScalarProduct(_Normal);
+            double distanceInNormalDirection = vector.Dot(_Normal);
 
             // This moves the point along the normal by d − n·p; for normal (0,0,1), d=2 and point
             // (1,1,5) it moves by −3 to (1,1,2).
@@ -188,11 +188,11 @@ namespace Geometry
         /// Intersects this plane with another plane.
         /// </summary>
         /// <returns>An empty result if the planes are parallel, the line of intersection otherwise.</returns>
-        public IResult<Line> IntersectPlane(Plane plane)
+        public Optional<Line> IntersectPlane(Plane plane)
         {
             var intersectionDirectionVector = Normal.Cross(plane.Normal);
             // Nearly parallel normals produce an empty result instead of an unstable line.
-            if (intersectionDirectionVector.SquaredLength < epsilon) return default(Result<Line>);
+            if (intersectionDirectionVector.SqrMagnitude < epsilon) return default(Optional<Line>);
 
             // Calculate a point that lies on both planes
             var footPoint = _DistanceFromOrigin * _Normal;
@@ -201,20 +201,20 @@ namespace Geometry
             // both.
             var lpp = new Line(footPoint, footPoint + intersectionDirectionVector.Cross(Normal)).IntersectPlane(plane).Value;
 
-            return new Result<Line>(new Line(lpp, lpp + intersectionDirectionVector));
+            return new Optional<Line>(new Line(lpp, lpp + intersectionDirectionVector));
         }
 
         private void SetFromPointAndNormal(Vector3 point, Vector3 normal)
         {
-            if (normal.SquaredLength == 0) throw new ArgumentException("Normal vector must not be null.");
+            if (normal.SqrMagnitude == 0) throw new ArgumentException("Normal vector must not be null.");
 
             // The normal is flipped so the point lies on its positive side, which keeps the
             // distance non-negative. A point at the origin takes the negated normal and a distance
             // of 0.
-            if (point.ScalarProduct(normal) > 0) _Normal = normal.Normalized();
+            if (point.Dot(normal) > 0) _Normal = normal.Normalized();
             else _Normal = -normal.Normalized();
 
-            _DistanceFromOrigin = _Normal.ScalarProduct(point);
+            _DistanceFromOrigin = _Normal.Dot(point);
         }
 
         private static class PlaneMeta

@@ -2,7 +2,7 @@
 
 using System.ComponentModel.Composition;
 using System.Linq;
-using s4co;
+using Core;
 
 #endregion
 
@@ -51,7 +51,7 @@ namespace Geometry
 			if (this.IsOpposite(directionXLine, line1))
 				directionZ = -directionZ;
 
-			return new CoordinateFrame(line1, Vector3.bsyl(), directionY, directionZ);
+			return new CoordinateFrame(line1, Vector3.Zero(), directionY, directionZ);
 		}
 
 		/// <summary>
@@ -66,7 +66,7 @@ namespace Geometry
 			// An empty sequence divides zero by zero here and yields NaN.
 			double average = points.Sum(point => plane.SignedDistance(point)) / points.Count();
 
-			Vector3 direction = plane.Distance;
+			Vector3 direction = plane.Normal;
 
 			// The normal is flipped so that the plane distance is never negative. For example, an
 			// average of -2 along n becomes 2 along -n.
@@ -90,9 +90,9 @@ namespace Geometry
 
 			// A plane normal parallel to the z axis makes this product zero and the side direction
 			// undefined.
-			normal = normal.bsyl(plane.Distance);
+			normal = normal.Cross(plane.Normal);
 
-			return normal.bsyl();
+			return normal.Normalized();
 		}
 
 		/// <summary>
@@ -103,7 +103,7 @@ namespace Geometry
 		/// <param name="plane">The plane.</param>
 		private Vector3 GetThirdDirection(Vector3 directionY, Plane plane)
 		{
-			return plane.Distance.bsyl(directionY);
+			return plane.Normal.Cross(directionY);
 		}
 
 		/// <summary>
@@ -114,7 +114,7 @@ namespace Geometry
 		/// <param name="second">The second plane.</param>
 		private bool IsOpposite(Plane first, Plane second)
 		{
-			return first.Distance.bsyl(second.Distance) < 0;
+			return first.Normal.Dot(second.Normal) < 0;
 		}
 
 		/// <summary>
@@ -134,14 +134,14 @@ namespace Geometry
 		/// <returns>The face normal.</returns>
 		private Vector3 GetFaceNormal(Vector3[] points)
 		{
-			Vector3 result = Vector3.bsyl();
+			Vector3 result = Vector3.Zero();
 
 			// The sum of cross products of neighbouring points, closed by the last-to-first pair
 			// below, is twice the area-weighted normal of the polygon.
 			for (int i = 0; i < points.Length - 1; i++)
-				result += points[i].bsyl(points[i + 1]);
+				result += points[i].Cross(points[i + 1]);
 
-			result += points[points.Length - 1].bsyl(points.First());
+			result += points[points.Length - 1].Cross(points.First());
 
 			return result;
 		}
@@ -164,19 +164,19 @@ namespace Geometry
 				Vector3 b = new Vector3(0, 1, 1);
 
 				Vector3 edge1 = points[0] - points[1];
-				Vector3 normal1 = edge1.bsyl(a);
-				Vector3 normal2 = edge1.bsyl(b);
+				Vector3 normal1 = edge1.Cross(a);
+				Vector3 normal2 = edge1.Cross(b);
 
-				if (normal1.yiyv > normal2.yiyv)
-					return normal1.bsyl();
-				return normal2.bsyl();
+				if (normal1.SqrMagnitude > normal2.SqrMagnitude)
+					return normal1.Normalized();
+				return normal2.Normalized();
 			}
 
 			Vector3 result = this.GetFaceNormal(points);
 
 			// A zero normal means the points are collinear or cancel out, so the last point is
 			// dropped and the search repeats.
-			if (result.yiyv > 0)
+			if (result.SqrMagnitude > 0)
 				return result;
 
 			// Each call removes one point; for a single point the face normal is the zero vector,

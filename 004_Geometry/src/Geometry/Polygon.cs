@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using s4co;
-using s4lo;
+using Core;
+using Persistence;
 
 namespace Geometry
 {
@@ -49,18 +49,18 @@ namespace Geometry
         /// <summary>
         /// Must match the key passed to the registry so saved data resolves back to this type.
         /// </summary>
-        public string TypeName => "BRASATRA.Geometry.Polygon";
+        public string Label => "BRASATRA.Geometry.Polygon";
 
-        public SchemaVersion TypeDescriptor => PolygonConstants.Descriptor;
+        public SchemaVersion Metadata => PolygonConstants.Descriptor;
 
-        public void SavePoints(DataWriter writer, PropertyName prefix, IReadContext context)
+        public void Push(DataWriter writer, PropertyName prefix, IReadContext context)
         {
-            ListSerializer.WriteList(writer, prefix + "Points", points);
+            ListSerializer.ReadQuaternionList(writer, prefix + "Points", points);
         }
 
-        public void LoadPoints(DataWriter writer, PropertyName prefix, DataReader reader)
+        public void Read(DataWriter writer, PropertyName prefix, DataReader reader)
         {
-            ListSerializer.ReadList(writer, prefix + "Points", points);
+            ListSerializer.WriteQuaternionList(writer, prefix + "Points", points);
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Geometry
 
         internal static void RegisterType()
         {
-            ObjectRegistry.Register("BRASATRA.Geometry.Polygon", PolygonConstants.Descriptor, Create);
+            ObjectRegistry.RegisterCreator("BRASATRA.Geometry.Polygon", PolygonConstants.Descriptor, Create);
         }
 
         private static class PolygonConstants

@@ -1,8 +1,8 @@
 #region Using
 
 using System;
-using s4co;
-using s4lo;
+using Core;
+using Persistence;
 
 #endregion
 
@@ -207,9 +207,9 @@ namespace Geometry
 		/// <summary>
 		/// Must match Registration.TypeName, which the registry uses to find the factory.
 		/// </summary>
-		public string Name { get { return "BRASATRA.Geometry.Position"; } }
+		public string Label { get { return "BRASATRA.Geometry.Position"; } }
 
-		public SchemaVersion SchemaVersion
+		public SchemaVersion Metadata
 		{
 			get
 			{
@@ -217,17 +217,17 @@ namespace Geometry
 			}
 		}
 
-		public void ReadFrom(DataWriter data, PropertyName name, IReadContext context)
+		public void Push(DataWriter data, PropertyName name, IReadContext context)
 		{
 			// Replaces the translation with the loaded one without subscribing to it, so later
 			// changes of the loaded value do not raise Updated.
-			this.translation = (Translation) ObjectRegistry.jlku(data, name + "Position", context);
+			this.translation = (Translation) ObjectRegistry.LoadDictionary(data, name + "Position", context);
 		}
 
-		public void WriteTo(DataWriter data, PropertyName name, DataReader context)
+		public void Read(DataWriter data, PropertyName name, DataReader context)
 		{
 			// Only the translation is saved; the identifier and subscribers are not.
-			ObjectRegistry.jlku((IDescribable) this.translation, data, name + "Position", context);
+			ObjectRegistry.SaveObject((IDescribable) this.translation, data, name + "Position", context);
 		}
 
 		private static IPersistable Create()
@@ -237,7 +237,7 @@ namespace Geometry
 
 		internal static void RegisterType()
 		{
-			ObjectRegistry.jlku(Registration.TypeName, Registration.Version, new ObjectFactory(Create));
+			ObjectRegistry.RegisterCreator(Registration.TypeName, Registration.Version, new ObjectFactory(Create));
 		}
 
 		#endregion

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using s4co;
+using Core;
 
 
 
@@ -14,10 +14,10 @@ namespace Geometry
 ///
 internal class Position2D:
 	IPointMapper,
-	s4lo.IPersistable,
-	s4lo.ISaveable,
-	s4lo.IBinaryPersistable,
-	s4lo.IDescribable
+	IPersistable,
+	ISaveable,
+	IBinaryPersistable,
+	IDescribable
 {
 	/// <summary>
 	/// Only this constructor subscribes to Refreshed. A Position2D built from a vector never raises
@@ -68,30 +68,30 @@ internal class Position2D:
 	/// Subtracts the offset to move from parent to child coordinates. With an offset of (2,3), the
 	/// point (5,5) becomes (3,2).
 	/// </summary>
-	public s4co.Point2D MapForward ( s4co.Point2D p ) {
+	public Point2D MapForward ( Point2D p ) {
 		translation . UntranslatePointInPlace ( ref p );
 		return p; }
 
 	/// <summary>
 	/// Adds the offset back, which is the inverse of MapForward.
 	/// </summary>
-	public s4co.Point2D MapBackward ( s4co.Point2D p ) {
+	public Point2D MapBackward ( Point2D p ) {
 		translation . TranslatePointInPlace ( ref p );
 		return p; }
 
 
 
-	public s4co.Identifier Id =>
+	public Identifier Id =>
 		id;
 
 
 
-	public string TypeName =>
+	public string Label =>
 		typeName;
 
 
 
-	public s4lo.SchemaVersion TypeDescriptor =>
+	public SchemaVersion Metadata =>
 		descriptor;
 
 
@@ -99,24 +99,24 @@ internal class Position2D:
 	readonly Translation2D translation;
 	System.Action remapped = null;
 	const string typeName = "BRASATRA.Geometry.Position2D";
-	static readonly s4lo.SchemaVersion descriptor = new s4lo.SchemaVersion ( 1, 0 );
-	readonly s4co.Identifier id = new s4co.Identifier();
+	static readonly SchemaVersion descriptor = new SchemaVersion ( 1, 0 );
+	readonly Identifier id = new Identifier();
 
 	/// <summary>
 	/// Position2D cannot be loaded or saved through the persistence interfaces. Both calls always
 	/// throw.
 	/// </summary>
-	public void Load (
-		s4lo.DataWriter loadSave,
-		s4lo.PropertyName localDataItemLabel,
-		s4lo.IReadContext sequenceStack
+	public void Push (
+		DataWriter loadSave,
+		PropertyName localDataItemLabel,
+		IReadContext sequenceStack
 	) {
 		throw new System.NotSupportedException(); }
 
-	public void Save (
-		s4lo.DataWriter loadSave,
-		s4lo.PropertyName localDataItemLabel,
-		s4lo.DataReader sequenceStack
+	public void Read (
+		DataWriter loadSave,
+		PropertyName localDataItemLabel,
+		DataReader sequenceStack
 	) {
 		throw new System.NotSupportedException (); }
 

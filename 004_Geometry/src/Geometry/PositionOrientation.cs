@@ -1,8 +1,8 @@
 #region Using
 
 using System;
-using s4co;
-using s4lo;
+using Core;
+using Persistence;
 
 #endregion
 
@@ -184,7 +184,7 @@ namespace Geometry
 		private void OnPartModified()
 		{
 			// Unlike Position, this raises through the shared notifier.
-			Notifier.sqgm(this.updated);
+			Notifier.SafeInvoke(this.updated);
 		}
 
 		#endregion
@@ -266,9 +266,9 @@ namespace Geometry
 			#endregion
 		}
 
-		public string Name { get { return "BRASATRA.Geometry.PositionOrientation"; } }
+		public string Label { get { return "BRASATRA.Geometry.PositionOrientation"; } }
 
-		public SchemaVersion SchemaVersion
+		public SchemaVersion Metadata
 		{
 			get
 			{
@@ -276,19 +276,19 @@ namespace Geometry
 			}
 		}
 
-		public void ReadFrom(DataWriter data, PropertyName name, IReadContext context)
+		public void Push(DataWriter data, PropertyName name, IReadContext context)
 		{
 			// Loading replaces both parts without subscribing to the new objects, so their later
 			// changes do not raise Updated.
-			this.Forward2 = (Translation) ObjectRegistry.jlku(data, name + "Translation", context);
-			this.Inverse = (Rotation) ObjectRegistry.jlku(data, name + "Rotation", context);
+			this.Forward2 = (Translation) ObjectRegistry.LoadDictionary(data, name + "Translation", context);
+			this.Inverse = (Rotation) ObjectRegistry.LoadDictionary(data, name + "Rotation", context);
 		}
 
-		public void WriteTo(DataWriter data, PropertyName name, DataReader context)
+		public void Read(DataWriter data, PropertyName name, DataReader context)
 		{
 			// Translation is written before rotation; ReadFrom reads the same keys by name.
-			ObjectRegistry.jlku((IDescribable) this.Forward2, data, name + "Translation", context);
-			ObjectRegistry.jlku((IDescribable) this.Inverse, data, name + "Rotation", context);
+			ObjectRegistry.SaveObject((IDescribable) this.Forward2, data, name + "Translation", context);
+			ObjectRegistry.SaveObject((IDescribable) this.Inverse, data, name + "Rotation", context);
 		}
 
 		private static IPersistable Create()
@@ -298,7 +298,7 @@ namespace Geometry
 
 		internal static void RegisterType()
 		{
-			ObjectRegistry.jlku(Registration.TypeName, Registration.Version, new ObjectFactory(Create));
+			ObjectRegistry.RegisterCreator(Registration.TypeName, Registration.Version, new ObjectFactory(Create));
 		}
 
 		#endregion

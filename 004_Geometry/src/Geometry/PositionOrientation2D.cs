@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using s4co;
+using Core;
 
 
 
@@ -11,10 +11,10 @@ namespace Geometry
 /// </summary>
 public class PositionOrientation2D :
 	IPointMapper,
-	s4lo.IPersistable,
-	s4lo.ISaveable,
-	s4lo.IBinaryPersistable,
-	s4lo.IDescribable
+	IPersistable,
+	ISaveable,
+	IBinaryPersistable,
+	IDescribable
 {
 	public PositionOrientation2D (
 	) {
@@ -46,8 +46,8 @@ public class PositionOrientation2D :
 	/// Removes the translation first and then the inverse rotation. This is the exact reverse of
 	/// MapBackward, so a round trip returns the input point.
 	/// </summary>
-	public s4co.Point2D MapForward (
-		s4co.Point2D vector
+	public Point2D MapForward (
+		Point2D vector
 	) {
 		vector = translation . Unproject (vector);
 		return rotation . Unproject (vector);
@@ -57,8 +57,8 @@ public class PositionOrientation2D :
 	/// Rotates first and then translates. For example, with a quarter turn and offset (5,0), the
 	/// point (1,0) becomes (0,1) and then (5,1).
 	/// </summary>
-	public s4co.Point2D MapBackward (
-		s4co.Point2D vector
+	public Point2D MapBackward (
+		Point2D vector
 	) {
 		vector = rotation . Project (vector);
 		return translation . Project (vector);
@@ -165,17 +165,17 @@ public class PositionOrientation2D :
 				 handler3, local2 ); }
 			while ( local != local2 ); }}
 
-	public s4co.Identifier Id =>
+	public Identifier Id =>
 		id;
 
 
 
-	public string TypeName =>
+	public string Label =>
 		"BRASATRA.Geometry.PositionOrientation2D";
 
 
 
-	public s4lo.SchemaVersion TypeDescriptor =>
+	public SchemaVersion Metadata =>
 		PositionOrientationRegistration.Descriptor;
 
 
@@ -183,33 +183,33 @@ public class PositionOrientation2D :
 	private Translation2D translation;
 	private Rotation2D rotation;
 	private System.Action remapped = null;
-	private readonly s4co.Identifier id = new s4co.Identifier();
+	private readonly Identifier id = new Identifier();
 
 	/// <summary>
 	/// The part fields are replaced with the loaded objects, which have no Refreshed subscription
 	/// from this pose.
 	/// </summary>
-	public void Load (
-		s4lo.DataWriter loadSave,
-		s4lo.PropertyName localDataItemLabel,
-		s4lo.IReadContext sequenceStack
+	public void Push (
+		DataWriter loadSave,
+		PropertyName localDataItemLabel,
+		IReadContext sequenceStack
 	) {
 		// The label suffixes must match those used in Save, or loading will not find the stored
 		// parts.
-		translation = (Translation2D) (object) s4lo.ObjectRegistry.Load (loadSave, localDataItemLabel + "Translation2D", sequenceStack);
-		rotation = (Rotation2D) (object) s4lo.ObjectRegistry.Load (loadSave, localDataItemLabel + "Rotation2D", sequenceStack); }
+		translation = (Translation2D) (object) ObjectRegistry.LoadDictionary (loadSave, localDataItemLabel + "Translation2D", sequenceStack);
+		rotation = (Rotation2D) (object) ObjectRegistry.LoadDictionary (loadSave, localDataItemLabel + "Rotation2D", sequenceStack); }
 
-	public void Save (
-		s4lo.DataWriter loadSave,
-		s4lo.PropertyName localDataItemLabel,
-		s4lo.DataReader sequenceStack
+	public void Read (
+		DataWriter loadSave,
+		PropertyName localDataItemLabel,
+		DataReader sequenceStack
 	) {
-		s4lo.ObjectRegistry.Save ( translation, loadSave, localDataItemLabel + "Translation2D", sequenceStack );
-		s4lo.ObjectRegistry.Save ( rotation, loadSave, localDataItemLabel + "Rotation2D", sequenceStack ); }
+		ObjectRegistry.SaveObject ( translation, loadSave, localDataItemLabel + "Translation2D", sequenceStack );
+		ObjectRegistry.SaveObject ( rotation, loadSave, localDataItemLabel + "Rotation2D", sequenceStack ); }
 
 
 
-	static s4lo.IPersistable Create (
+	static IPersistable Create (
 	) {
 		return new PositionOrientation2D();
 	}
@@ -218,7 +218,7 @@ public class PositionOrientation2D :
 	) {
 		// The name and descriptor must stay equal to TypeName and TypeDescriptor so that saved
 		// data finds this factory.
-		s4lo.ObjectRegistry.Register ( "BRASATRA.Geometry.PositionOrientation2D", PositionOrientationRegistration.Descriptor, Create );
+		ObjectRegistry.RegisterCreator ( "BRASATRA.Geometry.PositionOrientation2D", PositionOrientationRegistration.Descriptor, Create );
 	}
 
 
@@ -228,5 +228,5 @@ public class PositionOrientation2D :
 		public const string TranslationName = "Translation2D";
 		public const string RotationName = "Rotation2D";
 
-		static readonly s4lo.SchemaVersion descriptor = new s4lo.SchemaVersion ( 1, 0 );
-		public static s4lo.SchemaVersion Descriptor => descriptor; }}}
+		static readonly SchemaVersion descriptor = new SchemaVersion ( 1, 0 );
+		public static SchemaVersion Descriptor => descriptor; }}}

@@ -70,11 +70,11 @@ namespace Geometry
         {
             // Only faces whose normal points along the ray (dot >= EPSILON) are tested. This also
             // keeps the divisor away from zero.
-            if (!(ray.Direction.DotProduct(normalvectors[i]) < EPSILON))
+            if (!(ray.Direction.Dot(normalvectors[i]) < EPSILON))
             {
                 // The ray parameter where the ray meets the plane. Example: origin (-5,0,0),
                 // direction (1,0,0), face MinX = 0 gives (0 - (-5)) / 1 = 5.
-                var lambda = (point[i] - ray.Origin.DotProduct(normalvectors[i])) / ray.Direction.DotProduct(normalvectors[i]);
+                var lambda = (point[i] - ray.Origin.Dot(normalvectors[i])) / ray.Direction.Dot(normalvectors[i]);
                 var intersection = ray.Origin + lambda * ray.Direction;
                 // The first face whose plane hit lies inside the box is returned. Negative lambdas
                 // are not excluded.
@@ -94,9 +94,9 @@ namespace Geometry
         {
             // Only faces whose normal opposes the ray (dot <= -EPSILON) are tested. Example: with
             // MaxX = 1 and the same ray, (-1 - 5) / -1 = 6.
-            if (!(ray.Direction.DotProduct(normalvectors[i]) > -EPSILON))
+            if (!(ray.Direction.Dot(normalvectors[i]) > -EPSILON))
             {
-                var lambda = (point[i] - ray.Origin.DotProduct(normalvectors[i])) / ray.Direction.DotProduct(normalvectors[i]);
+                var lambda = (point[i] - ray.Origin.Dot(normalvectors[i])) / ray.Direction.Dot(normalvectors[i]);
                 var intersection = ray.Origin + lambda * ray.Direction;
                 if (liesWithinBoundingBox(intersection))
                 {

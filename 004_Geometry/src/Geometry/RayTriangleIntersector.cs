@@ -1,8 +1,8 @@
 #region Using
 
 using System.ComponentModel.Composition;
-using s4co;
-using s4lo;
+using Core;
+using Persistence;
 
 #endregion
 
@@ -73,10 +73,10 @@ namespace Geometry
 			Vector3 edge2 = vertex3 - vertex1;
 			// The determinant is the triple product of direction and both edges, so it nears zero
 			// when the ray runs parallel to the triangle plane.
-			Vector3 pvec = direction.bsyl(edge2);
+			Vector3 pvec = direction.Cross(edge2);
 			double determinant;
 
-			determinant = edge1.bsyl(pvec);
+			determinant = edge1.Dot(pvec);
 
 			// Either sign of the determinant passes, so hits are found from both sides of the
 			// triangle.
@@ -86,21 +86,21 @@ namespace Geometry
 			double inv_det = 1.0 / determinant;
 
 			Vector3 original = startPoint - vertex1;
-			double u = inv_det * original.bsyl(pvec);
+			double u = inv_det * original.Dot(pvec);
 
 			// The first barycentric coordinate must lie in [0, 1] for the point to be inside the
 			// triangle.
 			if (u < 0 || u > 1)
 				return null;
 
-			Vector3 qvec = original.bsyl(edge1);
-			double v = inv_det * direction.bsyl(qvec);
+			Vector3 qvec = original.Cross(edge1);
+			double v = inv_det * direction.Dot(qvec);
 
 			// Together with u, the second coordinate must keep the point within the third edge.
 			if (v < 0 || u + v > 1)
 				return null;
 
-			double t = inv_det * edge2.bsyl(qvec);
+			double t = inv_det * edge2.Dot(qvec);
 
 			// Only hits in front of the origin count; t at or near zero is treated as no hit, and
 			// the direction need not be unit length.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using s4co;
+using Core;
 
 
 
@@ -15,17 +15,17 @@ namespace Geometry
 /// </summary>
 public class Rectangle :
 	IEdge,
-	s4lo.IPersistable,
-	s4lo.ISaveable,
-	s4lo.IBinaryPersistable,
-	s4lo.IDescribable {
+	IPersistable,
+	ISaveable,
+	IBinaryPersistable,
+	IDescribable {
 	private Rectangle () {}
 
 	public Rectangle ( IEdge rectangle ) {
 		start = rectangle . Start;
 		end = rectangle . End; }
 
-	public Rectangle ( s4co.Point2D lowerLeft, s4co.Point2D upperRight )
+	public Rectangle ( Point2D lowerLeft, Point2D upperRight )
 	{
 		start = lowerLeft;
 		end = upperRight; }
@@ -34,7 +34,7 @@ public class Rectangle :
 	/// The first point seeds both corners, so one point gives a rectangle with zero width and
 	/// height. First() throws on an empty sequence.
 	/// </summary>
-	public Rectangle ( System.Collections.Generic.IEnumerable<s4co.Point2D> points ) {
+	public Rectangle ( System.Collections.Generic.IEnumerable<Point2D> points ) {
 		start = points.First();
 		end = points.First();
 
@@ -46,9 +46,9 @@ public class Rectangle :
 	/// <summary>
 	/// Comparing X and Y separately avoids raising Changed when the same point is assigned again.
 	/// </summary>
-	public s4co.Point2D Start { get { return start; } set { if ( ( start.X != value.X ) || ( start.Y != value.Y ) ) { start = value; s4co.Notifier.Raise(changed); }}}
+	public Point2D Start { get { return start; } set { if ( ( start.X != value.X ) || ( start.Y != value.Y ) ) { start = value; Notifier.SafeInvoke(changed); }}}
 
-	public s4co.Point2D End { get { return end; } set { if ( ( end.X != value.X ) || ( end.Y != value.Y ) ) { end = value; s4co.Notifier.Raise(changed); }}}
+	public Point2D End { get { return end; } set { if ( ( end.X != value.X ) || ( end.Y != value.Y ) ) { end = value; Notifier.SafeInvoke(changed); }}}
 
 	public event System.Action Changed {
 		add {
@@ -61,7 +61,7 @@ public class Rectangle :
 	/// <summary>
 	/// Edges are inclusive, so a point on the border counts as touching.
 	/// </summary>
-	public bool Touches ( s4co.Point2D p ) {
+	public bool Touches ( Point2D p ) {
 		return
 			( p.X >= start.X ) && ( p.X <= end.X ) &&
 			( p.Y >= start.Y ) && ( p.Y <= end.Y ); }
@@ -83,25 +83,25 @@ public class Rectangle :
 
 
 
-	public s4co.Identifier Id =>
+	public Identifier Id =>
 		id;
 
 
 
-	public string TypeName =>
+	public string Label =>
 		"BRASATRA.Geometry.Rectangle";
 
 
 
-	public s4lo.SchemaVersion TypeDescriptor =>
+	public SchemaVersion Metadata =>
 		RectangleRegistration.Descriptor;
 
 
 
-	s4co.Point2D start;
-	s4co.Point2D end;
+	Point2D start;
+	Point2D end;
 	System.Action changed = null;
-	readonly s4co.Identifier id = new s4co.Identifier();
+	readonly Identifier id = new Identifier();
 
 	///<summary>
 	///<para>The width of this rectangle.</para>
@@ -158,12 +158,12 @@ public class Rectangle :
 	///
 	///<param name="upperRight">The new upper-right corner.</param>
 	///
-	public void Set (s4co.Point2D lowerLeft, s4co.Point2D upperRight) {
+	public void Set (Point2D lowerLeft, Point2D upperRight) {
 		// Changed is raised at most once, even when both corners change.
 		if ( ( start.X != lowerLeft.X ) || ( start.Y != lowerLeft.Y ) || ( end.X != upperRight.X ) || ( end.Y != upperRight.Y ) ) {
 			start = lowerLeft;
 			end = upperRight;
-			s4co.Notifier.Raise(changed); }}
+			Notifier.SafeInvoke(changed); }}
 
 	///<summary>
 	///<para>Set the corners of this rectangle to those of a box.</para>
@@ -180,11 +180,11 @@ public class Rectangle :
 	///
 	///<param name="vector">The point to add.</param>
 	///
-	public void Include ( s4co.Point2D vector ) {
+	public void Include ( Point2D vector ) {
 		// This assumes start is at most end on each axis. Including (5,-1) in the rectangle
 		// (0,0)-(2,2) gives (0,-1)-(5,2).
-		s4co.Point2D lowerleft = new Point2D ( System.Math.Min(start.X, vector.X), System.Math.Min(start.Y, vector.Y) );
-		s4co.Point2D upperRight = new Point2D ( System.Math.Max(vector.X, end.X), System.Math.Max(vector.Y, end.Y) );
+		Point2D lowerleft = new Point2D ( System.Math.Min(start.X, vector.X), System.Math.Min(start.Y, vector.Y) );
+		Point2D upperRight = new Point2D ( System.Math.Max(vector.X, end.X), System.Math.Max(vector.Y, end.Y) );
 		this.Set ( lowerleft, upperRight ); }
 
 	///<summary>
@@ -194,8 +194,8 @@ public class Rectangle :
 	///<param name="rectangle">The rectangle to add.</param>
 	///
 	public void Include (IEdge rectangle) {
-		s4co.Point2D lowerLeft = new Point2D ( System.Math.Min ( rectangle.Start.X, start.X ), System.Math.Min ( rectangle.Start.Y, start.Y ) );
-		s4co.Point2D upperRight = new Point2D ( System.Math.Max ( rectangle.End.X, end.X ), System.Math.Max ( rectangle.End.Y, end.Y ) );
+		Point2D lowerLeft = new Point2D ( System.Math.Min ( rectangle.Start.X, start.X ), System.Math.Min ( rectangle.Start.Y, start.Y ) );
+		Point2D upperRight = new Point2D ( System.Math.Max ( rectangle.End.X, end.X ), System.Math.Max ( rectangle.End.Y, end.Y ) );
 		this.Set ( lowerLeft, upperRight ); }
 
 	/// <summary>
@@ -211,27 +211,27 @@ public class Rectangle :
 
 
 
-	public void Load (
-		s4lo.DataWriter loadSave,
-		s4lo.PropertyName localDataItemLabel,
-		s4lo.IReadContext sequenceStack
+	public void Push (
+		DataWriter loadSave,
+		PropertyName localDataItemLabel,
+		IReadContext sequenceStack
 	) {
 		// Loading writes the fields through ref and does not raise Changed.
-		s4lo.ListSerializer.Load ( loadSave, localDataItemLabel + "LowerLeft", ref start );
-		s4lo.ListSerializer.Load ( loadSave, localDataItemLabel + "UpperRight", ref end ); }
+		ListSerializer.ReadVector2 ( loadSave, localDataItemLabel + "LowerLeft", out start );
+		ListSerializer.ReadVector2 ( loadSave, localDataItemLabel + "UpperRight", out end ); }
 
-	public void Save (
-		s4lo.DataWriter loadSave,
-		s4lo.PropertyName localDataItemLabel,
-		s4lo.DataReader sequenceStack
+	public void Read (
+		DataWriter loadSave,
+		PropertyName localDataItemLabel,
+		DataReader sequenceStack
 	) {
 		// The keys must match the ones Load reads: LowerLeft, then UpperRight.
-		s4lo.ListSerializer.Save ( loadSave, localDataItemLabel + "LowerLeft", start );
-		s4lo.ListSerializer.Save ( loadSave, localDataItemLabel + "UpperRight", end ); }
+		ListSerializer.WriteVector2 ( loadSave, localDataItemLabel + "LowerLeft", start );
+		ListSerializer.WriteVector2 ( loadSave, localDataItemLabel + "UpperRight", end ); }
 
 
 
-	static s4lo.IPersistable Create (
+	static IPersistable Create (
 	) {
 		// A factory used by the registry. The corners are left at their defaults until Load fills
 		// them.
@@ -240,7 +240,7 @@ public class Rectangle :
 
 	static internal void RegisterType (
 	) {
-		s4lo.ObjectRegistry.Register ( "BRASATRA.Geometry.Rectangle", RectangleRegistration.Descriptor, Create ); }
+		ObjectRegistry.RegisterCreator ( "BRASATRA.Geometry.Rectangle", RectangleRegistration.Descriptor, Create ); }
 
 
 	static class RectangleRegistration
@@ -249,5 +249,5 @@ public class Rectangle :
 		public const string LowerLeftName = "LowerLeft";
 		public const string UpperRightName = "UpperRight";
 
-		static readonly s4lo.SchemaVersion descriptor = new s4lo.SchemaVersion ( 1, 0 );
-		public static s4lo.SchemaVersion Descriptor => descriptor; }}}
+		static readonly SchemaVersion descriptor = new SchemaVersion ( 1, 0 );
+		public static SchemaVersion Descriptor => descriptor; }}}

@@ -1,5 +1,5 @@
-using s4co;
-using s4lo;
+using Core;
+using Persistence;
 using System;
 using System.Linq;
 
@@ -21,7 +21,7 @@ namespace Geometry
         /// </summary>
         public Rotation()
         {
-            _Rotation = Quaternion.GetIdentityQuaternion();
+            _Rotation = Quaternion.One();
             _Axis = new Vector3(1,0,0);
         }
 
@@ -33,7 +33,7 @@ namespace Geometry
             // The quaternion is normalized before it is stored, but the axis is taken from the
             // imaginary part of the original.
             _Rotation = quaternion.Normalized();
-            _Axis = quaternion.ImaginaryPart;
+            _Axis = quaternion.Imaginary;
             _Axis = _Axis.Normalized();
         }
 
@@ -73,7 +73,7 @@ namespace Geometry
                 // The angle is read from the old quaternion before that quaternion is replaced.
                 var quaternion = GetRotationQuaternion(_Axis, Angle);
                 _Rotation = quaternion.Normalized();
-                Notifier.Raise(Modified);
+                Notifier.SafeInvoke(Modified);
             }
         }
 
@@ -84,7 +84,7 @@ namespace Geometry
         {
             // Assumes a unit quaternion. The real part is cos(θ/2), so a value of 0 gives an angle
             // of π.
-            get => 2 * Math.Acos(_Rotation.RealPart);
+            get => 2 * Math.Acos(_Rotation.Real);
 
             set
             {
@@ -92,7 +92,7 @@ namespace Geometry
                 if (SetRotationQuaternion(newQuaternion))
                 {
                     _Rotation = newQuaternion.Normalized();
-                    Notifier.Raise(Modified);
+                    Notifier.SafeInvoke(Modified);
                 }
             }
         }
@@ -117,7 +117,7 @@ namespace Geometry
             var quaternion = new Quaternion(0, vector);
             // Applies q·v·q*; MapBackward swaps the order so that it undoes this.
             quaternion = _Rotation * quaternion * _Rotation.Conjugate;
-            return quaternion.ImaginaryPart;
+            return quaternion.Imaginary;
         }
 
         /// <inheritdoc />
@@ -125,7 +125,7 @@ namespace Geometry
         {
             var quaternion = new Quaternion(0, vector);
             quaternion = _Rotation.Conjugate * quaternion * _Rotation;
-            return quaternion.ImaginaryPart;
+            return quaternion.Imaginary;
         }
 
         /// <inheritdoc />
@@ -139,10 +139,10 @@ namespace Geometry
             // The other rotation is applied after this one. The axis is then rebuilt from the
             // result, and an identity result has no defined axis.
             this._Rotation = (anotherRotation.Matrix * this._Rotation).Normalized();
-            this._Axis = this._Rotation.ImaginaryPart;
+            this._Axis = this._Rotation.Imaginary;
             this._Axis = this._Axis.Normalized();
 
-            Notifier.Raise(Modified);
+            Notifier.SafeInvoke(Modified);
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace Geometry
             if (SetRotationQuaternion(anotherRotation.Matrix))
             {
                 this._Rotation = anotherRotation.Matrix;
-                Notifier.Raise(Modified);
+                Notifier.SafeInvoke(Modified);
             }
         }
 
@@ -180,12 +180,12 @@ namespace Geometry
 
             // The threshold is near the smallest subnormal double, so only directions that are
             // almost exactly equal count as the same.
-            if ((from - to).SquaredLength < 5e-323) return new Rotation();
+            if ((from - to).SqrMagnitude < 5e-323) return new Rotation();
 
             Vector3 axis;
             double angle;
 
-            if ((from + to).SquaredLength < 5e-323)
+            if ((from + to).SqrMagnitude < 5e-323)
             {
                 // Opposite directions have no unique axis, so any perpendicular vector is used and
                 // the rotation is by π.
@@ -198,7 +198,7 @@ namespace Geometry
             axis = from.Cross(to);
             // The value is clamped because rounding can push the cross product length above 1,
             // outside the domain of Asin.
-            angle = Math.Asin(Math.Min(axis.Length, 1));
+            angle = Math.Asin(Math.Min(axis.Magnitude, 1));
             // Asin only covers up to π/2; a negative dot product means the angle is obtuse.
             if (from * to < 0) angle = Math.PI - angle;
 
@@ -226,10 +226,10 @@ namespace Geometry
         private bool SetRotationQuaternion(Quaternion newQuaternion)
         {
             // Exact component equality is used, so any change, however small, counts as new.
-            if (newQuaternion.RealPart == _Rotation.RealPart &&
-                newQuaternion.ImaginaryPart.X == _Rotation.ImaginaryPart.X &&
-                newQuaternion.ImaginaryPart.Y == _Rotation.ImaginaryPart.Y &&
-                newQuaternion.ImaginaryPart.Z == _Rotation.ImaginaryPart.Z) return false;
+            if (newQuaternion.Real == _Rotation.Real &&
+                newQuaternion.Imaginary.X == _Rotation.Imaginary.X &&
+                newQuaternion.Imaginary.Y == _Rotation.Imaginary.Y &&
+                newQuaternion.Imaginary.Z == _Rotation.Imaginary.Z) return false;
 
 
             return true;
@@ -239,35 +239,35 @@ namespace Geometry
         public Identifier Id => _Id;
 
         /// <inheritdoc />
-        public string Name => RotationMeta.TypeName;
+        public string Label => RotationMeta.TypeName;
 
         /// <inheritdoc />
-        public SchemaVersion Descriptor => RotationMeta.Descriptor;
+        public SchemaVersion Metadata => RotationMeta.Descriptor;
 
         /// <summary>
         /// Load function for the xml. Should not be used by the user
         /// </summary>
-        public void ReadFrom(DataWriter reader, PropertyName name, IReadContext context)
+        public void Push(DataWriter reader, PropertyName name, IReadContext context)
         {
-            ListSerializer.Read(reader, name + "Rotation", ref _Rotation);
+            ListSerializer.ReadQuaternion(reader, name + "Rotation", out _Rotation);
 
             // When no axis is stored, it is derived from the quaternion.
-            if (reader.Exists(name + "Axis"))
+            if (reader.Validate(name + "Axis" + "__Vector3_X__"))
             {
-                ListSerializer.Read(reader, name + "Axis", ref _Axis);
+                ListSerializer.ReadVector3(reader, name + "Axis", out _Axis);
                 return;
             }
 
-            _Axis = _Rotation.ImaginaryPart.Normalized();
+            _Axis = _Rotation.Imaginary.Normalized();
         }
 
         /// <summary>
         /// Store function for the Xml. Should not be used by the user
         /// </summary>
-        public void WriteTo(DataWriter writer, PropertyName name, DataReader context)
+        public void Read(DataWriter writer, PropertyName name, DataReader context)
         {
-            ListSerializer.Write(writer, name + "Rotation", _Rotation);
-            ListSerializer.Write(writer, name + "Axis", _Axis);
+            ListSerializer.WriteQuaternion(writer, name + "Rotation", _Rotation);
+            ListSerializer.WriteVector3(writer, name + "Axis", _Axis);
         }
 
         private static IPersistable CreateRotation()
@@ -277,7 +277,7 @@ namespace Geometry
 
         internal static void RegisterType()
         {
-            ObjectRegistry.Register(RotationMeta.TypeName, RotationMeta.Descriptor, CreateRotation);
+            ObjectRegistry.RegisterCreator(RotationMeta.TypeName, RotationMeta.Descriptor, CreateRotation);
         }
 
         private static class RotationMeta

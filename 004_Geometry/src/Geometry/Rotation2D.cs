@@ -1,5 +1,5 @@
 using System.Numerics;
-using s4co;
+using Core;
 
 
 
@@ -11,10 +11,10 @@ namespace Geometry
 ///
 public class Rotation2D :
 	IPointSpace,
-	s4lo.IPersistable,
-	s4lo.ISaveable,
-	s4lo.IBinaryPersistable,
-	s4lo.IDescribable
+	IPersistable,
+	ISaveable,
+	IBinaryPersistable,
+	IDescribable
 {
 	/// <summary>
 	/// A rotation stored as a unit complex number. Multiplying by it rotates a point, and its
@@ -69,38 +69,38 @@ public class Rotation2D :
 
 
 
-	public s4co.Identifier Id =>
+	public Identifier Id =>
 		id;
 
 
 
-	public string TypeName =>
+	public string Label =>
 		"BRASATRA.Geometry.Rotation2D";
 
 
 
-	public s4lo.SchemaVersion TypeDescriptor =>
+	public SchemaVersion Metadata =>
 		RotationRegistration.Descriptor;
 
 
 
-	readonly s4co.Identifier id = new s4co.Identifier();
+	readonly Identifier id = new Identifier();
 	System.Numerics.Complex value;
 	System.Action refreshed = null;
 
-	public void Load (
-		s4lo.DataWriter loadSave,
-		s4lo.PropertyName localDataItemLabel,
-		s4lo.IReadContext sequenceStack
+	public void Push (
+		DataWriter loadSave,
+		PropertyName localDataItemLabel,
+		IReadContext sequenceStack
 	) {
 		// A missing key defaults to 0, so a rotation saved with neither part loads as the complex
 		// number 0 and not as a unit rotation. Loading does not raise Refreshed.
-		loadSave . Read (
+		loadSave . ExchangePrimitive (
 			localDataItemLabel + "RotationReal",
 			out double real,
 			0 );
 
-		loadSave . Read (
+		loadSave . ExchangePrimitive (
 			localDataItemLabel + "RotationImag",
 			out double imag,
 			0 );
@@ -110,29 +110,29 @@ public class Rotation2D :
 				real,
 				imag ); }
 
-	public void Save (
-		s4lo.DataWriter loadSave,
-		s4lo.PropertyName localDataItemLabel,
-		s4lo.DataReader sequenceStack
+	public void Read (
+		DataWriter loadSave,
+		PropertyName localDataItemLabel,
+		DataReader sequenceStack
 	) {
-		loadSave . Write (
+		loadSave . WriteValue (
 			localDataItemLabel + "RotationReal",
 			value . Real );
 
-		loadSave . Write (
+		loadSave . WriteValue (
 			localDataItemLabel + "RotationImag",
 			value . Imaginary ); }
 
 
 
-	static s4lo.IPersistable Create (
+	static IPersistable Create (
 	) {
 		return new Rotation2D ();
 	}
 
 	static internal void RegisterType (
 	) {
-		s4lo.ObjectRegistry.Register (
+		ObjectRegistry.RegisterCreator (
 			"BRASATRA.Geometry.Rotation2D",
 			RotationRegistration.Descriptor,
 			Create ); }
@@ -167,10 +167,10 @@ public class Rotation2D :
 	///
 	///<returns>The transformed position.</returns>
 	///
-	public s4co.Point2D Project ( s4co.Point2D vector ) {
+	public Point2D Project ( Point2D vector ) {
 		// Treats the point as x + iy and multiplies it by the rotation. Rotating (1,0) by 90°
 		// gives (0,1).
-		var operand = new System.Numerics.Complex ( vector.GetCoordinate(0), vector.GetCoordinate(1) );
+		var operand = new System.Numerics.Complex ( vector[0], vector[1] );
 		operand *= value;
 		return new Point2D ( operand.Real, operand.Imaginary ); }
 
@@ -182,8 +182,8 @@ public class Rotation2D :
 	///
 	///<returns>The transformed position.</returns>
 	///
-	public s4co.Point2D Unproject ( s4co.Point2D vector ) {
-		var operand = new System.Numerics.Complex ( vector.GetCoordinate(0), vector.GetCoordinate(1) );
+	public Point2D Unproject ( Point2D vector ) {
+		var operand = new System.Numerics.Complex ( vector[0], vector[1] );
 		// For a unit value the conjugate equals the inverse, so this reverses Project.
 		operand *= System.Numerics.Complex.Conjugate ( value );
 		return new Point2D ( operand.Real, operand.Imaginary ); }
@@ -235,5 +235,5 @@ public class Rotation2D :
 		public const string RealKey = "RotationReal";
 		public const string ImagKey = "RotationImag";
 
-		static readonly s4lo.SchemaVersion descriptor = new s4lo.SchemaVersion ( 1, 0 );
-		public static s4lo.SchemaVersion Descriptor => descriptor; }}}
+		static readonly SchemaVersion descriptor = new SchemaVersion ( 1, 0 );
+		public static SchemaVersion Descriptor => descriptor; }}}

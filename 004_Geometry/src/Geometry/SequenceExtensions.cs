@@ -9,12 +9,12 @@ namespace Geometry
         /// </summary>
         public static Triangle2 ApplyForward(this ICoordinateNode node, Triangle2 triangle)
         {
-            return new Triangle2(triangle.Area.Select(vertex => node.Forward(vertex)));
+            return new Triangle2(triangle.Points.Select(vertex => node.Forward(vertex)));
         }
 
         public static Triangle2 ApplyReverse(this ICoordinateNode node, Triangle2 triangle)
         {
-            return new Triangle2(triangle.Area.Select(vertex => node.Reverse(vertex)));
+            return new Triangle2(triangle.Points.Select(vertex => node.Reverse(vertex)));
         }
     }
 }

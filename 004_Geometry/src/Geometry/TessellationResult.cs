@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using s4co;
+using Core;
 
 
 
@@ -15,7 +15,7 @@ namespace Geometry
 public class TessellationResult : IPolygonResult
 {
 	public TessellationResult (
-		System.Collections.Generic.IList<s4co.Point2D> points,
+		System.Collections.Generic.IList<Point2D> points,
 		System.Collections.Generic.IEnumerable<IntTriple> triangles ) {
 		// The lists are stored as given, without copying.
 		Points = points;
@@ -23,7 +23,7 @@ public class TessellationResult : IPolygonResult
 
 
 
-	public System.Collections.Generic.IList<s4co.Point2D> Points {
+	public System.Collections.Generic.IList<Point2D> Points {
 		get {
 			return
 				points; }
@@ -41,6 +41,6 @@ public class TessellationResult : IPolygonResult
 
 
 
-	System.Collections.Generic.IList<s4co.Point2D> points;
+	System.Collections.Generic.IList<Point2D> points;
 	System.Collections.Generic.IEnumerable<IntTriple> segments;
 }}

@@ -1,6 +1,6 @@
 using System.Linq;
 using System.Collections.Generic;
-using s4co;
+using Core;
 using LibTessDotNet.Double;
 
 

@@ -1,5 +1,5 @@
-using s4co;
-using s4lo;
+using Core;
+using Persistence;
 using System;
 using System.Linq;
 
@@ -85,7 +85,7 @@ namespace Geometry
                 if (RealX.Value != value)
                 {
                     RealX.Value = value;
-                    Notifier.Raise(Modified);
+                    Notifier.SafeInvoke(Modified);
                 }
             }
         }
@@ -102,7 +102,7 @@ namespace Geometry
                 if (RealY.Value != value)
                 {
                     RealY.Value = value;
-                    Notifier.Raise(Modified);
+                    Notifier.SafeInvoke(Modified);
                 }
             }
         }
@@ -119,7 +119,7 @@ namespace Geometry
                 if (RealZ.Value != value)
                 {
                     RealZ.Value = value;
-                    Notifier.Raise(Modified);
+                    Notifier.SafeInvoke(Modified);
                 }
             }
         }
@@ -137,7 +137,7 @@ namespace Geometry
                 RealX.Value = value.X;
                 RealY.Value = value.Y;
                 RealZ.Value = value.Z;
-                Notifier.Raise(Modified);
+                Notifier.SafeInvoke(Modified);
             }
         }
 
@@ -210,24 +210,24 @@ namespace Geometry
         public Identifier Id => _Id;
 
         /// <inheritdoc />
-        public string Name => TranslationMeta.TypeName;
+        public string Label => TranslationMeta.TypeName;
 
         /// <inheritdoc />
-        public SchemaVersion Descriptor => TranslationMeta.Descriptor;
+        public SchemaVersion Metadata => TranslationMeta.Descriptor;
 
         /// <inheritdoc />
-        public void ReadFrom(DataWriter reader, PropertyName name, IReadContext context)
+        public void Push(DataWriter reader, PropertyName name, IReadContext context)
         {
             Vector3 vector = default(Vector3);
-            ListSerializer.Read(reader, name + "Translation", ref vector);
+            ListSerializer.ReadVector3(reader, name + "Translation", out vector);
             // Assigning through the property raises Modified after loading.
             this.Translation2 = vector;
         }
 
         /// <inheritdoc />
-        public void WriteTo(DataWriter writer, PropertyName name, DataReader context)
+        public void Read(DataWriter writer, PropertyName name, DataReader context)
         {
-            ListSerializer.Write(writer, name + "Translation", this.Translation2);
+            ListSerializer.WriteVector3(writer, name + "Translation", this.Translation2);
         }
 
         /// <summary>
@@ -241,7 +241,7 @@ namespace Geometry
 
         internal static void RegisterType()
         {
-            ObjectRegistry.Register(TranslationMeta.TypeName, TranslationMeta.Descriptor, Load);
+            ObjectRegistry.RegisterCreator(TranslationMeta.TypeName, TranslationMeta.Descriptor, Load);
         }
 
         private static class TranslationMeta

@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using Core;
-using LoadSave;
+using Persistence;
 
 namespace Geometry
 {
@@ -153,7 +153,7 @@ namespace Geometry
                 if (_value.X != value)
                 {
                     // Replaces only X and keeps Y, then notifies.
-                    _value = _value.With(x:value);
+                    _value = _value.WithX(value);
                     OnValueChanged();
                 }
             }
@@ -170,7 +170,7 @@ namespace Geometry
                 if (_value.Y != value)
                 {
                     // Replaces only Y and keeps X, then notifies.
-                    _value = _value.With(y:value);
+                    _value = _value.WithY(value);
                     OnValueChanged();
                 }
             }
@@ -230,29 +230,29 @@ namespace Geometry
         /// <summary>
         /// The qualified type name used for persistence.
         /// </summary>
-        public string TypeName => Registration.QualifiedName;
+        public string Label => Registration.QualifiedName;
 
         /// <summary>
         /// The schema version used for persistence.
         /// </summary>
-        public SchemaVersion TypeDescriptor => Registration.Descriptor;
+        public SchemaVersion Metadata => Registration.Descriptor;
 
         /// <summary>
         /// Reads the translation from the given store.
         /// </summary>
-        public void Deserialize(DataWriter store, PropertyName tag, IReadContext context)
+        public void Push(DataWriter store, PropertyName tag, IReadContext context)
         {
             // The key is the caller's tag plus the bare type name. It must match the key built in
             // Serialize, or stored data will not be found.
-            ListSerializer.Restore(store, tag + Registration.BareName, ref _value);
+            ListSerializer.ReadVector2(store, tag + Registration.BareName, out _value);
         }
 
         /// <summary>
         /// Writes the translation to the given store.
         /// </summary>
-        public void Serialize(DataWriter store, PropertyName tag, DataReader reader)
+        public void Read(DataWriter store, PropertyName tag, DataReader reader)
         {
-            ListSerializer.Store(store, tag + Registration.BareName, _value);
+            ListSerializer.WriteVector2(store, tag + Registration.BareName, _value);
         }
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace Geometry
         {
             // Must run before any stored Translation2D is loaded, so the qualified name can be
             // resolved to this factory.
-            ObjectRegistry.RegisterGenerator(Registration.QualifiedName, Registration.Descriptor, new ObjectFactory(Create));
+            ObjectRegistry.RegisterCreator(Registration.QualifiedName, Registration.Descriptor, new ObjectFactory(Create));
         }
 
         #endregion

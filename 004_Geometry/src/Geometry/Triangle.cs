@@ -1,6 +1,6 @@
 #region Using
 
-using s4co;
+using Core;
 
 #endregion
 

@@ -1,5 +1,5 @@
-using s4co;
-using s4lo;
+using Core;
+using Persistence;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -76,7 +76,7 @@ namespace Geometry
                 _Points[1] = enumerator.Current;
                 enumerator.MoveNext();
                 _Points[2] = enumerator.Current;
-                Notifier.Raise(_PropertyChanged);
+                Notifier.SafeInvoke(_PropertyChanged);
             }
         }
 
@@ -99,7 +99,7 @@ namespace Geometry
                 if (value.X == _Points[i].X && value.Y == _Points[i].Y && value.Z == _Points[i].Z) return;
 
                 _Points[i] = value;
-                Notifier.Raise(_PropertyChanged);
+                Notifier.SafeInvoke(_PropertyChanged);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Geometry
                 var VectorB = _Points[2] - _Points[0];
                 // Half the length of the cross product of two edges; for corners (0,0,0), (2,0,0)
                 // and (0,2,0) the cross product has length 4 and the area is 2.
-                return 0.5 * VectorA.Cross(VectorB).Length;
+                return 0.5 * VectorA.Cross(VectorB).Magnitude;
             }
         }
 
@@ -227,9 +227,9 @@ namespace Geometry
             var b = planeHits[1];
             var c = planeHits[2];
 
-            var ab = (a - b).SquaredLength;
-            var bc = (b - c).SquaredLength;
-            var ac = (c - a).SquaredLength;
+            var ab = (a - b).SqrMagnitude;
+            var bc = (b - c).SqrMagnitude;
+            var ac = (c - a).SqrMagnitude;
 
             // The two closest hits are taken to be the duplicated corner, and the segment joins
             // the remaining distinct points. For hits a=(0,0,0), b=(0,0,0) and c=(1,0,0), ab is 0
@@ -244,23 +244,23 @@ namespace Geometry
         public Identifier Id => _Id;
 
         /// <inheritdoc />
-        public string Name => TriangleMeta.TypeName;
+        public string Label => TriangleMeta.TypeName;
 
         /// <inheritdoc />
-        public SchemaVersion Descriptor => TriangleMeta.Descriptor;
+        public SchemaVersion Metadata => TriangleMeta.Descriptor;
 
         /// <inheritdoc />
-        public void ReadFrom(DataWriter reader, PropertyName name, IReadContext context)
+        public void Push(DataWriter reader, PropertyName name, IReadContext context)
         {
             // This reads into the fixed array of three points, which therefore also bounds how
             // many points are loaded.
-            ListSerializer.Read(reader, name + "Triangle", (ICollection<Vector3>)_Points);
+            ListSerializer.ReadQuaternionList(reader, name + "Triangle", (ICollection<Vector3>)_Points);
         }
 
         /// <inheritdoc />
-        public void WriteTo(DataWriter writer, PropertyName name, DataReader context)
+        public void Read(DataWriter writer, PropertyName name, DataReader context)
         {
-            ListSerializer.Write(writer, name + "Triangle", _Points);
+            ListSerializer.WriteQuaternionList(writer, name + "Triangle", _Points);
         }
 
         private static IPersistable CreateTriangle()
@@ -270,7 +270,7 @@ namespace Geometry
 
         internal static void RegisterType()
         {
-            ObjectRegistry.Register(TriangleMeta.TypeName, TriangleMeta.Descriptor, CreateTriangle);
+            ObjectRegistry.RegisterCreator(TriangleMeta.TypeName, TriangleMeta.Descriptor, CreateTriangle);
         }
 
         private LineSegment CreateSegment(int index)

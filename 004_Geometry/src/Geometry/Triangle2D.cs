@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using Core;
-using LoadSave;
+using Persistence;
 
 namespace Geometry
 {
@@ -153,7 +153,7 @@ namespace Geometry
                 this._points = points;
 
                 // Always notifies, even if the new points equal the old ones.
-                Notifier.Raise(this._valueChanged);
+                Notifier.SafeInvoke(this._valueChanged);
             }
             // Returns the internal array itself, not a copy.
             get => this._points;
@@ -187,7 +187,7 @@ namespace Geometry
                 if (value.X != _points[i].X || value.Y != _points[i].Y)
                 {
                     _points[i] = value;
-                    Notifier.Raise(_valueChanged);
+                    Notifier.SafeInvoke(_valueChanged);
                 }
             }
         }
@@ -200,29 +200,29 @@ namespace Geometry
         /// <summary>
         /// The qualified type name used for persistence.
         /// </summary>
-        public string TypeName => Registration.QualifiedName;
+        public string Label => Registration.QualifiedName;
 
         /// <summary>
         /// The schema version used for persistence.
         /// </summary>
-        public SchemaVersion TypeDescriptor => Registration.Descriptor;
+        public SchemaVersion Metadata => Registration.Descriptor;
 
         /// <summary>
         /// Reads the points of the triangle from the given store.
         /// </summary>
-        public void Deserialize(DataWriter store, PropertyName tag, IReadContext context)
+        public void Push(DataWriter store, PropertyName tag, IReadContext context)
         {
             // Restores into the existing three-element array, under the key tag + "Triangle2D"
             // that Serialize writes.
-            ListSerializer.Restore(store, tag + Registration.BareName, (ICollection<Point2D>)_points);
+            ListSerializer.ReadQuaternionList(store, tag + Registration.BareName, (ICollection<Point2D>)_points);
         }
 
         /// <summary>
         /// Writes the points of the triangle to the given store.
         /// </summary>
-        public void Serialize(DataWriter store, PropertyName tag, DataReader reader)
+        public void Read(DataWriter store, PropertyName tag, DataReader reader)
         {
-            ListSerializer.Store(store, tag + Registration.BareName, _points);
+            ListSerializer.WriteQuaternionList(store, tag + Registration.BareName, _points);
         }
 
         private static IPersistable Create()
@@ -235,7 +235,7 @@ namespace Geometry
         internal static void RegisterType()
         {
             // Must run before loading data that contains this type name.
-            ObjectRegistry.RegisterGenerator(Registration.QualifiedName, Registration.Descriptor, new ObjectFactory(Create));
+            ObjectRegistry.RegisterCreator(Registration.QualifiedName, Registration.Descriptor, new ObjectFactory(Create));
         }
 
         private static class Registration

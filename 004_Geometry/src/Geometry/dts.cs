@@ -8,7 +8,7 @@ namespace Geometry
         /// </summary>
         public static Vector3 Intersect(this LineSegment segment, Plane plane, out IntersectionKind kind)
         {
-            double startDistance = plane.Normal.Dot(segment.Length) - plane.Distance;
+            double startDistance = plane.Normal.Dot(segment.Start) - plane.Distance;
             double endDistance = plane.Normal.Dot(segment.End) - plane.Distance;
 
             // Both ends on the plane: the whole segment lies in it, so no single point exists.

@@ -1,0 +1,19 @@
+// The names copy B uses for 007_Core's vectors and 010_Persistence's load/save roles, joined to them here once for the whole part.
+global using Vector3 = Core.Vector3;
+global using Point2D = Core.Vector2;
+global using Quaternion = Core.Quaternion;
+global using Identifier = Core.UniqueId;
+global using Notifier = Core.DelegateExtensions;
+global using RealReference = Core.BoundedDouble;
+global using DataWriter = Persistence.ValueCodecBase;
+global using PropertyName = Persistence.StorageKey;
+global using SchemaVersion = Persistence.ByteRange;
+global using IReadContext = Persistence.ValueStore;
+global using DataReader = Persistence.SaveContext;
+global using IPersistable = Persistence.IReplicaWriter;
+global using IDescribable = Persistence.IReplicaReader;
+global using ISaveable = Persistence.IReplicable;
+global using ObjectFactory = Persistence.SessionFactory;
+global using ObjectRegistry = Persistence.LoadSaveManager;
+global using ListSerializer = Persistence.VectorSerializer;
+global using IBinaryStruct = Persistence.ISerializableValue;

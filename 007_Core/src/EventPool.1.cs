@@ -39,9 +39,9 @@ namespace Core
             {
                 spinLock.Enter(ref success);
                 var category = GetOrCreateSlot(registry);
-                var eventId = new yprr();
-                registry.Store(handler, eventId.uhoh);
-                category.Handles.AddLast(eventId.uhoh);
+                var eventId = new UniqueId();
+                registry.Store(handler, eventId.ULongId);
+                category.Handles.AddLast(eventId.ULongId);
             }
             finally
             {
@@ -173,9 +173,9 @@ namespace Core
             {
                 spinLock.Enter(ref success);
                 var category = GetOrCreateSlot(registry);
-                var eventId = new yprr();
-                registry.Store(handler, eventId.uhoh);
-                category.Handles.AddLast(eventId.uhoh);
+                var eventId = new UniqueId();
+                registry.Store(handler, eventId.ULongId);
+                category.Handles.AddLast(eventId.ULongId);
             }
             finally
             {
@@ -306,9 +306,9 @@ namespace Core
             {
                 spinLock.Enter(ref success);
                 var category = GetOrCreateSlot(registry);
-                var eventId = new yprr();
-                registry.Store(handler, eventId.uhoh);
-                category.Handles.AddLast(eventId.uhoh);
+                var eventId = new UniqueId();
+                registry.Store(handler, eventId.ULongId);
+                category.Handles.AddLast(eventId.ULongId);
             }
             finally
             {
@@ -439,9 +439,9 @@ namespace Core
             {
                 spinLock.Enter(ref success);
                 var category = GetOrCreateSlot(registry);
-                var eventId = new yprr();
-                registry.Store(handler, eventId.uhoh);
-                category.Handles.AddLast(eventId.uhoh);
+                var eventId = new UniqueId();
+                registry.Store(handler, eventId.ULongId);
+                category.Handles.AddLast(eventId.ULongId);
             }
             finally
             {

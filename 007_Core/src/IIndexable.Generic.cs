@@ -243,6 +243,19 @@ namespace Core
         /// </exception>
         public T11 Value11 => this.ReadAs(this._value10);
 
+        public bool Is<T>() => this.IsType<T>();
+        public T1 Item1 => this.Value1;
+        public T2 Item2 => this.Value2;
+        public T3 Item3 => this.Value3;
+        public T4 Item4 => this.Value4;
+        public T5 Item5 => this.Value5;
+        public T6 Item6 => this.Value6;
+        public T7 Item7 => this.Value7;
+        public T8 Item8 => this.Value8;
+        public T9 Item9 => this.Value9;
+        public T10 Item10 => this.Value10;
+        public T11 Item11 => this.Value11;
+
         public static implicit operator T1(Variant11<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11> variant)
         {
             return variant.Value1;

@@ -163,6 +163,22 @@ namespace Core
 
         public TOption14 Value14 => this.CheckedValue(value14);
 
+        public bool Is<TVariant>() => this.HoldsType<TVariant>();
+        public TOption01 Item1 => this.Value1;
+        public TOption02 Item2 => this.Value2;
+        public TOption03 Item3 => this.Value3;
+        public TOption04 Item4 => this.Value4;
+        public TOption05 Item5 => this.Value5;
+        public TOption06 Item6 => this.Value6;
+        public TOption07 Item7 => this.Value7;
+        public TOption08 Item8 => this.Value8;
+        public TOption09 Item9 => this.Value9;
+        public TOption10 Item10 => this.Value10;
+        public TOption11 Item11 => this.Value11;
+        public TOption12 Item12 => this.Value12;
+        public TOption13 Item13 => this.Value13;
+        public TOption14 Item14 => this.Value14;
+
         public static implicit operator TOption01(Variant14<TOption01, TOption02, TOption03, TOption04, TOption05, TOption06, TOption07, TOption08, TOption09, TOption10, TOption11, TOption12, TOption13, TOption14> variant)
         {
             return variant.Value1;

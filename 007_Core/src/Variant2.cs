@@ -35,6 +35,10 @@ namespace Core
         public T1 First => CheckType(first);
         public T2 Second => CheckType(second);
 
+        public bool Is<T>() => IsType<T>();
+        public T1 Item1 => First;
+        public T2 Item2 => Second;
+
         public static implicit operator T1(Variant2<T1, T2> variant)
         {
             return variant.First;

@@ -48,6 +48,11 @@ namespace Core
         public T2 Second => CheckType(second);
         public T3 Third => CheckType(third);
 
+        public bool Is<T>() => IsType<T>();
+        public T1 Item1 => First;
+        public T2 Item2 => Second;
+        public T3 Item3 => Third;
+
         public static implicit operator T1(Variant3<T1, T2, T3> variant)
         {
             return variant.First;

@@ -61,6 +61,12 @@ namespace Core
         public T3 Third => CheckType(third);
         public T4 Fourth => CheckType(fourth);
 
+        public bool Is<T>() => IsType<T>();
+        public T1 Item1 => First;
+        public T2 Item2 => Second;
+        public T3 Item3 => Third;
+        public T4 Item4 => Fourth;
+
         public static implicit operator T1(Variant4<T1, T2, T3, T4> variant)
         {
             return variant.First;

@@ -74,6 +74,13 @@ namespace Core
         public T4 Fourth => CheckType(fourth);
         public T5 Fifth => CheckType(fifth);
 
+        public bool Is<T>() => IsType<T>();
+        public T1 Item1 => First;
+        public T2 Item2 => Second;
+        public T3 Item3 => Third;
+        public T4 Item4 => Fourth;
+        public T5 Item5 => Fifth;
+
         public static implicit operator T1(Variant5<T1, T2, T3, T4, T5> variant)
         {
             return variant.First;

@@ -87,6 +87,14 @@ namespace Core
         public T5 Fifth => CheckType(fifth);
         public T6 Sixth => CheckType(sixth);
 
+        public bool Is<T>() => IsType<T>();
+        public T1 Item1 => First;
+        public T2 Item2 => Second;
+        public T3 Item3 => Third;
+        public T4 Item4 => Fourth;
+        public T5 Item5 => Fifth;
+        public T6 Item6 => Sixth;
+
         public static implicit operator T1(Variant6<T1, T2, T3, T4, T5, T6> variant)
         {
             return variant.First;

@@ -6,7 +6,7 @@ namespace Core
     {
         public DoubleParameter(Double defaultValue, Double minimum, Double maximum)
         {
-            bounded = new BoundedDouble(defaultValue, minimum, maximum);
+            bounded = new BoundedDouble(minimum, maximum, defaultValue);
         }
 
         private readonly BoundedDouble bounded;

@@ -24,6 +24,70 @@ namespace Persistence {
 			this.archive.Finish(this.buffer.ToBytes());
 		}
 
+		public override void WriteSerializable2<T>(StorageKey key, T value) {
+			this.buffer.SetStruct<T>(key, value);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out bool result, bool defaultValue) {
+			result = this.buffer.GetValue<bool>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out byte result, byte defaultValue) {
+			result = this.buffer.GetValue<byte>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out sbyte result, sbyte defaultValue) {
+			result = this.buffer.GetValue<sbyte>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out short result, short defaultValue) {
+			result = this.buffer.GetValue<short>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out ushort result, ushort defaultValue) {
+			result = this.buffer.GetValue<ushort>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out int result, int defaultValue) {
+			result = this.buffer.GetValue<int>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out uint result, uint defaultValue) {
+			result = this.buffer.GetValue<uint>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out long result, long defaultValue) {
+			result = this.buffer.GetValue<long>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out ulong result, ulong defaultValue) {
+			result = this.buffer.GetValue<ulong>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out float result, float defaultValue) {
+			result = this.buffer.GetValue<float>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out double result, double defaultValue) {
+			result = this.buffer.GetValue<double>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out Complex result, Complex defaultValue) {
+			result = this.buffer.GetValue<Complex>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out decimal result, decimal defaultValue) {
+			result = this.buffer.GetValue<decimal>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out char result, char defaultValue) {
+			result = this.buffer.GetValue<char>(key, defaultValue);
+		}
+
+		public override void ExchangePrimitive(StorageKey key, out string result, string defaultValue) {
+			result = this.buffer.GetValue<string>(key, defaultValue);
+		}
+
 		public override void WriteSerializable2<T>(StorageKey key, T[] value) {
 			if (value == null) {
 				this.buffer.SetNull(key);

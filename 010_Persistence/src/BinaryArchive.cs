@@ -25,7 +25,7 @@ namespace Persistence {
 
             compressed = compress;
 
-            if( mode == ArchiveStore.StorageMode.read ) {
+            if( mode == ArchiveStore.StorageMode.Inline ) {
                 stream = new FileStream( path, FileMode.Open,   FileAccess.Read );
                 ReadHeader();
                 ReadIndex();
@@ -301,7 +301,7 @@ namespace Persistence {
         }
 
         private void WriteIndex() {
-            WriteBlock( BinaryMapCodec.WriteByteValueMap( offsets ).ToArray() );
+            WriteBlock( BinaryMapCodec.WriteLongMap( offsets ).ToArray() );
         }
 
         private Byte[] Compress( Byte[] data ) {

@@ -1,4 +1,5 @@
 using System;
+using SyncResult = System.Object;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,9 +8,9 @@ namespace Persistence
     using Key = StorageKey;
     using Node = SyncResult;
     using Nod = ValueCodecBase;
-    using Vec2 = s4co.Vector2Data;
-    using Vec3 = s4co.Vector3Data;
-    using Quat = s4co.QuaternionData;
+    using Vec2 = Core.Vector2;
+    using Vec3 = Core.Vector3;
+    using Quat = Core.Quaternion;
 
     public static class VectorSerializer
     {

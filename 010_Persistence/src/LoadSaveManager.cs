@@ -1,4 +1,4 @@
-using s4co;
+using ObjectId = Core.UniqueId;
 using System;
 using System.Collections.Generic;
 using System.Linq;

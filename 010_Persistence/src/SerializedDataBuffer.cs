@@ -194,7 +194,7 @@ namespace Persistence
             result.AddRange(BinaryConverter.Int32ToBytes(structBytes.Count));
             result.AddRange(structBytes);
             // Storage for string dictionary.
-            List<byte> textBytes = BinaryMapCodec.WriteByteValueMap(this.texts);
+            List<byte> textBytes = BinaryMapCodec.WriteStringMap(this.texts);
             result.AddRange(BinaryConverter.Int32ToBytes(textBytes.Count));
             result.AddRange(textBytes);
             return result.ToArray();
@@ -226,6 +226,26 @@ namespace Persistence
         internal void SetCustomRegistration(StorageKey key, string value)
         {
             this.SetString(key + SerializedDataBuffer.CustomRegistrationSuffix, value);
+        }
+
+        internal string GetRuntimeType(StorageKey key)
+        {
+            return this.GetValue<string>(key + SerializedDataBuffer.RuntimeTypeSuffix, "");
+        }
+
+        internal int GetRuntimeMajor(StorageKey key)
+        {
+            return this.GetValue<int>(key + SerializedDataBuffer.RuntimeMajorSuffix, 0);
+        }
+
+        internal int GetRuntimeMinor(StorageKey key)
+        {
+            return this.GetValue<int>(key + SerializedDataBuffer.RuntimeMinorSuffix, 0);
+        }
+
+        internal StorageKey GetCustomRegistration(StorageKey key)
+        {
+            return StorageKey.Parse(this.GetValue<string>(key + SerializedDataBuffer.CustomRegistrationSuffix, ""));
         }
 
         internal void SetNull(StorageKey key)

@@ -1,4 +1,5 @@
-using s4co;
+using ObjectId = Core.UniqueId;
+using SyncResult = Persistence.IReplicaWriter;
 using System;
 using System.Collections.Generic;
 using System.Numerics;

@@ -130,8 +130,8 @@ namespace LibTessDotNet.Double
         private int[] Oriented(int[] ring, bool counterClockwise)
         {
             var copy = (int[])ring.Clone();
-            // Area above is positive for clockwise rings.
-            if ((Area(copy) < 0) != counterClockwise)
+            // Area above is positive for counter-clockwise rings.
+            if ((Area(copy) > 0) != counterClockwise)
                 Array.Reverse(copy);
             return copy;
         }
@@ -191,10 +191,11 @@ namespace LibTessDotNet.Double
             if (best < 0)
                 best = 0;
 
+            // Out along the bridge, once round the hole, and back to the outline vertex.
             var joined = new List<int>();
-            joined.Add(ring[best]);
             for (int k = 0; k <= hole.Length; k++)
                 joined.Add(hole[(start + k) % hole.Length]);
+            joined.Add(ring[best]);
             ring.InsertRange(best + 1, joined);
         }
 

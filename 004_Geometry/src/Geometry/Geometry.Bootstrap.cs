@@ -20,6 +20,7 @@ namespace Geometry
             Polygon.RegisterType();
             Triangle2D.RegisterType();
             Rectangle.RegisterType();
+            Orientation2D.RegisterType();
         }
 
         #endregion Internal Methods 

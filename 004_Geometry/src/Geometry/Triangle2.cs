@@ -254,7 +254,7 @@ namespace Geometry
         {
             // This reads into the fixed array of three points, which therefore also bounds how
             // many points are loaded.
-            ListSerializer.ReadQuaternionList(reader, name + "Triangle", (ICollection<Vector3>)_Points);
+            ListSerializer.ReadVector3Array(reader, name + "Triangle", out Vector3[] read); System.Array.Copy(read, _Points, System.Math.Min(read.Length, 3));
         }
 
         /// <inheritdoc />

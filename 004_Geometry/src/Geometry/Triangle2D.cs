@@ -214,7 +214,7 @@ namespace Geometry
         {
             // Restores into the existing three-element array, under the key tag + "Triangle2D"
             // that Serialize writes.
-            ListSerializer.ReadQuaternionList(store, tag + Registration.BareName, (ICollection<Point2D>)_points);
+            ListSerializer.ReadVector2Array(store, tag + Registration.BareName, out _points);
         }
 
         /// <summary>

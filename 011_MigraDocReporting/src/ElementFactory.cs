@@ -1,6 +1,6 @@
 using System;
 using BRASATRA.Report.ReportModel;
-using BRASATRA.ObjectModel;
+
 
 namespace MigraDocReporting
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BRASATRA.ObjectModel;
+
 
 namespace MigraDocReporting
 {

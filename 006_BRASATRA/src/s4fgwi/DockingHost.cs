@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using s4fgi;
-using s4gwe;
+using hxwf = BRASATRA.Focus.GUI.Interfaces.IDockingHostInterface;
+using svfl = BRASATRA.GUI.WinForms.ExtendedControls.ActionExtensionMethods;
 
 namespace s4fgwi {
 	internal class DockingHost:DockContent, hxwf{
@@ -19,7 +19,7 @@ namespace s4fgwi {
 			// Setting the same view again does nothing, so it is not cleared and re-added.
 			if (hostedView == view) return;
 			hostedView = (Control)view;
-			svfl.mbpf(ShowView);
+			svfl.WaitableAction(ShowView);
 		}
 		void ShowView() {
 			// Only one view is hosted at a time; the previous one is removed first.

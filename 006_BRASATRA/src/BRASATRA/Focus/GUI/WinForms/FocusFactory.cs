@@ -13,6 +13,7 @@ namespace BRASATRA.Focus.GUI.WinForms
     public class FocusFactory : s4fgi.IFocusFactory
     {
         private readonly s4un.IUnitSystemManager unitSystemManager;
+        [ImportingConstructor]
         public FocusFactory(s4un.IUnitSystemManager unitSystemManager)
         {
             // Rejecting null here stops a factory existing whose tabs would lack units.

@@ -14,6 +14,7 @@ namespace BRASATRA.Focus.GUI.WinForms
     public class FocusWindowFactory:s4fgi.IFocusWindowFactory 
         {
         private readonly s4un.IUnitSystemManager unitSystemManager;
+        [ImportingConstructor]
         public FocusWindowFactory(s4un.IUnitSystemManager unitSystemManager)
         {
             // Fails at construction rather than later, so no window is ever built without a unit

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using S4;
+using DockingHostWrappingClass = s4fgwi.DockingHost;
 
 using BRASATRA.Focus.GUI;
 using BRASATRA.Focus.GUI.Interfaces;
@@ -45,7 +45,7 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         public IOptimizationControlInterface CreateOptimizationForm()
         {
-            return new BRASATRA.Focus.GUI.WinForms.FocusOptimization();
+            return new BRASATRA.Focus.GUI.WinForms.OptimizationForm();
         }
 
         /// <summary>

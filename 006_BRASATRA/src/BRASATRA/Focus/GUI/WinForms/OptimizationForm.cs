@@ -1,5 +1,5 @@
 using BRASATRA.Focus.GUI.Interfaces;
-using S4.Utils;
+using EventExtensionMethods = Core.DelegateExtensions;
 using BRASATRA.GUI.WinForms.ExtendedControls;
 using BRASATRA.GUI.WinForms;
 using System;
@@ -179,12 +179,12 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         private void cancelButton_Click(object sender, EventArgs e)
         {
-            EventExtensionMethods.RaiseSafe(this.CancelClicked);
+            EventExtensionMethods.SafeInvoke(this.CancelClicked);
         }
 
         private void restoreDefaultVariableSettingsButton_Click(object sender, EventArgs e)
         {
-            EventExtensionMethods.RaiseSafe(this.RestoreDefaultVariableSettings);
+            EventExtensionMethods.SafeInvoke(this.RestoreDefaultVariableSettings);
         }
 
         /// <summary>
@@ -197,11 +197,11 @@ namespace BRASATRA.Focus.GUI.WinForms
             switch (optimizationMode)
             {
                 case OptimizationControlButtonMode.Stop:
-                    EventExtensionMethods.RaiseSafe(this.CancelOptimization);
+                    EventExtensionMethods.SafeInvoke(this.CancelOptimization);
                     break;
 
                 case OptimizationControlButtonMode.Optimize:
-                    EventExtensionMethods.RaiseSafe(this.OptimizationStarted);
+                    EventExtensionMethods.SafeInvoke(this.OptimizationStarted);
                     break;
             }
         }

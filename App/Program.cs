@@ -1,14 +1,96 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.Primitives;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BRASATRA.Focus.GUI.Interfaces;
+using BRASATRA.Focus.GUI.WinForms;
+using BRASATRA.Units;
 
 namespace App
 {
-    /// <summary>The program's start: the composition root (filled in by the start issue).</summary>
+    /// <summary>The program's start: the composition root.</summary>
     public static class Program
     {
+        /// <summary>
+        /// The part assemblies (App.csproj references each one): every export in them joins the
+        /// container, so a part's exports are composed as soon as its files are in its build.
+        /// </summary>
+        private static readonly string[] PartAssemblies =
+        {
+            "SignalFilters", "s4syno", "s4sogll", "Geometry", "jalverix", "BRASATRA", "Core",
+            "AppGrid", "Editors", "Persistence", "MigraDocReporting", "s4sisiguwi", "DspControl"
+        };
+
         [STAThread]
         public static int Main(string[] args)
         {
+            Application.EnableVisualStyles();
+            using (CompositionContainer container = Compose())
+            {
+                ComposeExports(container);
+                Application.Run((Form)CreateMainWindow(container));
+            }
             return 0;
+        }
+
+        /// <summary>
+        /// A container over the part assemblies, holding the host services that the exports'
+        /// constructors import.
+        /// </summary>
+        public static CompositionContainer Compose()
+        {
+            var catalog = new AggregateCatalog(PartAssemblies.Select(name => PartCatalog(Assembly.Load(name))));
+            var container = new CompositionContainer(catalog, CompositionOptions.DisableSilentRejection);
+            var hostServices = new CompositionBatch();
+            hostServices.AddExportedValue<IUnitSystemManager>(new UnitSystemManager());
+            hostServices.AddExportedValue<IGuiFactoryInterface>(new GuiFactory());
+            container.Compose(hostServices);
+            return container;
+        }
+
+        /// <summary>
+        /// Builds every export of the part assemblies, so a part that cannot be composed fails
+        /// at start, and returns them.
+        /// </summary>
+        public static IList<object> ComposeExports(CompositionContainer container)
+        {
+            var contracts = container.Catalog.Parts.SelectMany(part => part.ExportDefinitions)
+                .Select(export => export.ContractName).Distinct();
+            return contracts.SelectMany(contract => container.GetExports(
+                    new ImportDefinition(export => export.ContractName == contract, contract, ImportCardinality.ZeroOrMore, false, false)))
+                .Select(export => export.Value).ToList();
+        }
+
+        /// <summary>
+        /// The main window from FocusWindowFactory, holding a tab from FocusFactory.
+        /// </summary>
+        public static IFocusWindow CreateMainWindow(CompositionContainer container)
+        {
+            IFocusWindow window = container.GetExportedValue<FocusWindowFactory>().Create();
+            window.AddFocus(container.GetExportedValue<FocusFactory>().Create());
+            return window;
+        }
+
+        /// <summary>
+        /// The types of a part assembly; where some of them cannot load here (their base class is
+        /// in an assembly Mono lacks, such as WPF's), the others still join.
+        /// </summary>
+        private static ComposablePartCatalog PartCatalog(Assembly assembly)
+        {
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types.Where(type => type != null).ToArray();
+            }
+            return new TypeCatalog(types);
         }
     }
 }

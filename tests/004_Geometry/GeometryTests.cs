@@ -35,9 +35,10 @@ namespace Tests.Geometry
             return new Polygon(new[] { P(x0, y0), P(x1, y0), P(x1, y1), P(x0, y1) });
         }
 
+        // The exports as the program's start composes them.
         static T Export<T>()
         {
-            using (var container = new CompositionContainer(new AssemblyCatalog(typeof(PlaneFitter).Assembly)))
+            using (CompositionContainer container = global::App.Program.Compose())
                 return container.GetExportedValue<T>();
         }
 
@@ -66,6 +67,36 @@ namespace Tests.Geometry
             target.ApplyVisitor(V(1, 0, 0), quarterZ);
             Near(V(1, 1, 0), target.Forward2.Translation2);
             Assert.Equal(Math.PI / 2, target.Inverse.Angle, 9);
+        }
+
+        [Fact]
+        public void PoseRulesBoundsEventsAndTurns()
+        {
+            // A translation made from a scalar keeps every coordinate within that distance.
+            var bounded = Translation.FromScalar(5);
+            bounded.ScaleX = 5;
+            Assert.Throws<ArgumentException>(() => bounded.ScaleY = 6);
+
+            // A change deep in the stack reaches the stack's listeners.
+            var position = new Position(new Translation(V(1, 0, 0)));
+            var stack = new HierarchicalCoordinateSystems();
+            stack.AddSystem(position);
+            int updates = 0;
+            stack.Updated += () => updates++;
+            position.Value.ShearX = 7;
+            Assert.Equal(1, updates);
+            Near(V(1, 0, 7), stack.Forward(V(0, 0, 0)));
+
+            Near(V(0, 1, 0), Rotation.FromTo(V(2, 0, 0), V(0, 3, 0)).MapForward(V(1, 0, 0)));
+            Near(V(-1, 0, 0), Rotation.FromTo(V(1, 0, 0), V(-1, 0, 0)).MapForward(V(1, 0, 0)));
+
+            // A rotation saved without its axis takes the axis from the quaternion.
+            var store = new DictionaryStore();
+            VectorSerializer.WriteQuaternion(store, new StorageKey("R") + "Rotation", new Rotation(V(0, 0, 2), 1).Matrix);
+            var loaded = (Rotation)EulerConversions.FromEulerAngles(0, 0, 0);
+            loaded.Push(store, new StorageKey("R"), new ValueStore());
+            Near(V(0, 0, 1), loaded.Origin);
+            Assert.Equal(1, loaded.Angle, 9);
         }
 
         [Fact]

@@ -68,7 +68,7 @@ namespace SignalFilters
         /// <summary>
         /// Interface implementation.  The persistence name of the object.
         /// </summary>
-        public string TypeNameValue2 => PersistenceName;
+        public string TypeName => PersistenceName;
 
         /// <summary>
         /// Interface implementation.  The persistence type descriptor.
@@ -85,7 +85,7 @@ namespace SignalFilters
         /// <param name="store">Save data object</param>
         /// <param name="name">Name</param>
         /// <param name="context">Load context</param>
-        public void Deserialize(Serialization.IStateStore store, Serialization.StateName name, Serialization.LoadContext context)
+        public void Deserialize(Serialization.IStateStore store, Serialization.NodeKey name, Serialization.LoadContext context)
         {
             Frequencies = (IFrequencyList)Serialization.TypeRegistry.Process(store, name + FrequenciesKey, context);
             // Amplitudes are read as a struct array, matching WriteStruct in Serialize.
@@ -98,7 +98,7 @@ namespace SignalFilters
         /// <param name="store">Save data object</param>
         /// <param name="name">Name</param>
         /// <param name="mode">Mode</param>
-        public void Serialize(Serialization.IStateStore store, Serialization.StateName name, Serialization.SaveMode mode)
+        public void Serialize(Serialization.IStateStore store, Serialization.NodeKey name, Serialization.SaveContext mode)
         {
             Serialization.TypeRegistry.Process((Serialization.IDescribable)Frequencies, store, name + FrequenciesKey, mode);
             store.WriteStruct(name + ValuesKey, amplitudes);

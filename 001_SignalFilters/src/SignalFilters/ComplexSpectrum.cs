@@ -68,7 +68,7 @@ namespace SignalFilters
         /// <summary>
         /// Interface implementation.  The persistence name of the object.
         /// </summary>
-        public string TypeNameValue => PersistenceName;
+        public string TypeName => PersistenceName;
 
         /// <summary>
         /// Interface implementation.  The persistence type descriptor.
@@ -85,7 +85,7 @@ namespace SignalFilters
         /// <param name="store">Save data object</param>
         /// <param name="name">Name</param>
         /// <param name="context">Load context</param>
-        public void Deserialize(Serialization.IStateStore store, Serialization.StateName name, Serialization.LoadContext context)
+        public void Deserialize(Serialization.IStateStore store, Serialization.NodeKey name, Serialization.LoadContext context)
         {
             // The frequency list is restored as its own persistent object before the values, so
             // Count reflects the loaded list.
@@ -99,7 +99,7 @@ namespace SignalFilters
         /// <param name="store">Save data object</param>
         /// <param name="name">Name</param>
         /// <param name="mode">Mode</param>
-        public void Serialize(Serialization.IStateStore store, Serialization.StateName name, Serialization.SaveMode mode)
+        public void Serialize(Serialization.IStateStore store, Serialization.NodeKey name, Serialization.SaveContext mode)
         {
             Serialization.TypeRegistry.Process((Serialization.IDescribable)frequencies, store, name + FrequenciesKey, mode);
             store.Write(name + ValuesKey, values);

@@ -102,7 +102,7 @@ namespace SignalFilters
         /// <summary>
         /// Interface implementation.  The persistence name of the object.
         /// </summary>
-        public string TypeNameValue => PersistenceName;
+        public string TypeName => PersistenceName;
 
         /// <summary>
         /// Interface implementation.  The persistence type descriptor.
@@ -119,11 +119,11 @@ namespace SignalFilters
         /// <param name="store">Save data object</param>
         /// <param name="name">Name</param>
         /// <param name="context">Load context</param>
-        public void Deserialize(Serialization.IStateStore store, Serialization.StateName name, Serialization.LoadContext context)
+        public void Deserialize(Serialization.IStateStore store, Serialization.NodeKey name, Serialization.LoadContext context)
         {
             store.Read(name + ResponseKey, ref samples, null);
             // A missing rate loads as a zero rate.
-            store.ReadStruct(name + RateKey, out rate, new SampleRate(0.0));
+            store.ReadStruct(name + RateKey, out rate, default(SampleRate));
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace SignalFilters
         /// <param name="store">Save data object</param>
         /// <param name="name">Name</param>
         /// <param name="mode">Mode</param>
-        public void Serialize(Serialization.IStateStore store, Serialization.StateName name, Serialization.SaveMode mode)
+        public void Serialize(Serialization.IStateStore store, Serialization.NodeKey name, Serialization.SaveContext mode)
         {
             store.Write(name + ResponseKey, samples);
             store.WriteStruct(name + RateKey, rate);

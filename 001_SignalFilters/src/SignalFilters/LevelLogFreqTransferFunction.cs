@@ -34,7 +34,7 @@ namespace SignalFilters
 
         private readonly SignalCore.ObjectIdentity id = new SignalCore.ObjectIdentity();
 
-        public void Deserialize(Serialization.IStateStore store, Serialization.StorageKey key, Serialization.LoadContext context)
+        public void Deserialize(Serialization.IStateStore store, Serialization.NodeKey key, Serialization.LoadContext context)
         {
             frequencyList = (IFrequencyList)Serialization.TypeRegistry.Load(store, (key + FrequenciesKey), context);
             // The frequency list is loaded first, because values can only be indexed against it.
@@ -62,7 +62,7 @@ namespace SignalFilters
             }
         }
 
-        public Serialization.TypeDescriptor TypeVersion
+        public Serialization.TypeDescriptor Descriptor
         {
             get
             {
@@ -70,7 +70,7 @@ namespace SignalFilters
             }
         }
 
-        public void Serialize(Serialization.IStateStore store, Serialization.StorageKey key, Serialization.SaveContext context)
+        public void Serialize(Serialization.IStateStore store, Serialization.NodeKey key, Serialization.SaveContext context)
         {
             Serialization.TypeRegistry.Save((Serialization.IDescribable)frequencyList, store, key + FrequenciesKey, context);
             store.WriteValueArray<Db>(key + ValuesKey, values);

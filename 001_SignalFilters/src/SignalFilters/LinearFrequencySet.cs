@@ -155,7 +155,7 @@ namespace SignalFilters
         /// <summary>
         /// Interface implementation.  The persistence name of the object.
         /// </summary>
-        public string TypeNameValue => PersistenceName;
+        public string TypeName => PersistenceName;
 
         /// <summary>
         /// Interface implementation.  The persistence type descriptor.
@@ -172,7 +172,7 @@ namespace SignalFilters
         /// <param name="store">Save data object</param>
         /// <param name="name">Name</param>
         /// <param name="context">Load context</param>
-        public void Deserialize(Serialization.IStateStore store, Serialization.StateName name, Serialization.LoadContext context)
+        public void Deserialize(Serialization.IStateStore store, Serialization.NodeKey name, Serialization.LoadContext context)
         {
             // Each key is the caller's name with a fixed suffix, so these suffixes must stay in
             // step with Serialize or saved data will not be found.
@@ -187,7 +187,7 @@ namespace SignalFilters
         /// <param name="store">Save data object</param>
         /// <param name="name">Name</param>
         /// <param name="mode">Mode</param>
-        public void Serialize(Serialization.IStateStore store, Serialization.StateName name, Serialization.SaveMode mode)
+        public void Serialize(Serialization.IStateStore store, Serialization.NodeKey name, Serialization.SaveContext mode)
         {
             store.Write(name + FirstKey, first);
             store.Write(name + StepKey, step);

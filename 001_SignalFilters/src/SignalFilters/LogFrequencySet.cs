@@ -107,7 +107,7 @@ namespace SignalFilters
         /// <summary>
         /// Interface implementation.  The persistence name of the object.
         /// </summary>
-        public string TypeNameValue2 => PersistenceName;
+        public string TypeName => PersistenceName;
 
         /// <summary>
         /// Interface implementation.  The persistence type descriptor.
@@ -161,7 +161,7 @@ namespace SignalFilters
         /// <param name="store">Save data object</param>
         /// <param name="name">Name</param>
         /// <param name="context">Load context</param>
-        public void Deserialize(Serialization.IStateStore store, Serialization.StateName name, Serialization.LoadContext context)
+        public void Deserialize(Serialization.IStateStore store, Serialization.NodeKey name, Serialization.LoadContext context)
         {
             // Replaces the whole array, so Count follows the loaded data rather than the
             // constructor's count.
@@ -174,7 +174,7 @@ namespace SignalFilters
         /// <param name="store">Save data object</param>
         /// <param name="name">Name</param>
         /// <param name="mode">Mode</param>
-        public void Serialize(Serialization.IStateStore store, Serialization.StateName name, Serialization.SaveMode mode)
+        public void Serialize(Serialization.IStateStore store, Serialization.NodeKey name, Serialization.SaveContext mode)
         {
             store.Write(name + FrequenciesKey, frequencies);
         }

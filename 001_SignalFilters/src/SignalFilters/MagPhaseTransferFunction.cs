@@ -113,7 +113,7 @@ namespace SignalFilters
         /// </summary>
         private static readonly Serialization.TypeDescriptor typeVersion = new Serialization.TypeDescriptor(1, 0);
 
-        public Serialization.TypeDescriptor TypeVersion
+        public Serialization.TypeDescriptor Descriptor
         {
             get
             {
@@ -121,7 +121,7 @@ namespace SignalFilters
             }
         }
 
-        public void Deserialize(Serialization.IStateStore store, Serialization.StorageKey key, Serialization.LoadContext context)
+        public void Deserialize(Serialization.IStateStore store, Serialization.NodeKey key, Serialization.LoadContext context)
         {
             // The frequency list is loaded before the values, because Count depends on it.
             this.frequencyList = (IFrequencyList)Serialization.TypeRegistry.Load(store, (key + FrequenciesKey), context);
@@ -129,7 +129,7 @@ namespace SignalFilters
             store.ReadValueArray<AmplitudePhase>(key + ValuesKey, ref valueArray);
         }
 
-        public void Serialize(Serialization.IStateStore store, Serialization.StorageKey key, Serialization.SaveContext context)
+        public void Serialize(Serialization.IStateStore store, Serialization.NodeKey key, Serialization.SaveContext context)
         {
             // The cast requires the frequency list to implement IDescribable.
             Serialization.TypeRegistry.Save((Serialization.IDescribable)this.frequencyList, store, key + FrequenciesKey, context);

@@ -75,7 +75,7 @@ namespace SignalFilters
 			return new Phase (BitConverter.ToDouble(dsdvw, 0));
 		}
 
-		public string TypeId ()
+		public string SerializedTypeName ()
 		{
 			return "BRASATRA.SignalProc.Phase";
 		}

@@ -60,7 +60,7 @@ namespace SignalFilters
 			return new PhaseUnwrapped (BitConverter.ToDouble(dsdvw, 0));
 		}
 
-		public string TypeId ()
+		public string SerializedTypeName ()
 		{
 			return "BRASATRA.SignalProc.PhaseUnwrapped";
 		}

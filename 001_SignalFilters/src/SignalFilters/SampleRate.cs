@@ -87,7 +87,7 @@ namespace SignalFilters
 			return new SampleRate (BitConverter.ToDouble(dsdvw, 0));
 		}
 
-		public string TypeId ()
+		public string SerializedTypeName ()
 		{
 			return "BRASATRA.SignalProc.SampleRate";
 		}

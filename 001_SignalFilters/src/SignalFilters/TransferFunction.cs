@@ -156,7 +156,7 @@ namespace SignalFilters
         /// </summary>
         private static readonly Serialization.TypeDescriptor typeVersion = new Serialization.TypeDescriptor(1, 0);
 
-        public Serialization.TypeDescriptor TypeVersion
+        public Serialization.TypeDescriptor Descriptor
         {
             get
             {
@@ -164,7 +164,7 @@ namespace SignalFilters
             }
         }
 
-        public void Deserialize(Serialization.IStateStore store, Serialization.StorageKey key, Serialization.LoadContext context)
+        public void Deserialize(Serialization.IStateStore store, Serialization.NodeKey key, Serialization.LoadContext context)
         {
             // The frequency list is loaded first, as its own registered object, because Count and
             // all value access depend on it.
@@ -174,7 +174,7 @@ namespace SignalFilters
             store.ReadComplexArray(key + ValuesKey, ref valueArray);
         }
 
-        public void Serialize(Serialization.IStateStore store, Serialization.StorageKey key, Serialization.SaveContext context)
+        public void Serialize(Serialization.IStateStore store, Serialization.NodeKey key, Serialization.SaveContext context)
         {
             // The cast assumes every frequency list used here also implements IDescribable;
             // otherwise the cast throws.

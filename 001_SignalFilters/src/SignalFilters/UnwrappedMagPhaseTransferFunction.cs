@@ -114,7 +114,7 @@ namespace SignalFilters
 
         private static readonly Serialization.TypeDescriptor typeVersion = new Serialization.TypeDescriptor(1, 0);
 
-        public Serialization.TypeDescriptor TypeVersion
+        public Serialization.TypeDescriptor Descriptor
         {
             get
             {
@@ -124,7 +124,7 @@ namespace SignalFilters
 
 
 
-        public void Deserialize(Serialization.IStateStore store, Serialization.StorageKey key, Serialization.LoadContext context)
+        public void Deserialize(Serialization.IStateStore store, Serialization.NodeKey key, Serialization.LoadContext context)
         {
             // The frequency list is loaded first, because Count depends on it.
             this.Frequencies = (IFrequencyList)Serialization.TypeRegistry.Load(store, (key + FrequenciesKey), context);
@@ -132,7 +132,7 @@ namespace SignalFilters
             store.ReadValueArray<UnwrappedAmplitudePhase>(key + ValuesKey, ref valueArray);
         }
 
-        public void Serialize(Serialization.IStateStore store, Serialization.StorageKey key, Serialization.SaveContext context)
+        public void Serialize(Serialization.IStateStore store, Serialization.NodeKey key, Serialization.SaveContext context)
         {
             // The cast requires the frequency list to implement IDescribable.
             Serialization.TypeRegistry.Save((Serialization.IDescribable)this.Frequencies, store, key + FrequenciesKey, context);

@@ -21,13 +21,13 @@ namespace SignalFilters
         }
 		#endregion
 		public ObjectIdentity Id { get { return _id;} }
-		public string Name { get { return name; } }
-		public TypeDescriptor Version { get { return version; } }
-		public void Prepare(IStateStore inputpoints, SerializationContext trail, DeserializationOptions call)
+		public string TypeName { get { return name; } }
+		public TypeDescriptor Descriptor { get { return version; } }
+		public void Deserialize(IStateStore inputpoints, NodeKey trail, LoadContext call)
 		{
 		}
 		
-		public void Initialize(IStateStore inputpoints, SerializationContext trail, SerializationOptions call)
+		public void Serialize(IStateStore inputpoints, NodeKey trail, SaveContext call)
 		{
 		}
 

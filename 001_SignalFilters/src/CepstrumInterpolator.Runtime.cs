@@ -6,23 +6,24 @@
 #region Using Directives
 
 using System;
+using SignalFilters;
 
 #endregion
 
-public class InterpolatedResponse : IResponseTransformer
+public class LogInterpolator : IPointCalculator
 {
     readonly QuickInterp expInterp;
     readonly QuickInterp phaseInterp;
 
-    public InterpolatedResponse(IResultSeries _series)
+    public LogInterpolator(UnwrappedMagPhaseTransferFunction _series)
     {
-        var frequencies = new double[_series.Length];
-        var amplitudes = new double[_series.Length];
-        var phases = new double[_series.Length];
+        var frequencies = new double[_series.Count];
+        var amplitudes = new double[_series.Count];
+        var phases = new double[_series.Count];
 
-        for (var i = 0; i < _series.Length; i++)
+        for (var i = 0; i < _series.Count; i++)
         {
-            frequencies[i] = _series.Axis[i];
+            frequencies[i] = _series.Frequencies[i];
             // Amplitudes are stored as natural logarithms, so they must be positive: zero gives
             // negative infinity and a negative value gives NaN. Working in the log domain keeps
             // the rebuilt amplitude positive after Math.Exp.
@@ -33,9 +34,9 @@ public class InterpolatedResponse : IResponseTransformer
         phaseInterp = new QuickInterp(frequencies, phases);
     }
 
-    public AmplitudePhaseUnwrapped Transform(double _frequency)
+    public UnwrappedAmplitudePhase ComputePoint(double _frequency)
     {
-        return new AmplitudePhaseUnwrapped(new Amplitude(Math.Exp(expInterp.GetValue(_frequency))),
+        return new UnwrappedAmplitudePhase(new Amplitude(Math.Exp(expInterp.GetValue(_frequency))),
             new PhaseUnwrapped(phaseInterp.GetValue(_frequency)));
     }
 }

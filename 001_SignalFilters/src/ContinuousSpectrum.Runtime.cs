@@ -6,39 +6,42 @@
 #region Using Directives
 
 using System.Numerics;
+using Serialization;
+using SignalCore;
+using SignalFilters;
 
 #endregion
 
 #region PolarityInverter
 
-internal class PolarityInverter : IComplexResponse, IIdentified, IVersioned, IPersistable, ISerializable
+internal class PolarityInverter : IComplexResponse
 {
     public Complex Response(double _w)
     {
         return new Complex(-1, 0);
     }
 
-    readonly Identity identity = new Identity();
+    readonly ObjectIdentity identity = new ObjectIdentity();
 
-    public Identity Identity
+    public ObjectIdentity Id
     {
         get { return identity; }
     }
 
-    public string Name
+    public string TypeName
     {
         get { return "BRASATRA.SignalProc.ContinuousSpectra.PolarityInverter"; }
     }
 
-    public Version Dimension
+    public TypeDescriptor Descriptor
     {
-        get { return new Version(1, 0); }
+        get { return new TypeDescriptor(1, 0); }
     }
 
-    public void Apply(DataStore _store, Key _key, WriteContext _context)
+    public void Serialize(IStateStore _store, NodeKey _key, SaveContext _context)
     {}
 
-    public void Process(DataStore _store, Key _key, ReadContext _context)
+    public void Deserialize(IStateStore _store, NodeKey _key, LoadContext _context)
     {}
 }
 

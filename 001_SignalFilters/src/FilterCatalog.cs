@@ -12,10 +12,12 @@ using System.Linq;
 
 #endregion
 
+namespace SignalFilters
+{
 #region Export Implementation
 
 [Export]
-internal class FilterCatalog : IResponseBuilder
+public class FilterFactory : IModelDesigner
 {
     /// <summary>
     /// These defaults fill every omitted optional argument below, so CreateFilter() alone yields a
@@ -25,8 +27,8 @@ internal class FilterCatalog : IResponseBuilder
     const double defaultFrequency = 1.0;
     const double defaultAttenuation = 10.0;
     const double defaultCutoff = 1.0;
-    const ResponseKind defaultKind = ResponseKind.Standard;
-    const Topology defaultTopology = Topology.SecondKind;
+    const ResponseKind defaultKind = ResponseKind.Magnitude;
+    const Sequence defaultTopology = Sequence.Zeroth;
 
     /// <summary>
     /// Allowed orders for each pair of scale and response kind.
@@ -41,40 +43,40 @@ internal class FilterCatalog : IResponseBuilder
     /// The static constructor runs once, before the first use of the class, so the tables are ready
     /// for both the instance and the static lookup methods.
     /// </summary>
-    static FilterCatalog()
+    static FilterFactory()
     {
         // Squared entries list only even orders because FilterMath halves the order for that kind.
         // Reference entries stop at 2 because BuildPolynomial only builds first- or second-order
         // rows.
         availableEntries = new[]
         {
-            new CatalogEntry(ScaleKind.Level0, ResponseKind.Standard,
+            new CatalogEntry(Grade.MinusOne, ResponseKind.Magnitude,
                 new[] {1, 2, 3, 4, 5, 6, 7, 8}),
-            new CatalogEntry(ScaleKind.Level0, ResponseKind.Inverse,
+            new CatalogEntry(Grade.MinusOne, ResponseKind.Phase,
                 new[] {1, 2, 3, 4, 5, 6, 7, 8}),
-            new CatalogEntry(ScaleKind.Level0, ResponseKind.Squared,
+            new CatalogEntry(Grade.MinusOne, ResponseKind.GroupDelay,
                 new[] {2, 4, 6, 8}),
-            new CatalogEntry(ScaleKind.Level1, ResponseKind.Standard,
+            new CatalogEntry(Grade.PlusOne, ResponseKind.Magnitude,
                 new[] {1, 2, 3, 4, 5, 6, 7, 8}),
-            new CatalogEntry(ScaleKind.Level1, ResponseKind.Inverse,
+            new CatalogEntry(Grade.PlusOne, ResponseKind.Phase,
                 new[] {1, 2, 3, 4, 5, 6, 7, 8}),
-            new CatalogEntry(ScaleKind.Level1, ResponseKind.Squared,
+            new CatalogEntry(Grade.PlusOne, ResponseKind.GroupDelay,
                 new[] {2, 4, 6, 8}),
-            new CatalogEntry(ScaleKind.Level2, ResponseKind.Standard,
+            new CatalogEntry(Grade.MinusTwo, ResponseKind.Magnitude,
                 new[] {1, 2, 3, 4, 5, 6, 7, 8}),
-            new CatalogEntry(ScaleKind.Level2, ResponseKind.Inverse,
+            new CatalogEntry(Grade.MinusTwo, ResponseKind.Phase,
                 new[] {1, 2, 3, 4, 5, 6, 7, 8}),
-            new CatalogEntry(ScaleKind.Level2, ResponseKind.Squared,
+            new CatalogEntry(Grade.MinusTwo, ResponseKind.GroupDelay,
                 new[] {2, 4, 6, 8}),
-            new CatalogEntry(ScaleKind.Level2, ResponseKind.Reference,
+            new CatalogEntry(Grade.MinusTwo, ResponseKind.Attenuation,
                 new[] {1, 2}),
-            new CatalogEntry(ScaleKind.Level3, ResponseKind.Reference,
+            new CatalogEntry(Grade.PlusTwo, ResponseKind.Attenuation,
                 new[] {2}),
-            new CatalogEntry(ScaleKind.Level4, ResponseKind.Reference,
+            new CatalogEntry(Grade.MinusThree, ResponseKind.Attenuation,
                 new[] {2}),
-            new CatalogEntry(ScaleKind.Level5, ResponseKind.Reference,
+            new CatalogEntry(Grade.PlusThree, ResponseKind.Attenuation,
                 new[] {1}),
-            new CatalogEntry(ScaleKind.Level6, ResponseKind.Reference,
+            new CatalogEntry(Grade.Zero, ResponseKind.Attenuation,
                 new[] {1})
         };
 
@@ -82,61 +84,61 @@ internal class FilterCatalog : IResponseBuilder
         // general kinds and Reference.
         availableShapes = new[]
         {
-            new ShapeEntry(ScaleKind.Level0, new[]
+            new ShapeEntry(Grade.MinusOne, new[]
             {
-                ResponseKind.Standard, ResponseKind.Squared, ResponseKind.Inverse
+                ResponseKind.Magnitude, ResponseKind.GroupDelay, ResponseKind.Phase
             }),
-            new ShapeEntry(ScaleKind.Level1, new[]
+            new ShapeEntry(Grade.PlusOne, new[]
             {
-                ResponseKind.Standard, ResponseKind.Squared, ResponseKind.Inverse
+                ResponseKind.Magnitude, ResponseKind.GroupDelay, ResponseKind.Phase
             }),
-            new ShapeEntry(ScaleKind.Level2, new[]
+            new ShapeEntry(Grade.MinusTwo, new[]
             {
-                ResponseKind.Standard, ResponseKind.Squared, ResponseKind.Inverse, ResponseKind.Reference
+                ResponseKind.Magnitude, ResponseKind.GroupDelay, ResponseKind.Phase, ResponseKind.Attenuation
             }),
-            new ShapeEntry(ScaleKind.Level3, new[] {ResponseKind.Reference}),
-            new ShapeEntry(ScaleKind.Level4, new[] {ResponseKind.Reference}),
-            new ShapeEntry(ScaleKind.Level5, new[] {ResponseKind.Reference}),
-            new ShapeEntry(ScaleKind.Level6, new[] {ResponseKind.Reference})
+            new ShapeEntry(Grade.PlusTwo, new[] {ResponseKind.Attenuation}),
+            new ShapeEntry(Grade.MinusThree, new[] {ResponseKind.Attenuation}),
+            new ShapeEntry(Grade.PlusThree, new[] {ResponseKind.Attenuation}),
+            new ShapeEntry(Grade.Zero, new[] {ResponseKind.Attenuation})
         };
 
         // Reference gets a one-element array holding the default Topology value, because its
         // scalar in FilterMath is 1.0 whatever the topology.
         availableOrders = new[]
         {
-            new OrderEntry(ResponseKind.Standard, new[] {Topology.SecondKind}),
-            new OrderEntry(ResponseKind.Inverse, new[]
+            new OrderEntry(ResponseKind.Magnitude, new[] {Sequence.Zeroth}),
+            new OrderEntry(ResponseKind.Phase, new[]
             {
-                Topology.SecondKind, Topology.ThirdKind, Topology.FourthKind
+                Sequence.Zeroth, Sequence.First, Sequence.Second
             }),
-            new OrderEntry(ResponseKind.Squared, new[] {Topology.ThirdKind}),
-            new OrderEntry(ResponseKind.Reference, new Topology[1])
+            new OrderEntry(ResponseKind.GroupDelay, new[] {Sequence.First}),
+            new OrderEntry(ResponseKind.Attenuation, new Sequence[1])
         };
     }
 
-    public IResponseCalculator CreateFilter(ResponseKind _kind = defaultKind,
-        Topology _topology = defaultTopology, int _order = defaultOrder,
+    public IResponseModel CreateMagnitudeModel(ResponseKind _kind = defaultKind,
+        Sequence _topology = defaultTopology, int _order = defaultOrder,
         double _frequency = defaultFrequency)
     {
-        return new PrototypeResponse(_kind, _topology, _order, _frequency);
+        return new ShapedResponse(_kind, _topology, _order, _frequency);
     }
 
     /// <summary>
     /// Forwards the same four arguments as CreateFilter, but to SquaredResponse.
     /// </summary>
-    public IResponseCalculator CreateFilterInverse(ResponseKind _kind = defaultKind,
-        Topology _topology = defaultTopology, int _order = defaultOrder,
+    public IResponseModel CreatePhaseModel(ResponseKind _kind = defaultKind,
+        Sequence _topology = defaultTopology, int _order = defaultOrder,
         double _frequency = defaultFrequency)
     {
-        return new SquaredResponse(_kind, _topology, _order, _frequency);
+        return new DirectResponse(_kind, _topology, _order, _frequency);
     }
 
     /// <summary>
     /// ReciprocalResponse uses _cutoff only for the Reference kind, where it sets the middle
     /// polynomial coefficient.
     /// </summary>
-    public IResponseCalculator CreateFilterWithGain(ResponseKind _kind = defaultKind,
-        Topology _topology = defaultTopology, int _order = defaultOrder,
+    public IResponseModel CreateGroupDelayModel(ResponseKind _kind = defaultKind,
+        Sequence _topology = defaultTopology, int _order = defaultOrder,
         double _frequency = defaultFrequency, double _cutoff = defaultCutoff)
     {
         return new ReciprocalResponse(_kind, _topology, _order, _frequency, _cutoff);
@@ -146,40 +148,40 @@ internal class FilterCatalog : IResponseBuilder
     /// Like CreateAttenuation below, this fixes the order at 1. Only frequency, cutoff and
     /// attenuation come from the caller.
     /// </summary>
-    public IResponseCalculator CreateGainCurve(double _frequency = defaultFrequency,
+    public IResponseModel CreateChebyshevModel(double _frequency = defaultFrequency,
         double _cutoff = defaultCutoff, double _attenuation = defaultAttenuation)
     {
-        return new CrossoverResponse(1, _frequency, _cutoff, _attenuation);
+        return new SumResponse(1, _frequency, _cutoff, _attenuation);
     }
 
-    public IResponseCalculator CreateAttenuation(double _frequency = defaultFrequency,
+    public IResponseModel CreateInverseChebyshevModel(double _frequency = defaultFrequency,
         double _cutoff = defaultCutoff, double _attenuation = defaultAttenuation)
     {
-        return new ShelfResponse(1, _frequency, _cutoff, _attenuation);
+        return new GainSumResponse(1, _frequency, _cutoff, _attenuation);
     }
 
     /// <summary>
     /// Unlike the two methods above, this and CreateScaledResponse pass the caller's order through.
     /// </summary>
-    public IResponseCalculator CreateSquaredResponse(int _order = defaultOrder,
+    public IResponseModel CreateSummedModel(int _order = defaultOrder,
         double _frequency = defaultFrequency, double _cutoff = defaultCutoff,
         double _attenuation = defaultAttenuation)
     {
         return new GainResponse(_order, _frequency, _cutoff, _attenuation);
     }
 
-    public IResponseCalculator CreateScaledResponse(int _order = defaultOrder,
+    public IResponseModel CreateGainSumModel(int _order = defaultOrder,
         double _frequency = defaultFrequency, double _cutoff = defaultCutoff,
         double _attenuation = defaultAttenuation)
     {
-        return new AttenuatedResponse(_order, _frequency, _cutoff, _attenuation);
+        return new ScaledResponse(_order, _frequency, _cutoff, _attenuation);
     }
 
     /// <summary>
     /// Single throws InvalidOperationException when the pair is missing, for example (Level3,
     /// Standard). The returned array is the stored table row, so changing it changes later lookups.
     /// </summary>
-    public static int[] LookupEntries(ScaleKind _shape, ResponseKind _kind)
+    public static int[] LookupEntries(Grade _shape, ResponseKind _kind)
     {
         var selected = availableEntries.Single(_entry => _entry.Family == _shape && _entry.Kind == _kind);
         return selected.Orders;
@@ -188,7 +190,7 @@ internal class FilterCatalog : IResponseBuilder
     /// <summary>
     /// Every scale from Level0 to Level6 has exactly one entry, so these scales never throw here.
     /// </summary>
-    public static ResponseKind[] LookupShapes(ScaleKind _shape)
+    public static ResponseKind[] LookupShapes(Grade _shape)
     {
         var selected = availableShapes.Single(_entry => _entry.Family == _shape);
         return selected.Kinds;
@@ -197,7 +199,7 @@ internal class FilterCatalog : IResponseBuilder
     /// <summary>
     /// For Reference the result is the one-element array set up in the static constructor.
     /// </summary>
-    public static Topology[] LookupKinds(ResponseKind _kind)
+    public static Sequence[] LookupKinds(ResponseKind _kind)
     {
         var selected = availableOrders.Single(_entry => _entry.Family == _kind);
         return selected.Topologies;
@@ -211,18 +213,18 @@ internal class FilterCatalog : IResponseBuilder
     /// </summary>
     public class CatalogEntry
     {
-        readonly ScaleKind family;
+        readonly Grade family;
         readonly ResponseKind kind;
         readonly int[] orders;
 
-        public CatalogEntry(ScaleKind _family, ResponseKind _kind, int[] _orders)
+        public CatalogEntry(Grade _family, ResponseKind _kind, int[] _orders)
         {
             family = _family;
             kind = _kind;
             orders = _orders;
         }
 
-        public ScaleKind Family
+        public Grade Family
         {
             get { return family; }
         }
@@ -240,16 +242,16 @@ internal class FilterCatalog : IResponseBuilder
 
     public class ShapeEntry
     {
-        readonly ScaleKind family;
+        readonly Grade family;
         readonly ResponseKind[] kinds;
 
-        public ShapeEntry(ScaleKind _family, ResponseKind[] _kinds)
+        public ShapeEntry(Grade _family, ResponseKind[] _kinds)
         {
             family = _family;
             kinds = _kinds;
         }
 
-        public ScaleKind Family
+        public Grade Family
         {
             get { return family; }
         }
@@ -263,9 +265,9 @@ internal class FilterCatalog : IResponseBuilder
     public class OrderEntry
     {
         readonly ResponseKind family;
-        readonly Topology[] topologies;
+        readonly Sequence[] topologies;
 
-        public OrderEntry(ResponseKind _family, Topology[] _topologies)
+        public OrderEntry(ResponseKind _family, Sequence[] _topologies)
         {
             family = _family;
             topologies = _topologies;
@@ -276,7 +278,7 @@ internal class FilterCatalog : IResponseBuilder
             get { return family; }
         }
 
-        public Topology[] Topologies
+        public Sequence[] Topologies
         {
             get { return topologies; }
         }
@@ -286,3 +288,4 @@ internal class FilterCatalog : IResponseBuilder
 }
 
 #endregion
+}

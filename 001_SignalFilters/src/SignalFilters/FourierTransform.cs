@@ -16,7 +16,7 @@ namespace SignalFilters
 		public static TransferFunction Inverse(ImpulseResponse impulseResponse)
         {
             return new TransferFunction(
-                (IFrequencyList)CreateFrequencyAxis(impulseResponse.SampleRate, impulseResponse.Length),
+                (IFrequencyList)CreateFrequencyAxis(impulseResponse.Rate, impulseResponse.Length),
                 (ICollection<Complex>)fourierTransform(impulseResponse.GetSamples()));
         }
 
@@ -28,7 +28,7 @@ namespace SignalFilters
 		/// <param name="transferFunction">The transfer function.</param>
 		public static ImpulseResponse Forward(TransferFunction transferFunction)
 		{
-            if (transferFunction.Frequencies.Spacing != FrequencyDomainType.Linear) throw new Exception ("Input transfer function for Fourier Transform must have linearly spaced frequencies.");
+            if (transferFunction.Frequencies.Spacing != Spacing.Linear) throw new Exception ("Input transfer function for Fourier Transform must have linearly spaced frequencies.");
 		
 			// The highest frequency is taken as Nyquist, so the rate is twice it; the time samples
 			// come from the same half-length transform, not a full inverse.

@@ -50,7 +50,7 @@ namespace SignalFilters
 			streamWriter.WriteLine("<?xml version=\"1.0\" encoding=\"UTF-8\"?>");
 			streamWriter.WriteLine("<hd2-firdata>");
 			streamWriter.WriteLine("\t<name>" + global::System.IO.Path.GetFileNameWithoutExtension(path) + "</name>");
-			streamWriter.WriteLine("\t<samplingrate>" + (int)global::System.Linq.Enumerable.ElementAt(responses, 0).SampleRate.Value + "</samplingrate>");
+			streamWriter.WriteLine("\t<samplingrate>" + (int)global::System.Linq.Enumerable.ElementAt(responses, 0).Rate.Hertz + "</samplingrate>");
 			for (int channel = 0; channel < responses.Count; ++channel)
 			{
 				streamWriter.WriteLine("\t<channel-data number=\"" + channel + "\">");

@@ -40,10 +40,10 @@ namespace SignalFilters
 		/// </summary>
 		internal static void ValidateSampleRates(System.Collections.Generic.ICollection<ImpulseResponse> responses)
 		{
-			double sampleRate = System.Linq.Enumerable.ElementAt(responses, 0).SampleRate.Value;
+			double sampleRate = System.Linq.Enumerable.ElementAt(responses, 0).Rate.Hertz;
 			for (int index = 1; index < responses.Count; ++index)
 			{
-				if (System.Linq.Enumerable.ElementAt(responses, index).SampleRate.Value != sampleRate)
+				if (System.Linq.Enumerable.ElementAt(responses, index).Rate.Hertz != sampleRate)
 				{
 					throw new System.Exception("The sample rates of all impulse responses must be equal.");
 				}

@@ -25,15 +25,15 @@ namespace SignalFilters
         /// </summary>
         public static void Interpolate(AmplitudeSpectrum input, AmplitudeSpectrum output)
         {
-            int outputSize = output.Count.Count;
-            int inputSize = input.Count.Count;
+            int outputSize = output.Frequencies.Count;
+            int inputSize = input.Frequencies.Count;
             int outputIndex = 0;
             int inputIndex = 1;
 
             while (outputIndex < outputSize)
             {
                 // Output frequencies below the first input frequency take the first input value.
-                if (output.Count[outputIndex] < input.Count[0])
+                if (output.Frequencies[outputIndex] < input.Frequencies[0])
                 {
                     output[outputIndex] = input[0];
                     outputIndex++;
@@ -55,13 +55,13 @@ namespace SignalFilters
                 {
                     // The interpolation uses the interval ending at inputIndex; both lists must be
                     // ascending, since inputIndex never moves back.
-                    if (output.Count[outputIndex] <= input.Count[inputIndex])
+                    if (output.Frequencies[outputIndex] <= input.Frequencies[inputIndex])
                     {
                         output[outputIndex] =
                             new Amplitude(
-                                performInterpolation(output.Count[outputIndex], input.Count[inputIndex - 1],
+                                performInterpolation(output.Frequencies[outputIndex], input.Frequencies[inputIndex - 1],
                                     input[inputIndex - 1].Value,
-                                    input.Count[inputIndex], input[inputIndex].Value));
+                                    input.Frequencies[inputIndex], input[inputIndex].Value));
                         outputIndex++;
                     }
                     else

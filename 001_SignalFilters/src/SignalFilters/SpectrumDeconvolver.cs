@@ -20,11 +20,11 @@ namespace SignalFilters
         public static TransferFunction Deconvolve(ComplexSpectrum elements, ComplexSpectrum divident)
         {
             // Only the frequency bases are compared, so the lengths are taken to match.
-            if (!elements.Count.Matches(divident.Count))
+            if (!elements.Frequencies.Matches(divident.Frequencies))
                 throw new Exception("The two spectra must have the same frequency base " +
                                     "for deconvolution.");
 
-            TransferFunction result = new TransferFunction(elements.Count);
+            TransferFunction result = new TransferFunction(elements.Frequencies);
             for (int i = 0; i < result.Count; i++)
             {
                 // A zero divisor gives infinite or NaN components, according to

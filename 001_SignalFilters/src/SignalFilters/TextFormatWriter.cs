@@ -40,7 +40,7 @@ namespace SignalFilters
 			// that many value lines after the "Normalized" line.
 			streamWriter.AutoFlush = true;
 			streamWriter.WriteLine("* SDA etx");
-			streamWriter.WriteLine("* SampleRate [Hz] " + (int)global::System.Linq.Enumerable.ElementAt(responses, 0).SampleRate.Value);
+			streamWriter.WriteLine("* SampleRate [Hz] " + (int)global::System.Linq.Enumerable.ElementAt(responses, 0).Rate.Hertz);
 			streamWriter.WriteLine("* DataType Time");
 			streamWriter.WriteLine("* DataSubType Impulse Response");
 			streamWriter.WriteLine("* Unit Normalized");

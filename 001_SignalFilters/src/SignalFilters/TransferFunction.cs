@@ -95,8 +95,8 @@ namespace SignalFilters
             id = new SignalCore.ObjectIdentity();
             // The input spectrum's Count member supplies the frequency list that the output
             // spectrum is checked against.
-            Frequencies = input.Count;
-            if (!Frequencies.Matches(output.Count))
+            Frequencies = input.Frequencies;
+            if (!Frequencies.Matches(output.Frequencies))
             {
                 throw new Exception("Frequency spectra of output and input do not match!");
             }

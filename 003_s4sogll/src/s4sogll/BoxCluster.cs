@@ -31,12 +31,12 @@ namespace s4sogll {
         /// <summary>
         ///   The current orientation
         /// </summary>
-        private s3.Duration orientation;
+        private Duration orientation;
 
         /// <summary>
         ///   The current position
         /// </summary>
-        private s3.Vector3 position;
+        private Vector3 position;
 
         /// <summary>
         ///   The generator container (SourceModelConfig class)
@@ -57,20 +57,20 @@ namespace s4sogll {
         internal BoxCluster(ClusterLoader clusterLoader) {
             loader = clusterLoader;
             InitializeSystem();
-            position = new s3.Vector3(core.fykx.sspy.get_kxni(0), core.fykx.sspy.get_kxni(1), core.fykx.sspy.get_kxni(2));
-            orientation = new s3.Duration(core.fykx.sspy.get_etju(0), core.fykx.sspy.get_etju(1), core.fykx.sspy.get_etju(2));
+            position = new Vector3(core.fykx.Position[0], core.fykx.Position[1], core.fykx.Position[2]);
+            orientation = new Duration(core.fykx.Orientation[0], core.fykx.Orientation[1], core.fykx.Orientation[2]);
             boxes = new List<SoundSource>();
-            if (loader.Elements.Count > 0) {
-                Descriptor = loader.Elements.Values.ElementAt(0);
+            if (loader.ioc2Handle.Count > 0) {
+                Descriptor = loader.ioc2Handle.Values.ElementAt(0);
             } else {
                 clusterPreset = null;
                 config = new eaba.Quantity();
-                var popTypeInternal = loader.Elements.Values.ElementAt(0).Title;
+                var popTypeInternal = loader.ioc1Handle.Values.ElementAt(0).Title;
 
                 eaba.ExtraBoxData box1 = new eaba.ExtraBoxData("box 0", 0, 0, 0, 0, 0, 0, popTypeInternal);
 
-                config.eqmk.pdfy(box1);
-                core.fykx.memf.kmuw(config, loader.Elements.hwom);
+                config.eqmk.Add(box1);
+                core.fykx.memf.kmuw(config, loader.Elements.Kind);
 
 
                 RebuildBoxes();
@@ -87,12 +87,12 @@ namespace s4sogll {
         /// <summary>
         ///   Gets or sets the current position
         /// </summary>
-        public s3.Vector3 Position {
-            get => new s3.Vector3(position.qjug());
+        public Vector3 Position {
+            get => new Vector3(position);
             internal set {
-                if (position.get_kxni(0) == value.get_kxni(0) && position.get_kxni(1) == value.get_kxni(1) && position.get_kxni(2) == value.get_kxni(2)) { return; }
-                position = new s3.Vector3(value.get_kxni(0), value.get_kxni(1), value.get_kxni(2));
-                core.fykx.sspy = new s3.Vector3(position.get_kxni(0), position.get_kxni(1), position.get_kxni(2));
+                if (position[0] == value[0] && position[1] == value[1] && position[2] == value[2]) { return; }
+                position = new Vector3(value[0], value[1], value[2]);
+                core.fykx.Position = new Vector3(position[0], position[1], position[2]);
 
                 RaisePropertyChanged(nameof(Position), typeof(IProductBatch));
                 RaisePropertyChanged(nameof(Position), typeof(IPositioned));
@@ -102,12 +102,12 @@ namespace s4sogll {
         /// <summary>
         ///   Gets or sets the current orientation
         /// </summary>
-        public s3.Duration Extent {
-            get => new s3.Duration(orientation.khqp());
+        public Duration Extent {
+            get => new Duration(orientation);
             internal set {
-                if (orientation.get_etju(0) == value.get_etju(0) && orientation.get_etju(1) == value.get_etju(1) && orientation.get_etju(2) == value.get_etju(2)) { return; }
-                orientation = new s3.Duration(value.get_etju(0), value.get_etju(1), value.get_etju(2));
-                core.fykx.sspy = new s3.Duration(orientation.get_etju(0), orientation.get_etju(1), orientation.get_etju(2));
+                if (orientation[0] == value[0] && orientation[1] == value[1] && orientation[2] == value[2]) { return; }
+                orientation = new Duration(value[0], value[1], value[2]);
+                core.fykx.Orientation = new Duration(orientation[0], orientation[1], orientation[2]);
 
                 RaisePropertyChanged("Orientation", typeof(IProductBatch));
                 RaisePropertyChanged("Orientation", typeof(IPositioned));
@@ -133,19 +133,19 @@ namespace s4sogll {
 
                 config = new eaba.Quantity();
                 for (var i = 0; i < value.Total.eqmk.xaqz; i++) {
-                    var name = value.Total.eqmk.get_xaqz(i).bdny;
-                    var x = value.Total.eqmk.get_xaqz(i).bdny.sspy.get_kxni(0);
-                    var y = value.Total.eqmk.get_xaqz(i).bdny.sspy.get_kxni(1);
-                    var z = value.Total.eqmk.get_xaqz(i).bdny.sspy.get_kxni(2);
-                    var angle0 = value.Total.eqmk.get_xaqz(i).bdny.sspy.get_etju(0);
-                    var angle1 = value.Total.eqmk.get_xaqz(i).bdny.sspy.get_etju(1);
-                    var angle2 = value.Total.eqmk.get_xaqz(i).bdny.sspy.get_etju(2);
-                    var popName = value.Total.eqmk.get_xaqz(i).bdnz;
+                    var name = value.Total.eqmk.get_xaqz(i).Name;
+                    var x = value.Total.eqmk.get_xaqz(i).Position[0];
+                    var y = value.Total.eqmk.get_xaqz(i).Position[1];
+                    var z = value.Total.eqmk.get_xaqz(i).Position[2];
+                    var angle0 = value.Total.eqmk.get_xaqz(i).Orientation[0];
+                    var angle1 = value.Total.eqmk.get_xaqz(i).Orientation[1];
+                    var angle2 = value.Total.eqmk.get_xaqz(i).Orientation[2];
+                    var popName = value.Total.eqmk.get_xaqz(i).TypeName;
 
                     eaba.ExtraBoxData box = new eaba.ExtraBoxData(name, x, y, z, angle0, angle1, angle2, popName);
-                    config.eqmk.pdfy(box);
+                    config.eqmk.Add(box);
                 }
-                core.fykx.memf.kmuw(config, loader.Elements.hwom);
+                core.fykx.memf.kmuw(config, loader.Elements.Kind);
 
                 // ATTENTION: this makes directly use of config
                 RebuildBoxes();
@@ -185,7 +185,7 @@ namespace s4sogll {
 
             }
             internal set {
-                core.fykx.memf.kmuw(new eaba.Quantity(), loader.Elements.hwom);
+                core.fykx.memf.kmuw(new eaba.Quantity(), loader.Elements.Kind);
 
                 
                 // Load from StreamReader
@@ -220,19 +220,19 @@ namespace s4sogll {
                 clusterPreset = null;
                 config = new eaba.Quantity();
                 for (var i = 0; i < core.fykx.memf.kmuv().eqmk.xaqz; i++) {
-                    var name = core.fykx.memf.kmuv().eqmk.get_xaqz(i).bdny;
-                    var x = core.fykx.memf.kmuv().eqmk.get_xaqz(i).bdny.sspy.get_kxni(0);
-                    var y = core.fykx.memf.kmuv().eqmk.get_xaqz(i).bdny.sspy.get_kxni(1);
-                    var z = core.fykx.memf.kmuv().eqmk.get_xaqz(i).bdny.sspy.get_kxni(2);
-                    var angle0 = core.fykx.memf.kmuv().eqmk.get_xaqz(i).bdny.sspy.get_etju(0);
-                    var angle1 = core.fykx.memf.kmuv().eqmk.get_xaqz(i).bdny.sspy.get_etju(1);
-                    var angle2 = core.fykx.memf.kmuv().eqmk.get_xaqz(i).bdny.sspy.get_etju(2);
-                    var popName = core.fykx.memf.kmuv().eqmk.get_xaqz(i).bdnz;
+                    var name = core.fykx.memf.kmuv().eqmk.get_xaqz(i).Name;
+                    var x = core.fykx.memf.kmuv().eqmk.get_xaqz(i).Position[0];
+                    var y = core.fykx.memf.kmuv().eqmk.get_xaqz(i).Position[1];
+                    var z = core.fykx.memf.kmuv().eqmk.get_xaqz(i).Position[2];
+                    var angle0 = core.fykx.memf.kmuv().eqmk.get_xaqz(i).Orientation[0];
+                    var angle1 = core.fykx.memf.kmuv().eqmk.get_xaqz(i).Orientation[1];
+                    var angle2 = core.fykx.memf.kmuv().eqmk.get_xaqz(i).Orientation[2];
+                    var popName = core.fykx.memf.kmuv().eqmk.get_xaqz(i).TypeName;
 
                     eaba.ExtraBoxData box = new eaba.ExtraBoxData(name, x, y, z, angle0, angle1, angle2, popName);
-                    config.eqmk.pdfy(box);
+                    config.eqmk.Add(box);
                 }
-                core.fykx.memf.kmuw(config, loader.Elements.hwom);
+                core.fykx.memf.kmuw(config, loader.Elements.Kind);
 
                 // ATTENTION: this makes directly use of config
                 RebuildBoxes();
@@ -258,7 +258,7 @@ namespace s4sogll {
         /// <returns>
         ///   The created instance of PointEdit
         /// </returns>
-        public s4ob.IBoxView ScheduleAt(s3.Vector3 newPosition) {
+        public s4ob.IBoxView ScheduleAt(Vector3 newPosition) {
             return new PointEdit(newPosition, this);
         }
 
@@ -272,7 +272,7 @@ namespace s4sogll {
         /// <returns>
         ///   The created instance of AxisEdit
         /// </returns>
-        public s4ob.IBoxView ScheduleWithin(s3.Duration newOrientation) {
+        public s4ob.IBoxView ScheduleWithin(Duration newOrientation) {
             return new AxisEdit(newOrientation, this);
         }
 
@@ -320,7 +320,7 @@ namespace s4sogll {
         /// <returns>
         ///   The created instance of ApplySourceEdit
         /// </returns>
-        public s4ob.IBoxView Compose(string name, IDataSet dataSet, s3.Vector3 boxPosition, s3.Duration boxOrientation) {
+        public s4ob.IBoxView Compose(string name, IDataSet dataSet, Vector3 boxPosition, Duration boxOrientation) {
             return new ApplySourceEdit(name, dataSet, boxPosition, boxOrientation, this);
         }
 
@@ -411,12 +411,12 @@ namespace s4sogll {
         /// <param name="cloneMap">
         ///   Helper data structure that points from original to clone
         /// </param>
-        protected override void FillEmptyClone(object target, IDictionary<s4co.CloneKey, object> cloneMap) {
+        protected override void FillEmptyClone(object target, IDictionary<s4ob.CloneKey, object> cloneMap) {
             var clone = target as BoxCluster;
             clone.loader = loader;
-            clone.core = core.cmmg();
-            clone.position = new s3.Vector3(position.qjug());
-            clone.orientation = new s3.Duration(orientation.khqp());
+            clone.core = core.Snapshot();
+            clone.position = new Vector3(position);
+            clone.orientation = new Duration(orientation);
             clone.clusterPreset = clusterPreset;
 
             clone.boxes = new List<SoundSource>();
@@ -495,7 +495,7 @@ namespace s4sogll {
             var previousCount = boxes.Count;
 
             for (var i = 0; i < System.Math.Min(boxes.Count, config.eqmk.xaqz); i++) {
-                IDataSet dataSet = loader.Elements[config.eqmk.get_xaqz(i).bdnz];
+                IDataSet dataSet = loader.ioc1Handle[config.eqmk.get_xaqz(i).TypeName];
 
                 boxes[i].ApplyConfiguration(core.fykx.memf.hdgw.get_xaqz(i), config.eqmk.get_xaqz(i), i, dataSet);
             }
@@ -503,7 +503,7 @@ namespace s4sogll {
             List<SoundSource> removed = new List<SoundSource>();
             List<SoundSource> added = new List<SoundSource>();
             for (var i = boxes.Count; i < config.eqmk.xaqz; i++) {
-                SoundSource box = new SoundSource(LogLevel.Info, i, loader.Elements, core.fykx.memf.hdgw.get_xaqz(i), loader.Elements, false, config.eqmk.get_xaqz(i), null);
+                SoundSource box = new SoundSource(LogLevel.Info, i, loader.ioc1Handle, core.fykx.memf.hdgw.get_xaqz(i), loader.Elements, false, config.eqmk.get_xaqz(i), null);
                 box.Changed += OnChildChanged;
                 added.Add(box);
                 boxes.Add(box);
@@ -538,7 +538,7 @@ namespace s4sogll {
             if (index < 0 || index >= config.eqmk.xaqz) { return; }
             config.eqmk.uder(index);
 
-            core.fykx.memf.kmuw(config, loader.Elements.hwom);
+            core.fykx.memf.kmuw(config, loader.Elements.Kind);
             RebuildBoxes();
         }
 
@@ -557,19 +557,19 @@ namespace s4sogll {
         /// <param name="boxOrientation">
         ///   Orientation
         /// </param>
-        internal void AddBox(string name, IDataSet dataSet, s3.Vector3 boxPosition, s3.Duration boxOrientation) {
+        internal void AddBox(string name, IDataSet dataSet, Vector3 boxPosition, Duration boxOrientation) {
             string PopCreatorName;
             if (dataSet != null) {
                 PopCreatorName = dataSet.Title;
             } else {
-                PopCreatorName = loader.Elements.Values.ElementAt(0).Title;
+                PopCreatorName = loader.ioc1Handle.Values.ElementAt(0).Title;
             }
 
-            eaba.ExtraBoxData box1 = new eaba.ExtraBoxData(name, boxPosition.get_kxni(0), boxPosition.get_kxni(1), boxPosition.get_kxni(2), boxOrientation.get_etju(0), boxOrientation.get_etju(1), boxOrientation.get_etju(2), PopCreatorName);
+            eaba.ExtraBoxData box1 = new eaba.ExtraBoxData(name, boxPosition[0], boxPosition[1], boxPosition[2], boxOrientation[0], boxOrientation[1], boxOrientation[2], PopCreatorName);
 
-            config.eqmk.pdfy(box1);
+            config.eqmk.Add(box1);
 
-            core.fykx.memf.kmuw(config, loader.Elements.hwom);
+            core.fykx.memf.kmuw(config, loader.Elements.Kind);
             RebuildBoxes();
         }
 

@@ -20,9 +20,9 @@ namespace s4sogll {
         private Duration orientation;
 
         internal BoxSnapshot(int index, atbm box) {
-			name = box.surw;
+			name = box.Name;
 			this.index = index;
-			position = box.lody.sspy;
+			position = box.Position;
 		}
 
 		/// <summary>Name</summary>

@@ -193,7 +193,7 @@ namespace s4sogll
             boxPool.pcxz = region.Name;
 
             var index = dataSet.RoutesByName.Values.Select((route, position) => new { Wert = route.Name, Index = position }).Single(entry => entry.Wert == boxPool.pcxz).Index;
-            project.hwom.bcax(boxPool, index);
+            project.ApplyInputConfig(boxPool, index);
 
 
             foreach (var binding in region.Children)
@@ -256,7 +256,7 @@ namespace s4sogll
             return new ChannelGroup();
         }
 
-        protected override void FillEmptyClone(object target, IDictionary<s4co.CloneKey, object> clones)
+        protected override void FillEmptyClone(object target, IDictionary<s4ob.CloneKey, object> clones)
         {
             var clone = target as ChannelGroup;
             clone.definition = definition;

@@ -26,7 +26,7 @@ namespace s4sogll {
 			if ((object)project == null)
                 throw new ArgumentNullException();
             
-            if (project.hwom != ProjectModel.drnw.Cluster) 
+            if (project.Kind != ProjectModel.GllKind.Cluster) 
                 throw new ArgumentException("gll-file is not of gll-type Cluster!");
             
             lvib = project;
@@ -34,13 +34,13 @@ namespace s4sogll {
             //Hier werden die Dictionaries aufgebaut
             lvic = new Dictionary<string, IDataSet>();
 
-            for (int i = 0; i < lvib.hwom.tknp.xaqz; i++)
-                lvic.Add(lvib.hwom.tknp[i].surw, new InputModel(lvib, lvib.hwom.tknp[i]));       
+            for (int i = 0; i < lvib.BoxTypes.xaqz; i++)
+                lvic.Add(lvib.BoxTypes[i].Name, new InputModel(lvib, lvib.BoxTypes[i]));       
 
             lvid = new Dictionary<string, ClusterPreset>();
 
-            for (int i = 0; i < lvib.hwom.tknp.xaqz; i++)
-                lvid.Add(lvib.hwom.tknp[i].surw, new ClusterPreset(lvic, lvib.hwom.tknp[i]));
+            for (int i = 0; i < lvib.Presets.xaqz; i++)
+                lvid.Add(lvib.Presets[i].Name, new ClusterPreset(lvic, lvib.Presets[i]));
         }
 
         /// <summary>Elements</summary>

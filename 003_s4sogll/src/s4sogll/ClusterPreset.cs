@@ -34,12 +34,12 @@ namespace s4sogll {
         /// <summary>
         ///   The orientations of the sub-clusters
         /// </summary>
-        private readonly List<s3.Duration> orientations;
+        private readonly List<Duration> orientations;
 
         /// <summary>
         ///   The positions of the sub-clusters
         /// </summary>
-        private readonly List<s3.Vector3> positions;
+        private readonly List<Vector3> positions;
 
         /// <summary>
         ///   Initializes a new instance of the <see cref="ClusterPreset" /> class
@@ -51,21 +51,21 @@ namespace s4sogll {
         ///   The generator model release
         /// </param>
         internal ClusterPreset(IDictionary<string, IDataSet> availableDataSets, eaba.ataz release) {
-            name = release.surw; //Name
-            description = release.uigb; //Description
-            generatorModel = release.uigb; //GeneratorModel
+            name = release.Name; //Name
+            description = release.Description; //Description
+            generatorModel = release.Layout; //GeneratorModel
             boxNames = new List<string>(); // popNameList
             dataSets = new List<IDataSet>(); // popParams
-            positions = new List<s3.Vector3>(); // positions
-            orientations = new List<s3.Duration>(); // orientations
+            positions = new List<Vector3>(); // positions
+            orientations = new List<Duration>(); // orientations
 
-            for (int i = 0; i < release.uigb.eqmk.xaqz; i++) {
-                boxNames.Add(release.uigb.eqmk.get_xaqz(i).bdny); // name
-                string popName = release.uigb.eqmk.get_xaqz(i).bdnz; // popName
+            for (int i = 0; i < release.Layout.eqmk.xaqz; i++) {
+                boxNames.Add(release.Layout.eqmk.get_xaqz(i).Name); // name
+                string popName = release.Layout.eqmk.get_xaqz(i).TypeName; // popName
 
                 dataSets.Add(availableDataSets[popName]); // popParams
-                positions.Add(new s3.Vector3(release.uigb.eqmk.get_xaqz(i).bdny.sspy.get_kxni(0), release.uigb.eqmk.get_xaqz(i).bdny.sspy.get_kxni(1), release.uigb.eqmk.get_xaqz(i).bdny.sspy.get_kxni(2)));
-                orientations.Add(new s3.Duration(release.uigb.eqmk.get_xaqz(i).bdny.sspy.get_etju(0), release.uigb.eqmk.get_xaqz(i).bdny.sspy.get_etju(1), release.uigb.eqmk.get_xaqz(i).bdny.sspy.get_etju(2)));
+                positions.Add(new Vector3(release.Layout.eqmk.get_xaqz(i).Position[0], release.Layout.eqmk.get_xaqz(i).Position[1], release.Layout.eqmk.get_xaqz(i).Position[2]));
+                orientations.Add(new Duration(release.Layout.eqmk.get_xaqz(i).Orientation[0], release.Layout.eqmk.get_xaqz(i).Orientation[1], release.Layout.eqmk.get_xaqz(i).Orientation[2]));
             }
         }
         #region IProductDescriptor members
@@ -78,9 +78,9 @@ namespace s4sogll {
 
         public IEnumerable<IDataSet> Sources => new List<IDataSet>(dataSets);
 
-        public IEnumerable<s3.Vector3> Moments => positions.Select(p => new s3.Vector3(p.get_kxni(0), p.get_kxni(1), p.get_kxni(2))).ToList();
+        public IEnumerable<Vector3> Moments => positions.Select(p => new Vector3(p[0], p[1], p[2])).ToList();
 
-        public IEnumerable<s3.Duration> Durations => orientations.Select(o => new s3.Duration(o.get_etju(0), o.get_etju(1), o.get_etju(2))).ToList();
+        public IEnumerable<Duration> Durations => orientations.Select(o => new Duration(o[0], o[1], o[2])).ToList();
 
         public eaba.Quantity Total => generatorModel;
 

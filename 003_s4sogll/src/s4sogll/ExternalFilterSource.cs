@@ -8,8 +8,8 @@ using System.Text;				// StringBuilder
 using System.Reflection;		// TypeInfo
 using System.ComponentModel;	// PropertyChangedEventArgs
 using System.Collections.ObjectModel;	// ObservableCollection
-using s4co;
-using s4si;
+using Core;
+using Geometry;
 namespace s4sogll
 {
 	/// <summary> Implementation of an external filter source holding a filter bank</summary>

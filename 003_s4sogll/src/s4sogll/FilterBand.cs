@@ -154,7 +154,7 @@ namespace s4sogll
             return new s4sogll.FilterBand();
         }
 
-        protected override void FillEmptyClone(object target, IDictionary<s4co.CloneKey, object> clones)
+        protected override void FillEmptyClone(object target, IDictionary<s4ob.CloneKey, object> clones)
         {
             (target as s4sogll.FilterBand).index = index;
             (target as s4sogll.FilterBand).text = text;

@@ -168,9 +168,9 @@ namespace s4sogll
                 this.RaiseOuterChanged(this, (new List<InternalFilterModel> { internalFilter })); // Vorinstanz weitermelden
             }
             var code = zoneGroup.Codes[0];
-            var zoneKey = boxPool.xfgl(code);
+            var zoneKey = boxPool.InternalName(code);
             var zone = (!string.IsNullOrEmpty(zoneKey)) ? zoneGroup.Zones[zoneKey] : null;
-            var individual = (boxPool.xfgl(code));
+            var individual = (boxPool.IsIndexed(code));
             var direction = (individual) ? Direction.Descending : Direction.Ascending;
             internalFilter = new InternalFilterModel(zoneGroup, zone) { Forward = direction };
             if (individual)
@@ -241,7 +241,7 @@ namespace s4sogll
         {
             foreach (var alias in zoneGroup.Aliases)
             {
-                var product = dataSet.ProductsByName[alias].danx;
+                var product = dataSet.ProductsByName[alias].Index;
                 boxPool.xfgm(product, externalFilter.Key);
             }
         }
@@ -274,7 +274,7 @@ namespace s4sogll
             return new FilterChannel();
         }
 
-        protected override void FillEmptyClone(object target, IDictionary<s4co.CloneKey, object> clones)
+        protected override void FillEmptyClone(object target, IDictionary<s4ob.CloneKey, object> clones)
         {
             var clone = target as s4sogll.FilterChannel;
             clone.zoneGroup = zoneGroup;

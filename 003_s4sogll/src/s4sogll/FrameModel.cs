@@ -7,7 +7,7 @@ using System.Linq.Expressions;
 using System.Text;				// StringBuilder
 using System.Reflection;		// TypeInfo
 using System.ComponentModel;	// PropertyChangedEventArgs
-using s4co;
+using Core;
 
 namespace s4sogll
 {

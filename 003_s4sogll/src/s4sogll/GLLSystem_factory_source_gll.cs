@@ -32,9 +32,9 @@ namespace s4sogll
 			{
 				throw new ArgumentNullException(nameof(systemDefinition));
 			}
-			if (systemDefinition.hwom != requestedType)
+			if (systemDefinition.Kind != requestedType)
 			{
-				throw new ArgumentException($"The definition type of the given system definition ({systemDefinition.hwom}) does not match the requested type ({requestedType}).");
+				throw new ArgumentException($"The definition type of the given system definition ({systemDefinition.Kind}) does not match the requested type ({requestedType}).");
 			}
 
 			return selector(systemDefinition);

@@ -15,7 +15,7 @@ namespace s4sogll
 
         internal InputBinding(eaba.ProjectModel project, eaba.atae source, eaba.LinkedNode node)
         {
-            name = source.eyln;
+            name = source.Name;
             zones = new Dictionary<string, s4sogll.IZoneDetail>();
 
             var filterData = FindFilterData(project, source as eaba.atae);
@@ -23,17 +23,17 @@ namespace s4sogll
             if (isEnabled)
             {
                 isEnabled = true;
-                for (var i = 0; i < filterData.ylsl.xaqz; i++)
+                for (var i = 0; i < filterData.Settings.Count; i++)
                 {
-                    zones.Add(filterData.ylsl.get_xaqz(i).surw, new LinkedFilterMap(filterData.ylsl.get_xaqz(i).surw, filterData.ylsl.get_xaqz(i).lhkp, GetBandGains(project, source as eaba.atae, i), new SpectrumConverter(), new SourceFactory()));
+                    zones.Add(filterData.Settings[i].Name, new LinkedFilterMap(filterData.Settings[i].Name, filterData.Settings[i].Description, GetBandGains(project, source as eaba.atae, i), new SpectrumConverter(), new SourceFactory()));
                 }
             }
 
-            aliases = source.akvp();
+            aliases = source.Elements();
             var indexByName = new Dictionary<string, int>();
-            for (var i = 0; i < node.uivg.xaqz; i++)
+            for (var i = 0; i < node.Segments.Count; i++)
             {
-                indexByName.Add(node.uivg.get_xaqz(i).surw, i);
+                indexByName.Add(node.Segments[i].Name, i);
             }
             codes = new int[aliases.Count()];
             for (var i = 0; i < aliases.Count(); i++)
@@ -46,11 +46,11 @@ namespace s4sogll
         {
             var result = new Dictionary<string, s3.BoxGain>();
             string filterName = null;
-            foreach (var alias in source.akvp())
+            foreach (var alias in source.Elements())
             {
-                source.akvp(alias, ref filterName);
+                source.FilterOf(alias, ref filterName);
                 var filterData = FindFilterData(project, filterName);
-                result.Add(alias, filterData.ylsl.get_xaqz(band).lhkp);
+                result.Add(alias, filterData.Settings[band].Bank);
             }
             return result;
         }
@@ -58,12 +58,12 @@ namespace s4sogll
         private eaba.atar FindFilterData(eaba.ProjectModel project, eaba.atae source)
         {
             string first, second;
-            (source as eaba.atae).akvp(out first, out second);
+            (source as eaba.atae).FirstFilter(out first, out second);
             return FindFilterData(project, second);
         }
         private eaba.atar FindFilterData(eaba.ProjectModel project, string filterName)
         {
-            return project.hwom.tknp.xstg(filterName);
+            return project.FindBank(filterName);
         }
         public string[] Aliases
         {

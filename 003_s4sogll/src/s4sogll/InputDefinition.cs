@@ -14,16 +14,16 @@ namespace s4sogll
 
         internal InputDefinition(eaba.ProjectModel project, eaba.atag source, eaba.LinkedNode node)
         {
-            name = source.surw;
-            kind = source.ffbv;
+            name = source.Name;
+            kind = source.Kind;
 
             bindings = new List<InputBinding>();
-            for (var i = 0; i < source.ffbv.xaqz; i++)
+            for (var i = 0; i < source.Inputs.Count; i++)
             {
-                bindings.Add(new InputBinding(project, source.ffbv.get_xaqz(i), node));
+                bindings.Add(new InputBinding(project, source.Inputs[i], node));
             }
 
-            if (source.surw == "noinput")
+            if (source.Name == "noinput")
             {
                 bindings = new List<InputBinding>();
             }
@@ -72,7 +72,7 @@ namespace s4sogll
             return new InputDefinition();
         }
 
-        protected override void FillEmptyClone(object target, IDictionary<s4co.CloneKey, object> clones)
+        protected override void FillEmptyClone(object target, IDictionary<s4ob.CloneKey, object> clones)
         {
             var clone = target as InputDefinition;
             clone.name = name;

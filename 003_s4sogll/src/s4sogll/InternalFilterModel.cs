@@ -8,8 +8,8 @@ using System.Text;				// StringBuilder
 using System.Reflection;		// TypeInfo
 using System.ComponentModel;	// PropertyChangedEventArgs
 using System.Collections.ObjectModel;	// ObservableCollection
-using s4co;
-using s4si;
+using Core;
+using Geometry;
 
 namespace s4sogll
 {
@@ -38,7 +38,7 @@ namespace s4sogll
 				if (filterType != value)
 				{
 					filterType = value;
-					if (filterType == Direction.EncodedFilter && filterDefinition == null)
+					if (filterType == Direction.Ascending && filterDefinition == null)
 						throw new Exception("Can't set InternalFilterType InternalFilterDefinition, because there are no internal FilterDefinitions available.");
 					this.RaisePropertyChanged("InternalFilterType", typeof(ISegmentIndex));
 				}

@@ -5,7 +5,7 @@ namespace s4sogll
     using System.Linq;
 
     using s3;
-    using s4co;
+    using Core;
 
     using eaba;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using s3;	// needed during conversion
-using s4si;
+using Geometry;
 using s4ut;
 
 namespace s4sogll
@@ -14,7 +14,7 @@ namespace s4sogll
 	{
 		private readonly IResolver resolver;
 		private readonly IMapper mapper;
-		private readonly Dictionary<string, s4si.Attribute> attributes;
+		private readonly Dictionary<string, SignalFilters.ComplexSpectrum> attributes;
 		private string title;
 		private string description;
 
@@ -34,7 +34,7 @@ namespace s4sogll
 			Guard.mvfd(extractor, nameof(extractor));
 			resolver = converter;
 			mapper = extractor;
-			attributes = new Dictionary<string, s4si.Attribute>();
+			attributes = new Dictionary<string, SignalFilters.ComplexSpectrum>();
 			foreach (KeyValuePair<string, BoxGain> kvp in linkedSourcesToS3FilterMap)
 				attributes.Add(kvp.Key, Convert(kvp.Value));
 			this.Title = title;
@@ -59,14 +59,14 @@ namespace s4sogll
 		/// <summary>
 		/// Dictionary of the attribute of every linked source.
 		/// </summary>
-		public IDictionary<string, s4si.Attribute> Attributes
+		public IDictionary<string, SignalFilters.ComplexSpectrum> Attributes
 		{
 			get { return attributes; }
 		}
 		/// <summary>
 		/// Converts an S3 filter to its attribute.
 		/// </summary>
-		private s4si.Attribute Convert(BoxGain filter)
+		private SignalFilters.ComplexSpectrum Convert(BoxGain filter)
 		{
 			var t = resolver.Retrieve(mapper.Lookup(filter));
 

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using s3;
 using s4ob;
 using eaba;
-using s4co;
-using s4ge;
+using Core;
+using Geometry;
 
 namespace s4sogll
 {
@@ -25,16 +25,16 @@ namespace s4sogll
             this.model = new SoundSceneModel(system);
 
             this.context = new s4ob.IContext();
-            this.context.xppu(this.model);
+            this.context.Register(this.model);
             s4ob.IBoxView view = this.model.CreateSceneEdit();
-            this.context.qkvj = (IList<s4ob.IBoxView>)new System.Collections.Generic.List<s4ob.IBoxView>() { view };
+            this.context.Views = (IList<s4ob.IBoxView>)new System.Collections.Generic.List<s4ob.IBoxView>() { view };
 
-            this.nodes = this.context.xppu<ILayerNode>();
+            this.nodes = this.context.GetStream<ILayerNode>();
 
-            this.nodes.celq += this.OnNodesChanged;
-            this.nodes.celr += this.OnNodesChanged;
-            this.nodes.celt += this.OnNodesChanged;
-            this.nodes.qimq();
+            this.nodes.Added += this.OnNodesChanged;
+            this.nodes.Removed += this.OnNodesChanged;
+            this.nodes.Reset += this.OnNodesChanged;
+            this.nodes.Activate();
         }
         #endregion ConstructorsAndFinalizers
 
@@ -44,12 +44,12 @@ namespace s4sogll
             get
             {
                 var renderers = new List<IRendererCore>();
-                this.context.xppu();
+                this.context.Enter();
                 try
                 {
-                    renderers.AddRange(BoxRenderers().Select(renderer => renderer.cmmg()));
+                    renderers.AddRange(BoxRenderers().Select(renderer => renderer.Snapshot()));
                 }
-                finally { this.context.xppv(); }
+                finally { this.context.Exit(); }
                 return renderers;
             }
         }
@@ -104,7 +104,7 @@ namespace s4sogll
                 Vector3 position, s3.Direction direction, System.Boolean flag, Precision precision,
                 out AudioBuffer buffer)
         {
-            this.context.xppu();
+            this.context.Enter();
             try
             {
                 if (this.model.Size == 0)
@@ -115,7 +115,7 @@ namespace s4sogll
                 {
                     AudioBuffer boxBuffer;
                     double boxGain;
-                    renderers[box].cmmg(0, position, (IDirectionPlugin)direction, flag, precision, out boxBuffer, out boxGain);
+                    renderers[box].Evaluate(0, position, (IDirectionPlugin)direction, flag, precision, out boxBuffer, out boxGain);
                     boxBuffer.avdr(boxGain);
                     if (box == 0)
                         buffer = boxBuffer;
@@ -123,7 +123,7 @@ namespace s4sogll
                         buffer.qngr(boxBuffer);
                 }
             }
-            finally { this.context.xppv(); }
+            finally { this.context.Exit(); }
         }
 
         public void Compare(
@@ -131,12 +131,12 @@ namespace s4sogll
                 out Bounds firstBounds, out Bounds secondBounds,
                 out double firstValue, out double secondValue)
         {
-            this.context.xppu();
+            this.context.Enter();
             try
             {
                 throw new System.NotSupportedException();
             }
-            finally { this.context.xppv(); }
+            finally { this.context.Exit(); }
         }
 
         public void Evaluate(
@@ -144,15 +144,15 @@ namespace s4sogll
                 bool flag, Precision precision,
                 out AudioBuffer buffer, out double gain)
         {
-            this.context.xppu();
+            this.context.Enter();
             try
             {
                 if (boxIndex >= this.model.Parts.Count)
                     throw new System.Exception("Function parameter iBox out of bounds.");
 
-                this.BoxRenderers()[boxIndex].cmmg(boxIndex, position, (IDirectionPlugin)direction, flag, precision, out buffer, out gain);
+                this.BoxRenderers()[boxIndex].Evaluate(boxIndex, position, (IDirectionPlugin)direction, flag, precision, out buffer, out gain);
             }
-            finally { this.context.xppv(); }
+            finally { this.context.Exit(); }
         }
 
         public void Aggregate(
@@ -161,19 +161,19 @@ namespace s4sogll
                 bool flag, Precision precision,
                 out AudioBuffer buffer, out double gain)
         {
-            this.context.xppu();
+            this.context.Enter();
             try
             {
                 IList<IRendererCore> renderers = this.BoxRenderers();
                 if (boxIndex >= this.model.Parts.Count)
                     throw new System.Exception("Function parameter iBox out of bounds.");
-                if (inputIndex >= this.model.Parts[boxIndex].Group.tffw.Count)
+                if (inputIndex >= this.model.Parts[boxIndex].Group.Rows.Count)
                     throw new System.Exception("Function parameter iInput out of bounds.");
 
-                Vector3 origin = renderers[boxIndex].fykx.sspy.qjug();
-                renderers[boxIndex].cmmg(0, position, (IDirectionPlugin)direction, flag, origin, this.InputIndices(boxIndex, inputIndex), precision, out buffer, out gain);
+                Vector3 origin = renderers[boxIndex].fykx.Position;
+                renderers[boxIndex].Evaluate(0, position, (IDirectionPlugin)direction, flag, origin, this.InputIndices(boxIndex, inputIndex), precision, out buffer, out gain);
             }
-            finally { this.context.xppv(); }
+            finally { this.context.Exit(); }
         }
 
         public void Project(
@@ -183,7 +183,7 @@ namespace s4sogll
                 out Bounds firstBounds, out Bounds secondBounds,
                 out double firstValue, out double secondValue)
         {
-            this.context.xppu();
+            this.context.Enter();
             try
             {
                 int[] indices;
@@ -201,23 +201,23 @@ namespace s4sogll
                     }
                 }
 
-                this.ActiveRenderers[boxIndex].cmmg(0, indices, flag, precision, settings,
+                this.ActiveRenderers[boxIndex].Evaluate(0, indices, flag, precision, settings,
                         out firstBounds, out secondBounds, out firstValue, out secondValue);
             }
-            finally { this.context.xppv(); }
+            finally { this.context.Exit(); }
         }
 
         public IList<IList<ILayerNode>> Layers()
         {
             var layers = new List<IList<ILayerNode>>();
-            this.context.xppu();
+            this.context.Enter();
             try
             {
                 IList<SoundSource> sources = this.model.Parts;
-                layers.AddRange(sources.Select(source => source.Group.tffw.Cast<FilterChannel>().Select<FilterChannel, ILayerNode>(channel => channel).ToList()));
+                layers.AddRange(sources.Select(source => source.Group.Rows.Cast<FilterChannel>().Select<FilterChannel, ILayerNode>(channel => channel).ToList()));
                 return layers;
             }
-            finally { this.context.xppv(); }
+            finally { this.context.Exit(); }
         }
 
         public IProcessor Clone()
@@ -227,7 +227,7 @@ namespace s4sogll
 
         public IList<IList<IList<double>>> Cube()
         {
-            this.context.xppu();
+            this.context.Enter();
             try
             {
                 var cube = new List<IList<IList<double>>>();
@@ -237,19 +237,19 @@ namespace s4sogll
 
                 return cube;
             }
-            finally { this.context.xppv(); }
+            finally { this.context.Exit(); }
         }
 
         public IList<IList<double>> CoordinateRows(int boxIndex)
         {
             IRendererCore renderer = this.BoxRenderers()[boxIndex];
-            var layers = this.model.Parts[boxIndex].Group.tffw.ToArray();
+            var layers = this.model.Parts[boxIndex].Group.Rows.ToArray();
             return GainSumCalculator.ComputeSums(this.context, layers, input => this.InputIndices(boxIndex, input), () => renderer.fykx.memf.hdgw[boxIndex]);
         }
 
         public IList<IList<IList<Vector3>>> Lattice()
         {
-            this.context.xppu();
+            this.context.Enter();
             try
             {
                 var lattice = new List<IList<IList<Vector3>>>();
@@ -259,21 +259,21 @@ namespace s4sogll
 
                 return lattice;
             }
-            finally { this.context.xppv(); }
+            finally { this.context.Exit(); }
         }
 
         public IList<IList<Vector3>> MomentRows(int boxIndex)
         {
-            this.context.xppu();
+            this.context.Enter();
             try
             {
                 SoundSource source = this.model.Parts[boxIndex];
                 var start = source.Start;
                 var rotation = new RotationMatrix(new Point3(start[0], start[1], start[2]));
-                TransformChain transform = new TransformChain(new TransformStep(MatrixFactory.kdkx(source.Finish[0],
+                TransformChain transform = new TransformChain(new TransformStep(MatrixFactory.FromEulerAngles(source.Finish[0],
                         source.Finish[1], source.Finish[2])), rotation);
                 var rows = new System.Collections.Generic.List<IList<Vector3>>();
-                IList<ILayerNode> layers = source.Group.tffw;
+                IList<ILayerNode> layers = source.Group.Rows;
                 for (int layer = 0; layer < layers.Count; layer++)
                 {
                     int[] indices = this.InputIndices(boxIndex, layer);
@@ -281,24 +281,24 @@ namespace s4sogll
                     rows.Add(row);
                     for (int item = 0; item < indices.Length; item++)
                     {
-                        Vector3 position = source.Record.hoxr.ToArray()[indices[item]].Index;
-                        Point3 transformed = transform.qcns(new Point3(position[0], position[1], position[2]));
-                        row[item] = new Vector3(transformed.sede, transformed.sedf, transformed.sedg);
+                        Vector3 position = source.Record.Products.ToArray()[indices[item]].Position;
+                        Point3 transformed = transform.Forward(new Point3(position[0], position[1], position[2]));
+                        row[item] = new Vector3(transformed.X, transformed.Y, transformed.Z);
                     }
                 }
                 return rows;
             }
-            finally { this.context.xppv(); }
+            finally { this.context.Exit(); }
         }
 
         public IList<double> Weights()
         {
-            this.context.xppu();
+            this.context.Enter();
             try
             {
                 return this.model.Parts.Select(source => source.Low).ToList();
             }
-            finally { this.context.xppv(); }
+            finally { this.context.Exit(); }
         }
         #endregion RhoContextMembers
 
@@ -306,22 +306,22 @@ namespace s4sogll
 
         void OnNodesChanged()
         {
-            this.refreshed.ptqb();
+            this.refreshed.SafeInvoke();
         }
 
         void OnNodesChanged(IEnumerable<ILayerNode> changedNodes)
         {
-            this.refreshed.ptqb();
+            this.refreshed.SafeInvoke();
         }
 
         int[] InputIndices(int boxIndex, int inputIndex)
         {
-            return this.model.Parts[boxIndex].Group.tffw[inputIndex].Head.hkye;
+            return this.model.Parts[boxIndex].Group.Rows[inputIndex].Head.Codes;
         }
 
         IList<IRendererCore> BoxRenderers()
         {
-            return ((SoundSceneModel)this.context.xppu()[0]).BoxStates;
+            return ((SoundSceneModel)this.context.GetModels()[0]).BoxStates;
         }
         #endregion PrivateMethods
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using s3;
 using s4ob;
 using eaba;
-using s4co;
+using Core;
 
 namespace s4sogll
 {
@@ -27,16 +27,16 @@ namespace s4sogll
             this.model = new SingleSourceModel(system);
 
             this.context = new s4ob.IContext();
-            this.context.xppu(this.model);
+            this.context.Register(this.model);
             s4ob.IBoxView view = this.model.CreateSourceEdit();
-            this.context.qkvj = (IList<s4ob.IBoxView>)new System.Collections.Generic.List<s4ob.IBoxView>() { view };
+            this.context.Views = (IList<s4ob.IBoxView>)new System.Collections.Generic.List<s4ob.IBoxView>() { view };
 
-            this.nodes = this.context.xppu<ILayerNode>();
+            this.nodes = this.context.GetStream<ILayerNode>();
 
-            this.nodes.celq += this.OnNodesChanged;
-            this.nodes.celr += this.OnNodesChanged;
-            this.nodes.celt += this.OnNodesChanged;
-            this.nodes.qimq();
+            this.nodes.Added += this.OnNodesChanged;
+            this.nodes.Removed += this.OnNodesChanged;
+            this.nodes.Reset += this.OnNodesChanged;
+            this.nodes.Activate();
         }
         #endregion ConstructorsAndFinalizers
 
@@ -45,14 +45,14 @@ namespace s4sogll
         {
             get
             {
-                context.xppu();
+                context.Enter();
                 try
                 {
-                    if (context.xppu()[0] is SingleSourceModel current)
-                        return current.Source.cmmg();
+                    if (context.GetModels()[0] is SingleSourceModel current)
+                        return current.Core.Snapshot();
                     return null;
                 }
-                finally { context.xppv(); }
+                finally { context.Exit(); }
             }
         }
 
@@ -76,7 +76,7 @@ namespace s4sogll
             set
             {
                 IBoxView view = this.model.Encode(value);
-                this.context.xppu(view);
+                this.context.Load(view);
             }
         }
 
@@ -124,12 +124,12 @@ namespace s4sogll
                 System.Boolean flag, Precision precision,
                 out AudioBuffer buffer)
         {
-            context.xppu();
+            context.Enter();
             try
             {
-                model.Source.cmmg(position, (IDirectionPlugin)direction, flag, precision, out buffer);
+                model.Core.Evaluate(position, (IDirectionPlugin)direction, flag, precision, out buffer);
             }
-            finally { context.xppv(); }
+            finally { context.Exit(); }
         }
 
         public void Compare(
@@ -137,12 +137,12 @@ namespace s4sogll
                 out Bounds firstBounds, out Bounds secondBounds,
                 out double firstValue, out double secondValue)
         {
-            context.xppu();
+            context.Enter();
             try
             {
-                ActiveRenderer.cmmg(flag, precision, settings, out firstBounds, out secondBounds, out firstValue, out secondValue);
+                ActiveRenderer.Evaluate(flag, precision, settings, out firstBounds, out secondBounds, out firstValue, out secondValue);
             }
-            finally { context.xppv(); }
+            finally { context.Exit(); }
         }
 
         public void Evaluate(
@@ -151,15 +151,15 @@ namespace s4sogll
                 System.Boolean flag, Precision precision,
                 out AudioBuffer buffer, out double gain)
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 if (boxIndex >= 1)
                     throw new System.Exception("Function parameter iBox out of bounds.");
 
-                model.Source.cmmg(boxIndex, position, (IDirectionPlugin)direction, flag, precision, out buffer, out gain);
+                model.Core.Evaluate(boxIndex, position, (IDirectionPlugin)direction, flag, precision, out buffer, out gain);
             }
-            finally { context.xppv(); }
+            finally { context.Exit(); }
         }
 
         public void Aggregate(
@@ -168,19 +168,19 @@ namespace s4sogll
                 System.Boolean flag, Precision precision,
                 out AudioBuffer buffer, out double gain)
         {
-            context.xppu();
+            context.Enter();
             try
             {
-                var current = context.xppu()[0] as SingleSourceModel;
+                var current = context.GetModels()[0] as SingleSourceModel;
                 if (boxIndex >= 1)
                     throw new System.Exception("Function parameter iBox out of bounds.");
-                if (inputIndex >= model.Source.Group.tffw.Count)
+                if (inputIndex >= model.Source.Group.Rows.Count)
                     throw new System.Exception("Function parameter iInput out of bounds.");
 
                 var start = current.Source.Start;
-                current.Source.cmmg(boxIndex, position, (IDirectionPlugin)direction, flag, start, InputIndices(inputIndex), precision, out buffer, out gain);
+                current.Core.Evaluate(boxIndex, position, (IDirectionPlugin)direction, flag, start, InputIndices(inputIndex), precision, out buffer, out gain);
             }
-            finally { context.xppv(); }
+            finally { context.Exit(); }
         }
 
         public void Project(
@@ -190,7 +190,7 @@ namespace s4sogll
                 out Bounds firstBounds, out Bounds secondBounds,
                 out double firstValue, out double secondValue)
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 if (boxIndex != 0)
@@ -213,23 +213,23 @@ namespace s4sogll
                     }
                 }
 
-                ActiveRenderer.cmmg(boxIndex, indices, flag,
+                ActiveRenderer.Evaluate(boxIndex, indices, flag,
                         precision, settings, out firstBounds, out secondBounds, out firstValue, out secondValue);
             }
-            finally { context.xppv(); }
+            finally { context.Exit(); }
         }
 
         public System.Collections.Generic.IList<System.Collections.Generic.IList<ILayerNode>> Layers()
         {
             var layers = new System.Collections.Generic.List<System.Collections.Generic.IList<ILayerNode>>();
-            context.xppu();
+            context.Enter();
             try
             {
-                var channels = model.Source.Group.tffw.Cast<FilterChannel>().Select<FilterChannel, ILayerNode>(channel => channel).ToList();
+                var channels = model.Source.Group.Rows.Cast<FilterChannel>().Select<FilterChannel, ILayerNode>(channel => channel).ToList();
                 layers.Add(channels);
                 return layers;
             }
-            finally { context.xppv(); }
+            finally { context.Exit(); }
         }
 
         public IProcessor Clone()
@@ -237,60 +237,60 @@ namespace s4sogll
             var copy = new ObjectRenderer(loudspeakerSystem);
 
             IBoxView view = copy.model.Encode(this.ConfigurationData);
-            copy.Context.xppu(view);
+            copy.Context.Load(view);
 
             return copy;
         }
 
         public System.Collections.Generic.IList<System.Collections.Generic.IList<System.Collections.Generic.IList<double>>> Cube()
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 var rows = new System.Collections.Generic.List<System.Collections.Generic.IList<double>>();
 
-                IList<ILayerNode> layers = model.Source.Group.tffw;
+                IList<ILayerNode> layers = model.Source.Group.Rows;
                 for (int layer = 0; layer < layers.Count; layer++)
                 {
                     int[] indices = this.InputIndices(layer);
                     var sums = new System.Collections.Generic.List<double>((new double[indices.Length]).AsEnumerable());
                     rows.Add(sums);
 
-                    IRendererCore renderer = (context.xppu()[0] as SingleSourceModel).Source;
+                    IRendererCore renderer = (context.GetModels()[0] as SingleSourceModel).Core;
                     for (int item = 0; item < indices.Length; item++)
                     {
-                        switch (layers[layer].Footer.gtbt)
+                        switch (layers[layer].Footer.Forward)
                         {
                             case Direction.Ascending:
-                                BoxGain boxGain = renderer.fykx.memf.hdgw[0].xfgl(indices[item]);
+                                BoxGain boxGain = renderer.fykx.memf.hdgw[0].FilterBank(indices[item]);
                                 for (int point = 0; point < boxGain.efnm.xaqz; point++)
                                     sums[item] += boxGain.efnm[point].nmnn;
                                 break;
 
                             case Direction.Descending:
-                                BoxGain footerGain = layers[layer].Footer.gtbv[indices[item]].lbtw;
+                                BoxGain footerGain = layers[layer].Footer.ByIndex[indices[item]].Key;
                                 for (int footerPoint = 0; footerPoint < footerGain.efnm.xaqz; footerPoint++)
                                     sums[item] += footerGain.efnm[footerPoint].nmnn;
                                 break;
                         }
-                        var bodyGain = layers[layer].Body.vpnq;
+                        var bodyGain = layers[layer].Body.Key;
                         for (int bodyPoint = 0; bodyPoint < bodyGain.efnm.xaqz; bodyPoint++)
                             sums[item] += bodyGain.efnm[bodyPoint].nmnn;
                     }
                 }
                 return new System.Collections.Generic.List<System.Collections.Generic.IList<System.Collections.Generic.IList<double>>>() { rows };
             }
-            finally { context.xppv(); }
+            finally { context.Exit(); }
         }
 
         public System.Collections.Generic.IList<System.Collections.Generic.IList<System.Collections.Generic.IList<Vector3>>> Lattice()
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 var rows = new System.Collections.Generic.List<System.Collections.Generic.IList<Vector3>>();
 
-                IList<ILayerNode> layers = model.Source.Group.tffw;
+                IList<ILayerNode> layers = model.Source.Group.Rows;
                 for (int layer = 0; layer < layers.Count; layer++)
                 {
                     int[] indices = InputIndices(layer);
@@ -298,36 +298,36 @@ namespace s4sogll
                     rows.Add(row);
                     for (int item = 0; item < indices.Length; item++)
                     {
-                        Vector3 position = model.Source.Record.hoxr.ToArray()[indices[item]].Index;
+                        Vector3 position = model.Source.Record.Products.ToArray()[indices[item]].Position;
                         row[item] = position;
                     }
                 }
                 return new System.Collections.Generic.List<System.Collections.Generic.IList<System.Collections.Generic.IList<Vector3>>>() { rows };
             }
-            finally { context.xppv(); }
+            finally { context.Exit(); }
         }
 
         public System.Collections.Generic.IList<double> Weights()
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 return new System.Collections.Generic.List<double>() { model.Source.Low };
             }
-            finally { context.xppv(); }
+            finally { context.Exit(); }
         }
 
         public void RenderInput(int inputIndex, Vector3 position, s3.Direction direction, bool flag, Precision precision, out AudioBuffer buffer, out double gain)
         {
-            context.xppu();
+            context.Enter();
             try
             {
-                if (inputIndex >= model.Source.Group.tffw.Count)
+                if (inputIndex >= model.Source.Group.Rows.Count)
                     throw new System.Exception("Function parameter iInput out of bounds.");
                 Vector3 start = model.Source.Start;
-                model.Source.cmmg(0, position, (IDirectionPlugin)direction, flag, start, new int[] { inputIndex }, precision, out buffer, out gain);
+                model.Core.Evaluate(0, position, (IDirectionPlugin)direction, flag, start, new int[] { inputIndex }, precision, out buffer, out gain);
             }
-            finally { context.xppv(); }
+            finally { context.Exit(); }
         }
         #endregion RhoContextMembers
 
@@ -335,17 +335,17 @@ namespace s4sogll
 
         private int[] InputIndices(int inputIndex)
         {
-            return model.Source.Group.tffw[inputIndex].Head.hkye;
+            return model.Source.Group.Rows[inputIndex].Head.Codes;
         }
 
         void OnNodesChanged()
         {
-            this.refreshed.ptqb();
+            this.refreshed.SafeInvoke();
         }
 
         void OnNodesChanged(IEnumerable<ILayerNode> changedNodes)
         {
-            this.refreshed.ptqb();
+            this.refreshed.SafeInvoke();
         }
         #endregion PrivateMethods
 

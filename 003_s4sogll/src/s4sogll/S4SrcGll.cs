@@ -11,14 +11,14 @@ namespace s4sogll
     {
         private readonly eaba.Amount timing;
 
-        private readonly s3.Vector3 boundingBox;
+        private readonly Vector3 boundingBox;
         private readonly double sphereRadius;
         private readonly Dictionary<string, IRegionInfo> sources;
         private readonly string name;
         private readonly string objectType;
         private readonly int inputCount;
-        private readonly s3.Vector3 startState;
-        private readonly s3.Vector3 finalState;
+        private readonly Vector3 startState;
+        private readonly Vector3 finalState;
         private readonly List<BoxSnapshot> segmentList;
         private readonly Dictionary<string, BoxSnapshot> segments;
         private readonly double transitionPeriod;
@@ -102,8 +102,8 @@ namespace s4sogll
                 new List<Tuple<double, double, double, double, double, double>>();
 
                 eaba.Wireframe wireframe = this.timing.Wireframe;
-                var line = (s3.BoxCollection<eaba.LineElement>)wireframe;
-                var nodes = (s3.BoxCollection<eaba.NodeElement>)wireframe;
+                var line = wireframe.Lines;
+                var nodes = wireframe.Nodes;
                 for (int i = 0; i < line.Count; i++)
                 {
                     var startNodeNr = System.Math.Abs(line[i][0]) - 1;
@@ -156,7 +156,7 @@ namespace s4sogll
         /// <summary>
         /// Bounding box.
         /// </summary>
-        public s3.Vector3 Start
+        public Vector3 Start
         {
             get
             {
@@ -200,7 +200,7 @@ namespace s4sogll
         /// <summary>
         /// Information on starting position in simulation space, orientation and velocity.
         /// </summary>
-        public s3.Vector3 Finish
+        public Vector3 Finish
         {
             get
             {
@@ -211,7 +211,7 @@ namespace s4sogll
         /// <summary>
         /// Information on final position in simulation space, orientation and velocity.
         /// </summary>
-        public s3.Vector3 Anchor
+        public Vector3 Anchor
         {
             get
             {
@@ -399,7 +399,7 @@ namespace s4sogll
             {
                 IList<IItemSource> items = cluster.Items;
                 // extract relevant points
-                result.AddRange(items.Select(item => item.Group.Nodes.Cast<FilterChannel>().Select<FilterChannel, ILayerNode>(channel => channel).ToList()));
+                result.AddRange(items.Select(item => item.Group.Rows.Cast<FilterChannel>().Select<FilterChannel, ILayerNode>(channel => channel).ToList()));
 
                 return result;
             }
@@ -455,11 +455,11 @@ namespace s4sogll
         public IList<IList<double>> CoordinateRows(int boxIndex)
         {
             eaba.IRendererCore core = GetCore();
-            ILayerNode[] nodes = cluster.Items[boxIndex].Group.Nodes.ToArray();
+            ILayerNode[] nodes = cluster.Items[boxIndex].Group.Rows.ToArray();
             // function for retrieving original input index
             Func<int, int[]> indices = input => GetInputIndices(boxIndex, input);
             // function for mapping sources
-            Func<eaba.BoxPool> pool = () => core.State.Pools.Boxes[boxIndex];
+            Func<eaba.BoxPool> pool = () => core.fykx.memf.hdgw[boxIndex];
             return GainSumCalculator.ComputeSums(this.context, nodes, indices, pool);
         }
 
@@ -471,12 +471,12 @@ namespace s4sogll
         /// boxes in the current excitation.
         /// </returns>
         /// <seealso cref="MomentRows(int)"/>
-        public IList<IList<IList<s3.Vector3>>> Lattice()
+        public IList<IList<IList<Vector3>>> Lattice()
         {
             Context.Enter();
             try
             {
-                var result = new List<IList<IList<s3.Vector3>>>();
+                var result = new List<IList<IList<Vector3>>>();
                 for (int boxIndex = 0; boxIndex < cluster.Items.Count; boxIndex++)
                 {
                     result.Add(MomentRows(boxIndex));
@@ -498,7 +498,7 @@ namespace s4sogll
         /// A list of lists containing the coordinates for every input of the box.
         /// </returns>
         /// <seealso cref="Lattice()"/>
-        public IList<IList<s3.Vector3>> MomentRows(int boxIndex)
+        public IList<IList<Vector3>> MomentRows(int boxIndex)
         {
             Context.Enter();
             try
@@ -506,29 +506,29 @@ namespace s4sogll
                 var item = cluster.Items[boxIndex];
 
 
-                var rotation = new s4ge.RotationMatrix(new s4co.Point3(item.Start[0], item.Start[1], item.Start[2]));
-                var transform = new s4ge.TransformChain(
-                    new s4ge.TransformStep(
-                        s4ge.MatrixFactory.Translation(item.Finish[0], item.Finish[1],
+                var rotation = new RotationMatrix(new Point3(item.Start[0], item.Start[1], item.Start[2]));
+                var transform = new TransformChain(
+                    new TransformStep(
+                        MatrixFactory.FromEulerAngles(item.Finish[0], item.Finish[1],
                         item.Finish[2])), rotation);
 
-                var result = new List<IList<s3.Vector3>>();
-                var nodes = item.Group.Nodes;
+                var result = new List<IList<Vector3>>();
+                var nodes = item.Group.Rows;
 
                 for (int input = 0; input < nodes.Count; input++)
                 {
                     var indices = GetInputIndices(boxIndex, input);
-                    var row = new List<s3.Vector3>(new s3.Vector3[indices.Length]);
+                    var row = new List<Vector3>(new Vector3[indices.Length]);
 
                     result.Add(row);
 
                     var products = item.Record.Products.ToArray();
                     for (int k = 0; k < indices.Length; k++)
                     {
-                        var position = products[indices[k]].Index;
-                        var point = transform.Apply(new s4co.Point3(position[0], position[1], position[2]));
+                        var position = products[indices[k]].Position;
+                        var point = transform.Forward(new Point3(position[0], position[1], position[2]));
 
-                        row[k] = new s3.Vector3(point.X, point.Y, point.Z);
+                        row[k] = new Vector3(point.X, point.Y, point.Z);
                     }
                 }
                 return result;
@@ -582,7 +582,7 @@ namespace s4sogll
         /// <param name="pressure">
         /// Returns scattered pressure in Pascal.
         /// </param>
-        public void Measure(s3.Vector3 position, s3.Direction direction, bool useLayout,
+        public void Measure(Vector3 position, s3.Direction direction, bool useLayout,
             s3.Precision time, out s3.AudioBuffer pressure)
         {
             Context.Enter();
@@ -607,7 +607,7 @@ namespace s4sogll
         /// <param name="proportion">
         /// Returns transition proportion.
         /// </param>
-        public void Evaluate(int boxIndex, s3.Vector3 position, s3.Direction direction, bool useLayout,
+        public void Evaluate(int boxIndex, Vector3 position, s3.Direction direction, bool useLayout,
             s3.Precision time, out s3.AudioBuffer pressure, out double proportion)
         {
             Context.Enter();
@@ -636,7 +636,7 @@ namespace s4sogll
         /// <param name="proportion">
         /// Returns transition proportion.
         /// </param>
-        public void Aggregate(int boxIndex, int inputIndex, s3.Vector3 position, s3.Direction direction,
+        public void Aggregate(int boxIndex, int inputIndex, Vector3 position, s3.Direction direction,
             bool useLayout, s3.Precision time, out s3.AudioBuffer pressure, out double proportion)
         {
             Context.Enter();
@@ -645,10 +645,10 @@ namespace s4sogll
                 var core = GetCore();
                 if (boxIndex >= cluster.Items.Count)
                     throw new Exception("Function parameter iBox out of bounds.");
-                if (inputIndex >= cluster.Items[boxIndex].Group.Nodes.Count)
+                if (inputIndex >= cluster.Items[boxIndex].Group.Rows.Count)
                     throw new Exception("Function parameter iInput out of bounds.");
 
-                var reference = core.State.Reference.Clone();
+                var reference = core.fykx.Position;
                 core.Evaluate(boxIndex, position, direction, useLayout, reference, GetInputIndices(boxIndex, inputIndex), time, out pressure, out proportion);
             }
             finally { Context.Exit(); }
@@ -723,22 +723,22 @@ namespace s4sogll
 
         private void OnChanged()
         {
-            s4co.EventRaiser.Raise(Refreshed);
+            Core.DelegateExtensions.SafeInvoke(Refreshed);
         }
 
         private void OnChanged(IEnumerable<ILayerNode> nodes)
         {
-            s4co.EventRaiser.Raise(Refreshed);
+            Core.DelegateExtensions.SafeInvoke(Refreshed);
         }
 
         private int[] GetInputIndices(int boxIndex, int inputIndex)
         {
-            return cluster.Items[boxIndex].Group.Nodes[inputIndex].Head.Indices;
+            return cluster.Items[boxIndex].Group.Rows[inputIndex].Head.Codes;
         }
 
         private eaba.IRendererCore GetCore()
         {
-            return ((BoxCluster)context.GetModels()[0]).Position;
+            return ((BoxCluster)context.GetModels()[0]).RendererCore;
         }
     }
 }

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using s3;
-using s4co;
+using Core;
 using s4ob;
 using eaba;
 
@@ -50,12 +50,12 @@ namespace s4sogll {
 		internal SingleSourceModel(LoudspeakerSystem system) {
 			this.system = system;
 			this.Initialize();
-			this.position = new Vector3(this.core.fykx.sspy[0], this.core.fykx.sspy[1], this.core.fykx.sspy[2]);
-			this.orientation = new Duration(this.core.fykx.sspy[0], this.core.fykx.sspy[1], this.core.fykx.sspy[2]);
+			this.position = new Vector3(this.core.fykx.Position[0], this.core.fykx.Position[1], this.core.fykx.Position[2]);
+			this.orientation = new Duration(this.core.fykx.Orientation[0], this.core.fykx.Orientation[1], this.core.fykx.Orientation[2]);
 			this.soundSource = new SoundSource(
 				LogLevel.Trace,
 				0,
-				system.Definition,
+				system.Transducers,
 				core.fykx.memf.hdgw[0],
 				this.system.Definition,
 				false
@@ -86,13 +86,13 @@ namespace s4sogll {
         /// <remarks>The Position of this Object</remarks>
         public Vector3 Position {
 			get {
-				return new Vector3(this.position.qjug());
+				return new Vector3(this.position);
 			}
 
 			internal set {
 				if (this.position[0] != value[0] || this.position[1] != value[1] || this.position[2] != value[2]) {
 					this.position = new Vector3(value[0], value[1], value[2]);
-					this.core.fykx.sspy = new Vector3(this.position[0], this.position[1], this.position[2]);
+					this.core.fykx.Position = new Vector3(this.position[0], this.position[1], this.position[2]);
 
 					this.RaisePropertyChanged("Position", typeof(IPartSource));
 					this.RaisePropertyChanged("Position", typeof(IPositioned));
@@ -104,13 +104,13 @@ namespace s4sogll {
         /// <remarks>The Orientation of the object</remarks>
 		public Duration Extent {
 			get {
-				return new Duration(this.orientation.khqp());
+				return new Duration(this.orientation);
 			}
 
 			internal set {
 				if (this.orientation[0] != value[0] || this.orientation[1] != value[1] || this.orientation[2] != value[2]) {
 					this.orientation = new Duration(value[0], value[1], value[2]);
-					this.core.fykx.sspy = new Duration(this.orientation[0], this.orientation[1], this.orientation[2]);
+					this.core.fykx.Orientation = new Duration(this.orientation[0], this.orientation[1], this.orientation[2]);
 
 					this.RaisePropertyChanged("Orientation", typeof(IPartSource));
 					this.RaisePropertyChanged("Orientation", typeof(IPositioned));
@@ -288,10 +288,10 @@ namespace s4sogll {
 			SingleSourceModel n = clone as SingleSourceModel;
 
 			n.system = this.system;
-			n.core = this.core.cmmg();
+			n.core = this.core.Snapshot();
 
-			n.position = new Vector3(this.position.qjug());
-			n.orientation = new Duration(this.orientation.khqp());
+			n.position = new Vector3(this.position);
+			n.orientation = new Duration(this.orientation);
 
 			n.soundSource = this.soundSource.sehv(cloneMap) as SoundSource;
 

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using s3;
-using s4co;
-using s4ge;
+using Core;
+using Geometry;
 using s4ob;
 using eaba;
 
@@ -62,18 +62,18 @@ namespace s4sogll {
         public Vector3 Position {
             get {
                 return new Vector3(
-                    egRotationCompensation.ptlv.sagl,
-                    egRotationCompensation.ptlv.sagm,
-                    egRotationCompensation.ptlv.sagn
+                    egRotationCompensation.Forward2.ScaleX,
+                    egRotationCompensation.Forward2.ScaleY,
+                    egRotationCompensation.Forward2.ShearX
                     );
             }
 
             internal set {
-                if (egRotationCompensation.ptlv.sagl != value[0] ||
-                    egRotationCompensation.ptlv.sagm != value[1] ||
-                    egRotationCompensation.ptlv.sagn != value[2]
+                if (egRotationCompensation.Forward2.ScaleX != value[0] ||
+                    egRotationCompensation.Forward2.ScaleY != value[1] ||
+                    egRotationCompensation.Forward2.ShearX != value[2]
                     ) {
-                    egRotationCompensation.ptlv.ofbj(new RotationMatrix(new Point3(value[0], value[1], value[2])));
+                    egRotationCompensation.Forward2.CopyFrom(new RotationMatrix(new Point3(value[0], value[1], value[2])));
 
                     UpdateAllBoxes();
 
@@ -87,16 +87,16 @@ namespace s4sogll {
         /// <returns>Returns the orientation of the box</returns>
         public Duration Extent {
             get {
-                Tuple<double, double, double> rotAngles = MatrixFactory.kdkx(egRotationCompensation.ptlw);
+                Tuple<double, double, double> rotAngles = MatrixFactory.ToEulerAngles(egRotationCompensation.Inverse);
                 return new Duration(rotAngles.Item1, rotAngles.Item2, rotAngles.Item3);
             }
 
             internal set {
-                Tuple<double, double, double> actualRotAngles = MatrixFactory.kdkx(egRotationCompensation.ptlw);
+                Tuple<double, double, double> actualRotAngles = MatrixFactory.ToEulerAngles(egRotationCompensation.Inverse);
 
                 if (Math.Abs(actualRotAngles.Item1 - value[0]) > 0.00000001 || Math.Abs(actualRotAngles.Item2 - value[1]) > 0.00000001 ||
                     Math.Abs(actualRotAngles.Item3 - value[2]) > 0.00000001) {
-                    egRotationCompensation.ptlw.ofbj(MatrixFactory.kdkx(value[0], value[1], value[2]));
+                    egRotationCompensation.Inverse.CopyFrom(MatrixFactory.FromEulerAngles(value[0], value[1], value[2]));
 
                     UpdateAllBoxes();
 
@@ -262,14 +262,14 @@ namespace s4sogll {
             SoundSceneModel n = clone as SoundSceneModel;
             n.system = this.system;
             n.egRotationCompensation = new TransformChain();
-            n.egRotationCompensation.ptlv.ofbj(new RotationMatrix(this.egRotationCompensation.ptlv));
-            n.egRotationCompensation.ptlw.ofbj(new TransformStep(this.egRotationCompensation.ptlw));
+            n.egRotationCompensation.Forward2.CopyFrom(new RotationMatrix(this.egRotationCompensation.Forward2));
+            n.egRotationCompensation.Inverse.CopyFrom(new TransformStep(this.egRotationCompensation.Inverse));
 
             n.boxes = new List<SoundSource>();
             n.boxCores = new List<IRendererCore>();
 
             for (int i = 0; i < boxes.Count; i++) {
-                n.boxCores.Add(this.boxCores[i].cmmg());
+                n.boxCores.Add(this.boxCores[i].Snapshot());
 
                 n.boxes.Add(this.boxes[i].sehv(cloneMap) as SoundSource);
                 n.boxes[i].ReplaceSettings(this.boxCores[i].fykx.memf.hdgw[0]);
@@ -342,7 +342,7 @@ namespace s4sogll {
             atccBox.fykx.ahtl(system.Definition);
             boxCores.Add(atccBox);
 
-            SoundSource boundaryBox = new SoundSource(LogLevel.Debug, this.boxes.Count, system.Definition, atccBox.fykx.memf.hdgw[0], system.Definition, false);
+            SoundSource boundaryBox = new SoundSource(LogLevel.Debug, this.boxes.Count, system.Transducers, atccBox.fykx.memf.hdgw[0], system.Definition, false);
             boundaryBox.Start = start;
             boundaryBox.Finish = finish;
             boundaryBox.Low = low;
@@ -364,18 +364,18 @@ namespace s4sogll {
         private void UpdateAllBoxes() {
             for (int a = 0; a < boxCores.Count; a++) {
                 Point3 posVector = new Point3(boxes[a].Start[0], boxes[a].Start[1], boxes[a].Start[2]);
-                Point3 rotatedPosVector = egRotationCompensation.qcns(posVector);
+                Point3 rotatedPosVector = egRotationCompensation.Forward(posVector);
 
-                boxCores[a].fykx.sspy = new Vector3(
+                boxCores[a].fykx.Position = new Vector3(
                     rotatedPosVector[0],
                     rotatedPosVector[1],
                     rotatedPosVector[2]
                 );
 
-                wyvi orientation = MatrixFactory.kdkx(boxes[a].Finish[0], boxes[a].Finish[1], boxes[a].Finish[2]);
-                Tuple<double, double, double> newOrientation = MatrixFactory.kdkx(TransformStep.njsr(egRotationCompensation.ptlw, orientation));
+                wyvi orientation = MatrixFactory.FromEulerAngles(boxes[a].Finish[0], boxes[a].Finish[1], boxes[a].Finish[2]);
+                Tuple<double, double, double> newOrientation = MatrixFactory.ToEulerAngles(TransformStep.Multiply(egRotationCompensation.Inverse, orientation));
 
-                boxCores[a].fykx.sspy = new Duration(
+                boxCores[a].fykx.Orientation = new Duration(
                     newOrientation.Item1,
                     newOrientation.Item2,
                     newOrientation.Item3
@@ -388,19 +388,19 @@ namespace s4sogll {
         /// <param name="index"></param>
         private void UpdateBox(int index) {
             Point3 posVector = new Point3(boxes[index].Start[0], boxes[index].Start[1], boxes[index].Start[2]);
-            Point3 rotatedPosVector = egRotationCompensation.qcns(posVector);
+            Point3 rotatedPosVector = egRotationCompensation.Forward(posVector);
 
-            boxCores[index].fykx.sspy = new Vector3(
+            boxCores[index].fykx.Position = new Vector3(
                 rotatedPosVector[0],
                 rotatedPosVector[1],
                 rotatedPosVector[2]
             );
 
-            wyvi orientation = MatrixFactory.kdkx(boxes[index].Finish[0], boxes[index].Finish[1], boxes[index].Finish[2]);
-            Tuple<double, double, double> newOrientation1 = MatrixFactory.kdkx(
-                            TransformStep.njsr(egRotationCompensation.ptlw, orientation));
+            wyvi orientation = MatrixFactory.FromEulerAngles(boxes[index].Finish[0], boxes[index].Finish[1], boxes[index].Finish[2]);
+            Tuple<double, double, double> newOrientation1 = MatrixFactory.ToEulerAngles(
+                            TransformStep.Multiply(egRotationCompensation.Inverse, orientation));
 
-            boxCores[index].fykx.sspy = new Duration(
+            boxCores[index].fykx.Orientation = new Duration(
                 newOrientation1.Item1,
                 newOrientation1.Item2,
                 newOrientation1.Item3

@@ -1,7 +1,7 @@
 using s3;
 using s4ob;
 using eaba;
-using s4co;
+using Core;
 using System;
 using System.Linq;
 using s4sogll;
@@ -142,7 +142,7 @@ namespace s4sogll
 
             this.records = new Dictionary<string, IDataSet>(records);
 
-            string recordKey = this.pool.xfgl();
+            string recordKey = this.pool.BoxType;
 
             this.record = records[recordKey];
 
@@ -273,7 +273,7 @@ namespace s4sogll
         {
             get 
             {
-                return this.moment.qjug();
+                return this.moment;
             }
         }
 
@@ -329,7 +329,7 @@ namespace s4sogll
                             this.start = value;
                             this.UpdateMoment();
 
-                            this.boxData.bdny.sspy = new Vector3(
+                            this.boxData.Position = new Vector3(
                                 value[0],
                                 value[1],
                                 value[2]);
@@ -382,7 +382,7 @@ namespace s4sogll
                             this.finish = value;
                             this.UpdateMoment();
 
-                            this.boxData.bdny.sspy = new Duration(
+                            this.boxData.Orientation = new Duration(
                                 value[0],
                                 value[1],
                                 value[2]);
@@ -464,7 +464,7 @@ namespace s4sogll
                                 value.Item1, 
                                 value.Item2);
 
-                            this.pool.pcxz = value.Item2;
+                            this.pool.SplayAngle = value.Item2;
                             this.RaiseChanged("SplayAngleRad");
                         }
                         break;
@@ -608,7 +608,7 @@ namespace s4sogll
 
                         if (this.level == LogLevel.Info)
                         {
-                            this.boxData.bdnz =
+                            this.boxData.TypeName =
                                 this.record.Title;
                         }
 
@@ -843,7 +843,7 @@ namespace s4sogll
                 i < this.pairs.Count();
                 i++)
             {
-                if (this.pairs[i].Item2 == this.pool.pcxz)
+                if (this.pairs[i].Item2 == this.pool.SplayAngle)
                 {
                     this.pair = new Tuple<string, double>(
                         this.pairs[i].Item1,
@@ -864,14 +864,14 @@ namespace s4sogll
         private void InitBox()
         {
             this.start = new Vector3(
-                this.boxData.bdny.sspy[0], 
-                this.boxData.bdny.sspy[1], 
-                this.boxData.bdny.sspy[2]);
+                this.boxData.Position[0], 
+                this.boxData.Position[1], 
+                this.boxData.Position[2]);
 
             this.finish = new Duration(
-                this.boxData.bdny.sspy[0],
-                this.boxData.bdny.sspy[1],
-                this.boxData.bdny.sspy[2]);
+                this.boxData.Orientation[0],
+                this.boxData.Orientation[1],
+                this.boxData.Orientation[2]);
             this.pair = null;
         }
 
@@ -942,8 +942,8 @@ namespace s4sogll
 
             clone.inverted = this.inverted;
 
-            clone.start = this.start.qjug();
-            clone.finish = this.finish.khqp();
+            clone.start = this.start;
+            clone.finish = this.finish;
 
             clone.pair = this.pair;
 
@@ -1028,13 +1028,13 @@ namespace s4sogll
             this.Low = this.pool.pcya;
             this.boxData = newBoxData;
             this.Start = new Vector3(
-                newBoxData.bdny.sspy[0],
-                newBoxData.bdny.sspy[1],
-                newBoxData.bdny.sspy[2]);
+                newBoxData.Position[0],
+                newBoxData.Position[1],
+                newBoxData.Position[2]);
             this.Finish = new Duration(
-                newBoxData.bdny.sspy[0],
-                newBoxData.bdny.sspy[1],
-                newBoxData.bdny.sspy[2]);
+                newBoxData.Orientation[0],
+                newBoxData.Orientation[1],
+                newBoxData.Orientation[2]);
             this.Index = newIndex;
 
             this.record = newRecord;
@@ -1046,7 +1046,7 @@ namespace s4sogll
         internal void LoadConfiguration(BoxPool newPool, int newIndex, IDictionary<string, IDataSet> newRecords, IEnumerable<Tuple<string, double>> newPairs, bool newInverted)
         {
             this.pool = newPool;
-            IDataSet poolRecord = newRecords[this.pool.xfgl()];
+            IDataSet poolRecord = newRecords[this.pool.BoxType];
             this.group.Rebind(
                 this.pool,
                 poolRecord);
@@ -1057,9 +1057,9 @@ namespace s4sogll
                 this.records = new Dictionary<string, IDataSet>(newRecords);
                 this.RaiseChanged("AvailableBoxTypeDefinitions");
             }
-            if (!object.ReferenceEquals(this.record, this.records[this.pool.xfgl()]))
+            if (!object.ReferenceEquals(this.record, this.records[this.pool.BoxType]))
             {
-                this.record = this.records[this.pool.xfgl()];
+                this.record = this.records[this.pool.BoxType];
                 this.RaiseChanged("BoxTypeDefinition");
             }
             this.Index = newIndex;
@@ -1069,7 +1069,7 @@ namespace s4sogll
             bool found = false;
             foreach (var candidate in newPairs)
             {
-                if (candidate.Item2 == this.pool.pcxz)
+                if (candidate.Item2 == this.pool.SplayAngle)
                 {
                     matchingPair = candidate;
                     found = true;
@@ -1096,7 +1096,7 @@ namespace s4sogll
     
         internal void UpdateGeometry(Vector3 newStart, Duration newFinish)
         {
-            if ((this.start - newStart).kxnj > 100 * double.Epsilon)
+            if ((this.start - newStart).Magnitude > 100 * double.Epsilon)
             {
                 this.start =
                     new Vector3(
@@ -1110,7 +1110,7 @@ namespace s4sogll
             double squaredDistance = 0.0;
             for(int i = 0; i < 3; i++)
             {
-                squaredDistance += Math.Pow(newFinish.khqq()[i]-this.finish.khqq()[i], 2);
+                squaredDistance += Math.Pow(newFinish[i]-this.finish[i], 2);
             }
             if (squaredDistance > 100 * double.Epsilon)
             {
@@ -1127,22 +1127,22 @@ namespace s4sogll
         
         private void OnPositionChanged()
         {
-            EventRaiser.ptqb(this.priorityChanged, Priority.None);
+            DelegateExtensions.SafeInvoke(this.priorityChanged, Priority.None);
         }
 
         private void OnOrientationChanged()
         {
-            EventRaiser.ptqb(this.priorityChanged, Priority.Low);
+            DelegateExtensions.SafeInvoke(this.priorityChanged, Priority.Low);
         }
 
         private void OnSplayAngleChanged()
         {
-            EventRaiser.ptqb(this.priorityChanged, Priority.Normal);
+            DelegateExtensions.SafeInvoke(this.priorityChanged, Priority.Normal);
         }
 
         private void OnRecordChanged()
         {
-            EventRaiser.ptqb(this.priorityChanged, Priority.High);
+            DelegateExtensions.SafeInvoke(this.priorityChanged, Priority.High);
         }
     }
 }

@@ -33,63 +33,63 @@ namespace s4sogll
 			maximum = new LimitRule(AccessMode.Read, false, "", "");
 			threshold = new LimitRule(AccessMode.Read, false, "", "");
 			source = node;
-			title = node.surw;
-			subtitle = source.lgeb;
-			for (int index = 0; index < project.hwom.tknp.xaqz; ++index)
-				if (project.hwom.tknp[index].lgeb == node.lgeb)
+			title = node.Name;
+			subtitle = source.Label;
+			for (int index = 0; index < project.Frames.xaqz; ++index)
+				if (project.Frames[index].Label == node.Label)
 					rank = index;
 
-			isActive = source.lgeb;
+			isActive = source.IsActive;
 
-			for (int index = 0; index < project.hwom.tknp.xaqz; ++index) {
-				eaba.ArgumentRecord argument = project.hwom.tknp[index];
-				string target = argument.xrxr, name = argument.xrxs, label = "";
+			for (int index = 0; index < project.Limits.xaqz; ++index) {
+				eaba.ArgumentRecord argument = project.Limits[index];
+				string target = argument.Target, name = argument.BoxType, label = "";
 				if (name != "")
-					label = project.hwom.tknp.xstg(name).uivg;
-				var kind = argument.xrxp;
-				double amount = argument.xrxh;
+					label = project.FindBoxType(name).Label;
+				var kind = argument.Kind;
+				double amount = argument.Value;
 				if (target == title || target == "") {
 					switch (kind) {
-						case eaba.ArgumentRecord.ArgumentKind.wwej:
+						case eaba.ArgumentRecord.ArgumentKind.MaxCount:
 							amount = lower.IsValid ? Math.Min(amount, lower.Scale) : amount;
 							lower = new LimitRule(AccessMode.Read, amount, true, "", "");
 							break;
-						case eaba.ArgumentRecord.ArgumentKind.vtwr:
+						case eaba.ArgumentRecord.ArgumentKind.MinCount:
 							amount = upper.IsValid ? Math.Max(amount, upper.Scale) : amount;
-							upper = new LimitRule(AccessMode.fbeg, amount, true, "", "");
+							upper = new LimitRule(AccessMode.MinCount, amount, true, "", "");
 							break;
-						case eaba.ArgumentRecord.ArgumentKind.rogu:
+						case eaba.ArgumentRecord.ArgumentKind.MaxTilt:
 							amount = minimum.IsValid ? Math.Min(amount, minimum.Scale) : amount;
 							minimum = new LimitRule(AccessMode.Append, amount, true, "", "");
 							break;
-						case eaba.ArgumentRecord.ArgumentKind.rogx:
+						case eaba.ArgumentRecord.ArgumentKind.MinTilt:
 							amount = maximum.IsValid ? Math.Max(amount, maximum.Scale) : amount;
 							maximum = new LimitRule(AccessMode.Write, amount, true, "", "");
 							break;
-						case eaba.ArgumentRecord.ArgumentKind.rogw:
+						case eaba.ArgumentRecord.ArgumentKind.MaxWeight:
 							amount = threshold.IsValid ? Math.Min(amount, threshold.Scale) : amount;
 							threshold = new LimitRule(AccessMode.Truncate, amount, true, "", "");
 							break;
-						case eaba.ArgumentRecord.ArgumentKind.bras:
+						case eaba.ArgumentRecord.ArgumentKind.MaxCountOfType:
 							if (!limitsByName.Keys.Contains(name)) {
 								if (limitsByName.ContainsKey(name)) {
 									var oldLimit = limitsByName[name];
 									amount = oldLimit.IsValid ? Math.Min(amount, oldLimit.Scale) : amount;
 								}
-								limitsByName.Add(name, new LimitRule(AccessMode.fbel, amount, true, name, label));
+								limitsByName.Add(name, new LimitRule(AccessMode.NamedMaxCount, amount, true, name, label));
 							}
 							break;
 					}
 				}
 			}
-			end = source.lgeb;
-			start = source.lgec;
-			score = source.lgeb;
+			end = source.Anchor;
+			start = source.CenterOfMass;
+			score = source.Weight;
 			steps = new System.Collections.Generic.List<FilterSlot>();
-			for (int index = 0; index < source.lgeb.xaqz; ++index)
-				steps.Add(new FilterSlot(index, source.lgeb[index].vcfc, source.lgeb[index].vcfc));
+			for (int index = 0; index < source.PickPoints.xaqz; ++index)
+				steps.Add(new FilterSlot(index, source.PickPoints[index].Name, source.PickPoints[index].Position));
 
-			value = source.lgeb;
+			value = source.Timing;
 		}
 		public eaba.Amount Value
 		{

@@ -234,7 +234,7 @@ namespace s4sogll
             return new SpeakerFrame();
         }
 
-        protected override void FillEmptyClone(object target, IDictionary<s4co.CloneKey, object> clones)
+        protected override void FillEmptyClone(object target, IDictionary<s4ob.CloneKey, object> clones)
         {
             var clone = target as SpeakerFrame;
             clone.boxTypes
@@ -249,7 +249,7 @@ namespace s4sogll
                 clone.boxes.Add(boxes[i].sehv(clones) as SoundSource);
                 clone.boxes[i].Changed += clone.OnBoxChanged;
             }
-            clone.centerOfMass = new Vector3(centerOfMass.qjug());
+            clone.centerOfMass = new Vector3(centerOfMass);
         }
 
         private void OnPropertyChanged(string propertyName, Type type)
@@ -275,7 +275,7 @@ namespace s4sogll
             var resConns = new List<ValueScale>();
             foreach (var conn in connectors)
             {
-                if (conn.FrameTitle != "" && frame.Entry.Title != conn.FrameTitle)
+                if (conn.Name != "" && frame.Entry.Title != conn.Name)
                 {
                     continue;
                 }
@@ -398,8 +398,8 @@ namespace s4sogll
 
         private void UpdateFrameDefinition()
         {
-            var ft = rendererCore.fykx.memf.kmuv();
-            var d = arraySystem.Definition[ft];
+            var ft = rendererCore.fykx.memf.FrameName;
+            var d = arraySystem.Data[ft];
             frame.Entry = d as SourceProfile;
         }
 
@@ -408,8 +408,8 @@ namespace s4sogll
             for (int i = 0; i < Math.Min(boxes.Count, rendererCore.fykx.memf.hdgw.xaqz); i++)
             {
                 var df = i == 0 ? frame.Entry.Title
-                    : boxTypes[rendererCore.fykx.memf.hdgw[i - 1].xfgl()].Title;
-                var dt = boxTypes[rendererCore.fykx.memf.hdgw[i].xfgl()].Title;
+                    : boxTypes[rendererCore.fykx.memf.hdgw[i - 1].BoxType].Title;
+                var dt = boxTypes[rendererCore.fykx.memf.hdgw[i].BoxType].Title;
                 var conn = FindConnector(dt, df);
                 var tdf = GetBoxTypes(df).Item2;
                 boxes[i].LoadConfiguration(rendererCore.fykx.memf.hdgw[i], i, tdf, conn.Entries,
@@ -422,8 +422,8 @@ namespace s4sogll
             for (int i = boxes.Count; i < rendererCore.fykx.memf.hdgw.xaqz; i++)
             {
                 var df = i == 0 ? frame.Entry.Title
-                    : boxTypes[rendererCore.fykx.memf.hdgw[i - 1].xfgl()].Title;
-                var dt = boxTypes[rendererCore.fykx.memf.hdgw[i].xfgl()].Title;
+                    : boxTypes[rendererCore.fykx.memf.hdgw[i - 1].BoxType].Title;
+                var dt = boxTypes[rendererCore.fykx.memf.hdgw[i].BoxType].Title;
                 var conn = FindConnector(dt, df);
                 var set = new SoundSource(LogLevel.Warning, i, GetBoxTypes(df).Item2,
                     rendererCore.fykx.memf.hdgw[i], arraySystem.Definition, frame.Entry.IsActive,
@@ -439,8 +439,8 @@ namespace s4sogll
             for (int i = boxes.Count; i < rendererCore.fykx.memf.hdgw.xaqz; i++)
             {
                 var df = i == 0 ? frame.Entry.Title
-                    : boxTypes[rendererCore.fykx.memf.hdgw[i - 1].xfgl()].Title;
-                var dt = boxTypes[rendererCore.fykx.memf.hdgw[i].xfgl()].Title;
+                    : boxTypes[rendererCore.fykx.memf.hdgw[i - 1].BoxType].Title;
+                var dt = boxTypes[rendererCore.fykx.memf.hdgw[i].BoxType].Title;
                 var conn = FindConnector(dt, df);
                 var set = new SoundSource(LogLevel.Warning, i, GetBoxTypes(df).Item2,
                     trole.memf.hdgw[i], arraySystem.Definition,
@@ -475,7 +475,7 @@ namespace s4sogll
         private void AddBox()
         {
             var df = boxes.Count == 0 ? frame.Entry.Title
-                : rendererCore.fykx.memf.hdgw[boxes.Count - 1].xfgl();
+                : rendererCore.fykx.memf.hdgw[boxes.Count - 1].BoxType;
             var item = GetBoxTypes(df);
             var tds = item.Item2;
             var td = item.Item1;
@@ -491,7 +491,7 @@ namespace s4sogll
                     }
                 }
                 var itd = new eaba.BoxPool(td.Title, td.Revision, minErr);
-                var region = boxTypes[itd.xfgl()].RoutesByName.Values.ElementAt(0);
+                var region = boxTypes[itd.BoxType].RoutesByName.Values.ElementAt(0);
                 itd.pcxz = region.Name;
                 foreach (var connr in region.Children)
                 {
@@ -657,12 +657,12 @@ namespace s4sogll
                 foreach (var item in boxes)
                 {
                     rfd += item.Pair.Item2;
-                    Vector3 rotApplied = new Vector3();
-                    rotApplied[0] = item.Record.Finish[0];
-                    rotApplied[1] = item.Record.Finish[1] * Math.Cos(rfd)
-                        + item.Record.Finish[2] * Math.Sin(rfd);
-                    rotApplied[2] = -item.Record.Finish[1] * Math.Sin(rfd)
-                        + item.Record.Finish[2] * Math.Cos(rfd);
+                    Vector3 rotApplied = new Vector3(
+                        item.Record.Finish[0],
+                        item.Record.Finish[1] * Math.Cos(rfd)
+                        + item.Record.Finish[2] * Math.Sin(rfd),
+                        -item.Record.Finish[1] * Math.Sin(rfd)
+                        + item.Record.Finish[2] * Math.Cos(rfd));
                     Vector3 shouldBeat = ofd - rotApplied;
                     item.UpdateGeometry(new Vector3(shouldBeat[0], shouldBeat[1],
                         shouldBeat[2]), new Duration(0, rfd, 0));
@@ -675,7 +675,7 @@ namespace s4sogll
 
         private void UpdateCenterOfMass()
         {
-            var before = centerOfMass.qjug();
+            var before = centerOfMass;
             double overallLength = frame.Entry.Score;
             centerOfMass = frame.Entry.Start * frame.Entry.Score;
             foreach (var item in boxes)

@@ -1,5 +1,5 @@
 using s3;
-using s4si;
+using SignalFilters;
 
 namespace s4sogll
 {
@@ -10,15 +10,15 @@ namespace s4sogll
 		/// </summary>
 		/// <param name="parameters">A retrieval job of the source's fields.</param>
 		/// <returns>The queued calculation job.</returns>
-		public s4si.Attribute Retrieve(AudioBuffer parameters)
+		public SignalFilters.ComplexSpectrum Retrieve(AudioBuffer parameters)
 		{
 			parameters.avdc(out var cFs, out var imp, out var mass, out var relDelayCorrect);
 			var fmr = CreateGrid(cFs);
 			var output = new ComplexSpectrumBuilder(fmr);
-			for (var i = 0; i < output.wvvz; i++)
+			for (var i = 0; i < output.Count; i++)
 			{
-				var corr = System.Numerics.Complex.FromPolarCoordinates(1.0, -fmr.get_ukvy(i) * relDelayCorrect * 2.0 * System.Math.PI);
-				output.set_wvwa(i, new System.Numerics.Complex(imp[i], mass[i]) * corr);
+				var corr = System.Numerics.Complex.FromPolarCoordinates(1.0, -fmr[i] * relDelayCorrect * 2.0 * System.Math.PI);
+				output[i] = new System.Numerics.Complex(imp[i], mass[i]) * corr;
 			}
 			return output;
 		}
@@ -26,7 +26,7 @@ namespace s4sogll
 		private static SampleGrid CreateGrid(Precision fs)
 		{
 			var fsArr = fs.dcgp();
-			return new LinearSampleGrid(fsArr[0], fsArr[fsArr.Length - 1], fsArr.Length);
+			return new LinearSampleGrid(fsArr[0], (fsArr[fsArr.Length - 1] - fsArr[0]) / (fsArr.Length - 1), fsArr.Length);
 		}
 	}
 }

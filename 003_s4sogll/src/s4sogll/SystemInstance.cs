@@ -7,8 +7,8 @@ namespace s4sogll
 
     using s3;
 
-    using s4co;
-    using s4ge;
+    using Core;
+    using Geometry;
     using s4ob;
 
     using eaba;
@@ -41,17 +41,17 @@ namespace s4sogll
             InitializeCore();
 
             position = new Vector3(
-                core.fykx.sspy[0],
-                core.fykx.sspy[1],
-                core.fykx.sspy[2]);
+                core.fykx.Position[0],
+                core.fykx.Position[1],
+                core.fykx.Position[2]);
             orientation = new Duration(
-                    core.fykx.sspy[0],
-                    core.fykx.sspy[1],
-                    core.fykx.sspy[2]);
+                    core.fykx.Orientation[0],
+                    core.fykx.Orientation[1],
+                    core.fykx.Orientation[2]);
 
-            SourceProfile profile = definition.Definition[core.fykx.memf.kmuv()];
+            SourceProfile profile = definition.Data[core.fykx.memf.FrameName];
             frame = new SpeakerFrame(
-                arraySystem, core, profile, definition.Definition, definition.Definition, this.StoreRank);
+                arraySystem, core, profile, definition.Transducers, definition.ReferenceStations, this.StoreRank);
             frame.Changed += this.OnFrameChanged;
 
             UpdateCenterOfMass();
@@ -68,7 +68,7 @@ namespace s4sogll
 
         public Vector3 Position
         {
-            get { return new Vector3(position.qjug()); }
+            get { return new Vector3(position); }
             internal set
             {
 
@@ -77,7 +77,7 @@ namespace s4sogll
                    position[2] != value[2])
                 {
                     position = new Vector3(value[0], value[1], value[2]);
-                    core.fykx.sspy = new Vector3(position[0], position[1], position[2]);
+                    core.fykx.Position = new Vector3(position[0], position[1], position[2]);
                     RaisePropertyChanged("Position", typeof(IPathSource));
                     RaisePropertyChanged("Position", typeof(IPositioned));
                 }
@@ -86,7 +86,7 @@ namespace s4sogll
 
         public Duration Extent
         {
-            get { return new Duration(orientation.khqp()); }
+            get { return new Duration(orientation); }
             internal set
             {
 
@@ -95,7 +95,7 @@ namespace s4sogll
                    orientation[2] != value[2])
                 {
                     orientation = new Duration(value[0], value[1], value[2]);
-                    core.fykx.sspy = new Duration(orientation[0], orientation[1], orientation[2]);
+                    core.fykx.Orientation = new Duration(orientation[0], orientation[1], orientation[2]);
                     RaisePropertyChanged("Orientation", typeof(IPathSource));
                     RaisePropertyChanged("Orientation", typeof(IPositioned));
                 }
@@ -191,7 +191,7 @@ namespace s4sogll
 
         public Vector3 MomentAt(int index)
         {
-            return ToGlobal((frame.Summary.uyec.Steps).ToArray()[index].Index);
+            return ToGlobal((frame.Summary.Entry.Steps).ToArray()[index].Position);
         }
 
         /// <summary>
@@ -199,7 +199,7 @@ namespace s4sogll
         /// </summary>
         public double CoordinateAt(int index)
         {
-            Vector3 step = (frame.Summary.uyec.Steps).ToArray()[index].Index;
+            Vector3 step = (frame.Summary.Entry.Steps).ToArray()[index].Position;
             Vector3 anchor = frame.Anchor;
             if (Math.Abs(anchor[0] - step[0]) > 10e-6)
                 throw new Exception(
@@ -217,7 +217,7 @@ namespace s4sogll
             double bestDistance = double.MaxValue;
             int bestIndex = -1;
 
-            for (int i = 0; i < (frame.Summary.uyec.Steps).Count(); i++)
+            for (int i = 0; i < (frame.Summary.Entry.Steps).Count(); i++)
             {
                 double distance = Math.Abs(CoordinateAt(i) - angle);
                 if (distance < bestDistance)
@@ -276,15 +276,15 @@ namespace s4sogll
             SystemInstance clone = target as SystemInstance;
 
             clone.arraySystem = this.arraySystem;
-            clone.core = core.cmmg();
-            clone.position = new Vector3(position.qjug());
-            clone.orientation = new Duration(orientation.khqp());
+            clone.core = core.Snapshot();
+            clone.position = new Vector3(position);
+            clone.orientation = new Duration(orientation);
             clone.frame = frame.sehv(clones) as SpeakerFrame;
 
-            clone.frame.Count = clone.core;
+            clone.frame.Renderer = clone.core;
             clone.frame.Changed += clone.OnFrameChanged;
 
-            clone.centerOfMass = new Vector3(centerOfMass.qjug());
+            clone.centerOfMass = new Vector3(centerOfMass);
         }
 
         private void RaisePropertyChanged(string propertyName, Type interfaceType)
@@ -335,9 +335,9 @@ namespace s4sogll
             TransformStep pitch = new TransformStep(new Point3(-1, 0, 0), orientation[1]);
             TransformStep yaw = new TransformStep(new Point3(0, 0, 1), orientation[0]);
 
-            point = tilt.njsr(point);
-            point = pitch.njsr(point);
-            point = yaw.njsr(point);
+            point = tilt.MapForward(point);
+            point = pitch.MapForward(point);
+            point = yaw.MapForward(point);
             point += new Point3(position[0], position[1], position[2]);
 
             return new Vector3(point[0], point[1], point[2]);
@@ -350,8 +350,8 @@ namespace s4sogll
 
         private void StoreRank()
         {
-            core.fykx.memf.kmuv(arraySystem.Definition.hwom,
-                                                  frame.Summary.uyec.Rank);
+            core.fykx.memf.kmuv(arraySystem.Definition.Kind,
+                                                  frame.Summary.Entry.Rank);
         }
 
         #endregion

@@ -8,8 +8,8 @@ namespace s4sogll
 
     using s3;
 
-    using s4co;
-    using s4ge;
+    using Core;
+    using Geometry;
     using s4ob;
 
 
@@ -36,16 +36,16 @@ namespace s4sogll
 
             instance = new SystemInstance(definition);
             context = new IContext();
-            context.xppu(instance);
+            context.Register(instance);
 
             IBoxView snapshot = instance.CreateSnapshot();
-            context.qkvj = new List<IBoxView> { snapshot };
+            context.Views = new List<IBoxView> { snapshot };
 
-            layerStream = context.xppu<ILayerNode>();
-            layerStream.celq += OnLayersChanged;
-            layerStream.celr += OnLayersChanged;
-            layerStream.celt += OnObjectsChanged;
-            layerStream.qimq();
+            layerStream = context.GetStream<ILayerNode>();
+            layerStream.Added += OnLayersChanged;
+            layerStream.Removed += OnLayersChanged;
+            layerStream.Reset += OnObjectsChanged;
+            layerStream.Activate();
 
         }
 
@@ -59,14 +59,14 @@ namespace s4sogll
         {
             get
             {
-                context.xppu();
+                context.Enter();
                 try
                 {
-                    return (this.context.xppu()[0] as SystemInstance).Core.cmmg();
+                    return (this.context.GetModels()[0] as SystemInstance).Core.Snapshot();
                 }
                 finally
                 {
-                    context.xppv();
+                    context.Exit();
                 }
             }
         }
@@ -89,7 +89,7 @@ namespace s4sogll
             {
                 IBoxView operation = instance.Encode(value);
 
-                context.xppu(operation);
+                context.Load(operation);
             }
         }
 
@@ -107,70 +107,70 @@ namespace s4sogll
 
         public void Measure(Vector3 point, s3.Direction direction, bool option, Precision precision, out AudioBuffer response)
         {
-            context.xppu();
+            context.Enter();
             try
             {
-                (this.context.xppu()[0] as SystemInstance).Core.cmmg(point, direction, option, precision, out response);
+                (this.context.GetModels()[0] as SystemInstance).Core.Evaluate(point, direction, option, precision, out response);
             }
             finally
             {
-                context.xppv();
+                context.Exit();
             }
         }
 
         public void Evaluate(int box, Vector3 point, s3.Direction direction, bool option, Precision precision, out AudioBuffer response, out double level)
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 if (box >= instance.Sequence.Items.Count) throw new Exception("Function parameter iBox out of bounds.");
 
-                (this.context.xppu()[0] as SystemInstance).Core.cmmg(box, point, direction, option, precision, out response, out level);
+                (this.context.GetModels()[0] as SystemInstance).Core.Evaluate(box, point, direction, option, precision, out response, out level);
             }
             finally
             {
-                context.xppv();
+                context.Exit();
             }
         }
 
         public void Aggregate(int box, int input, Vector3 point, s3.Direction direction, bool option, Precision precision, out AudioBuffer response,
             out double level)
         {
-            context.xppu();
+            context.Enter();
             try
             {
-                IRendererCore core = (this.context.xppu()[0] as SystemInstance).Core;
+                IRendererCore core = (this.context.GetModels()[0] as SystemInstance).Core;
                 if (box >= instance.Sequence.Items.Count) throw new Exception("Function parameter iBox out of bounds.");
-                if (input >= instance.Sequence.Items[box].Group.tffw.Count)
+                if (input >= instance.Sequence.Items[box].Group.Rows.Count)
                     throw new Exception("Function parameter iInput out of bounds.");
 
-                Vector3 origin = core.fykx.sspy.qjug();
-                core.cmmg(box, point, direction, option, origin, GetIndices(box, input), precision, out response, out level);
+                Vector3 origin = core.fykx.Position;
+                core.Evaluate(box, point, direction, option, origin, GetIndices(box, input), precision, out response, out level);
             }
             finally
             {
-                context.xppv();
+                context.Exit();
             }
 
         }
 
         public void Compare(bool option, Precision precision, RenderSettings settings, out Bounds first, out Bounds second, out double minimum, out double maximum)
         {
-            context.xppu();
+            context.Enter();
             try
             {
-                CoreCopy.cmmg(option, precision, settings, out first, out second, out minimum, out maximum);
+                CoreCopy.Evaluate(option, precision, settings, out first, out second, out minimum, out maximum);
             }
             finally
             {
-                context.xppv();
+                context.Exit();
             }
         }
 
         public void Project(int box, int[] inputs, bool option, Precision precision, RenderSettings settings, out Bounds first, out Bounds second,
             out double minimum, out double maximum)
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 int[] indices;
@@ -193,11 +193,11 @@ namespace s4sogll
                     }
                 }
 
-                CoreCopy.cmmg(box, indices, option, precision, settings, out first, out second, out minimum, out maximum);
+                CoreCopy.Evaluate(box, indices, option, precision, settings, out first, out second, out minimum, out maximum);
             }
             finally
             {
-                context.xppv();
+                context.Exit();
             }
         }
 
@@ -205,18 +205,18 @@ namespace s4sogll
         {
             List<IList<ILayerNode>> result = new List<IList<ILayerNode>>();
 
-            context.xppu();
+            context.Enter();
             try
             {
                 IList<IItemSource> items = instance.Sequence.Items;
-                result.AddRange(from item in items select item.Group.tffw.Cast<FilterChannel>().Select(channel => (ILayerNode) channel).ToList());
+                result.AddRange(from item in items select item.Group.Rows.Cast<FilterChannel>().Select(channel => (ILayerNode) channel).ToList());
 
                 return result;
 
             }
             finally
             {
-                context.xppv();
+                context.Exit();
             }
         }
 
@@ -224,14 +224,14 @@ namespace s4sogll
         {
             SystemWrapper copy = new SystemWrapper(arraySystem);
             IBoxView operation = copy.instance.Encode(this.Data);
-            copy.Context.xppu(operation);
+            copy.Context.Load(operation);
 
             return copy;
         }
 
         public IList<IList<IList<double>>> Cube()
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 List<IList<IList<double>>> result = new List<IList<IList<double>>>();
@@ -244,17 +244,17 @@ namespace s4sogll
             }
             finally
             {
-                context.xppv();
+                context.Exit();
             }
         }
 
         public IList<IList<double>> CoordinateRows(int box)
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 List<IList<double>> result = new List<IList<double>>();
-                IList<ILayerNode> layers = instance.Sequence.Items[box].Group.tffw;
+                IList<ILayerNode> layers = instance.Sequence.Items[box].Group.Rows;
 
                 for (int layer = 0; layer < layers.Count; layer++)
                 {
@@ -262,15 +262,15 @@ namespace s4sogll
                     List<double> sums = new List<double>(new double[indices.Length]);
                     result.Add(sums);
 
-                    IRendererCore core = (this.context.xppu()[0] as SystemInstance).Core;
+                    IRendererCore core = (this.context.GetModels()[0] as SystemInstance).Core;
 
                     BoxGain bodyGain;
-                    switch (layers[layer].Footer.gtbt)
+                    switch (layers[layer].Footer.Forward)
                     {
                         case Direction.Ascending:
                             for (int i = 0; i < indices.Length; i++)
                             {
-                                BoxGain gain = core.fykx.memf.hdgw[box].xfgl(indices[i]);
+                                BoxGain gain = core.fykx.memf.hdgw[box].FilterBank(indices[i]);
                                 for (int p = 0; p < gain.efnm.xaqz; p++) sums[i] += gain.efnm[p].nmnn;
                             }
                             break;
@@ -278,13 +278,13 @@ namespace s4sogll
                         case Direction.Descending:
                             for (int i = 0; i < indices.Length; i++)
                             {
-                                BoxGain gain = layers[layer].Footer.gtbv[indices[i]].lbtw;
+                                BoxGain gain = layers[layer].Footer.ByIndex[indices[i]].Key;
                                 for (int p = 0; p < gain.efnm.xaqz; p++) sums[i] += gain.efnm[p].nmnn;
                             }
                             break;
                     }
 
-                    bodyGain = layers[layer].Body.vpnq;
+                    bodyGain = layers[layer].Body.Key;
                     for (int i = 0; i < indices.Length; i++)
                     {
                         for (int p = 0; p < bodyGain.efnm.xaqz; p++) sums[i] += bodyGain.efnm[p].nmnn;
@@ -294,13 +294,13 @@ namespace s4sogll
             }
             finally
             {
-                context.xppv();
+                context.Exit();
             }
         }
 
         public IList<IList<IList<Vector3>>> Lattice()
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 List<IList<IList<Vector3>>> result = new List<IList<IList<Vector3>>>();
@@ -313,22 +313,22 @@ namespace s4sogll
             }
             finally
             {
-                context.xppv();
+                context.Exit();
             }
         }
 
         public IList<IList<Vector3>> MomentRows(int box)
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 IItemSource item = instance.Sequence.Items[box];
 
                 RotationMatrix rotation = new RotationMatrix(new Point3(item.Start[0], item.Start[1], item.Start[2]));
-                TransformChain chain = new TransformChain(new TransformStep(MatrixFactory.kdkx(item.Finish[0], item.Finish[1], item.Finish[2])), rotation);
+                TransformChain chain = new TransformChain(new TransformStep(MatrixFactory.FromEulerAngles(item.Finish[0], item.Finish[1], item.Finish[2])), rotation);
 
                 List<IList<Vector3>> result = new List<IList<Vector3>>();
-                IList<ILayerNode> layers = item.Group.tffw;
+                IList<ILayerNode> layers = item.Group.Rows;
                 for (int layer = 0; layer < layers.Count; layer++)
                 {
                     int[] indices = GetIndices(box, layer);
@@ -337,22 +337,22 @@ namespace s4sogll
 
                     for (int i = 0; i < indices.Length; i++)
                     {
-                        Vector3 local = item.Record.hoxr.ToArray()[indices[i]].Index;
-                        Point3 global = chain.qcns(new Point3(local[0], local[1], local[2]));
-                        points[i] = new Vector3(global.sede, global.sedf, global.sedg);
+                        Vector3 local = item.Record.Products.ToArray()[indices[i]].Position;
+                        Point3 global = chain.Forward(new Point3(local[0], local[1], local[2]));
+                        points[i] = new Vector3(global.X, global.Y, global.Z);
                     }
                 }
                 return result;
             }
             finally
             {
-                context.xppv();
+                context.Exit();
             }
         }
 
         public IList<double> Weights()
         {
-            context.xppu();
+            context.Enter();
             try
             {
                 List<double> result = new List<double>();
@@ -366,7 +366,7 @@ namespace s4sogll
             }
             finally
             {
-                context.xppv();
+                context.Exit();
             }
         }
 
@@ -377,17 +377,17 @@ namespace s4sogll
         #region ** implementation
         private void OnObjectsChanged()
         {
-            EventRaiser.ptqb(Refreshed);
+            DelegateExtensions.SafeInvoke(Refreshed);
         }
 
         private void OnLayersChanged(IEnumerable<ILayerNode> nodes)
         {
-            EventRaiser.ptqb(Refreshed);
+            DelegateExtensions.SafeInvoke(Refreshed);
         }
 
         private int[] GetIndices(int box, int layer)
         {
-            return instance.Sequence.Items[box].Group.tffw[layer].Head.hkye;
+            return instance.Sequence.Items[box].Group.Rows[layer].Head.Codes;
         }
         #endregion
 

@@ -32,13 +32,13 @@ namespace s4sogll {
 		private readonly string maxCaption;
 
 		internal ValueScale(eaba.atbb source) {
-			values = new Tuple<string, double>[source.rrxw.xaqz];
-			for (int i = 0; i < source.rrxw.xaqz; i++) {
-				values[i] = new Tuple<string, double>(source.rrxw.get_xaqz(i).okgu, source.rrxw.get_xaqz(i).okgu);
+			values = new Tuple<string, double>[source.Angles.xaqz];
+			for (int i = 0; i < source.Angles.xaqz; i++) {
+				values[i] = new Tuple<string, double>(source.Angles.get_xaqz(i).Item1, source.Angles.get_xaqz(i).Item2);
 			}
-			maxCaption = source.rrxw;
-			minCaption = source.rrxx;
-			name = source.rrxy; // Name
+			maxCaption = source.Upper;
+			minCaption = source.Lower;
+			name = source.Name; // Name
 		}
 
 		/// <summary>

@@ -57,7 +57,7 @@ namespace s4sogll {
 
 		IEnumerable<Tuple<double, double, double, double, double, double>> Points { get; }
 
-		s3.Vector3 Start { get; }
+		Vector3 Start { get; }
 
 		double Minimum { get; }
 
@@ -65,9 +65,9 @@ namespace s4sogll {
 
 		string Unit { get; }
 
-		s3.Vector3 Finish { get; }
+		Vector3 Finish { get; }
 
-		s3.Vector3 Anchor { get; }
+		Vector3 Anchor { get; }
 
 		bool IsOpen { get; }
 
@@ -87,7 +87,7 @@ namespace s4sogll {
 
 		IList<IList<double>> CoordinateRows(int index);
 
-		IList<IList<s3.Vector3>> MomentRows(int index);
+		IList<IList<Vector3>> MomentRows(int index);
 
 		IItemSource ItemAt(int index);
 	}
@@ -105,15 +105,15 @@ namespace s4sogll {
 
 		event PropertyChangedHandler Changed;
 
-		IBoxView ScheduleAt(s3.Vector3 position);
+		IBoxView ScheduleAt(Vector3 position);
 
-		IBoxView ScheduleWithin(s3.Duration duration);
+		IBoxView ScheduleWithin(Duration duration);
 
 		IBoxView Bind(IProductDescriptor descriptor);
 
 		IBoxView Unbind(int index);
 
-		IBoxView Compose(string name, IDataSet dataSet, s3.Vector3 position, s3.Duration duration);
+		IBoxView Compose(string name, IDataSet dataSet, Vector3 position, Duration duration);
 
 		IBoxView Encode(byte[] data);
 	}
@@ -127,9 +127,9 @@ namespace s4sogll {
 
 		IEnumerable<IDataSet> Sources { get; }
 
-		IEnumerable<s3.Vector3> Moments { get; }
+		IEnumerable<Vector3> Moments { get; }
 
-		IEnumerable<s3.Duration> Durations { get; }
+		IEnumerable<Duration> Durations { get; }
 
 		eaba.Quantity Total { get; }
 	}
@@ -151,7 +151,7 @@ namespace s4sogll {
 	public interface IRouteEntry {
 		eaba.Amount Value { get; }
 
-		s3.Vector3 Start { get; }
+		Vector3 Start { get; }
 
 		string Title { get; }
 
@@ -161,7 +161,7 @@ namespace s4sogll {
 
 		IEnumerable<FilterSlot> Steps { get; }
 
-		s3.Vector3 End { get; }
+		Vector3 End { get; }
 
 		double Score { get; }
 
@@ -253,7 +253,7 @@ namespace s4sogll {
 
 		string Description { get; }
 
-		IDictionary<string, s4si.Attribute> Attributes { get; }
+		IDictionary<string, SignalFilters.ComplexSpectrum> Attributes { get; }
 	}
 
 	public interface IMeasurement {
@@ -279,13 +279,13 @@ namespace s4sogll {
 
 		IList<IList<double>> CoordinateRows(int index);
 
-		IList<IList<s3.Vector3>> MomentRows(int index);
+		IList<IList<Vector3>> MomentRows(int index);
 	}
 
 	public interface IPathSource : IPositioned {
 		byte[] Data { get; }
 
-		s3.Vector3 Origin { get; }
+		Vector3 Origin { get; }
 
 		ITrackSource Sequence { get; }
 
@@ -293,13 +293,13 @@ namespace s4sogll {
 
 		int IndexOf(double value);
 
-		s3.Vector3 MomentAt(int index);
+		Vector3 MomentAt(int index);
 
 		event PropertyChangedHandler Changed;
 
-		IBoxView ScheduleAt(s3.Vector3 position);
+		IBoxView ScheduleAt(Vector3 position);
 
-		IBoxView ScheduleWithin(s3.Duration duration);
+		IBoxView ScheduleWithin(Duration duration);
 
 		IBoxView Encode(byte[] data);
 	}
@@ -317,7 +317,7 @@ namespace s4sogll {
 
 		double Span { get; }
 
-		s3.Vector3 Anchor { get; }
+		Vector3 Anchor { get; }
 
 		event PropertyChangedHandler Changed;
 
@@ -331,7 +331,7 @@ namespace s4sogll {
 	public interface IGridOutlines : IProcessor {
 		IList<IList<double>> CoordinateRows(int index);
 
-		IList<IList<s3.Vector3>> MomentRows(int index);
+		IList<IList<Vector3>> MomentRows(int index);
 	}
 
 	public interface IPartBatch : IPositioned {
@@ -343,13 +343,13 @@ namespace s4sogll {
 
 		event PropertyChangedHandler Changed;
 
-		IBoxView ScheduleAt(s3.Vector3 position);
+		IBoxView ScheduleAt(Vector3 position);
 
-		IBoxView ScheduleWithin(s3.Duration duration);
+		IBoxView ScheduleWithin(Duration duration);
 
 		IBoxView Unbind(int index);
 
-		IBoxView Compose(string name, s3.Vector3 position, s3.Duration duration, double low = 0, double high = 0);
+		IBoxView Compose(string name, Vector3 position, Duration duration, double low = 0, double high = 0);
 	}
 
 	public interface IPartSource : IPositioned {
@@ -361,9 +361,9 @@ namespace s4sogll {
 
 		event PropertyChangedHandler Changed;
 
-		IBoxView ScheduleAt(s3.Vector3 position);
+		IBoxView ScheduleAt(Vector3 position);
 
-		IBoxView ScheduleWithin(s3.Duration duration);
+		IBoxView ScheduleWithin(Duration duration);
 
 		IBoxView Encode(byte[] data);
 	}
@@ -381,11 +381,11 @@ namespace s4sogll {
 	public interface IItemSource {
 		int Index { get; }
 
-		s3.Vector3 Start { get; }
+		Vector3 Start { get; }
 
-		s3.Duration Finish { get; }
+		Duration Finish { get; }
 
-		s3.Vector3 Moment { get; }
+		Vector3 Moment { get; }
 
 		Tuple<string, double> Pair { get; }
 
@@ -403,9 +403,9 @@ namespace s4sogll {
 
 		IBoxView Append(Tuple<string, double> pair);
 
-		IBoxView SetStart(s3.Vector3 position);
+		IBoxView SetStart(Vector3 position);
 
-		IBoxView SetFinish(s3.Duration duration);
+		IBoxView SetFinish(Duration duration);
 
 		IBoxView SetRecord(IDataSet record);
 
@@ -429,7 +429,9 @@ namespace s4sogll {
 		Write,
 		Append,
 		Truncate,
-		Exclusive
+		Exclusive,
+		NamedMaxCount,
+		MinCount
 	}
 
 	internal enum LogLevel {
@@ -443,9 +445,9 @@ namespace s4sogll {
 	}
 
 	public interface IPositioned {
-		s3.Vector3 Position { get; }
+		Vector3 Position { get; }
 
-		s3.Duration Extent { get; }
+		Duration Extent { get; }
 	}
 
 	public interface IMapper {
@@ -453,7 +455,7 @@ namespace s4sogll {
 	}
 
 	public interface IResolver {
-		s4si.Attribute Retrieve(s3.AudioBuffer buffer);
+		SignalFilters.ComplexSpectrum Retrieve(s3.AudioBuffer buffer);
 	}
 
 	public interface IProcessor {
@@ -461,11 +463,11 @@ namespace s4sogll {
 
 		event Action Refreshed;
 
-		void Evaluate(int index, s3.Vector3 position, s3.Direction direction, bool flag, s3.Precision precision, out s3.AudioBuffer buffer, out double value);
+		void Evaluate(int index, Vector3 position, s3.Direction direction, bool flag, s3.Precision precision, out s3.AudioBuffer buffer, out double value);
 
-		void Aggregate(int first, int second, s3.Vector3 position, s3.Direction direction, bool flag, s3.Precision precision, out s3.AudioBuffer buffer, out double value);
+		void Aggregate(int first, int second, Vector3 position, s3.Direction direction, bool flag, s3.Precision precision, out s3.AudioBuffer buffer, out double value);
 
-		void Measure(s3.Vector3 position, s3.Direction direction, bool flag, s3.Precision precision, out s3.AudioBuffer buffer);
+		void Measure(Vector3 position, s3.Direction direction, bool flag, s3.Precision precision, out s3.AudioBuffer buffer);
 
 		void Compare(bool flag, s3.Precision precision, eaba.RenderSettings settings, out s3.Bounds lower, out s3.Bounds upper, out double minimum, out double maximum);
 
@@ -475,9 +477,9 @@ namespace s4sogll {
 
 		IProcessor Clone();
 
-		IList<IList<IList<IList<double>>>> Cube();
+		IList<IList<IList<double>>> Cube();
 
-		IList<IList<IList<IList<s3.Vector3>>>> Lattice();
+		IList<IList<IList<Vector3>>> Lattice();
 
 		IList<double> Weights();
 	}

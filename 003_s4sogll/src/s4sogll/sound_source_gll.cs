@@ -21,7 +21,7 @@ namespace s4sogll
 			{
 				throw new ArgumentNullException();
 			}
-			if (systemDefinition.hwom != ProjectModel.GllKind.Linearray)
+			if (systemDefinition.Kind != ProjectModel.GllKind.Linearray)
 			{
 				throw new ArgumentException("gll-file is not of gll-type Linearray!");
 			}
@@ -29,23 +29,23 @@ namespace s4sogll
 
 			// Transducers
 			transducers = new Dictionary<string, IDataSet>();
-			for (var i = 0; i < definition.hwom.tknp.xaqz; i++)
+			for (var i = 0; i < definition.BoxTypes.xaqz; i++)
 			{
-				transducers.Add(definition.hwom.tknp[i].surw, new InputModel(definition, definition.hwom.tknp[i]));
+				transducers.Add(definition.BoxTypes[i].Name, new InputModel(definition, definition.BoxTypes[i]));
 			}
 
 			// Reference station
 			referenceStations = new List<ValueScale>();
-			for (var i = 0; i < definition.hwom.tknp.xaqz; i++)
+			for (var i = 0; i < definition.Scales.xaqz; i++)
 			{
-				referenceStations.Add(new ValueScale(definition.hwom.tknp[i]));
+				referenceStations.Add(new ValueScale(definition.Scales[i]));
 			}
 
 			// Data
 			data = new Dictionary<string, SourceProfile>();
-			for (var i = 0; i < definition.hwom.tknp.xaqz; i++)
+			for (var i = 0; i < definition.Frames.xaqz; i++)
 			{
-				data.Add(definition.hwom.tknp[i].surw, new SourceProfile(definition.hwom.tknp[i], definition));
+				data.Add(definition.Frames[i].Name, new SourceProfile(definition.Frames[i], definition));
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace s4sogll
 			{
 				throw new ArgumentNullException();
 			}
-			if (systemDefinition.hwom != ProjectModel.GllKind.Loudspeaker)
+			if (systemDefinition.Kind != ProjectModel.GllKind.Loudspeaker)
 			{
 				throw new ArgumentException("gll-file is not of gll-type Loudspeaker!");
 			}
@@ -104,9 +104,9 @@ namespace s4sogll
 
 			// Transducers
 			transducers = new Dictionary<string, IDataSet>();
-			for (var i = 0; i < definition.hwom.tknp.xaqz; i++)
+			for (var i = 0; i < definition.BoxTypes.xaqz; i++)
 			{
-				transducers.Add(definition.hwom.tknp[i].surw, new InputModel(definition, definition.hwom.tknp[i]));
+				transducers.Add(definition.BoxTypes[i].Name, new InputModel(definition, definition.BoxTypes[i]));
 			}
 		}
 

@@ -10,7 +10,7 @@
  *   filter <name> ; setting <name> <delay> [gain:frequency:q ...] (a filter definition and its settings)
  *   preset <name> ; place <box> <type> x y z a0 a1 a2            (a cluster preset and its boxes)
  *   frame <name> active ; anchor x y z ; com x y z ; weight w ; pick <name> x y z   (a rigging frame)
- *   connector <upper> <lower> <name>:<angle> ...                (splay angles in degrees)
+ *   connector <upper> <lower> [frame=<frame>] <name>:<angle> ... (splay angles in degrees; all frames without frame=)
  *   limit <MaxCount|MinCount|MaxTilt|MinTilt|MaxWeight|MaxCountOfType> value [target] [boxtype]
  * A file without the leading "gll" line is not a definition.
  */
@@ -90,7 +90,7 @@ namespace eaba
 						box.BoundingBox = V(p, 1);
 						break;
 					case "next":
-						box.FinalState = V(p, 1);
+						box.StartState = V(p, 1);
 						break;
 					case "weight":
 						if (frame != null && box == null)
@@ -143,9 +143,10 @@ namespace eaba
 						frame.PickPoints.Add(new PickPoint { Name = p[1], Position = V(p, 2) });
 						break;
 					case "connector":
-						var connector = new atbb { Upper = p[1], Lower = p[2], Name = p[1] + "-" + p[2] };
-						foreach (var a in p.Skip(3).Select(x => x.Split(':')))
+						var connector = new atbb { Upper = p[1], Lower = p[2] };
+						foreach (var a in p.Skip(3).Where(x => !x.StartsWith("frame=")).Select(x => x.Split(':')))
 							connector.Angles.Add(Tuple.Create(a[0], N(a[1]) * Math.PI / 180));
+						connector.Name = p.Where(x => x.StartsWith("frame=")).Select(x => x.Substring(6)).FirstOrDefault() ?? "";
 						model.Scales.Add(connector);
 						break;
 					case "limit":

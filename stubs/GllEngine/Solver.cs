@@ -320,7 +320,7 @@ namespace eaba
 				splay += pool.SplayAngle;
 				var angles = new Vector3(0, splay, 0);
 				result.Add(Tuple.Create(fykx.Position + Turn(fykx.Orientation, hook), fykx.Orientation + angles));
-				hook = hook - Turn(angles, node.FinalState);
+				hook = hook - Turn(angles, node.StartState);
 			}
 			return result;
 		}

@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using s4sogll;
+using Xunit;
+using Vector3 = Core.Vector3;
+
+namespace Tests.s4sogll
+{
+    public class SoundSourceTests
+    {
+        // A box type with two elements fed by one input through filter "hp" (two settings), used by all three kinds.
+        const string Box = @"
+box top
+bbox 0 0 0.15
+next 0 0 0.3
+weight 20
+element lf 0 0 0
+element hf 0 0.1 0
+config normal
+input in lf=hp hf=hp
+filter hp
+setting flat 0
+setting cut 0.001 -6:1000:1
+";
+
+        static string Write(string text)
+        {
+            var path = Path.GetTempFileName();
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        static FileInfo Definition(string kind, string extra = "")
+        {
+            return new FileInfo(Write("gll " + kind + " test\n" + Box + extra));
+        }
+
+        const string Rigging = @"
+frame grid active
+anchor 0 0 0
+com 0 0 0.1
+weight 20
+pick front 0 0.1 0
+pick back 0 -0.3 0
+connector grid top a:0 b:2 c:5
+connector top top a:0 b:2 c:5
+limit MaxCount 3
+limit MinCount 1
+limit MinTilt -0.05 grid
+limit MaxWeight 50
+";
+
+        static s3.Precision Band()
+        {
+            return new s3.Precision(new[] { 100.0, 1000.0, 4000.0 });
+        }
+
+        [Fact]
+        public void Loads_each_kind_and_rejects_wrong_kind_or_not_a_definition()
+        {
+            Assert.Single(Definition("Cluster").LoadSourceSystem().ioc1Handle);
+            Assert.Single(Definition("Linearray", Rigging).LoadLinearArray().Data);
+            Assert.Single(Definition("Loudspeaker").LoadLoudspeaker().Transducers);
+
+            var wrong = Assert.Throws<ArgumentException>(() => Definition("Loudspeaker").LoadLinearArray());
+            Assert.Equal("gll-file is not of gll-type Linearray!", wrong.Message);
+            Assert.Throws<ArgumentException>(() => new GllLoader().CreateQuery(Definition("Linearray").LoadGll()));
+            var notGll = new FileInfo(Write("just text"));
+            var error = Assert.Throws<FileLoadException>(() => notGll.LoadGll());
+            Assert.Equal("Could not load a GLL from " + notGll.FullName, error.Message);
+        }
+
+        [Fact]
+        public void Loudspeaker_answers_responses_levels_gains_and_positions()
+        {
+            var model = Definition("Loudspeaker").LoadLoudspeaker().CreateSetup();
+            s3.AudioBuffer whole, box, input;
+            double gain;
+            var at = new Vector3(2, 0, 0);
+            model.Measure(at, new s3.Direction(), true, Band(), out whole);
+            model.Evaluate(0, at, new s3.Direction(), true, Band(), out box, out gain);
+            model.Aggregate(0, 0, at, new s3.Direction(), true, Band(), out input, out gain);
+            // two elements at about 2 m, in phase at low frequency: |p| close to 2 / 2 m
+            Assert.InRange(whole[0].Magnitude, 0.95, 1.01);
+            Assert.Equal(whole[0], box[0]);
+
+            s3.Bounds lower, upper;
+            double min, max;
+            model.Compare(true, Band(), new eaba.RenderSettings { Radius = 4 }, out lower, out upper, out min, out max);
+            Assert.True(min <= max && lower.Levels.Zip(upper.Levels, (l, u) => l <= u).All(x => x));
+
+            Assert.Single(model.Layers());
+            Assert.Equal(new[] { 0.0, 0.0 }, model.Cube()[0][0]);
+            Assert.Equal(new Vector3(0, 0.1, 0), model.Lattice()[0][0][1]);
+            Assert.Equal(new[] { 0.0 }, model.Weights());
+        }
+
+        [Fact]
+        public void Cluster_saves_and_loads_its_configuration_and_clones()
+        {
+            var runner = Definition("Cluster", "preset two\nplace a top 0 0 0 0 0 0\nplace b top 0 1 0 0 0 0\n").LoadSourceSystem().CreateClusterView();
+            Assert.Equal(2, runner.Batch.Size);
+            runner.Context.Load(runner.Batch.Items[1].SetLow(-6));
+            var bytes = runner.snapshot;
+            Assert.Contains("box top normal -6", System.Text.Encoding.UTF8.GetString(bytes));
+
+            var copy = (ModelRunner)runner.Clone();
+            Assert.Equal(new[] { 0.0, -6.0 }, copy.Weights());
+            runner.Context.Load(runner.Batch.Items[1].SetLow(0));
+            runner.snapshot = bytes;
+            Assert.Equal(-6.0, runner.Weights()[1]);
+            Assert.Equal(new Vector3(0, 1, 0), runner.Lattice()[1][0][0]);
+        }
+
+        [Fact]
+        public void Edits_are_applied_through_the_context_and_recorded()
+        {
+            var runner = Definition("Cluster", "preset one\nplace a top 0 0 0 0 0 0\n").LoadSourceSystem().CreateClusterView();
+            var refreshed = 0;
+            runner.Refreshed += () => refreshed++;
+            var batch = runner.Batch;
+            var edits = new[]
+            {
+                batch.Compose("b", null, new Vector3(0, 2, 0), new Vector3()),
+                batch.Items[0].SetStart(new Vector3(1, 0, 0)),
+                batch.Items[0].Group.Rows[0].Footer.Retreat(batch.Items[0].Group.Rows[0].Head.Zones["cut"]),
+                batch.ScheduleAt(new Vector3(0, 0, 5)),
+            };
+            foreach (var edit in edits)
+                runner.Context.Load(edit);
+            Assert.Equal(2, batch.Size);
+            Assert.Equal(new Vector3(1, 0, 0), runner.Lattice()[0][0][0]);
+            Assert.Equal(new Vector3(0, 0, 5), batch.Position);
+            Assert.Equal(-6.0, runner.Cube()[0][0][0]);
+            Assert.Equal(edits.AsEnumerable().Reverse(), runner.Context.History);
+            Assert.True(refreshed >= edits.Length);
+        }
+
+        [Fact]
+        public void Line_array_rigging_limits_and_suspension()
+        {
+            var wrapper = Definition("Linearray", Rigging).LoadLinearArray().CreateBuilder();
+            var track = wrapper.Engine.Sequence;
+            Assert.Equal(1, track.Count);
+            wrapper.Context.Load(track.Slice(4));
+            Assert.Equal(3, track.Count); // held to the frame's maximum count
+            var violated = track.Reverse.Single();
+            Assert.Equal("Limit exceeded, maximum allowed weight is 50!", violated.Item2.Describe());
+            Assert.Equal(60.0, violated.Item1);
+
+            wrapper.Context.Load(track.Items[1].Append(Tuple.Create("c", 5 * Math.PI / 180)));
+            Assert.Equal(-5 * Math.PI / 180, track.Items[2].Finish[1], 9);
+            Assert.Contains(track.Reverse, l => l.Item2.Describe() == "Limit exceeded, minimum allowed tilt angle is -0.05!");
+            Assert.NotEqual(0.0, track.Items[2].Start.Magnitude);
+            var front = wrapper.Engine.CoordinateAt(0);
+            var back = wrapper.Engine.CoordinateAt(1);
+            Assert.True(front > back);
+            Assert.Equal(1, wrapper.Engine.IndexOf(back - 0.01));
+        }
+
+        [Fact]
+        public void Filter_bank_becomes_a_delayed_complex_spectrum()
+        {
+            var bank = new s3.BoxGain { Delay = 0.001 };
+            bank.efnm.Add(new s3.BankFilter(-6));
+            var spectrum = new SpectrumConverter().Retrieve(new SourceFactory().Lookup(bank));
+            Assert.Equal(1000, spectrum.Count);
+            var f = spectrum.Frequencies[10];
+            var expected = System.Numerics.Complex.FromPolarCoordinates(Math.Pow(10, -6 / 20.0), -2 * Math.PI * f * 0.001);
+            Assert.Equal(expected.Real, spectrum[10].Real, 9);
+            Assert.Equal(expected.Imaginary, spectrum[10].Imaginary, 9);
+        }
+    }
+}

@@ -29,6 +29,7 @@ namespace App
         public static int Main(string[] args)
         {
             Application.EnableVisualStyles();
+            Geometry.Bootstrapper.Initialize();
             using (CompositionContainer container = Compose())
             {
                 ComposeExports(container);

@@ -4,17 +4,17 @@ namespace App.Grid {
     internal class BackgroundEditHandler : s4dtd.IBandProcessor {
         private readonly ICollection<s4dtd.InputTrigger> triggers;
         private readonly s4gvm.Canvas canvas;
-        private readonly s4co.CurveShape transform;
+        private readonly CurveShape transform;
         private s4dtd.IRegionShape shape;
         private string label;
 
         internal BackgroundEditHandler(s4gvm.Canvas canvas,
-            s4ge.Rect2 bounds,
+            Rect2 bounds,
             s4dtg.Anchor anchor,
             object tag) {
 
             this.canvas = canvas;
-            this.transform = new s4co.CurveShape();
+            this.transform = new CurveShape();
             this.Label = "BackgroundEdit";
 
             this.triggers = new List<s4dtd.InputTrigger>();
@@ -44,41 +44,41 @@ namespace App.Grid {
 
         public ICollection<s4dtd.InputTrigger> Triggers => this.triggers;
 
-        public void OnUpdate(s4co.CurveShape transform) {
+        public void OnUpdate(CurveShape transform) {
         }
 
-        public s4co.CurveShape Transform => this.transform;
+        public CurveShape Transform => this.transform;
 
         public s4dtd.IRegionShape Shape {
             get => this.shape;
             set => this.shape = value;
         }
 
-        public void OnDragStarted(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnDragStarted(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnPressed(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnPressed(CurveShape transform, CurvePoint point) {
         }
 
-        public void ResetItemsDirty(s4co.CurveShape transform, s4co.CurvePoint point) {
-            foreach (s4gvg.BandSettings band in this.canvas.gngh) {
-                band.isxw = false;
+        public void MarkDirty(CurveShape transform, CurvePoint point) {
+            foreach (s4gvg.BandSettings band in this.canvas.Bands) {
+                band.Selected = false;
             }
         }
 
-        public void OnDragged(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void ApplyDragPosition(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnReleased(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnReleased(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnHovered(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnHovered(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnCancelled(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnCancelled(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnLeft(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnLeft(CurveShape transform, CurvePoint point) {
         }
 
         #endregion

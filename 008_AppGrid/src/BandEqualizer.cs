@@ -1,10 +1,3 @@
-using s4co;
-using s4dr;
-using s4dtd;
-using s4dtg;
-using s4ge;
-using s4gvm;
-using s4dti;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,13 +22,13 @@ namespace App.Grid
             parameters = new CurveShape();
             history = new BandContext();
             scale = axisScale;
-            IsActive = true;
+            IsEnabled = true;
             hostContext = host;
-            hostContext.togs += OnHostPropertyChanged;
+            hostContext.PropertyChanged += OnHostPropertyChanged;
             LowerScale = Anchor.Fixed;
             LineWidth = 2;
             ActiveChannel = 2;
-            LineColor = palette.qtax("Red");
+            LineColor = palette.GetColor("Red");
             responsePoints = CreateResponsePoints();
             flatPoints = new List<CurvePoint>() { new CurvePoint(0, 0.5), new CurvePoint(1, 0.5) };
             BuildCurve(responsePoints);
@@ -51,8 +44,8 @@ namespace App.Grid
         /// </summary>
         public void Detach()
         {
-            hostContext.togs -= OnHostPropertyChanged;
-            for (int i = 0; i < hostContext.gngh.Count; i++)
+            hostContext.PropertyChanged -= OnHostPropertyChanged;
+            for (int i = 0; i < hostContext.Bands.Count; i++)
             {
                 (nodes[i] as CurveNode).DetachFromHost();
             }
@@ -89,20 +82,20 @@ namespace App.Grid
         /// </summary>
         internal void SwitchProfile(Canvas canvas)
         {
-            hostContext.togs -= OnHostPropertyChanged;
-            for (int i = 0; i < hostContext.gngh.Count; i++)
+            hostContext.PropertyChanged -= OnHostPropertyChanged;
+            for (int i = 0; i < hostContext.Bands.Count; i++)
             {
                 (nodes[i] as CurveNode).DetachFromHost();
             }
             hostContext = canvas;
-            hostContext.togs += OnHostPropertyChanged;
+            hostContext.PropertyChanged += OnHostPropertyChanged;
         }
 
         #region Nonpropertypane Control UIDs
         /// <summary>
         /// Gets the child nodes.
         /// </summary>
-        public ICollection<CanvasNode> Nodes
+        public ICollection<CanvasNode> Children
         {
             get { return nodes; }
         }
@@ -112,7 +105,7 @@ namespace App.Grid
         /// <summary>
         /// Gets the band context.
         /// </summary>
-        public BandContext History
+        public BandContext Placement
         {
             get
             {
@@ -132,7 +125,7 @@ namespace App.Grid
         /// <summary>
         /// Gets the curve shape.
         /// </summary>
-        public CurveShape Parameters
+        public CurveShape PlotArea
         {
             get { return parameters; }
         }
@@ -140,7 +133,7 @@ namespace App.Grid
         /// <summary>
         /// Gets or sets the selected index.
         /// </summary>
-        public int SelectedIndex
+        public int Level
         {
             get
             {
@@ -159,7 +152,7 @@ namespace App.Grid
         /// <summary>
         /// Gets or sets a value indicating whether this node is enabled.
         /// </summary>
-        public bool IsEnabled
+        public bool IsVisible
         {
             get { return isEnabled; }
             set { isEnabled = value; }
@@ -177,7 +170,7 @@ namespace App.Grid
         /// <summary>
         /// Gets the band filters.
         /// </summary>
-        public ICollection<ChannelType> BandFilters
+        public ICollection<ChannelType> Legends
         {
             get { return bandFilters; }
         }
@@ -185,7 +178,7 @@ namespace App.Grid
         /// <summary>
         /// Gets the response curves.
         /// </summary>
-        public ICollection<Guide> ResponseSeries
+        public ICollection<Guide> Guides
         {
             get { return responseSeries; }
         }
@@ -201,7 +194,7 @@ namespace App.Grid
         /// <summary>
         /// Gets the grid lines.
         /// </summary>
-        public ICollection<Connector> GridLines
+        public ICollection<Connector> Connectors
         {
             get { return gridLines; }
         }
@@ -209,7 +202,7 @@ namespace App.Grid
         /// <summary>
         /// Gets the axis markers.
         /// </summary>
-        public ICollection<AxisMarker> AxisMarkers
+        public ICollection<AxisMarker> Shapes
         {
             get { return axisMarkers; }
         }
@@ -260,7 +253,7 @@ namespace App.Grid
         /// <summary>
         /// Gets or sets a value indicating whether this node is active.
         /// </summary>
-        public bool IsActive
+        public bool IsEnabled
         {
             get { return isActive; }
             set { isActive = value; }
@@ -269,7 +262,7 @@ namespace App.Grid
         /// <summary>
         /// Gets the kind of node this is.
         /// </summary>
-        public NodeKind RenderKind
+        public NodeKind Kind
         {
             get { return NodeKind.Curve; }
         }
@@ -303,7 +296,7 @@ namespace App.Grid
         /// <summary>
         /// Gets or sets the cursor anchor.
         /// </summary>
-        public Anchor CursorAnchor
+        public Anchor Anchor
         {
             get
             {
@@ -475,17 +468,17 @@ namespace App.Grid
             for (int i = 0; i < points.Count; i++)
             {
                 // Get the horizontal coordinate of the current point in decades.
-                double x = points[i].bkwy;
+                double x = points[i].X;
 
                 // Get the horizontal coordinate of the current point in Hertz.
                 double td = scale.PositionToHz(x);
 
                 // The current total response in Dbs at the current Hz value.
-                double yd = host.nfcp(td, ActiveChannel);
+                double yd = host.TotalResponse(td, ActiveChannel);
 
                 // Convert the response in decibels to the vertical coordinate of the current point.
                 double y = scale.DbToPosition(yd);
-                if (y != (points[i].bkwz))
+                if (y != (points[i].Y))
                 {
                     points[i] = new CurvePoint(x, y);
                 }
@@ -493,9 +486,9 @@ namespace App.Grid
         }
         private void UpdateResponseCurve(HostContext host)
         {
-            if (host.gngj)
+            if (host.GlobalBypass)
             {
-                if (ResponseSeries.ElementAt(0).wvqq.Count != flatPoints.Count)
+                if (Guides.ElementAt(0).Points.Count != flatPoints.Count)
                 {
                     BuildCurve(flatPoints);
                 }

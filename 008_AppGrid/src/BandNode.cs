@@ -11,7 +11,7 @@ namespace App.Grid
     private readonly List<s4dtg.CanvasNode> children = new List<s4dtg.CanvasNode>();
     private readonly s4gvg.BandSettings settings;
     private readonly LogAxisScale scale;
-    private readonly s4co.CurveShape plot;
+    private readonly CurveShape plot;
     private readonly IList<s4dtg.Handle> handles = new List<s4dtg.Handle>();
     private readonly bool isRightSide;
     private readonly List<s4dtg.ChannelLabel> markers = new List<s4dtg.ChannelLabel>();
@@ -37,7 +37,7 @@ namespace App.Grid
       string circleType,
       s4dtd.StyledCurve curve)
     {
-      plot = new s4co.CurveShape();
+      plot = new CurveShape();
       this.settings = settings;
       isSelected = this.settings.Selected;
       IsEnabled = true;
@@ -119,9 +119,9 @@ namespace App.Grid
     }
 
     public s4dr.Layout Layout => layout;
-    public s4co.CurveShape Plot => plot;
+    public CurveShape PlotArea => plot;
 
-    public int Order
+    public int Level
     {
       get => order;
       set
@@ -137,7 +137,7 @@ namespace App.Grid
       }
     }
 
-    public s4ge.BandContext Path
+    public s4ge.BandContext Placement
     {
       get => path;
       set
@@ -147,7 +147,7 @@ namespace App.Grid
       }
     }
 
-    public ICollection<s4dtg.ChannelType> Tooltips => tooltips;
+    public ICollection<s4dtg.ChannelType> Legends => tooltips;
 
     public ICollection<s4dtg.Guide> Guides => guides;
 
@@ -269,13 +269,13 @@ namespace App.Grid
     {
       var x = isRightSide ? upper : lower;
       var y =
-         Path.Origin.Point.Y;
+         Placement.Anchor.Position.Y;
       MoveTo(x, y);
     }
 
     private void UpdateGain(double gain) =>
        MoveTo(
-          Path.Origin.Point.X,
+          Placement.Anchor.Position.X,
           gain);
 
     private void MoveTo(
@@ -284,9 +284,9 @@ namespace App.Grid
     {
       path =
          new s4ge.BandContext(
-            Path.Origin,
+            Placement.HostAdapter,
             new s4ge.Anchor(
-               new s4co.CurvePoint(x, y)));
+               new CurvePoint(x, y)));
       RaisePathChanged(this, new EventArgs());
     }
 
@@ -295,12 +295,12 @@ namespace App.Grid
       EventArgs e) =>
        pathChanged?.Invoke(this);
 
-    internal static s4ge.CurvePoints BuildCircle(
-      s4ge.CurvePoints points)
+    internal static CurvePoints BuildCircle(
+      CurvePoints points)
     {
       const double margin = 2;
-      IList<s4co.CurvePoint> circle =
-         new List<s4co.CurvePoint>();
+      IList<CurvePoint> circle =
+         new List<CurvePoint>();
       var radius =
          points[0].X + margin;
       const int step = 18;
@@ -319,10 +319,10 @@ namespace App.Grid
            *
            radius;
         circle.Add(
-           new s4co.CurvePoint(x, y));
+           new CurvePoint(x, y));
       }
 
-      return new s4ge.CurvePoints(circle);
+      return new CurvePoints(circle);
     }
 
     private void UpdateSelectionRing()

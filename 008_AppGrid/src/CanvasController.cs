@@ -6,22 +6,22 @@ namespace App.Grid {
         private readonly IList<s4dtd.IFilterBand> children;
         private readonly object tag;
         private readonly List<s4dtd.IBandProcessor> handlers;
-        private readonly s4co.CurveShape transform;
-        private readonly s4ge.Rect2 bounds;
+        private readonly CurveShape transform;
+        private readonly Rect2 bounds;
         private readonly s4dtg.Anchor anchor;
         private s4ge.BandContext coordinates;
         private s4gvm.Canvas canvas;
         private int depth;
         private bool isEnabled;
         internal CanvasController(s4gvm.Canvas canvas, 
-            s4ge.Rect2 bounds,
+            Rect2 bounds,
             s4dtg.Anchor anchor,
             object tag) {
             this.canvas = canvas;
             this.bounds = bounds;
             this.anchor = anchor;
             this.tag = tag;
-            this.transform = new s4co.CurveShape();
+            this.transform = new CurveShape();
             this.IsEnabled = true;
             this.coordinates = new s4ge.BandContext();
             this.handlers = new List<s4dtd.IBandProcessor>();
@@ -30,20 +30,20 @@ namespace App.Grid {
         }
 
         public ICollection<s4dtd.IFilterBand> Children => this.children;
-        public ICollection<s4dtd.IBandProcessor> Handlers => this.handlers;
+        public ICollection<s4dtd.IBandProcessor> Processors => this.handlers;
 
-        public s4co.CurveShape Transform => this.transform;
-        public int Depth {
+        public CurveShape Hub => this.transform;
+        public int Order {
             get { return this.depth; }
             set {
                 if (this.depth == value)
                     return;
                 this.depth = value;
-                s4co.EventRaiser.ajqd<s4dtd.IFilterBand>(this.DepthChanged, this);
+                s4co.DelegateExtensions.SafeInvoke<s4dtd.IFilterBand>(this.DepthChanged, this);
             }
         }
 
-        public s4ge.BandContext Coordinates {
+        public s4ge.BandContext Context {
             get => this.coordinates;
             set => this.coordinates = value;
         }

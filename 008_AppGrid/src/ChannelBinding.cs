@@ -1,6 +1,3 @@
-using s4gvg;
-using s4gvm;
-using s4si;
 using System;
 using System.ComponentModel;
 

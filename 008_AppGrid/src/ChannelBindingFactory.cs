@@ -1,5 +1,3 @@
-using s4gvg;
-using s4gvm;
 
 namespace App.Grid
 {

@@ -1,14 +1,7 @@
-using s4co;
-using s4ge;
-using s4gvg;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using s4dr;
-using s4dtd;
-using s4dtg;
-using s4dti;
 
 namespace App.Grid
 {
@@ -98,9 +91,9 @@ namespace App.Grid
 
     public ICollection<ChannelLabel> Labels => this.labels;
 
-    public ICollection<Connector> Ticks => this.ticks;
+    public ICollection<Connector> Connectors => this.ticks;
 
-    public ICollection<AxisMarker> Layers => this.layers;
+    public ICollection<AxisMarker> Shapes => this.layers;
 
     public s4dtg.Anchor FillSpace
     {
@@ -124,7 +117,7 @@ namespace App.Grid
 
     public bool IsEnabled { get; set; }
 
-    public NodeKind ZOrder => NodeKind.Series;
+    public NodeKind Kind => NodeKind.Series;
 
     public bool IsReadOnly => false;
 
@@ -179,7 +172,7 @@ namespace App.Grid
     internal ChartSeries(BandSettings settings, LogAxisScale scale, ColorPalette palette, StyledCurve outline)
     {
       this.settings = settings;
-      this.isSelected = this.settings.isxw;
+      this.isSelected = this.settings.Selected;
       this.plotArea = new CurveShape();
       this.IsEnabled = true;
       this.placement = new BandContext();
@@ -187,17 +180,17 @@ namespace App.Grid
       this.layers.Add(outline);
       this.palette = palette;
       this.UpdateSelectionOutline();
-      settings.xnol += new PropertyChangedEventHandler(this.OnSettingsPropertyChanged);
+      settings.PropertyChanged += new PropertyChangedEventHandler(this.OnSettingsPropertyChanged);
     }
 
     internal void Detach()
     {
-      this.settings.xnol -= new PropertyChangedEventHandler(this.OnSettingsPropertyChanged);
+      this.settings.PropertyChanged -= new PropertyChangedEventHandler(this.OnSettingsPropertyChanged);
     }
 
     private double GetGainPosition(BandSettings bandSettings)
     {
-      return this.scale.DbToPosition(bandSettings.isxn);
+      return this.scale.DbToPosition(bandSettings.Gain);
     }
 
     private void OnSettingsPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -228,35 +221,35 @@ namespace App.Grid
 
     private void OnSelectedChanged()
     {
-      this.isSelected = this.settings.isxw;
+      this.isSelected = this.settings.Selected;
       this.UpdateSelectionOutline();
     }
 
     private void OnFrequencyChanged()
     {
-      double x = this.scale.HzToPosition(this.settings.isxl);
-      double y = this.Placement.wnhp.ljxh.bkwz;
+      double x = this.scale.HzToPosition(this.settings.Frequency);
+      double y = this.Placement.Anchor.Position.Y;
       this.MoveTo(x, y);
     }
 
     private void OnGainChanged()
     {
-      double x = this.Placement.wnhp.ljxh.bkwy;
+      double x = this.Placement.Anchor.Position.X;
       double y = this.GetGainPosition(this.settings);
       this.MoveTo(x, y);
     }
 
     private void MoveTo(double x, double y)
     {
-      this.placement = new BandContext(this.Placement.wnhp, new s4ge.Anchor(new CurvePoint(x, y)));
+      this.placement = new BandContext(this.Placement.HostAdapter, new s4ge.Anchor(new CurvePoint(x, y)));
       this.OnPlacementChanged((object) this, new EventArgs());
     }
 
     private void OnThemeColorChanged()
     {
-      this.themeColor = this.settings.isxg;
-      (this.layers.ElementAt<AxisMarker>(0) as StyledCurve).egpq = this.palette.qtax(this.themeColor);
-      (this.layers.ElementAt<AxisMarker>(0) as StyledCurve).egpr = this.palette.qtax(this.themeColor);
+      this.themeColor = this.settings.ThemeColor;
+      (this.layers.ElementAt<AxisMarker>(0) as StyledCurve).LineColor = this.palette.GetColor(this.themeColor);
+      (this.layers.ElementAt<AxisMarker>(0) as StyledCurve).FillColor = this.palette.GetColor(this.themeColor);
     }
 
     private void OnPlacementChanged(object sender, EventArgs e)
@@ -271,10 +264,10 @@ namespace App.Grid
     {
       if (this.isSelected)
       {
-        Color black = this.palette.qtax("Black");
-        AxisMarker outline = this.layers.ElementAt<AxisMarker>(0).okuc();
+        Color black = this.palette.GetColor("Black");
+        AxisMarker outline = this.layers.ElementAt<AxisMarker>(0).Clone();
         this.layers.Clear();
-        AxisMarker highlight = new StyledCurve(ChartSeries.InflateRectangle(outline.egpm), black, black);
+        AxisMarker highlight = new StyledCurve(ChartSeries.InflateRectangle(outline.Points), black, black);
         this.layers.Add(highlight);
         this.layers.Add(outline);
       }
@@ -282,7 +275,7 @@ namespace App.Grid
       {
         if (this.layers.Count < 2)
           return;
-        AxisMarker outline = this.layers.ElementAt<AxisMarker>(1).okuc();
+        AxisMarker outline = this.layers.ElementAt<AxisMarker>(1).Clone();
         this.layers.Clear();
         this.layers.Add(outline);
       }
@@ -296,14 +289,14 @@ namespace App.Grid
     {
       double margin = 2.0;
       List<CurvePoint> corners = new List<CurvePoint>();
-      CurvePoint corner = rectangle.get_oiaf(0);
-      corners.Add(new CurvePoint(corner.bkwy - margin, corner.bkwz + margin));
-      corner = rectangle.get_oiaf(1);
-      corners.Add(new CurvePoint(corner.bkwy + margin, corner.bkwz + margin));
-      corner = rectangle.get_oiaf(2);
-      corners.Add(new CurvePoint(corner.bkwy + margin, corner.bkwz - margin));
-      corner = rectangle.get_oiaf(3);
-      corners.Add(new CurvePoint(corner.bkwy - margin, corner.bkwz - margin));
+      CurvePoint corner = rectangle[0];
+      corners.Add(new CurvePoint(corner.X - margin, corner.Y + margin));
+      corner = rectangle[1];
+      corners.Add(new CurvePoint(corner.X + margin, corner.Y + margin));
+      corner = rectangle[2];
+      corners.Add(new CurvePoint(corner.X + margin, corner.Y - margin));
+      corner = rectangle[3];
+      corners.Add(new CurvePoint(corner.X - margin, corner.Y - margin));
       return new CurvePoints((IList<CurvePoint>) corners);
     }
   }

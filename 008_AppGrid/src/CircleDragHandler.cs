@@ -8,7 +8,7 @@ namespace App.Grid {
         private readonly s4gvg.BandSettings settings;
 
         private readonly LogAxisScale scale;
-        private readonly s4co.CurveShape localTransform;
+        private readonly CurveShape localTransform;
 
         private readonly s4dtd.IRegionShape shape;
 
@@ -27,12 +27,12 @@ namespace App.Grid {
         internal CircleDragHandler(s4ge.BandContext context,
             s4gvg.BandSettings settings,
             LogAxisScale scale,
-            s4ge.CurvePoints points,
+            CurvePoints points,
             s4dtg.Anchor anchor,
             string mode,
             object tag) {
             this.triggers = new List<s4dtd.InputTrigger>();
-            this.localTransform = new s4co.CurveShape();
+            this.localTransform = new CurveShape();
 
             this.context = context;
             this.settings = settings;
@@ -46,13 +46,13 @@ namespace App.Grid {
 
             this.triggers.Add(d2s_right_half);
 
-            var circle_radius = points.get_oiaf(0).bkwy;
+            var circle_radius = points[0].X;
 
             this.shape = new s4dtd.DragRegion(
 
-                new s4ge.Rect2(
-                    new s4co.CurvePoint(-circle_radius, -circle_radius),
-                    new s4co.CurvePoint(circle_radius, circle_radius)),
+                new Rect2(
+                    new CurvePoint(-circle_radius, -circle_radius),
+                    new CurvePoint(circle_radius, circle_radius)),
                 anchor,
                 0.0,
                 s4dtg.Anchor.Center);
@@ -66,40 +66,40 @@ namespace App.Grid {
 
         public ICollection<s4dtd.InputTrigger> Triggers => this.triggers;
 
-        public void OnUpdate(s4co.CurveShape transform) {
+        public void OnUpdate(CurveShape transform) {
             // do nothing.
         }
 
-        public s4co.CurveShape LocalTransform => this.localTransform;
+        public CurveShape Transform => this.localTransform;
 
         public s4dtd.IRegionShape Shape => this.shape;
 
-        public void OnPressed(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnPressed(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnReleased(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnReleased(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnCancelled(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnCancelled(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnEntered(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnDragStarted(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnLeft(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnLeft(CurveShape transform, CurvePoint point) {
         }
 
-        public void MarkDirty(s4co.CurveShape transform, s4co.CurvePoint point) {
-            this.settings.isxw = true;
+        public void MarkDirty(CurveShape transform, CurvePoint point) {
+            this.settings.Selected = true;
         }
 
-        public void ApplyDragPosition(s4co.CurveShape transform, s4co.CurvePoint point) {
-            var cursor_pos = this.context.xdwq(point);
-            double filter_a_pos = this.CalculatePosition(cursor_pos.bkwy);
-            this.settings.isxs = filter_a_pos;
+        public void ApplyDragPosition(CurveShape transform, CurvePoint point) {
+            var cursor_pos = this.context.ToLocal(point);
+            double filter_a_pos = this.CalculatePosition(cursor_pos.X);
+            this.settings.QFactor = filter_a_pos;
         }
 
-        public void OnHovered(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnHovered(CurveShape transform, CurvePoint point) {
         }
         #endregion
 
@@ -111,7 +111,7 @@ namespace App.Grid {
         /// </param>
         private double CalculatePosition(double position) {
             double result, translated_position;
-            double current_wall_left = this.scale.HzToPosition(this.settings.isxl);
+            double current_wall_left = this.scale.HzToPosition(this.settings.Frequency);
 
             switch (this.mode) {
             case ("Right"):

@@ -2,14 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using BRASATRA.Core;
-using BRASATRA.Drawing;
-using BRASATRA.Drawing.Themes.Interfaces;
-using BRASATRA.Drawing.TwoD;
-using BRASATRA.Drawing.TwoD.GuiInterfaces;
-using BRASATRA.Geometry;
-using BRASATRA.GUI.VirtualEQ.GuiInterfaces;
-using BRASATRA.GUI.VirtualEQ.Model;
 
 namespace App.Grid
 {
@@ -121,7 +113,7 @@ namespace App.Grid
 
       StyledCurve curve = new StyledCurve(CreateFlatPoints(), themeColor, themeColor);
 
-      Series.Add(curve);
+      Shapes.Add(curve);
 
       UpdateCurve(this.filter);
     }
@@ -218,12 +210,12 @@ namespace App.Grid
 
     #endregion
 
-    public ICollection<CanvasNode> Nodes
+    public ICollection<CanvasNode> Children
     {
       get { return _nodes; }
     }
 
-    public BandContext Layout
+    public BandContext Placement
     {
       get { return _layout; }
     }
@@ -233,12 +225,12 @@ namespace App.Grid
       get { return _viewport; }
     }
 
-    public CurveShape Shape
+    public CurveShape PlotArea
     {
       get { return _shape; }
     }
 
-    public int Position
+    public int Level
     {
       get { return _position; }
       set
@@ -252,14 +244,14 @@ namespace App.Grid
 
     public bool IsBypassed { get; set; }
 
-    public Anchor AnchorValue { get; set; }
+    public Anchor Anchor { get; set; }
 
-    public ICollection<ChannelType> Groups
+    public ICollection<ChannelType> Legends
     {
       get { return _groups; }
     }
 
-    public ICollection<Guide> Labels
+    public ICollection<Guide> Guides
     {
       get { return _labels; }
     }
@@ -269,12 +261,12 @@ namespace App.Grid
       get { return _markers; }
     }
 
-    public ICollection<Connector> Lines
+    public ICollection<Connector> Connectors
     {
       get { return _lines; }
     }
 
-    public ICollection<AxisMarker> Series
+    public ICollection<AxisMarker> Shapes
     {
       get { return _series; }
     }
@@ -397,12 +389,12 @@ namespace App.Grid
       if (band.Active)
       {
         IsEnabled = true;
-        (Series.ElementAt(0) as StyledCurve).Points = Evaluate(this.filter);
+        (Shapes.ElementAt(0) as StyledCurve).Points = Evaluate(this.filter);
       }
       else
       {
         IsEnabled = false;
-        (Series.ElementAt(0) as StyledCurve).Points = CreateFlatPoints();
+        (Shapes.ElementAt(0) as StyledCurve).Points = CreateFlatPoints();
       }
 
       _refreshed?.Invoke(this);
@@ -436,8 +428,8 @@ namespace App.Grid
         case "ThemeColor":
           {
             Color themeColor = this._palette.GetThemeColor(controller.ThemeColor);
-            StyledCurve curve = Series.ElementAt(0) as StyledCurve;
-            curve.PrimaryLineColor = themeColor;
+            StyledCurve curve = Shapes.ElementAt(0) as StyledCurve;
+            curve.LineColor = themeColor;
             curve.FillColor = themeColor;
             _refreshed?.Invoke(this);
             break;

@@ -26,7 +26,7 @@ namespace App.Grid {
         internal Element() {
             options = new CurveShape();
             settings = new BandContext();
-            Enabled = true;
+            IsEnabled = true;
             Offset = Anchor.None;
         }
 
@@ -51,7 +51,7 @@ namespace App.Grid {
             set { scale = value; }
         }
 
-        public BandContext Settings {
+        public BandContext Placement {
             get { return settings; }
             set {
                 settings = value;
@@ -65,7 +65,7 @@ namespace App.Grid {
 
         public Layout Style { get; set; }
 
-        public CurveShape Options {
+        public CurveShape PlotArea {
             get { return options; }
         }
 
@@ -79,11 +79,11 @@ namespace App.Grid {
             }
         }
 
-        public ICollection<ChannelType> Anchors {
+        public ICollection<ChannelType> Legends {
             get { return anchors; }
         }
 
-        public ICollection<Guide> Labels {
+        public ICollection<Guide> Guides {
             get { return labels; }
         }
 
@@ -91,11 +91,11 @@ namespace App.Grid {
             get { return edges; }
         }
 
-        public ICollection<Connector> Ports {
+        public ICollection<Connector> Connectors {
             get { return ports; }
         }
 
-        public ICollection<AxisMarker> Markers {
+        public ICollection<AxisMarker> Shapes {
             get { return markers; }
         }
 
@@ -113,13 +113,13 @@ namespace App.Grid {
             get { return groups; }
         }
 
-        public Anchor Pivot { get; set; }
+        public Anchor Anchor { get; set; }
 
         public bool Visible { get; set; }
 
         public Anchor Bounds { get; set; }
 
-        public bool Enabled { get; set; }
+        public bool IsEnabled { get; set; }
 
         public NodeKind Kind {
             get { return NodeKind.Element; }

@@ -1,5 +1,3 @@
-using s4gvg;
-using s4co;
 using System;
 using System.ComponentModel;
 
@@ -18,8 +16,8 @@ namespace App.Grid
             this.band = band;
             this.band.PropertyChanged += OnBandPropertyChanged;
             this.style = style;
-            this.style.Attach(this.band);
-            this.style.Changed += OnStyleChanged;
+            this.style.BindModel(this.band);
+            this.style.SoloActivated += OnStyleChanged;
         }
 
         public BandSettings Band
@@ -44,7 +42,7 @@ namespace App.Grid
         public void Detach()
         {
             band.PropertyChanged -= OnBandPropertyChanged;
-            style.Changed -= OnStyleChanged;
+            style.SoloActivated -= OnStyleChanged;
         }
 
         private void OnBandPropertyChanged(object sender,

@@ -1,8 +1,3 @@
-using s4co;
-using s4dtg;
-using s4dti;
-using s4gvg;
-using s4si;
 using System;
 using System.Collections.Generic;
 

@@ -1,14 +1,3 @@
-using s4co;
-using s4dth;
-using s4dtd;
-using s4dtg;
-using s4dti;
-using s4dtw;
-using s4dtgg;
-using s4ge;
-using s4gvg;
-using s4gvm;
-using s4si;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -43,7 +32,7 @@ namespace App.Grid
             this.canvas = canvas;
             this.serviceResolver = serviceResolver;
             canvas.PropertyChanged += OnCanvasPropertyChanged;
-            displayService = this.serviceResolver.Resolve(typeof(DisplayService))
+            displayService = this.serviceResolver.GetService(typeof(DisplayService))
                 as DisplayService;
             object cursor = displayService.GetCursor("SizeAll");
 
@@ -61,44 +50,44 @@ namespace App.Grid
                 primarySlots, secondarySlots,
                 scale, palette,
                 ProcessingMode.Idle);
-            rootGrid.SelectedIndex = rootDepth;
+            rootGrid.Level = rootDepth;
             canvasController = new CanvasController(canvas,
                 viewport, s4dtg.Anchor.None,
                 cursor);
-            canvasController.Depth = rootDepth;
+            canvasController.Order = rootDepth;
 
             GridModel borderGrid = new GridModel(borderLines);
-            borderGrid.SelectedIndex = borderDepth;
+            borderGrid.Level = borderDepth;
             rootGrid.Children.Add(borderGrid);
 
             activeGrid = new GridModel(primarySlots, secondarySlots,
                 scale, palette,
                 ProcessingMode.Active);
-            activeGrid.SelectedIndex = activeDepth;
+            activeGrid.Level = activeDepth;
             rootGrid.Children.Add(activeGrid);
 
             Element background = new Element();
             AxisMarker backgroundShape = CreateBackground(-1, palette, 0);
-            background.Markers.Add(backgroundShape);
+            background.Shapes.Add(backgroundShape);
             background.Level = 0;
             double offset =
                 this.scale.HzToPosition(LogAxisScale.FrequencyBandCount);
-            background.Settings = new BandContext(background.Settings.HostAdapter,
+            background.Placement = new BandContext(background.Placement.HostAdapter,
                 new s4ge.Anchor(new CurvePoint(offset, 0)));
             rootGrid.Children.Add(background);
 
             Element stripes = new Element();
             Connector lowerStripe = CreateStripe(-0.5, 0.5, palette, useChartBackground);
-            stripes.Ports.Add(lowerStripe);
+            stripes.Connectors.Add(lowerStripe);
             stripes.Level = stripeDepth;
-            stripes.Settings = new BandContext(background.Settings.HostAdapter,
+            stripes.Placement = new BandContext(background.Placement.HostAdapter,
                 new s4ge.Anchor(new CurvePoint(offset, 0)));
             rootGrid.Children.Add(stripes);
 
             Connector upperStripe = CreateStripe(1, 0.5, palette, useChartBackground);
-            stripes.Ports.Add(upperStripe);
+            stripes.Connectors.Add(upperStripe);
             stripes.Level = stripeDepth;
-            stripes.Settings = new BandContext(background.Settings.HostAdapter,
+            stripes.Placement = new BandContext(background.Placement.HostAdapter,
                 new s4ge.Anchor(new CurvePoint(offset, 0)));
 
             ChannelType gainAxisLabel = EqualizerChartBuilder.CreateGainAxis(palette);
@@ -111,30 +100,30 @@ namespace App.Grid
                 new s4ge.Anchor(new CurvePoint(1, 0)));
             WireNode gainAxisNode = new WireNode(
                 gainAxisLabel, gainAxisContext);
-            gainAxisNode.Depth = activeDepth;
+            gainAxisNode.Level = activeDepth;
             WireNode frequencyAxisNode = new WireNode(
                 frequencyAxisLabel, frequencyAxisContext);
-            frequencyAxisNode.Depth = activeDepth;
+            frequencyAxisNode.Level = activeDepth;
             rootGrid.Children.Add(gainAxisNode);
             rootGrid.Children.Add(frequencyAxisNode);
 
             bandEqualizer = new BandEqualizer(canvas, scale, palette);
-            bandEqualizer.SelectedIndex = bandDepth;
+            bandEqualizer.Level = bandDepth;
 
             this.BuildBandNodes(canvas);
             nodeIds = new List<CurveShape>();
             interactionIds = new List<CurveShape>();
             bandGroups = new List<IChannelGroup>();
 
-            chartView = serviceResolver.Resolve(typeof(IChartView))
+            chartView = serviceResolver.GetService(typeof(IChartView))
                 as IChartView;
             chartView.BackgroundColor = new DrawingColor(
                 SystemColors.Control);
             chartView.Margins = margins;
             Rect2 bounds = CreateViewport(
                 displayService.GetWidth(), displayService.GetHeight());
-            chartView.Viewport.SetBounds(bounds.Min,
-                bounds.Max);
+            chartView.Viewport.SetBounds(bounds.LowerLeft,
+                bounds.UpperRight);
             interactionLayer = new InteractionLayer();
         }
 
@@ -174,13 +163,13 @@ namespace App.Grid
 
         private void BuildBandNodes(Canvas canvas)
         {
-            bandEqualizer.Nodes.Clear();
+            bandEqualizer.Children.Clear();
             foreach (IHostBand band in canvas.Bands)
             {
                 CurveNode node = new CurveNode(band,
                     scale, palette);
-                node.Position = bandEqualizer.SelectedIndex - 1;
-                bandEqualizer.Nodes.Add(node);
+                node.Level = bandEqualizer.Level - 1;
+                bandEqualizer.Children.Add(node);
                 ((BandSettings)band).PropertyChanged += this.OnBandPropertyChanged;
             }
         }
@@ -273,9 +262,9 @@ namespace App.Grid
             nodes.Add(bandEqualizer);
             interactions.Add(canvasController);
 
-            nodeIds.Add(rootGrid.Counters);
-            nodeIds.Add(bandEqualizer.Parameters);
-            interactionIds.Add(canvasController.Transform);
+            nodeIds.Add(rootGrid.PlotArea);
+            nodeIds.Add(bandEqualizer.PlotArea);
+            interactionIds.Add(canvasController.Hub);
 
             foreach (IChannelGroup group in bandGroups)
             {
@@ -344,7 +333,7 @@ namespace App.Grid
                 return;
             }
 
-            foreach (CurveNode node in bandEqualizer.Nodes)
+            foreach (CurveNode node in bandEqualizer.Children)
             {
                 if (band.Solo &&
                     node.Band.Id != band.Id)
@@ -368,7 +357,7 @@ namespace App.Grid
                 return;
             }
 
-            foreach (CurveNode node in bandEqualizer.Nodes)
+            foreach (CurveNode node in bandEqualizer.Children)
             {
                 node.IsEnabled = !source.GlobalBypass;
             }

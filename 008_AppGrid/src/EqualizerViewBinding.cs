@@ -1,6 +1,3 @@
-using s4gvg;
-using s4gvm;
-using s4si;
 using System.ComponentModel;
 
 namespace App.Grid
@@ -21,12 +18,12 @@ namespace App.Grid
             this.axisSettings.PropertyChanged += OnAxisPropertyChanged;
             this.viewModel = viewModel;
             this.viewModel.PropertyChanged += OnViewPropertyChanged;
-            this.viewModel.PrepareRequested += OnPrepareRequested;
-            this.viewModel.ExecuteRequested += OnExecuteRequested;
-            this.viewModel.CleanupRequested += OnCleanupRequested;
+            this.viewModel.ViewLimitsChanged += OnPrepareRequested;
+            this.viewModel.ViewSpacesChanged += OnExecuteRequested;
+            this.viewModel.FileActionRequested += OnCleanupRequested;
 
-            this.viewModel.AxisLimitList = this.axisSettings.AxisLimitList;
-            this.viewModel.AxisSpaceList = this.axisSettings.AxisSpaceList;
+            this.viewModel.AxisLimits = this.axisSettings.AxisLimitList;
+            this.viewModel.AxisSpaces = this.axisSettings.AxisSpaceList;
             this.viewModel.SelectedAxisLimitIndex = this.axisSettings.SelectedAxisLimitIndex;
             this.viewModel.SelectedAxisSpaceIndex = this.axisSettings.SelectedAxisSpaceIndex;
             this.viewModel.Gain = this.host.GlobalGain.Value;
@@ -47,9 +44,9 @@ namespace App.Grid
             host.PropertyChanged -= OnHostPropertyChanged;
             axisSettings.PropertyChanged -= OnAxisPropertyChanged;
             viewModel.PropertyChanged -= OnViewPropertyChanged;
-            viewModel.PrepareRequested -= OnPrepareRequested;
-            viewModel.ExecuteRequested -= OnExecuteRequested;
-            viewModel.CleanupRequested -= OnCleanupRequested;
+            viewModel.ViewLimitsChanged -= OnPrepareRequested;
+            viewModel.ViewSpacesChanged -= OnExecuteRequested;
+            viewModel.FileActionRequested -= OnCleanupRequested;
         }
 
         internal void OnViewPropertyChanged(object sender,
@@ -124,10 +121,10 @@ namespace App.Grid
             switch (e.PropertyName)
             {
                 case "AxisLimitList":
-                    viewModel.AxisLimitList = axisSettings.AxisLimitList;
+                    viewModel.AxisLimits = axisSettings.AxisLimitList;
                     break;
                 case "AxisSpaceList":
-                    viewModel.AxisSpaceList = axisSettings.AxisSpaceList;
+                    viewModel.AxisSpaces = axisSettings.AxisSpaceList;
                     break;
                 case "SelectedAxisLimitIndex":
                     viewModel.SelectedAxisLimitIndex = axisSettings.SelectedAxisLimitIndex;

@@ -39,7 +39,7 @@ namespace App.Grid
 
         private readonly System.Collections.Generic.List<s4dtg.CanvasNode> children;
 
-        private readonly s4co.CurveShape curveShape;
+        private readonly CurveShape curveShape;
 
         private readonly IList<s4dtg.Handle> sections;
         private readonly System.Collections.Generic.List<s4dtg.ChannelLabel> columns;
@@ -89,7 +89,7 @@ namespace App.Grid
             this.origin = s4dtg.Anchor.None;
             this.anchor = s4dtg.Anchor.None;
             this.margin = s4dtg.Anchor.None;
-            this.curveShape = new s4co.CurveShape();
+            this.curveShape = new CurveShape();
             this.children = new System.Collections.Generic.List<s4dtg.CanvasNode>();
             this.navigator = new s4ge.BandContext();
             this.axisScale = axisScale;
@@ -119,7 +119,7 @@ namespace App.Grid
             this.origin = s4dtg.Anchor.None;
             this.anchor = s4dtg.Anchor.None;
             this.margin = s4dtg.Anchor.None;
-            this.curveShape = new s4co.CurveShape();
+            this.curveShape = new CurveShape();
             this.children = new System.Collections.Generic.List<s4dtg.CanvasNode>();
             this.navigator = new s4ge.BandContext();
             this.guides = guides;
@@ -177,11 +177,11 @@ namespace App.Grid
 
         public System.Collections.Generic.ICollection<s4dtg.CanvasNode> Children => children;
 
-        public s4ge.BandContext Navigator => navigator;
+        public s4ge.BandContext Placement => navigator;
 
         public s4dr.Layout Summary => summary;
 
-        public s4co.CurveShape Counters
+        public CurveShape PlotArea
         {
             get
             {
@@ -189,7 +189,7 @@ namespace App.Grid
             }
         }
 
-        public int SelectedIndex
+        public int Level
         {
             get
             {
@@ -206,7 +206,7 @@ namespace App.Grid
             }
         }
 
-        public System.Collections.Generic.ICollection<s4dtg.ChannelType> Tags => tags;
+        public System.Collections.Generic.ICollection<s4dtg.ChannelType> Legends => tags;
 
         internal IList<FilterSlot> Gravity
         {
@@ -242,13 +242,13 @@ namespace App.Grid
             }
         }
 
-        public System.Collections.Generic.ICollection<s4dtg.Guide> Items => items;
+        public System.Collections.Generic.ICollection<s4dtg.Guide> Guides => items;
 
         public System.Collections.Generic.ICollection<s4dtg.ChannelLabel> Columns => columns;
 
-        public System.Collections.Generic.ICollection<s4dtg.Connector> Rows => rows;
+        public System.Collections.Generic.ICollection<s4dtg.Connector> Connectors => rows;
 
-        public System.Collections.Generic.ICollection<s4dtg.AxisMarker> Cells => cells;
+        public System.Collections.Generic.ICollection<s4dtg.AxisMarker> Shapes => cells;
 
         public s4dtg.Anchor Anchor
         {
@@ -337,8 +337,8 @@ namespace App.Grid
 
         private void Rebuild()
         {
-            this.Items.Clear();
-            this.Tags.Clear();
+            this.Guides.Clear();
+            this.Legends.Clear();
             if (secondaryItems != null)
             {
                 AddSlots(secondaryItems);
@@ -351,7 +351,7 @@ namespace App.Grid
             {
                 foreach (var guide in guides)
                 {
-                    this.Items.Add(guide);
+                    this.Guides.Add(guide);
                 }
             }
             refreshed?.Invoke(this);
@@ -366,25 +366,25 @@ namespace App.Grid
                     switch (this.processingMode)
                     {
                         case ProcessingMode.Bypassed:
-                            if (slot.Guide != null)
+                            if (slot.Line != null)
                             {
-                                this.Items.Add(slot.Guide);
+                                this.Guides.Add(slot.Line);
                             }
-                            if (slot.Channel != null)
+                            if (slot.Label != null)
                             {
-                                this.Tags.Add(slot.Channel);
+                                this.Legends.Add(slot.Label);
                             }
                             break;
                         case ProcessingMode.Idle:
-                            if (slot.Guide != null)
+                            if (slot.Line != null)
                             {
-                                this.Items.Add(slot.Guide);
+                                this.Guides.Add(slot.Line);
                             }
                             break;
                         case ProcessingMode.Active:
-                            if (slot.Channel != null)
+                            if (slot.Label != null)
                             {
-                                this.Tags.Add(slot.Channel);
+                                this.Legends.Add(slot.Label);
                             }
                             break;
                         default:

@@ -2,7 +2,6 @@
 // chosen gain range; both mapped to positions 0..1. The Q handles sit half the -3 dB bandwidth of a bell
 // (in positions) either side of its centre.
 using System;
-using BRASATRA.GUI.VirtualEQ.GuiInterfaces;
 
 internal class LogAxisScale
 {

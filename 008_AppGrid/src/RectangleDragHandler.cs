@@ -12,17 +12,17 @@ namespace App.Grid {
         private readonly s4gvg.BandSettings settings;
 
         private readonly LogAxisScale scale;
-        private readonly s4co.CurveShape transform;
+        private readonly CurveShape transform;
         private bool lockVertical;
 
         internal RectangleDragHandler(s4ge.BandContext context,
             s4gvg.BandSettings settings,
             LogAxisScale scale,
-            s4ge.CurvePoints points,
+            CurvePoints points,
             s4dtg.Anchor anchor,
             Object tag) {
             this.triggers = new List<s4dtd.InputTrigger>();
-            this.transform = new s4co.CurveShape();
+            this.transform = new CurveShape();
 
             this.context = context;
             this.settings = settings;
@@ -36,8 +36,8 @@ namespace App.Grid {
             this.triggers.Add(drag_trigger);
 
             this.shape = new s4dtd.DragRegion(
-                new s4ge.Rect2(new s4co.CurvePoint(points.get_oiaf(3).bkwy, points.get_oiaf(3).bkwz),
-                    new s4co.CurvePoint(points.get_oiaf(1).bkwy, points.get_oiaf(1).bkwz)),
+                new Rect2(new CurvePoint(points[3].X, points[3].Y),
+                    new CurvePoint(points[1].X, points[1].Y)),
                 anchor,
                 0.0,
                 s4dtg.Anchor.Center);
@@ -49,41 +49,41 @@ namespace App.Grid {
 
         public ICollection<s4dtd.InputTrigger> Triggers => this.triggers;
 
-        public void OnUpdate(s4co.CurveShape transform) {
+        public void OnUpdate(CurveShape transform) {
             // do nothing.
         }
 
-        public s4co.CurveShape Transform => this.transform;
+        public CurveShape Transform => this.transform;
 
         public s4dtd.IRegionShape Shape => this.shape;
 
-        public void MarkDirty(s4co.CurveShape transform, s4co.CurvePoint point) {
-            this.settings.isxw = true;
+        public void MarkDirty(CurveShape transform, CurvePoint point) {
+            this.settings.Selected = true;
         }
 
-        public void OnPressed(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnPressed(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnEntered(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnDragStarted(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnHovered(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnHovered(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnCancelled(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnCancelled(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnLeft(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnLeft(CurveShape transform, CurvePoint point) {
         }
 
-        public void OnReleased(s4co.CurveShape transform, s4co.CurvePoint point) {
+        public void OnReleased(CurveShape transform, CurvePoint point) {
         }
 
-        public void ApplyDragPosition(s4co.CurveShape transform, s4co.CurvePoint point) {
-            var current_pos = this.context.xdwq(point);
+        public void ApplyDragPosition(CurveShape transform, CurvePoint point) {
+            var current_pos = this.context.ToLocal(point);
 
-            double v_cf = current_pos.bkwy;
-            double v_g_of_factor = current_pos.bkwz;
+            double v_cf = current_pos.X;
+            double v_g_of_factor = current_pos.Y;
 
             if (v_g_of_factor < 0.05) v_g_of_factor = 0.05;
             if (v_g_of_factor > 0.95) v_g_of_factor = 0.95;
@@ -92,9 +92,9 @@ namespace App.Grid {
             double new_lf_boundary = this.scale.RoundDb(v_cf, v_mod);
             double new_rg_boundary = this.lockVertical ? 0.0 : this.scale.RoundPosition(v_g_of_factor, v_mod);
 
-            this.settings.isxl = new_lf_boundary;
-            this.settings.isxn = new_rg_boundary;
-            this.settings.isxw = true;
+            this.settings.Frequency = new_lf_boundary;
+            this.settings.Gain = new_rg_boundary;
+            this.settings.Selected = true;
         }
         #endregion
     }

@@ -1,13 +1,5 @@
-using s4co;
-using s4ge;
-using s4gvg;
-using s4un;
 using System;
 using System.Collections.Generic;
-using s4dr;
-using s4dtd;
-using s4dtg;
-using s4dti;
 
 namespace App.Grid
 {
@@ -23,8 +15,8 @@ namespace App.Grid
       List<CurvePoint> points = new List<CurvePoint>();
       for (int angle = 0; angle < 360; angle += step)
       {
-        double x = Math.Cos(((IAngleConverter) new AngleConverter()).omxr((double) angle));
-        double y = Math.Sin(((IAngleConverter) new AngleConverter()).omxr((double) angle));
+        double x = Math.Cos(((IAngleConverter) new AngleConverter()).DegreesToRadians((double) angle));
+        double y = Math.Sin(((IAngleConverter) new AngleConverter()).DegreesToRadians((double) angle));
         x *= radius;
         y *= radius;
         points.Add(new CurvePoint(x, y));
@@ -58,13 +50,13 @@ namespace App.Grid
       CurvePoints square = new CurvePoints((IList<CurvePoint>) SeriesBuilder.CreateSquarePoints(0.01, space));
       CurvePoints leftCircle = new CurvePoints((IList<CurvePoint>) SeriesBuilder.CreateCirclePoints(0.008, space));
       CurvePoints rightCircle = new CurvePoints((IList<CurvePoint>) SeriesBuilder.CreateCirclePoints(0.008, space));
-      double center = scale.HzToPosition(settings.isxl);
-      double halfWidth = LogAxisScale.ToReciprocal(settings.isxs);
-      double gain = scale.DbToPosition(settings.isxn);
+      double center = scale.HzToPosition(settings.Frequency);
+      double halfWidth = LogAxisScale.ToReciprocal(settings.QFactor);
+      double gain = scale.DbToPosition(settings.Gain);
       s4ge.Anchor centerAnchor = new s4ge.Anchor(new CurvePoint(center, gain));
       s4ge.Anchor leftAnchor = new s4ge.Anchor(new CurvePoint(center - halfWidth, gain));
       s4ge.Anchor rightAnchor = new s4ge.Anchor(new CurvePoint(center + halfWidth, gain));
-      Color color = palette.qtax(settings.isxg);
+      Color color = palette.GetColor(settings.ThemeColor);
       List<StyledCurve> curves = new List<StyledCurve>()
       {
         new StyledCurve(square, color, color, 2.0, AnchorKind.Center, Arrangement.None),
@@ -76,25 +68,25 @@ namespace App.Grid
       series.Anchor = space;
       series.StrokeSpace = space;
       series.FillSpace = space;
-      ShelfBand band = new ShelfBand(centerAnchor, settings, scale, curves[0].egpm, space, false, tag);
+      ShelfBand band = new ShelfBand(centerAnchor, settings, scale, curves[0].Points, space, false, tag);
       band.Order = BandLevel;
       BandNode leftNode = new BandNode(settings, scale, palette, "Left", curves[1]);
-      leftNode.Order = HandleLevel;
+      leftNode.Level = HandleLevel;
       leftNode.EndAnchor = space;
       leftNode.Anchor = space;
       leftNode.StartAnchor = space;
-      CircleBand leftBand = new CircleBand(leftAnchor, settings, scale, curves[1].egpm, space, "Left", tag);
+      CircleBand leftBand = new CircleBand(leftAnchor, settings, scale, curves[1].Points, space, "Left", tag);
       leftBand.Order = HandleLevel;
-      BandNode rightNode = new BandNode(settings, scale, palette, "right", curves[2]);
-      rightNode.Order = HandleLevel;
+      BandNode rightNode = new BandNode(settings, scale, palette, "Right", curves[2]);
+      rightNode.Level = HandleLevel;
       rightNode.EndAnchor = space;
       rightNode.Anchor = space;
       rightNode.StartAnchor = space;
-      CircleBand rightBand = new CircleBand(rightAnchor, settings, scale, curves[2].egpm, space, "right", tag);
+      CircleBand rightBand = new CircleBand(rightAnchor, settings, scale, curves[2].Points, space, "Right", tag);
       rightBand.Order = HandleLevel;
-      series.Placement = new BandContext(series.Placement.wnhp, centerAnchor);
-      leftNode.Path = new BandContext(leftNode.Path.wnhp, leftAnchor);
-      rightNode.Path = new BandContext(rightNode.Path.wnhp, rightAnchor);
+      series.Placement = new BandContext(series.Placement.HostAdapter, centerAnchor);
+      leftNode.Placement = new BandContext(leftNode.Placement.HostAdapter, leftAnchor);
+      rightNode.Placement = new BandContext(rightNode.Placement.HostAdapter, rightAnchor);
       return new ChannelStripSet(series, band, leftNode, leftBand, rightNode, rightBand);
     }
 
@@ -102,10 +94,10 @@ namespace App.Grid
     {
       s4dtg.Anchor space = s4dtg.Anchor.Screen;
       CurvePoints square = new CurvePoints((IList<CurvePoint>) SeriesBuilder.CreateSquarePoints(0.01, space));
-      double center = scale.HzToPosition(settings.isxl);
-      double gain = scale.DbToPosition(0.0);
+      double center = scale.HzToPosition(settings.Frequency);
+      double gain = scale.DbToPosition(settings.Gain);
       s4ge.Anchor centerAnchor = new s4ge.Anchor(new CurvePoint(center, gain));
-      Color color = palette.qtax(settings.isxg);
+      Color color = palette.GetColor(settings.ThemeColor);
       StyledCurve curve = new StyledCurve(square, color, color);
       ChartSeries series = new ChartSeries(settings, scale, palette, curve);
       series.Level = BandLevel;
@@ -114,7 +106,7 @@ namespace App.Grid
       series.FillSpace = space;
       ShelfBand band = new ShelfBand(centerAnchor, settings, scale, square, space, false, tag);
       band.Order = BandLevel;
-      series.Placement = new BandContext(series.Placement.wnhp, centerAnchor);
+      series.Placement = new BandContext(series.Placement.HostAdapter, centerAnchor);
       return new SingleChannelSet(series, band);
     }
 
@@ -122,10 +114,10 @@ namespace App.Grid
     {
       s4dtg.Anchor space = s4dtg.Anchor.Screen;
       CurvePoints square = new CurvePoints((IList<CurvePoint>) SeriesBuilder.CreateSquarePoints(0.01, space));
-      double center = scale.HzToPosition(settings.isxl);
+      double center = scale.HzToPosition(settings.Frequency);
       double gain = scale.DbToPosition(0.0);
       s4ge.Anchor centerAnchor = new s4ge.Anchor(new CurvePoint(center, gain));
-      Color color = palette.qtax(settings.isxg);
+      Color color = palette.GetColor(settings.ThemeColor);
       StyledCurve curve = new StyledCurve(square, color, color);
       ChartSeries series = new ChartSeries(settings, scale, palette, curve);
       series.Level = BandLevel;
@@ -134,7 +126,7 @@ namespace App.Grid
       series.FillSpace = space;
       ShelfBand band = new ShelfBand(centerAnchor, settings, scale, square, space, true, tag);
       band.Order = BandLevel;
-      series.Placement = new BandContext(series.Placement.wnhp, centerAnchor);
+      series.Placement = new BandContext(series.Placement.HostAdapter, centerAnchor);
       return new MonoChannelSet(series, band);
     }
   }

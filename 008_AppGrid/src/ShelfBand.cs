@@ -11,12 +11,12 @@ namespace App.Grid
         readonly ICollection<s4dtd.IBandProcessor> processors;
         readonly s4gvg.BandSettings settings;
         readonly LogAxisScale scale;
-        readonly s4co.CurveShape hub;
+        readonly CurveShape hub;
         int order;
 
-        internal ShelfBand(s4ge.Anchor anchor, s4gvg.BandSettings bandSettings, LogAxisScale axisScale, s4ge.CurvePoints points, s4dtg.Anchor uiAnchor, bool lockVertical, object tag)
+        internal ShelfBand(s4ge.Anchor anchor, s4gvg.BandSettings bandSettings, LogAxisScale axisScale, CurvePoints points, s4dtg.Anchor uiAnchor, bool lockVertical, object tag)
         {
-            hub = new s4co.CurveShape();
+            hub = new CurveShape();
             context = new s4ge.BandContext(new s4ge.DefaultHostAdapter(), anchor);
             scale = axisScale;
             IsEnabled = true;
@@ -52,7 +52,7 @@ namespace App.Grid
                 return processors;
             }
         }
-        public s4co.CurveShape Hub
+        public CurveShape Hub
         {
             get
             {
@@ -70,7 +70,7 @@ namespace App.Grid
                 if (order == value)
                     return;
                 order = value;
-                s4co.EventRaiser.Raise(OrderChanged, this);
+                s4co.DelegateExtensions.SafeInvoke(OrderChanged, this);
             }
         }
         public bool IsEnabled { get; set; }
@@ -127,8 +127,8 @@ namespace App.Grid
                     throw new NotImplementedException(string.Format("Property {0} not supported", e.PropertyName));
             }
 
-            context.Anchor.Position = new s4co.CurvePoint(x, y);
-            s4co.EventRaiser.Raise(Updated, this);
+            context.Anchor.Position = new CurvePoint(x, y);
+            s4co.DelegateExtensions.SafeInvoke(Updated, this);
         }
     }
 }

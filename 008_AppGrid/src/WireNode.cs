@@ -7,7 +7,7 @@ namespace App.Grid
     {
 
         private readonly List<s4dtg.CanvasNode> nodes = new List<s4dtg.CanvasNode>();
-        private readonly s4co.CurveShape store;
+        private readonly CurveShape store;
         private s4gvg.DualGainBase dualGain;
         private s4gvg.GainBase gain;
         private readonly IList<s4dtg.Handle> ports = new List<s4dtg.Handle>();
@@ -144,35 +144,35 @@ namespace App.Grid
             }
         }
 
-        public ICollection<s4dtg.CanvasNode> Nodes { get { return nodes; } }
+        public ICollection<s4dtg.CanvasNode> Children { get { return nodes; } }
 
         internal WireNode(s4dtg.ChannelType channelType, s4ge.BandContext graph)
         {
-            store = new s4co.CurveShape();
-            this.Graph = graph;
+            store = new CurveShape();
+            this.Placement = graph;
             this.IsVisible = true;
             this.MaximumLevel = s4dtg.Anchor.Center;
             this.Limit = s4dtg.Anchor.Center;
-            this.IsActive = true;
-            this.Inputs.Add(channelType);
+            this.IsEnabled = true;
+            this.Legends.Add(channelType);
         }
-        public s4ge.BandContext Graph { get { return graph; } set { if (ReferenceEquals(graph, value)) return; graph = value; var el = hidden; if (el != null) el(this); } }
+        public s4ge.BandContext Placement { get { return graph; } set { if (ReferenceEquals(graph, value)) return; graph = value; var el = hidden; if (el != null) el(this); } }
 
         public s4dr.Layout Layout { get { return layout; } }
 
-        public s4co.CurveShape Store { get { return store; } }
+        public CurveShape PlotArea { get { return store; } }
 
-        public int Depth { get { return depth; } set { if (depth == value) return; depth = value; var el = closed; if (el != null) el(this); } }
+        public int Level { get { return depth; } set { if (depth == value) return; depth = value; var el = closed; if (el != null) el(this); } }
 
-        public ICollection<s4dtg.ChannelType> Inputs { get { return inputs; } }
+        public ICollection<s4dtg.ChannelType> Legends { get { return inputs; } }
 
-        public ICollection<s4dtg.Guide> Handles { get { return handles; } }
+        public ICollection<s4dtg.Guide> Guides { get { return handles; } }
 
         public ICollection<s4dtg.ChannelLabel> Tags { get { return tags; } }
 
-        public ICollection<s4dtg.Connector> Labels { get { return labels; } }
+        public ICollection<s4dtg.Connector> Connectors { get { return labels; } }
 
-        public ICollection<s4dtg.AxisMarker> Marks { get { return marks; } }
+        public ICollection<s4dtg.AxisMarker> Shapes { get { return marks; } }
 
         public s4dtg.Anchor MinimumLevel { get { return minimumLevel; } set { minimumLevel = value; } }
 
@@ -184,13 +184,13 @@ namespace App.Grid
 
         public s4dtg.Anchor Phase { get; set; }
 
-        public bool IsActive { get; set; }
+        public bool IsEnabled { get; set; }
 
         public s4dtg.Anchor Limit { get; set; }
 
         public bool IsVisible { get; set; }
 
-        public s4dtg.NodeKind Role
+        public s4dtg.NodeKind Kind
         {
             get
             {

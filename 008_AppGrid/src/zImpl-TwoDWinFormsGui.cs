@@ -1,31 +1,26 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using s4gvg = BRASATRA.GUI.VirtualEQ.GuiInterfaces;
-using s4gvm = BRASATRA.GUI.VirtualEQ.Model;
-using s4co = S4.Core;
 using System.ComponentModel;
-using s4dtg = S4.Drawing.TwoD.GuiInterfaces;
-using s4dtd = S4.Drawing;
 namespace App.Grid {
 	internal class BandPresenter {
 		private readonly s4gvg.BandSettings bandSettings;
-		private readonly s4gvg.BandSelectionHost selectionHost;
-		internal BandPresenter(s4gvg.BandSettings settings, s4gvg.BandSelectionHost host) {
+		private readonly s4gvg.IFilterViewer selectionHost;
+		internal BandPresenter(s4gvg.BandSettings settings, s4gvg.IFilterViewer host) {
 			bandSettings = settings;
 			bandSettings.PropertyChanged += OnBandPropertyChanged;
 			selectionHost = host;
-			selectionHost.UpdateBand(bandSettings);
+			selectionHost.BindModel(bandSettings);
 		}
 		internal s4gvg.BandSettings Band {
 			get {
 				return bandSettings;
 			}
 			set {
-				selectionHost.UpdateBand(value);
+				selectionHost.BindModel(value);
 			}
 		}
-		internal s4co.CurveShape BandId {
+		internal CurveShape BandId {
 			get {
 				return bandSettings.Id;
 			}
@@ -92,11 +87,11 @@ namespace App.Grid {
 		public IList<s4dtd.IFilterBand> GetSecondaryItems() {
 			return new List<s4dtd.IFilterBand> { firstBand,secondBand,shelfBand };
 		}
-		public IList<s4co.CurveShape> GetSecondaryIds() {
-			return new List<s4co.CurveShape> { firstBand.Hub, secondBand.Hub, shelfBand.Hub };
+		public IList<CurveShape> GetSecondaryIds() {
+			return new List<CurveShape> { firstBand.Hub, secondBand.Hub, shelfBand.Hub };
 		}
-		public IList<s4co.CurveShape> GetPrimaryIds() {
-			return new List<s4co.CurveShape> { firstNode.Plot, secondNode.Plot, series.PlotArea };
+		public IList<CurveShape> GetPrimaryIds() {
+			return new List<CurveShape> { firstNode.PlotArea, secondNode.PlotArea, series.PlotArea };
 		}
 		public void ApplyChanges() {
 			series.Detach();
@@ -120,11 +115,11 @@ namespace App.Grid {
 		public IList<s4dtd.IFilterBand> GetSecondaryItems() {
 			return new List<s4dtd.IFilterBand> { shelfBand };
 		}
-		public IList<s4co.CurveShape> GetSecondaryIds() {
-			return new List<s4co.CurveShape> { shelfBand.Hub };
+		public IList<CurveShape> GetSecondaryIds() {
+			return new List<CurveShape> { shelfBand.Hub };
 		}
-		public IList<s4co.CurveShape> GetPrimaryIds() {
-			return new List<s4co.CurveShape> { series.PlotArea };
+		public IList<CurveShape> GetPrimaryIds() {
+			return new List<CurveShape> { series.PlotArea };
 		}
 		public void ApplyChanges() {
 			series.Detach();
@@ -144,11 +139,11 @@ namespace App.Grid {
 		public IList<s4dtd.IFilterBand> GetSecondaryItems() {
 			return new List<s4dtd.IFilterBand> { shelfBand };
 		}
-		public IList<s4co.CurveShape> GetSecondaryIds() {
-			return new List<s4co.CurveShape> { shelfBand.Hub };
+		public IList<CurveShape> GetSecondaryIds() {
+			return new List<CurveShape> { shelfBand.Hub };
 		}
-		public IList<s4co.CurveShape> GetPrimaryIds() {
-			return new List<s4co.CurveShape> { series.PlotArea };
+		public IList<CurveShape> GetPrimaryIds() {
+			return new List<CurveShape> { series.PlotArea };
 		}
 		public void ApplyChanges() {
 			series.Detach();
@@ -206,7 +201,7 @@ namespace App.Grid {
 		/// It `dispatches` events to the provider's model code. To this end it must 
 		/// somehow keep track of changes made by the model code.
 		/// </summary>
-		s4gvg.CurveFactory Handle { get; }
+		s4gvg.IMasterViewer Handle { get; }
 	}
 	public interface IEditorSessionFactory {
 		/// <summary>
@@ -220,14 +215,14 @@ namespace App.Grid {
 		/// The dispatcher is the interface used to enact such changes
 		/// </param>
 		/// <returns>a newly instantiated Visual EQ Wrapper</returns>
-		IEditorSession OpenSession(s4gvm.HostContext host,s4gvg.CurveFactory dispatcher);
+		IEditorSession OpenSession(s4gvm.HostContext host,s4gvg.IMasterViewer dispatcher);
 	}	
 	internal interface IChannelGroup {
 		IList<s4dtd.IFilterBand> GetSecondaryItems();
-		IList<s4co.CurveShape> GetSecondaryIds();
+		IList<CurveShape> GetSecondaryIds();
 		IList<s4dtg.CanvasNode> GetPrimaryItems();
 
-		IList<s4co.CurveShape> GetPrimaryIds();
+		IList<CurveShape> GetPrimaryIds();
 		void ApplyChanges();
 	}
 }

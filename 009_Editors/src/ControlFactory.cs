@@ -1,6 +1,3 @@
-using s4dtg;
-using s4dtw;
-using s4gvg;
 using System;
 
 namespace Editors
@@ -44,7 +41,7 @@ namespace Editors
                 return new FilterGraphControl();
             }
 
-            else if (objectType == typeof(IEqualizer))
+            else if (objectType == typeof(IChartView))
             {
                var factory = new EqualizerFactory();
                 return factory.CreateComponentGraph();

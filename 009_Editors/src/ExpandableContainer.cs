@@ -1,4 +1,3 @@
-using s4gvg;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

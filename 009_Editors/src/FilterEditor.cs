@@ -15,7 +15,7 @@ namespace Editors {
 		private s4gwe.UnitValueUpDown gainUpDown;
 		private readonly ComboBox slopeComboBox;
 		private s4gwe.UnitValueUpDown qFactorUpDown;
-		private s4gvg.FilterModel model;
+		private s4gvg.BandSettings model;
 		private bool isSelected;
 		private string filterName;
 		private string primaryColorKey;
@@ -29,35 +29,35 @@ namespace Editors {
 		private double qFactor = double.NaN;
 		private bool bypass;
 		private bool solo;
-		private s4dti.ParameterLookup resolver;
+		private s4dti.ColorPalette resolver;
 		private double lowerBound;
 		private double upperBound;
 		private event EventHandler soloActivated;
 		
 		public FilterEditor() {
 			var parameterGroup = new s4un.ParameterGroup();
-			parameterGroup.acig(FrequencyKey, new s4un.GainFormatter(){btqh = s4un.FormatMode.let, btqi = int.MaxValue, btqj = 0});
+			parameterGroup.SetScale(FrequencyKey, new s4un.GainFormatter(){Mode = s4un.FormatMode.Variable, MaximumDecimals = int.MaxValue, MinimumDecimals = 0});
 			var gainFormat = new s4un.GainFormatter();
-			gainFormat.btqh = s4un.FormatMode.rii;
-			gainFormat.btqh = 1;
-			gainFormat.btqh = 0.1;
-			parameterGroup.acig(GainKey, gainFormat);
+			gainFormat.Mode = s4un.FormatMode.Rounded;
+			gainFormat.Decimals = 1;
+			gainFormat.StepValue = 0.1;
+			parameterGroup.SetScale(GainKey, gainFormat);
 			var slopeFormat = new s4un.GainFormatter();
-			slopeFormat.btqh = s4un.FormatMode.rii;
-			slopeFormat.btqh = 0;
-			parameterGroup.acig(SlopeKey, slopeFormat);
-			parameterGroup.acig(QFactorKey, new s4un.GainFormatter(){btqh = s4un.FormatMode.let, btqi = int.MaxValue, btqj = 3});
+			slopeFormat.Mode = s4un.FormatMode.Rounded;
+			slopeFormat.Decimals = 0;
+			parameterGroup.SetScale(SlopeKey, slopeFormat);
+			parameterGroup.SetScale(QFactorKey, new s4un.GainFormatter(){Mode = s4un.FormatMode.Variable, MaximumDecimals = int.MaxValue, MinimumDecimals = 3});
 			parameters = new s4un.ParameterBinding();
-			parameters.sdwv(parameterGroup);
+			parameters.SetGroup(parameterGroup);
 			
 			InitializeComponent();
 			
-			_frequencyUpDown.hmkp = FrequencyKey;
-			_frequencyUpDown.hmkp = parameters;
-			gainUpDown.hmkp = GainKey;
-			gainUpDown.hmkp = parameters;
-			qFactorUpDown.hmkp = QFactorKey;
-			qFactorUpDown.hmkp = parameters;
+			_frequencyUpDown.ParameterName = FrequencyKey;
+			_frequencyUpDown.ConvertInfo = parameters;
+			gainUpDown.ParameterName = GainKey;
+			gainUpDown.ConvertInfo = parameters;
+			qFactorUpDown.ParameterName = QFactorKey;
+			qFactorUpDown.ConvertInfo = parameters;
 			
 			gainUpDown.Width = _panel1.Width;
 			gainUpDown.Height = _panel1.Height;
@@ -72,15 +72,15 @@ namespace Editors {
 			qFactorUpDown.Height = _panel2.Height;
 			qFactorUpDown.Dock = DockStyle.Fill;
 			
-			gainUpDown.gejy += SimpleFilterEditor_in_ValueChanged;
+			gainUpDown.Changed += SimpleFilterEditor_in_ValueChanged;
 			gainUpDown.GotFocus += Any_in_GotFocus;
 			qFactorUpDown.GotFocus += Any_in_GotFocus;
-			qFactorUpDown.gejy += QFactorUpDown_ValueChanged;
+			qFactorUpDown.Changed += QFactorUpDown_ValueChanged;
 			slopeComboBox.SelectedIndexChanged += SimpleFilterEditor_in_ValueChanged;
 			slopeComboBox.GotFocus += Any_in_GotFocus;
-			_hexagonCheckBox.ciiu += HexagonCheckBox_CheckedChanged;
+			_hexagonCheckBox.CheckedChanged += HexagonCheckBox_CheckedChanged;
 			_hexagonCheckBox.MouseClick += HexagonCheckBox_MouseClick;
-			_frequencyUpDown.gejy += FrequencyUpDown_ValueChanged;
+			_frequencyUpDown.Changed += FrequencyUpDown_ValueChanged;
 			_frequencyUpDown.GotFocus += Any_in_GotFocus;
 			_bypassCheckBox.CheckedChanged += BypassCheckBox_CheckedChanged;
 			_bypassCheckBox.GotFocus += Any_in_GotFocus;
@@ -100,9 +100,9 @@ namespace Editors {
 				
 				isSelected = value;
 				
-				_hexagonCheckBox.leoe = this.IsSelected;
+				_hexagonCheckBox.Checked = this.IsSelected;
 				
-				model.isxw = this.IsSelected;
+				model.Selected = this.IsSelected;
 			}
 		}
 		
@@ -118,13 +118,13 @@ namespace Editors {
 				
 				primaryColorKey = value;
 				
-				model.isxg = this.PrimaryColorKey;
+				model.ThemeColor = this.PrimaryColorKey;
 				
 				if (null == (this.SecondaryColorKey)) {
 					return;
 				}
 				
-				_hexagonCheckBox.mcmv(this.Resolver.qtax(this.PrimaryColorKey).xogm, this.Resolver.qtax(this.SecondaryColorKey).xogm);
+				_hexagonCheckBox.SetColors(this.Resolver.GetColor(this.PrimaryColorKey).Value, this.Resolver.GetColor(this.SecondaryColorKey).Value);
 			}
 		}
 		
@@ -140,13 +140,13 @@ namespace Editors {
 				
 				secondaryColorKey = value;
 				
-				model.isxh = this.SecondaryColorKey;
+				model.ThemeColorDark = this.SecondaryColorKey;
 				
 				if (null == (this.PrimaryColorKey)) {
 					return;
 				}
 				
-				_hexagonCheckBox.mcmv(this.Resolver.qtax(this.PrimaryColorKey).xogm, this.Resolver.qtax(this.SecondaryColorKey).xogm);
+				_hexagonCheckBox.SetColors(this.Resolver.GetColor(this.PrimaryColorKey).Value, this.Resolver.GetColor(this.SecondaryColorKey).Value);
 			}
 		}
 		
@@ -164,7 +164,7 @@ namespace Editors {
 				
 				_hexagonCheckBox.Text = this.FilterName;
 				
-				model.isxj = this.FilterName;
+				model.Label = this.FilterName;
 			}
 		}
 		
@@ -180,9 +180,9 @@ namespace Editors {
 				
 				frequency = value;
 				
-				_frequencyUpDown.hmkp = this.Frequency;
+				_frequencyUpDown.Value = this.Frequency;
 				
-				model.isxl = this.Frequency;
+				model.Frequency = this.Frequency;
 			}
 		}
 		
@@ -198,9 +198,9 @@ namespace Editors {
 				
 				gain = value;
 				
-				gainUpDown.hmkp = this.Gain;
+				gainUpDown.Value = this.Gain;
 				
-				model.isxn = gain;
+				model.Gain = gain;
 			}
 		}
 		
@@ -218,7 +218,7 @@ namespace Editors {
 				
 				slopeComboBox.SelectedIndex = this.SlopeIndex;
 				
-				model.isxq = this.SlopeIndex;
+				model.SelectedSlopeIndex = this.SlopeIndex;
 			}
 		}
 		
@@ -234,9 +234,9 @@ namespace Editors {
 				
 				qFactor = value;
 				
-				qFactorUpDown.hmkp = this.QFactor;
+				qFactorUpDown.Value = this.QFactor;
 				
-				model.isxs = this.QFactor;
+				model.QFactor = this.QFactor;
 			}
 		}
 		
@@ -254,7 +254,7 @@ namespace Editors {
 				
 				_bypassCheckBox.Checked = this.Bypass;
 				
-				model.isxt = this.Bypass;
+				model.Bypass = this.Bypass;
 			}
 		}
 		
@@ -276,7 +276,7 @@ namespace Editors {
 					soloActivated?.Invoke(this, new EventArgs());
 				}
 				
-				model.isxu = this.Solo;
+				model.Solo = this.Solo;
 			}
 		}
 		
@@ -322,7 +322,7 @@ namespace Editors {
 				slopeComboBox.Items.Clear();
 				
 				foreach (var slope in this.Slopes) {
-					slopeComboBox.Items.Add(string.Format("{0} {1}", parameters.sdxd(SlopeKey, slope), Strings.lopy));
+					slopeComboBox.Items.Add(string.Format("{0} {1}", parameters.Format(SlopeKey, slope), Strings.TextSlopeUnit));
 				}
 			}
 		}
@@ -353,7 +353,7 @@ namespace Editors {
 			}
 		}
 		
-		public s4dti.ParameterLookup Resolver {
+		public s4dti.ColorPalette Resolver {
 			get {
 				return resolver;
 			}
@@ -391,32 +391,32 @@ namespace Editors {
 		public object GetContent() {
 			return this;
 		}
-		public void BindModel(s4gvg.FilterModel filterModel) {
+		public void BindModel(s4gvg.BandSettings filterModel) {
 			model = filterModel;
 			
-			this.FilterName = filterModel.isxj;
+			this.FilterName = filterModel.Label;
 			
-			this.PrimaryColorKey = filterModel.isxg;
+			this.PrimaryColorKey = filterModel.ThemeColor;
 			
-			this.SecondaryColorKey = filterModel.isxh;
+			this.SecondaryColorKey = filterModel.ThemeColorDark;
 			
-			this.IsSelected = filterModel.isxw;
+			this.IsSelected = filterModel.Selected;
 			
-			this.Frequency = filterModel.isxl;
+			this.Frequency = filterModel.Frequency;
 			
-			this.GainDisplayMode = filterModel.isxm && !filterModel.isxo ? "DisplayGain" : "DisplaySlope";
+			this.GainDisplayMode = filterModel.HasGain && !filterModel.HasSlope ? "DisplayGain" : "DisplaySlope";
 			
-			this.Gain = filterModel.isxn;
+			this.Gain = filterModel.Gain;
 			
-			this.Slopes = filterModel.isxp;
+			this.Slopes = filterModel.SlopeList;
 			
-			this.SlopeIndex = filterModel.isxq;
+			this.SlopeIndex = filterModel.SelectedSlopeIndex;
 			
-			this.QFactorDisplayMode = filterModel.isxr ? "DisplayQFactor" : "HideQFactor";
+			this.QFactorDisplayMode = filterModel.HasQFactor ? "DisplayQFactor" : "HideQFactor";
 			
-			this.QFactor = filterModel.isxs;
+			this.QFactor = filterModel.QFactor;
 			
-			if (filterModel.isxk == s4gvg.FilterKind.lxik || filterModel.isxk == s4gvg.FilterKind.lxil) {
+			if (filterModel.Type == s4gvg.FilterKind.HighPass || filterModel.Type == s4gvg.FilterKind.LowPass) {
 				this.Width = 87;
 				
 				_hexagonCheckBox.Location = new Point(13, _hexagonCheckBox.Location.Y);
@@ -434,36 +434,36 @@ namespace Editors {
 				_bypassCheckBox.Location = new Point(8, _soloCheckBox.Location.Y);
 			}
 			
-			this.Bypass = filterModel.isxt;
+			this.Bypass = filterModel.Bypass;
 			
-			this.Solo = filterModel.isxu;
+			this.Solo = filterModel.Solo;
 			
-			filterModel.xnol += Model_PropertyChanged;
+			filterModel.PropertyChanged += Model_PropertyChanged;
 		}
 		private void Model_PropertyChanged(object s, PropertyChangedEventArgs e) {
 			if (e.PropertyName == "Solo") {
-				this.Solo = model.isxu; }
+				this.Solo = model.Solo; }
 			else if (e.PropertyName == QFactorKey) {
-				this.QFactor = model.isxs;
+				this.QFactor = model.QFactor;
 			} else if (e.PropertyName == GainKey) {
-				this.Gain = model.isxn;
+				this.Gain = model.Gain;
 			} else if (e.PropertyName == FrequencyKey) {
-				this.Frequency = model.isxl;
+				this.Frequency = model.Frequency;
 			} else if (e.PropertyName == "Selected") {
-				this.IsSelected = model.isxw;
+				this.IsSelected = model.Selected;
 			}
 		}
 		
 		private void HexagonCheckBox_CheckedChanged(object sender, EventArgs e) {
-			this.IsSelected = _hexagonCheckBox.leoe;
+			this.IsSelected = _hexagonCheckBox.Checked;
 		}
 		
 		private void FrequencyUpDown_ValueChanged() {
-			this.Frequency = _frequencyUpDown.hmkp;
+			this.Frequency = _frequencyUpDown.Value;
 		}
 		
 		private void SimpleFilterEditor_in_ValueChanged() {
-			this.Gain = gainUpDown.hmkp;
+			this.Gain = gainUpDown.Value;
 		}
 		
 		private void SimpleFilterEditor_in_ValueChanged(object s, EventArgs e) {
@@ -471,7 +471,7 @@ namespace Editors {
 		}
 		
 		private void QFactorUpDown_ValueChanged() {
-			this.QFactor = qFactorUpDown.hmkp;
+			this.QFactor = qFactorUpDown.Value;
 		}
 		
 		private void BypassCheckBox_CheckedChanged(object s, EventArgs e) {
@@ -502,15 +502,15 @@ namespace Editors {
 		}
 		
 		private void UnsubscribeEvents() {
-			gainUpDown.gejy -= SimpleFilterEditor_in_ValueChanged;
+			gainUpDown.Changed -= SimpleFilterEditor_in_ValueChanged;
 			gainUpDown.GotFocus -= Any_in_GotFocus;
 			qFactorUpDown.GotFocus -= Any_in_GotFocus;
-			qFactorUpDown.gejy -= QFactorUpDown_ValueChanged;
+			qFactorUpDown.Changed -= QFactorUpDown_ValueChanged;
 			slopeComboBox.SelectedIndexChanged -= SimpleFilterEditor_in_ValueChanged;
 			slopeComboBox.GotFocus -= Any_in_GotFocus;
-			_hexagonCheckBox.ciiu -= HexagonCheckBox_CheckedChanged;
+			_hexagonCheckBox.CheckedChanged -= HexagonCheckBox_CheckedChanged;
 			_hexagonCheckBox.MouseClick -= HexagonCheckBox_MouseClick;
-			_frequencyUpDown.gejy -= FrequencyUpDown_ValueChanged;
+			_frequencyUpDown.Changed -= FrequencyUpDown_ValueChanged;
 			_frequencyUpDown.GotFocus -= Any_in_GotFocus;
 			_bypassCheckBox.CheckedChanged -= BypassCheckBox_CheckedChanged;
 			_bypassCheckBox.GotFocus -= Any_in_GotFocus;
@@ -536,13 +536,13 @@ namespace Editors {
 			// _hexagonCheckBox
 			// 
 			resources.ApplyResources(this._hexagonCheckBox, "_hexagonCheckBox");
-			this._hexagonCheckBox.leoe = false;
-			this._hexagonCheckBox.leod = 15;
-			this._hexagonCheckBox.leod = false;
+			this._hexagonCheckBox.Checked = false;
+			this._hexagonCheckBox.HexagonSize = 15;
+			this._hexagonCheckBox.Bold = false;
 			this._hexagonCheckBox.MaximumSize = new System.Drawing.Size(62, 17);
 			this._hexagonCheckBox.MinimumSize = new System.Drawing.Size(62, 17);
 			this._hexagonCheckBox.Name = "_hexagonCheckBox";
-			this._hexagonCheckBox.leoe = 8;
+			this._hexagonCheckBox.TextIndent = 8;
 			// 
 			// _panel1
 			// 

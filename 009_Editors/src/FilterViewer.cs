@@ -9,7 +9,7 @@ namespace Editors {
 		private bool bypass;
 		private string bypassText="";
 		private string secondaryColorKey;
-		private s4gvg.FilterModel model;
+		private s4gvg.BandSettings model;
 		private double frequency = Double.NaN;
 		private string frequencyText ="";
 		private double gain;
@@ -23,11 +23,11 @@ namespace Editors {
 		private string slopeText="";
 		private string primaryColorKey;
 		private bool textChanged;
-		private s4dti.ParameterLookup resolver;
+		private s4dti.ColorPalette resolver;
 		public FilterViewer() {
 			InitializeComponent();
 			
-			_hexagonCheckbox.ciiu += HexagonCheckbox_CheckedChanged;
+			_hexagonCheckbox.CheckedChanged += HexagonCheckbox_CheckedChanged;
 			_hexagonCheckbox.MouseClick += HexagonCheckbox_MouseClick;
 		}
 		
@@ -43,9 +43,9 @@ namespace Editors {
 				
 				isSelected = value;
 				
-				_hexagonCheckbox.leoe = this.IsSelected;
+				_hexagonCheckbox.Checked = this.IsSelected;
 				
-				model.isxw = this.IsSelected;
+				model.Selected = this.IsSelected;
 			}
 		}
 		
@@ -61,13 +61,13 @@ namespace Editors {
 				
 				primaryColorKey = value;
 				
-				model.isxg = this.PrimaryColorKey;
+				model.ThemeColor = this.PrimaryColorKey;
 				
 				if (null == (this.SecondaryColorKey)) {
 					return;
 				}
 				
-				_hexagonCheckbox.mcmv(this.Resolver.qtax(this.PrimaryColorKey).xogm, this.Resolver.qtax(this.SecondaryColorKey).xogm);
+				_hexagonCheckbox.SetColors(this.Resolver.GetColor(this.PrimaryColorKey).Value, this.Resolver.GetColor(this.SecondaryColorKey).Value);
 			}
 		}
 		
@@ -83,13 +83,13 @@ namespace Editors {
 				
 				secondaryColorKey = value;
 				
-				model.isxh = this.SecondaryColorKey;
+				model.ThemeColorDark = this.SecondaryColorKey;
 				
 				if (null == (this.PrimaryColorKey)) {
 					return;
 				}
 				
-				_hexagonCheckbox.mcmv(this.Resolver.qtax(this.PrimaryColorKey).xogm, this.Resolver.qtax(this.SecondaryColorKey).xogm);
+				_hexagonCheckbox.SetColors(this.Resolver.GetColor(this.PrimaryColorKey).Value, this.Resolver.GetColor(this.SecondaryColorKey).Value);
 			}
 		}
 		
@@ -111,7 +111,7 @@ namespace Editors {
 					return;
 				}
 				
-				_hexagonCheckbox.mcmv(this.Resolver.qtax(this.PrimaryColorKey).xogm, this.Resolver.qtax(this.SecondaryColorKey).xogm);
+				_hexagonCheckbox.SetColors(this.Resolver.GetColor(this.PrimaryColorKey).Value, this.Resolver.GetColor(this.SecondaryColorKey).Value);
 			}
 		}
 		
@@ -205,7 +205,7 @@ namespace Editors {
 				
 				textChanged = true;
 				
-				model.isxn = gain;
+				model.Gain = gain;
 				
 				UpdateGainText();
 			}
@@ -229,7 +229,7 @@ namespace Editors {
 			}
 		}
 		
-		public s4dti.ParameterLookup Resolver {
+		public s4dti.ColorPalette Resolver {
 			get {
 				return resolver;
 			}
@@ -239,7 +239,7 @@ namespace Editors {
 			}
 		}
 		
-		public void BindModel(s4gvg.FilterModel filterModel) {
+		public void BindModel(s4gvg.BandSettings filterModel) {
 			model = filterModel;
 			
 			RefreshFromModel();
@@ -248,25 +248,25 @@ namespace Editors {
 			return this;
 		}
 		private void RefreshFromModel() {
-			this.FilterName = model.isxj;
+			this.FilterName = model.Label;
 			
-			this.PrimaryColorKey = model.isxg;
+			this.PrimaryColorKey = model.ThemeColor;
 			
-			this.SecondaryColorKey = model.isxh;
+			this.SecondaryColorKey = model.ThemeColorDark;
 			
-			this.IsSelected = model.isxw;
+			this.IsSelected = model.Selected;
 			
-			this.Frequency = model.isxl;
+			this.Frequency = model.Frequency;
 			
-			this.Bypass = model.isxt;
+			this.Bypass = model.Bypass;
 			
-			this.Gain = model.isxn;
+			this.Gain = model.Gain;
 			
-			this.Slopes = model.isxp;
+			this.Slopes = model.SlopeList;
 			
-			this.SlopeIndex = model.isxq;
+			this.SlopeIndex = model.SelectedSlopeIndex;
 			
-			this.QFactor = model.isxs;
+			this.QFactor = model.QFactor;
 			
 			UpdateTexts();
 			
@@ -291,30 +291,30 @@ namespace Editors {
 		
 		private void UpdateGainText() {
 			var formatter = new s4un.GainFormatter();
-			formatter.btqh = s4un.FormatMode.rii;
-			formatter.btqh = 1;
-			gainText = !model.isxm ? "" : string.Format("{0} dB\n", formatter.uykz(this.Gain));
+			formatter.Mode = s4un.FormatMode.Rounded;
+			formatter.Decimals = 1;
+			gainText = !model.HasGain ? "" : string.Format("{0} dB\n", formatter.Format(this.Gain));
 		}
 		
 		private void UpdateQFactorText() {
 			var formatter = new s4un.GainFormatter();
-			formatter.btqh = s4un.FormatMode.rii;
-			formatter.btqh = 1;
-			qFactorText = !model.isxr ? "" : string.Format("Q = {0}", formatter.uykz(this.QFactor));
+			formatter.Mode = s4un.FormatMode.Rounded;
+			formatter.Decimals = 1;
+			qFactorText = !model.HasQFactor ? "" : string.Format("Q = {0}", formatter.Format(this.QFactor));
 		}
 		
 		private void UpdateFrequencyText() {
 			var formatter = new s4un.GainFormatter();
-			formatter.btqh = s4un.FormatMode.rii;
-			formatter.btqh = 0;
-			frequencyText = string.Format("{0} Hz\n", formatter.uykz(this.Frequency));
+			formatter.Mode = s4un.FormatMode.Rounded;
+			formatter.Decimals = 0;
+			frequencyText = string.Format("{0} Hz\n", formatter.Format(this.Frequency));
 		}
 		
 		private void UpdateSlopeText() {
 			var formatter = new s4un.GainFormatter();
-			formatter.btqh = s4un.FormatMode.rii;
-			formatter.btqh = 0;
-			slopeText = !model.isxo ? "" : string.Format("{0} {1}\n", formatter.uykz(this.Slopes.ToArray()[this.SlopeIndex]), Strings.lopy);
+			formatter.Mode = s4un.FormatMode.Rounded;
+			formatter.Decimals = 0;
+			slopeText = !model.HasSlope ? "" : string.Format("{0} {1}\n", formatter.Format(this.Slopes.ToArray()[this.SlopeIndex]), Strings.TextSlopeUnit);
 		}
 		
 		private void RenderText() {
@@ -330,7 +330,7 @@ namespace Editors {
 				return;
 			}
 			
-			this.IsSelected = _hexagonCheckbox.leoe;
+			this.IsSelected = _hexagonCheckbox.Checked;
 		}
 		
 		private void HexagonCheckbox_MouseClick(object sender, MouseEventArgs e) {
@@ -364,12 +364,12 @@ namespace Editors {
 			// 
 			// _hexagonCheckbox
 			// 
-			this._hexagonCheckbox.leoe = false;
-			this._hexagonCheckbox.leod = 15;
+			this._hexagonCheckbox.Checked = false;
+			this._hexagonCheckbox.HexagonSize = 15;
 			resources.ApplyResources(this._hexagonCheckbox, "_hexagonCheckbox");
-			this._hexagonCheckbox.leod = false;
+			this._hexagonCheckbox.Bold = false;
 			this._hexagonCheckbox.Name = "_hexagonCheckbox";
-			this._hexagonCheckbox.leoe = 8;
+			this._hexagonCheckbox.TextIndent = 8;
 			// 
 			// FilterViewer
 			// 

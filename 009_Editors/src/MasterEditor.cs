@@ -1,7 +1,4 @@
 using BRASATRA.GUI.VirtualEQ.WinFormsGui.Properties;
-using s4gvg;
-using s4gwe;
-using s4un;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

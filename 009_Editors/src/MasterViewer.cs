@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 
-using s4gvg;
-using s4un;
 using Editors;
 
 using BRASATRA.GUI.VirtualEQ.WinFormsGui;

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Windows.Forms;
 
-using s4gvg;
 using Editors;
 
 using BRASATRA.GUI.VirtualEQ.WinFormsGui;

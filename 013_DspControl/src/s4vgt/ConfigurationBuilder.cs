@@ -3,7 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using BELREREX.SignalProcessor.Driver.Thrift.Configuration;
 using BELREREX.SignalProcessor.Driver.Thrift.Schema;
-using s4vd;
+using BRASATRA.VirtualDSP.Driver;
+using lbqb = BRASATRA.VirtualDSP.Driver.DspConfigItem;
+using lbqa = BRASATRA.VirtualDSP.Driver.DspProcessorItem;
+using lbpw = BRASATRA.VirtualDSP.Driver.DspDeviceItem;
+using lbpx = BRASATRA.VirtualDSP.Driver.DspFirBlock;
+using lbpy = BRASATRA.VirtualDSP.Driver.DspMultiRateFirBlock;
+using lbpc = S4.VirtualDSP.ChannelMode;
 using TFIR = BELREREX.SignalProcessor.Driver.Thrift.Configuration.FIR;
 using TMultiRateFIR = BELREREX.SignalProcessor.Driver.Thrift.Configuration.MultiRateFIR;
 
@@ -42,22 +48,22 @@ namespace s4vgt
 
             foreach (var deviceGroup in this.groups)
             {
-                var groupId = System.Convert.ToInt32(deviceGroup.uwqj);
-                configuration.Groups.Add(new Group(groupId, deviceGroup.uwqj));
+                var groupId = System.Convert.ToInt32(deviceGroup.Id);
+                configuration.Groups.Add(new Group(groupId, deviceGroup.Name));
 
-                foreach (var processor in deviceGroup.uwqj)
+                foreach (var processor in deviceGroup.Processors)
                 {
                     configuration.DSPConfigurations.Add(
                         new DSPConfiguration(
-                            System.Convert.ToInt32(processor.emfy.ufqg),
-                            System.Convert.ToInt32(processor.emfy.odfq),
-                            processor.emfy,
+                            System.Convert.ToInt32(processor.Id),
+                            System.Convert.ToInt32(processor.Processor.Id),
+                            processor.Name,
                             this.BuildInputChannels(
                                 processor,
                                 configuration.Devices,
                                 schemaArray.Single(
                                     schema =>
-                                        schema.Id == processor.emfy.odfq)),
+                                        schema.Id == processor.Processor.Id)),
                             new List<int> {groupId}));
                 }
             }
@@ -87,15 +93,15 @@ namespace s4vgt
 
         private List<InputChannel> CreateInputChannels(lbqa processor)
         {
-            return processor.emfy
+            return processor.Channels
                 .Where(
                     channel =>
-                        channel.lnyi.wnwf == lbpc.wslq)
+                        channel.Channel.Mode == lbpc.Input)
                 .Select(
                     channel =>
                         new InputChannel
                         {
-                            InputChannelSchemaId = channel.lnyi.wnwg,
+                            InputChannelSchemaId = channel.Channel.Id,
                             OutputChannels = new List<OutputChannel>()
                         })
                 .ToList();
@@ -105,20 +111,20 @@ namespace s4vgt
             lbqa processor,
             ICollection<Device> devices)
         {
-            return processor.emfy
+            return processor.Channels
                 .Where(
                     channel =>
-                        channel.lnyi.wnwf == lbpc.sxmp)
+                        channel.Channel.Mode == lbpc.Output)
                 .Select(
                     channel =>
                     {
-                        var connectedDevices = this.CollectDevices(devices, channel.lnyi);
+                        var connectedDevices = this.CollectDevices(devices, channel.Devices);
 
                         return new OutputChannel
                         {
-                            OutputChannelSchemaId = channel.lnyi.wnwg,
-                            FIRBlock = this.CreateFir(channel.lnyi),
-                            MultiRateFIRBlock = this.CreateMultiRateFir(channel.lnyi),
+                            OutputChannelSchemaId = channel.Channel.Id,
+                            FIRBlock = this.CreateFir(channel.Fir),
+                            MultiRateFIRBlock = this.CreateMultiRateFir(channel.MultiRateFir),
                             ConnectedDevices = connectedDevices.ToList()
                         };
                     })
@@ -141,7 +147,7 @@ namespace s4vgt
                 }
 
                 var parentDevice = device;
-                var current = item.cpbk;
+                var current = item.Child;
 
                 while (current != null)
                 {
@@ -156,13 +162,13 @@ namespace s4vgt
                         devices.Add(childDevice);
                     }
 
-                    if (current.cpbk == null)
+                    if (current.Child == null)
                     {
                         yield return childDevice;
                     }
 
                     parentDevice = childDevice;
-                    current = current.cpbk;
+                    current = current.Child;
                 }
             }
         }
@@ -188,9 +194,9 @@ namespace s4vgt
         private Device CreateDevice(lbpw item)
         {
             var device = new Device(
-                System.Convert.ToInt32(item.cpbk),
-                item.cpbk,
-                DeviceTypeMap.ToDeviceType(item.cpbk))
+                System.Convert.ToInt32(item.Id),
+                item.Name,
+                DeviceTypeMap.ToDeviceType(item.Type))
             {
                 ParentDeviceId = -1
             };
@@ -202,10 +208,10 @@ namespace s4vgt
         {
             return block != null
                 ? new TFIR(
-                    block.meuj.Id.ufqg,
-                    !block.meuj,
-                    this.GetCoefficients(block.meuj).ToList(),
-                    block.meuj.mxge.tity)
+                    block.SchemaId,
+                    !block.Bypass,
+                    this.GetCoefficients(block.Taps).ToList(),
+                    block.Taps.Rate.Hertz)
                 : null;
         }
 
@@ -213,15 +219,15 @@ namespace s4vgt
         {
             return block != null
                 ? new TMultiRateFIR(
-                    block.inen.Id.ufqg,
-                    !block.inen,
-                    block.inen.Select(this.CreateFir).ToList())
+                    block.SchemaId,
+                    !block.Bypass,
+                    block.Firs.Select(this.CreateFir).ToList())
                 : null;
         }
 
-        private IEnumerable<double> GetCoefficients(s4si.rixh coefficients)
+        private IEnumerable<double> GetCoefficients(SignalFilters.ImpulseResponse coefficients)
         {
-            for (var index = 0; index < coefficients.mxge; ++index)
+            for (var index = 0; index < coefficients.Length; ++index)
             {
                 yield return coefficients[index];
             }

@@ -1,13 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
-using S4.Core;
-using S4.SignalProc;
+using Core;
+using SampleRate = SignalFilters.SampleRate;
 using S4.Utils.Collections;
 using S4.VirtualDSP;
 using BELREREX.SignalProcessor.Driver.Thrift.Schema;
 using FIRLimits = S4.VirtualDSP.FIRLimits;
 using FIRSchema = S4.VirtualDSP.FIRSchema;
 using MultiRateFIRSchema = S4.VirtualDSP.MultiRateFIRSchema;
+using BlockAvailabilityMap = DspControl.Thrift.AvailabilityConverter;
 
 namespace s4vgt
 {
@@ -106,7 +107,7 @@ internal class FirMapper
 		{
 			limits.Add( FromThriftFIRLimits( limit ) );
 		}
-		return new FIRSchema( ProcessorType.Fir(), BlockAvailabilityMap.ToNative( schema.BlockAvailable ), limits );
+		return new FIRSchema( ProcessorType.Fir(), BlockAvailabilityMap.ToBlockAvailability( schema.BlockAvailable ), limits );
 	}
 }
 
@@ -120,7 +121,7 @@ internal class MultiRateFirMapper
 			firs.Add( FirMapper.CreateFirFilter( fir ) );
 		}
 
-		return new MultiRateFIRSchema( ProcessorType.Generic( 0 ), BlockAvailabilityMap.ToNative( schema.BlockAvailable ), firs );
+		return new MultiRateFIRSchema( ProcessorType.Generic( 0 ), BlockAvailabilityMap.ToBlockAvailability( schema.BlockAvailable ), firs );
 	}
 }
 

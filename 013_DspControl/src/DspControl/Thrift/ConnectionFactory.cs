@@ -4,6 +4,7 @@
  */
 using System.ComponentModel.Composition;
 using BRASATRA.VirtualDSP.Driver;
+using s4vgt;
 
 namespace DspControl.Thrift {
     [Export(typeof(IProcessorResolver))]

@@ -3,6 +3,7 @@
  * as the port and Mode to pick the Thrift protocol.
  */
 using System;
+using s4vgt;
 
 namespace DspControl.Thrift {
     public class ConnectionSettings : IModeledItem, ILabeledItem {

@@ -12,6 +12,7 @@ using BELREREX.SignalProcessor.Driver.Thrift;
 using BELREREX.SignalProcessor.Driver.Thrift.Configuration;
 using BELREREX.SignalProcessor.Driver.Thrift.Schema;
 using BRASATRA.VirtualDSP.Driver;
+using s4vgt;
 using Thrift.Protocol;
 using Thrift.Transport;
 

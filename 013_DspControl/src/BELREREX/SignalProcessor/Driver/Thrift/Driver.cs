@@ -1,8 +1,10 @@
 using System;
 using BELREREX.SignalProcessor.Driver.Thrift.Configuration;
 using BELREREX.SignalProcessor.Driver.Thrift.Schema;
-using s4si;
-using s4vd;
+using SignalFilters;
+using BRASATRA.VirtualDSP.Driver;
+using lbpp = BRASATRA.VirtualDSP.Driver.DspConnection;
+using vwmq = s4vgt.IModeledItem;
 using Thrift.Transport;
 
 namespace BELREREX.SignalProcessor.Driver.Thrift
@@ -16,7 +18,15 @@ namespace BELREREX.SignalProcessor.Driver.Thrift
         InvalidTapCount,
         MandatoryBlockMissing,
         UnsupportedBlockPresent,
-        UnsupportedBypassChange
+        UnsupportedBypassChange,
+        CannotCreateNativeHandler,
+        UnsupportedVersion,
+        IllegalHandle,
+        CannotSetConfiguration,
+        TimeOutInAnotherOperation,
+        TCPIPFramingError,
+        AffinityConfigurationNotPossible,
+        Other
     }
 }
 
@@ -100,9 +110,9 @@ namespace s4vgt
 
     public interface ITransportOpener
     {
-        vwmj.fwqz OpenTransport(out TTransport transport);
+        bool OpenTransport(out TTransport transport);
 
-        vwmj.fwqz OpenTransport(
+        bool OpenTransport(
             vwmq options,
             out TTransport transport);
     }

@@ -1,3 +1,9 @@
+using IPropertyStore = Persistence.ValueCodecBase;
+using PropertyPrefix = Persistence.StorageKey;
+using ReadContext = Persistence.ValueStore;
+using WriteContext = Persistence.SaveContext;
+using DataObjectVersion = Persistence.ByteRange;
+using Identity = Core.UniqueId;
 /// <summary>
 /// Holds five objective weights, persists them under prefixed keys, and reports changes through
 /// WeightsChanged with one flag per changed weight. Setters raise only on a real change, SetWeights
@@ -201,32 +207,40 @@ public class ObjectiveFunctionWeightFactors : IPersistentObject, IDataSerializab
 
 	public DataObjectVersion DataTypeVersion => Version;
 
+	public string Label => DataTypeName;
+
+	public DataObjectVersion Metadata => DataTypeVersion;
+
+	public void Push(IPropertyStore store, PropertyPrefix prefix, ReadContext context) => Load(store, prefix, context);
+
+	public void Read(IPropertyStore store, PropertyPrefix prefix, WriteContext context) => Save(store, prefix, context);
+
 	/// <summary>
 	/// Each value is read straight into its field, so no WeightsChanged is raised; the fallback
 	/// passed to trhd is 1.0 for every weight except avoidance, which gets 0.0.
 	/// </summary>
 	public void Load(IPropertyStore store, PropertyPrefix prefix, ReadContext context)
 	{
-		store.trhd(prefix + "_powerEfficiency", out powerEfficiency, 1.0);
-		store.trhd(prefix + "_soundLevelDistribution", out soundLevelDistribution, 1.0);
-		store.trhd(prefix + "_nonAudienceAreaAvoidance", out nonAudienceAreaAvoidance, 0.0);
-		store.trhd(prefix + "_headroom", out headroom, 1.0);
-		store.trhd(prefix + "_filterSmoothness", out filterSmoothness, 1.0);
+		store.ExchangePrimitive(prefix + "_powerEfficiency", out powerEfficiency, 1.0);
+		store.ExchangePrimitive(prefix + "_soundLevelDistribution", out soundLevelDistribution, 1.0);
+		store.ExchangePrimitive(prefix + "_nonAudienceAreaAvoidance", out nonAudienceAreaAvoidance, 0.0);
+		store.ExchangePrimitive(prefix + "_headroom", out headroom, 1.0);
+		store.ExchangePrimitive(prefix + "_filterSmoothness", out filterSmoothness, 1.0);
 	}
 
 	public void Save(IPropertyStore store, PropertyPrefix prefix, WriteContext context)
 	{
-		store.trfh(prefix + "_powerEfficiency", powerEfficiency);
-		store.trfh(prefix + "_soundLevelDistribution", soundLevelDistribution);
-		store.trfh(prefix + "_nonAudienceAreaAvoidance", nonAudienceAreaAvoidance);
-		store.trfh(prefix + "_headroom", headroom);
-		store.trfh(prefix + "_filterSmoothness", filterSmoothness);
+		store.WriteValue(prefix + "_powerEfficiency", powerEfficiency);
+		store.WriteValue(prefix + "_soundLevelDistribution", soundLevelDistribution);
+		store.WriteValue(prefix + "_nonAudienceAreaAvoidance", nonAudienceAreaAvoidance);
+		store.WriteValue(prefix + "_headroom", headroom);
+		store.WriteValue(prefix + "_filterSmoothness", filterSmoothness);
 	}
 
 	internal static void Register()
 	{
 		// Registers CreateInstance under TypeName and Version with the registry.
-		DataObjectRegistry.atku("BRASATRA.Simulation.SoundSystemOptimization.ObjectiveFunctionWeightFactors", Version, CreateInstance);
+		DataObjectRegistry.Register("BRASATRA.Simulation.SoundSystemOptimization.ObjectiveFunctionWeightFactors", Version, CreateInstance);
 	}
 
 	private static IPersistentObject CreateInstance()

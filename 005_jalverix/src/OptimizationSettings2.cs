@@ -6,6 +6,12 @@
  * SetPresetWeights. The constructor resets to defaults, and Load and Save persist every value
  * under prefixed keys, with the weights stored through the registry.
  */
+using IPropertyStore = Persistence.ValueCodecBase;
+using PropertyPrefix = Persistence.StorageKey;
+using ReadContext = Persistence.ValueStore;
+using WriteContext = Persistence.SaveContext;
+using DataObjectVersion = Persistence.ByteRange;
+using Identity = Core.UniqueId;
 using System;
 using BRASATRA.ObjectModel.Interfaces;
 using BRASATRA.Simulation.SoundSystemOptimization;
@@ -73,6 +79,14 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 
 	public DataObjectVersion DataTypeVersion => Version;
 
+	public string Label => DataTypeName;
+
+	public DataObjectVersion Metadata => DataTypeVersion;
+
+	public void Push(IPropertyStore store, PropertyPrefix prefix, ReadContext context) => Load(store, prefix, context);
+
+	public void Read(IPropertyStore store, PropertyPrefix prefix, WriteContext context) => Save(store, prefix, context);
+
 	public double ReceiverLineDensity
 	{
 		get
@@ -84,8 +98,8 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 			// Every setter follows this pattern with no equality check, so assigning the same
 			// value still calls xerj and fjtw.
 			receiverLineDensity = value;
-			base.xerj();
-			base.fjtw("ReceiverLineDensity");
+			base.EndUpdate();
+			base.OnPropertyChanged("ReceiverLineDensity");
 		}
 	}
 
@@ -98,8 +112,8 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		set
 		{
 			receiverSurfaceDensity = value;
-			base.xerj();
-			base.fjtw("ReceiverSurfaceDensity");
+			base.EndUpdate();
+			base.OnPropertyChanged("ReceiverSurfaceDensity");
 		}
 	}
 
@@ -112,8 +126,8 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		set
 		{
 			distributionMode = value;
-			base.xerj();
-			base.fjtw("ReceiverDistributionMode");
+			base.EndUpdate();
+			base.OnPropertyChanged("ReceiverDistributionMode");
 		}
 	}
 
@@ -130,8 +144,8 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 			// weights.
 			weightPreset = value;
 			ApplyWeightPreset();
-			base.xerj();
-			base.fjtw("ObjectiveFunctionWeightPreset");
+			base.EndUpdate();
+			base.OnPropertyChanged("ObjectiveFunctionWeightPreset");
 		}
 	}
 
@@ -144,8 +158,8 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		set
 		{
 			normalizationMode = value;
-			base.xerj();
-			base.fjtw("FilterNormalizationMode");
+			base.EndUpdate();
+			base.OnPropertyChanged("FilterNormalizationMode");
 		}
 	}
 
@@ -165,8 +179,8 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		set
 		{
 			frequencyRange = new Tuple<double, double>(value.Item1, value.Item2);
-			base.xerj();
-			base.fjtw("OptimizationFrequencyRange");
+			base.EndUpdate();
+			base.OnPropertyChanged("OptimizationFrequencyRange");
 		}
 	}
 
@@ -179,8 +193,8 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		set
 		{
 			unspecifiedRegionsMode = value;
-			base.xerj();
-			base.fjtw("UnspecifiedRegionsHandlingMode");
+			base.EndUpdate();
+			base.OnPropertyChanged("UnspecifiedRegionsHandlingMode");
 		}
 	}
 
@@ -193,8 +207,8 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		set
 		{
 			accuracy = value;
-			base.xerj();
-			base.fjtw("OptimizationAccuracy");
+			base.EndUpdate();
+			base.OnPropertyChanged("OptimizationAccuracy");
 		}
 	}
 
@@ -211,48 +225,48 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 	public void Load(IPropertyStore store, PropertyPrefix prefix, ReadContext context)
 	{
 		// Load assigns fields directly and calls neither xerj nor fjtw.
-		store.trhd(prefix + "_receiverLineDensity", out receiverLineDensity, 1.0);
-		store.trhd(prefix + "_receiverSurfaceDensity", out receiverSurfaceDensity, 1.0);
+		store.ExchangePrimitive(prefix + "_receiverLineDensity", out receiverLineDensity, 1.0);
+		store.ExchangePrimitive(prefix + "_receiverSurfaceDensity", out receiverSurfaceDensity, 1.0);
 		// The weights object is replaced by the one the registry builds from the store.
-		weights = (ObjectiveFunctionWeightFactors)DataObjectRegistry.atku(store, prefix + "_objectiveFunctionWeights", context);
+		weights = (ObjectiveFunctionWeightFactors)DataObjectRegistry.Read(store, prefix + "_objectiveFunctionWeights", context);
 		int item;
-		store.trhd(prefix + "_objectiveFunctionWeightPreset", out item, 2);
+		store.ExchangePrimitive(prefix + "_objectiveFunctionWeightPreset", out item, 2);
 		weightPreset = (ObjectiveFunctionWeightPresets)item;
 		// Applying the preset right after reading it overwrites the loaded power, distribution,
 		// headroom and avoidance for the four named presets, and smoothness stays as loaded; any
 		// other preset value keeps all loaded weights.
 		ApplyWeightPreset();
 		int item2;
-		store.trhd(prefix + "_receiverDistributionMode", out item2, 0);
+		store.ExchangePrimitive(prefix + "_receiverDistributionMode", out item2, 0);
 		distributionMode = (DistributionMode)item2;
 		int item3;
-		store.trhd(prefix + "_filterNormalizationMode", out item3, 2);
+		store.ExchangePrimitive(prefix + "_filterNormalizationMode", out item3, 2);
 		normalizationMode = (FilterNormalizationModes)item3;
 		// The fallbacks here, 20 to 20000 Hz and accuracy 0.5, differ from ResetToDefaults, which
 		// sets 62.5 to 16000.1 and 1.0.
-		store.trhd(prefix + "_optimizationFrequencyRangeMin", out double minFrequency, 20.0);
-		store.trhd(prefix + "_optimizationFrequencyRangeMax", out double maxFrequency, 20000.0);
+		store.ExchangePrimitive(prefix + "_optimizationFrequencyRangeMin", out double minFrequency, 20.0);
+		store.ExchangePrimitive(prefix + "_optimizationFrequencyRangeMax", out double maxFrequency, 20000.0);
 		frequencyRange = new Tuple<double, double>(minFrequency, maxFrequency);
 		int item4;
-		store.trhd(prefix + "_unspecifiedRegionsHandlingMode", out item4, 1);
+		store.ExchangePrimitive(prefix + "_unspecifiedRegionsHandlingMode", out item4, 1);
 		unspecifiedRegionsMode = (DontCareMode)item4;
-		store.trhd(prefix + "_optimizationAccuracy", out accuracy, 0.5);
+		store.ExchangePrimitive(prefix + "_optimizationAccuracy", out accuracy, 0.5);
 	}
 
 	public void Save(IPropertyStore store, PropertyPrefix prefix, WriteContext context)
 	{
-		store.trfh(prefix + "_receiverLineDensity", receiverLineDensity);
-		store.trfh(prefix + "_receiverSurfaceDensity", receiverSurfaceDensity);
+		store.WriteValue(prefix + "_receiverLineDensity", receiverLineDensity);
+		store.WriteValue(prefix + "_receiverSurfaceDensity", receiverSurfaceDensity);
 		// The weights are written through the registry under their own key, and the enums are
 		// stored as int.
-		DataObjectRegistry.atku((ISettingsWriter)weights, store, prefix + "_objectiveFunctionWeights", context);
-		store.trfh(prefix + "_objectiveFunctionWeightPreset", (int)weightPreset);
-		store.trfh(prefix + "_receiverDistributionMode", (int)distributionMode);
-		store.trfh(prefix + "_filterNormalizationMode", (int)normalizationMode);
-		store.trfh(prefix + "_optimizationFrequencyRangeMin", frequencyRange.Item1);
-		store.trfh(prefix + "_optimizationFrequencyRangeMax", frequencyRange.Item2);
-		store.trfh(prefix + "_unspecifiedRegionsHandlingMode", (int)unspecifiedRegionsMode);
-		store.trfh(prefix + "_optimizationAccuracy", accuracy);
+		DataObjectRegistry.Write((ISettingsWriter)weights, store, prefix + "_objectiveFunctionWeights", context);
+		store.WriteValue(prefix + "_objectiveFunctionWeightPreset", (int)weightPreset);
+		store.WriteValue(prefix + "_receiverDistributionMode", (int)distributionMode);
+		store.WriteValue(prefix + "_filterNormalizationMode", (int)normalizationMode);
+		store.WriteValue(prefix + "_optimizationFrequencyRangeMin", frequencyRange.Item1);
+		store.WriteValue(prefix + "_optimizationFrequencyRangeMax", frequencyRange.Item2);
+		store.WriteValue(prefix + "_unspecifiedRegionsHandlingMode", (int)unspecifiedRegionsMode);
+		store.WriteValue(prefix + "_optimizationAccuracy", accuracy);
 	}
 
 	public void CopyFrom(OptimizationSettings source)
@@ -268,15 +282,15 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		frequencyRange = new Tuple<double, double>(source.OptimizationFrequencyRange.Item1, source.OptimizationFrequencyRange.Item2);
 		unspecifiedRegionsMode = source.UnspecifiedRegionsHandlingMode;
 		accuracy = source.OptimizationAccuracy;
-		base.xerj();
-		base.fjtw("ReceiverLineDensity");
-		base.fjtw("ReceiverSurfaceDensity");
-		base.fjtw("ObjectiveFunctionWeightPreset");
-		base.fjtw("ReceiverDistributionMode");
-		base.fjtw("FilterNormalizationMode");
-		base.fjtw("OptimizationFrequencyRange");
-		base.fjtw("UnspecifiedRegionsHandlingMode");
-		base.fjtw("OptimizationAccuracy");
+		base.EndUpdate();
+		base.OnPropertyChanged("ReceiverLineDensity");
+		base.OnPropertyChanged("ReceiverSurfaceDensity");
+		base.OnPropertyChanged("ObjectiveFunctionWeightPreset");
+		base.OnPropertyChanged("ReceiverDistributionMode");
+		base.OnPropertyChanged("FilterNormalizationMode");
+		base.OnPropertyChanged("OptimizationFrequencyRange");
+		base.OnPropertyChanged("UnspecifiedRegionsHandlingMode");
+		base.OnPropertyChanged("OptimizationAccuracy");
 	}
 
 	public void ResetToDefaults()
@@ -287,29 +301,29 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		receiverLineDensity = 1.0;
 		// 1.0 × 0.06 = 0.06.
 		receiverSurfaceDensity = receiverLineDensity * DefaultSurfaceDensity;
-		distributionMode = DistributionMode.vpqf;
+		distributionMode = DistributionMode.Lines;
 		weightPreset = ObjectiveFunctionWeightPresets.Balanced;
 		// Balanced calls SetPresetWeights(0.25, 0.2, 0.04), so avoidance becomes 0.04.
 		ApplyWeightPreset();
 		normalizationMode = FilterNormalizationModes.GlobalEqualizationWithRolloff;
 		frequencyRange = new Tuple<double, double>(62.5, 16000.1);
-		unspecifiedRegionsMode = DontCareMode.jlak;
+		unspecifiedRegionsMode = DontCareMode.Implicit;
 		accuracy = 1.0;
-		base.xerj();
-		base.fjtw("ReceiverLineDensity");
-		base.fjtw("ReceiverSurfaceDensity");
-		base.fjtw("ReceiverDistributionMode");
-		base.fjtw("ObjectiveFunctionWeightPreset");
-		base.fjtw("FilterNormalizationMode");
-		base.fjtw("OptimizationFrequencyRange");
-		base.fjtw("UnspecifiedRegionsHandlingMode");
-		base.fjtw("OptimizationAccuracy");
+		base.EndUpdate();
+		base.OnPropertyChanged("ReceiverLineDensity");
+		base.OnPropertyChanged("ReceiverSurfaceDensity");
+		base.OnPropertyChanged("ReceiverDistributionMode");
+		base.OnPropertyChanged("ObjectiveFunctionWeightPreset");
+		base.OnPropertyChanged("FilterNormalizationMode");
+		base.OnPropertyChanged("OptimizationFrequencyRange");
+		base.OnPropertyChanged("UnspecifiedRegionsHandlingMode");
+		base.OnPropertyChanged("OptimizationAccuracy");
 	}
 
 	private void OnWeightsChanged(ObjectiveFunctionWeightFactors.WeightFlags flags)
 	{
 		// Any weight change calls xerj, but fjtw is not called for it.
-		base.xerj();
+		base.EndUpdate();
 	}
 
 	private void ApplyWeightPreset()
@@ -341,15 +355,15 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 			throw new Exception("Invalid paramters to set objective function weights.");
 		}
 		// Each setter raises its own WeightsChanged, so one preset can call xerj up to four times.
-		weights.PowerEfficiency = ReceiverSourceAdapter.nnab(headroomRatio, levelRatio);
-		weights.SoundLevelDistribution = ReceiverSourceAdapter.nnac(headroomRatio, levelRatio);
-		weights.Headroom = ReceiverSourceAdapter.nnad(headroomRatio, levelRatio);
+		weights.PowerEfficiency = ReceiverSourceAdapter.BlendAdditive(headroomRatio, levelRatio);
+		weights.SoundLevelDistribution = ReceiverSourceAdapter.ComplementProduct(headroomRatio, levelRatio);
+		weights.Headroom = ReceiverSourceAdapter.ScaleComplement(headroomRatio, levelRatio);
 		weights.NonAudienceAreaAvoidance = avoidance;
 	}
 
 	internal static void Register()
 	{
-		DataObjectRegistry.atku("BRASATRA.Simulation.SoundSystemOptimization.Settings", Version, CreateInstance);
+		DataObjectRegistry.Register("BRASATRA.Simulation.SoundSystemOptimization.Settings", Version, CreateInstance);
 	}
 
 	private static IPersistentObject CreateInstance()

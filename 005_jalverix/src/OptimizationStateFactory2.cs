@@ -14,6 +14,7 @@ public class OptimizationStateFactory2 : OptimizationStateFactory
 {
 	private readonly IGuiFramework guiFramework;
 
+	[ImportingConstructor]
 	public OptimizationStateFactory2(IGuiFramework guiFramework)
 	{
 		this.guiFramework = guiFramework;

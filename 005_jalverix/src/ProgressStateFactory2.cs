@@ -13,6 +13,7 @@ public class ProgressStateFactory2 : ProgressStateFactory
 {
 	private readonly IGuiFramework guiFramework;
 
+	[ImportingConstructor]
 	public ProgressStateFactory2(IGuiFramework guiFramework)
 	{
 		this.guiFramework = guiFramework;

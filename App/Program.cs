@@ -30,6 +30,7 @@ namespace App
         {
             Application.EnableVisualStyles();
             Geometry.Bootstrapper.Initialize();
+            global::ModuleInitializer.EnsureInitialized();
             using (CompositionContainer container = Compose())
             {
                 ComposeExports(container);

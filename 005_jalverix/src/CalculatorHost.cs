@@ -25,7 +25,7 @@ internal class CalculatorHost : IWeightProvider
 
     public void Recalculate()
     {
-        calculator.rvih();
+        calculator.Refresh();
     }
     public ReceiverPlacementSink GetCalculator()
     {

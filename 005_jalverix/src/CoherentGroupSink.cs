@@ -91,9 +91,9 @@ internal class CoherentGroupSink : SinkBase
     BindInputTo (this.channelGroups);
     BindInputTo (this.model);
 
-    connections.Inputs.Add (this.signal);
-    connections.Inputs.Add (this.channelGroups);
-    connections.Inputs.Add (this.model);
+    connections.Items.Add (this.signal);
+    connections.Items.Add (this.channelGroups);
+    connections.Items.Add (this.model);
 
     connections.CurrentItem = frame;
   }

@@ -85,7 +85,7 @@ internal class DrarovoOptimizerRun : IOptimizationViewModel
 	/// </summary>
 	public void Refresh()
 	{
-		this.settings.Update();
+		this.settings.Refresh();
 		foreach (var inputGainPair in this.inputs.DataSources)
 		{
 			inputGainPair.Invalidate();

@@ -26,7 +26,7 @@ internal class EqualizationSink : SinkBase
     this.designData = designData;
     this.spectra = spectra;
     BindInputTo (this.designData);
-    connections.Inputs.Add (this.designData);
+    connections.Items.Add (this.designData);
     connections.CurrentItem = this.spectra;
     SubscribeForAllInputsInputChanged ();
   }
@@ -72,7 +72,7 @@ internal class EqualizationSink : SinkBase
     for (int index = designData.Depth; index <= designData.Height; index++)
     {
       PrepareOptimizer (index);
-      OptimizationStatus status;
+      IterationStatus status;
       int iterations;
       bool cancelled;
       RunIterations (out status, out iterations, out cancelled);
@@ -94,20 +94,20 @@ internal class EqualizationSink : SinkBase
     if (index == designData.Depth)
     {
       Array.Copy (coefficients, index * blockLength, startValues, 0, blockLength);
-      designData.Surfaces [index - designData.Depth].SetCoefficients (null);
+      designData.Surfaces [index - designData.Depth].Target (null);
     }
     else
     {
       Array.Copy (coefficients, (index - 1) * blockLength, startValues, 0, blockLength);
-      designData.Surfaces [index - designData.Depth].SetCoefficients (startValues);
+      designData.Surfaces [index - designData.Depth].Target (startValues);
     }
     optimizer.Parameters = startValues;
   }
 
-  private void RunIterations (out OptimizationStatus status, out int iterations, out bool cancelled)
+  private void RunIterations (out IterationStatus status, out int iterations, out bool cancelled)
   {
     cancelled = false;
-    status = OptimizationStatus.Running;
+    status = IterationStatus.Running;
     iterations = 0;
     while (iterations < MaxIterations)
     {
@@ -119,7 +119,7 @@ internal class EqualizationSink : SinkBase
         return;
       }
       status = optimizer.Iterate ();
-      if (status != OptimizationStatus.Running)
+      if (status != IterationStatus.Running)
         break;
       iterations++;
     }

@@ -86,7 +86,7 @@ internal class FilterSettingsSink : SinkBase
 
   private void SetDontCare ()
   {
-    settings.UseDontCare = optimizationSettings.DontCare == DontCareMode.Active;
+    settings.UseDontCare = optimizationSettings.UnspecifiedRegionsHandlingMode == DontCareMode.Active;
   }
 
   private void SetDeviceType ()
@@ -107,6 +107,6 @@ internal class FilterSettingsSink : SinkBase
 
   private void SetTolerance ()
   {
-    settings.Tolerance = optimizationSettings.Tolerance;
+    settings.Tolerance = optimizationSettings.OptimizationAccuracy;
   }
 }

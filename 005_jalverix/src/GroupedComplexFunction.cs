@@ -35,7 +35,7 @@ internal class GroupedComplexFunction : ObjectiveFunction
 		{
 			// Each area adds two entries; for example, groups with 3 and 2 areas give a dimension
 			// of 10.
-			this.dimension += 2 * contributingReceiverPressureCalculator.Level.Count;
+			this.dimension += 2 * contributingReceiverPressureCalculator.Responses.Count;
 		}
 	}
 	public override int Dimension => this.dimension;
@@ -77,7 +77,7 @@ internal class GroupedComplexFunction : ObjectiveFunction
 	private void SumGroup(double[] x, ChannelGroupResult group, out double re, out double im, ref int index)
 	{
 		re = 0; im = 0;
-		foreach (var area in group.Level)
+		foreach (var area in group.Responses)
 		{
 			Complex factor = area.get_Transfer(this.frequencyIndex);
 
@@ -89,7 +89,7 @@ internal class GroupedComplexFunction : ObjectiveFunction
 
 	private void AddGroupGradient(ChannelGroupResult group, double re, double im, double[] result, ref int index)
 	{
-		foreach (var area in group.Level)
+		foreach (var area in group.Responses)
 		{
 			var factor = area.get_Transfer(this.frequencyIndex);
 

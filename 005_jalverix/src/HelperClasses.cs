@@ -228,11 +228,11 @@ internal class BandLimitedNormalizer : SinkBase {
   /// </summary>
   private void FindBandLimits() {
     lowIndex = 0;
-    while (inputData.Spectra[0].Frequencies[lowIndex] < settings.FrequencyRange.Item1) {
+    while (inputData.Spectra[0].Frequencies[lowIndex] < settings.OptimizationFrequencyRange.Item1) {
       lowIndex++;
     }
     highIndex = ((IReadOnlyCollection<double>)inputData.Spectra[0].Frequencies).Count - 1;
-    while (inputData.Spectra[0].Frequencies[highIndex] > settings.FrequencyRange.Item2) {
+    while (inputData.Spectra[0].Frequencies[highIndex] > settings.OptimizationFrequencyRange.Item2) {
       highIndex--;
     }
   }
@@ -355,11 +355,11 @@ internal class UnityMaxGainNormalizer : SinkBase {
 
   private void FindBandLimits() {
     lowIndex = 0;
-    while (inputData.Spectra[0].Frequencies[lowIndex] < settings.FrequencyRange.Item1) {
+    while (inputData.Spectra[0].Frequencies[lowIndex] < settings.OptimizationFrequencyRange.Item1) {
       lowIndex++;
     }
     highIndex = ((IReadOnlyCollection<double>)inputData.Spectra[0].Frequencies).Count - 1;
-    while (inputData.Spectra[0].Frequencies[highIndex] > settings.FrequencyRange.Item2) {
+    while (inputData.Spectra[0].Frequencies[highIndex] > settings.OptimizationFrequencyRange.Item2) {
       highIndex--;
     }
   }

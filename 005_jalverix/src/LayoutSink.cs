@@ -53,8 +53,8 @@ internal class LayoutSink : SinkBase
     {
       // Areas excluded by the don't-care mode still add a count of 0, so the counts stay aligned
       // with area indices. receiverAreas and inputs.Areas are indexed in parallel.
-      if (settings.DontCare == DontCareMode.Active && inputs.Areas [area].Kind == AreaKind.Avoid
-        || settings.DontCare == DontCareMode.Inactive && inputs.Areas [area].Kind == AreaKind.DontCare)
+      if (settings.UnspecifiedRegionsHandlingMode == DontCareMode.Active && inputs.Areas [area].Kind == AreaKind.Avoid
+        || settings.UnspecifiedRegionsHandlingMode == DontCareMode.Inactive && inputs.Areas [area].Kind == AreaKind.DontCare)
       {
         itemCounts.Add (0);
       }

@@ -12,6 +12,13 @@ using System.Linq;
 using BRASATRA.ObjectModel;
 using BRASATRA.ObjectModel.Data_Processing_Abstraction;
 using BRASATRA.ObjectModel.Data_Processing_Logic;
+using tetm = ProductFunction;
+using tetp = SumFunction;
+using tetl = ConstantFunction;
+using tetj = LogarithmFunction;
+using teto = DifferenceFunction;
+using tetn = SquareRootFunction;
+using tete = CompositionFunction;
 
 internal class ModelSolver : SinkBase
 {
@@ -54,7 +61,7 @@ internal class ModelSolver : SinkBase
     public ModelSolver(IRenderJob loudspeakerSetup, IOptimizerInputs soundSource, OptimizationSettings objectiveParameters, IScene output, bool bypassOptimization = false) : base (output)
     {
         Initialize(loudspeakerSetup, soundSource, objectiveParameters, output, bypassOptimization);
-        base.bqwx();
+        base.SubscribeForAllInputsInputChanged();
     }
 
     private ModelSolver(FilterDesignData upperBands) : base(upperBands)
@@ -92,15 +99,15 @@ internal class ModelSolver : SinkBase
     {
         if (!HasConsistentShapes())
         {
-            scene.xeri();
+            scene.CancelUpdate();
             return;
         }
         if(!TryGetFrequencyRange(out ListenerState frequencyVector, out int loIdx, out int hiIdx))
         {
-            scene.xeri();
+            scene.CancelUpdate();
             return;
         }
-        scene.xerg();
+        scene.BeginUpdate();
         scene.Listener = frequencyVector;
         scene.Depth = loIdx;
         scene.Height = hiIdx;
@@ -109,7 +116,7 @@ internal class ModelSolver : SinkBase
         ComputeDelays();
         BuildFunctions();
         BuildObjectives();
-        scene.xerj();
+        scene.EndUpdate();
     }
 
     /// <summary>
@@ -122,12 +129,12 @@ internal class ModelSolver : SinkBase
         inputs = soundSource;
         settings = objectiveParameters;
         scene = output;
-        base.bqwx(setup);
-        base.bqwx(inputs);
-        base.bqwx(settings);
-        dependencies.CurrentItem.Add(setup);
-        dependencies.CurrentItem.Add(inputs);
-        dependencies.CurrentItem.Add(settings);
+        base.BindInputTo(setup);
+        base.BindInputTo(inputs);
+        base.BindInputTo(settings);
+        dependencies.Items.Add(setup);
+        dependencies.Items.Add(inputs);
+        dependencies.Items.Add(settings);
         dependencies.CurrentItem = scene;
         this.bypassOptimization = bypassOptimization;
     }
@@ -171,24 +178,24 @@ internal class ModelSolver : SinkBase
     {
         loIdx = 0;
         hiIdx = 0;
-        frequencyVector = setup.Elements.Where(vv => vv.Entries.Count > 0).Select(v => v.Entries[0].Channels[0].Level[0].snlv).FirstOrDefault();
+        frequencyVector = setup.Elements.Where(vv => vv.Entries.Count > 0).Select(v => v.Entries[0].Channels[0].Responses[0].Frequencies).FirstOrDefault();
         if(frequencyVector == null)
         {
             return false;
         }
         int i = 0;
-        while(frequencyVector[i] < Math.Min(settings.pxtf.Item1, settings.pxtf.Item2) && i < frequencyVector.Count - 1)
+        while(frequencyVector[i] < Math.Min(settings.OptimizationFrequencyRange.Item1, settings.OptimizationFrequencyRange.Item2) && i < frequencyVector.Count - 1)
         {
             ++i;
         }
         loIdx = i;
-        while (frequencyVector[i] <= Math.Max(settings.pxtf.Item1, settings.pxtf.Item2) && i < frequencyVector.Count - 1)
+        while (frequencyVector[i] <= Math.Max(settings.OptimizationFrequencyRange.Item1, settings.OptimizationFrequencyRange.Item2) && i < frequencyVector.Count - 1)
         {
             ++i;
         }
         // The loop may stop on the first frequency above the bound or on the last index while
         // still inside the band; this test tells the two cases apart.
-        if(frequencyVector[i] <= Math.Max(settings.pxtf.Item1, settings.pxtf.Item2))
+        if(frequencyVector[i] <= Math.Max(settings.OptimizationFrequencyRange.Item1, settings.OptimizationFrequencyRange.Item2))
         {
             hiIdx = i;
         }
@@ -227,7 +234,7 @@ internal class ModelSolver : SinkBase
     /// </summary>
     private void CheckWeights()
     {
-        if (new[] { settings.pxte.ymmk, settings.pxte.ymml, settings.pxte.ymmm, settings.pxte.ymmn, settings.pxte.ymmo }.Any(x => x < 0))
+        if (new[] { settings.ObjectiveFunctionWeights.PowerEfficiency, settings.ObjectiveFunctionWeights.SoundLevelDistribution, settings.ObjectiveFunctionWeights.NonAudienceAreaAvoidance, settings.ObjectiveFunctionWeights.Headroom, settings.ObjectiveFunctionWeights.FilterSmoothness }.Any(x => x < 0))
         {
             throw new Exception("Objective function weight factors must not be negative.");
         }
@@ -270,11 +277,11 @@ internal class ModelSolver : SinkBase
     private void BuildWeightedTerms(int fIdx, TargetHolder cVector)
     {
         double max = MaxWeight();
-        deviationTerm = settings.pxte.ymmk > 0 && causalCount > 0 ? CreateDeviationTerm(conjugate, average, settings.pxte.ymmk / max) : null;
-        spreadTerm = settings.pxte.ymml > 0 && causalCount > 0 ? CreateSpreadTerm(average, fIdx, settings.pxte.ymml / max) : null;
-        acausalTerm = settings.pxte.ymmm > 0 && acausalCount > 0 ? CreateAcausalTerm(conjugate, fIdx, settings.pxte.ymmm / max) : null;
-        normTerm = settings.pxte.ymmn > 0 ? CreateNormTerm(sumOfSquares, settings.pxte.ymmn / max) : null;
-        powerTerm = settings.pxte.ymmo > 0 ? CreatePowerTerm(sumOfSquares, cVector, settings.pxte.ymmo) : null;
+        deviationTerm = settings.ObjectiveFunctionWeights.PowerEfficiency > 0 && causalCount > 0 ? CreateDeviationTerm(conjugate, average, settings.ObjectiveFunctionWeights.PowerEfficiency / max) : null;
+        spreadTerm = settings.ObjectiveFunctionWeights.SoundLevelDistribution > 0 && causalCount > 0 ? CreateSpreadTerm(average, fIdx, settings.ObjectiveFunctionWeights.SoundLevelDistribution / max) : null;
+        acausalTerm = settings.ObjectiveFunctionWeights.NonAudienceAreaAvoidance > 0 && acausalCount > 0 ? CreateAcausalTerm(conjugate, fIdx, settings.ObjectiveFunctionWeights.NonAudienceAreaAvoidance / max) : null;
+        normTerm = settings.ObjectiveFunctionWeights.Headroom > 0 ? CreateNormTerm(sumOfSquares, settings.ObjectiveFunctionWeights.Headroom / max) : null;
+        powerTerm = settings.ObjectiveFunctionWeights.FilterSmoothness > 0 ? CreatePowerTerm(sumOfSquares, cVector, settings.ObjectiveFunctionWeights.FilterSmoothness) : null;
         stabilityTerm = !bypassOptimization ? CreateStabilityTerm(sumOfSquares) : null;
     }
 
@@ -313,18 +320,18 @@ internal class ModelSolver : SinkBase
 
     private double MaxWeight()
     {
-        double max = settings.pxte.ymmk;
-        if (max < settings.pxte.ymml)
+        double max = settings.ObjectiveFunctionWeights.PowerEfficiency;
+        if (max < settings.ObjectiveFunctionWeights.SoundLevelDistribution)
         {
-            max = settings.pxte.ymml;
+            max = settings.ObjectiveFunctionWeights.SoundLevelDistribution;
         }
-        if (max < settings.pxte.ymmm)
+        if (max < settings.ObjectiveFunctionWeights.NonAudienceAreaAvoidance)
         {
-            max = settings.pxte.ymmm;
+            max = settings.ObjectiveFunctionWeights.NonAudienceAreaAvoidance;
         }
-        if (max < settings.pxte.ymmn)
+        if (max < settings.ObjectiveFunctionWeights.Headroom)
         {
-            max = settings.pxte.ymmn;
+            max = settings.ObjectiveFunctionWeights.Headroom;
         }
         return max;
     }
@@ -428,11 +435,11 @@ internal class ModelSolver : SinkBase
         {
             if (coil.Entries.Count > 0)
             {
-                frequencyCount = coil.Entries[0].Channels[0].Level[0].snlv.Count;
+                frequencyCount = coil.Entries[0].Channels[0].Responses[0].Frequencies.Count;
                 variableCount = 0;
                 foreach(ChannelGroupResult seg in coil.Entries[0].Channels)
                 {
-                    variableCount += seg.Level.Count;
+                    variableCount += seg.Responses.Count;
                 }
                 break;
             }
@@ -444,7 +451,7 @@ internal class ModelSolver : SinkBase
         {
             int coilCount = setup.Elements[coilIdx].Entries.Count;
             curveCount += coilCount;
-            if (inputs.tqbq[coilIdx].xpha == AreaKind.awjd)
+            if (inputs.tqbq[coilIdx].xpha == AreaKind.Avoid)
             {
                 acausalCount += coilCount;
             }
@@ -472,7 +479,7 @@ internal class ModelSolver : SinkBase
         { 
             int coilStart = dstIdx;
             AreaResult coil = setup.Elements[i];
-            if (inputs.tqbq[i].xpha == AreaKind.awjd)
+            if (inputs.tqbq[i].xpha == AreaKind.Avoid)
             {
                 MarkAcausal(coil, ref dstIdx, i);
                 continue;
@@ -520,7 +527,7 @@ internal class ModelSolver : SinkBase
         double sumOfMagnitudes = 0;
         for (int i = 0; i < inputs.tqbq.Count; ++i)
         {
-            if (inputs.tqbq[i].xpha != AreaKind.awjd)
+            if (inputs.tqbq[i].xpha != AreaKind.Avoid)
             {
                 int curveCount = setup.Elements[i].Entries.Count;
                 sumOfMagnitudes += inputs.tqbq[i].xphc * curveCount;

@@ -138,14 +138,14 @@ internal class OptimizationController : IOptimizationViewModel
 		AttachCoefficients(targetInfos);
 		// The handler is subscribed so that later state changes keep the host flag current; the
 		// direct call sets the flag for the present state.
-		computation.patn += OnComputationPropertyChanged;
+		computation.PropertyChanged += OnComputationPropertyChanged;
 		UpdateHostState();
 	}
 
 	public object GetResults()
 	{
 		// Results come from the host, not from the computation or the agents.
-		return optimizerHost.sgnp();
+		return optimizerHost.GetState();
 	}
 
 	public void Start()
@@ -181,10 +181,10 @@ internal class OptimizationController : IOptimizationViewModel
 	{
 		// Teardown order: the agents first, then the lease is disposed, the buffer cycle prepared
 		// and the result source released.
-		occlusionAgent.rvih();
-		reflectionAgent.rvih();
-		simulationAgent.rvih();
-		filterDesignAgent.rvih();
+		occlusionAgent.Release();
+		reflectionAgent.Release();
+		simulationAgent.Release();
+		filterDesignAgent.Release();
 		bufferLease.Dispose();
 		bufferCycle.Prepare();
 		resultSource.Release();
@@ -202,39 +202,39 @@ internal class OptimizationController : IOptimizationViewModel
 		// The computation is built from four states: progress from the optimal filters, can-start
 		// from the filter set, the optimization state from the render job and filters, and memory
 		// warnings from the never-warn factory.
-		IProgressState a = progressStateFactory.ckdu(optimalIirFilters);
-		ICanStartState b = canStartStateFactory.lnvl(filterSet);
-		IOptimizationState c = optimizationStateFactory.mfgt(renderJob, optimalIirFilters);
-		IMemoryWarningState d = neverWarnFactory.lodu();
-		computation = optimizationStatusFactory.vuhg(a, b, c, d);
+		IProgressState a = progressStateFactory.CreateProgressState(optimalIirFilters);
+		ICanStartState b = canStartStateFactory.CreateCanStartState(filterSet);
+		IOptimizationState c = optimizationStateFactory.CreateOptimizationState(renderJob, optimalIirFilters);
+		IMemoryWarningState d = neverWarnFactory.CreateMemoryWarningState();
+		computation = optimizationStatusFactory.CreateStatus(a, b, c, d);
 	}
 
 	private void ConnectHost(IOptimizerHostProvider hostProvider)
 	{
 		// Only the constructor calls this, after the stages have been set up.
-		optimizerHost = hostProvider.bdwz();
+		optimizerHost = hostProvider.GetHost();
 	}
 
 	private void AttachCoefficients(IOptimizerInputs inputs)
 	{
 		// Needs filterSet, so this must run after CreateComponents; the fetched source is kept for
 		// release, and its result is handed to the host.
-		resultSource = coefficientSource.Fetch(inputs, distributionFactory.ytxk(filterSet));
-		optimizerHost.sgno(resultSource.Result());
+		resultSource = coefficientSource.Fetch(inputs, distributionFactory.CreateReceiversInAreasTracker(filterSet));
+		optimizerHost.Attach(resultSource.Result());
 	}
 
 	private void AttachMaterials(OptimizationSettings optimizationSettings)
 	{
 		// The lease stays open until ReleaseResources disposes it; its content goes to the host.
 		bufferLease = materialResolver.Resolve(optimizationSettings);
-		optimizerHost.sgno(bufferLease.Get());
+		optimizerHost.Attach(bufferLease.Get());
 	}
 
 	private void AttachLookup(IOptimizerInputs inputs)
 	{
 		// The cycle is kept so that ReleaseResources can call Prepare on it.
 		bufferCycle = acousticLookup.Lookup(inputs);
-		optimizerHost.sgno(bufferCycle.Take());
+		optimizerHost.Attach(bufferCycle.Take());
 	}
 
 	private void OnComputationPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -249,7 +249,7 @@ internal class OptimizationController : IOptimizationViewModel
 	private void UpdateHostState()
 	{
 		// The host flag is true for every computation state except vixl.
-		optimizerHost.tkbe = computation.kdqs != ComputationStates.vixl;
+		optimizerHost.IsStartEnabled = computation.State != ComputationStates.Running;
 	}
 
 	private void ClearFilterSmoothnessWeight()
@@ -284,22 +284,22 @@ internal class OptimizationController : IOptimizationViewModel
 	{
 		// Each collaborator goes through ArgumentGuard.vtib with a label before any of them is
 		// stored; hostProvider is checked here and then used by ConnectHost.
-		ArgumentGuard.vtib(optimizationStatusFactory, "optimizationStatusFactory");
-		ArgumentGuard.vtib(optimizationStateFactory, "optimizationStateFactory");
-		ArgumentGuard.vtib(filterBankProvider, "receiverDistributionDataObjectFactory");
-		ArgumentGuard.vtib(neverWarnFactory, "neverWarnMemoryWarningStateFactory");
-		ArgumentGuard.vtib(progressStateFactory, "progressStateFactory");
-		ArgumentGuard.vtib(renderJobProvider, "roomTransferInfoFactory");
-		ArgumentGuard.vtib(canStartStateFactory, "canStartStateFactory");
-		ArgumentGuard.vtib(occlusionModel, "receiverAgentFactory");
-		ArgumentGuard.vtib(reflectionModel, "roomSimulationAgentFactory");
-		ArgumentGuard.vtib(roomSimulator, "objectiveFunctionAgentFactory");
-		ArgumentGuard.vtib(sceneProvider, "objectiveFunctionFactory");
-		ArgumentGuard.vtib(filterDesigner, "iirOptimizationAgentFactory");
-		ArgumentGuard.vtib(hostProvider, "settingsViewFactory");
-		ArgumentGuard.vtib(coefficientSource, "multiAreaSettingsControllerFactory");
-		ArgumentGuard.vtib(materialResolver, "loudnessDirectivityControllerFactory");
-		ArgumentGuard.vtib(acousticLookup, "levelFalloffControllerFactory");
+		ArgumentGuard.NotNull(optimizationStatusFactory, "optimizationStatusFactory");
+		ArgumentGuard.NotNull(optimizationStateFactory, "optimizationStateFactory");
+		ArgumentGuard.NotNull(filterBankProvider, "receiverDistributionDataObjectFactory");
+		ArgumentGuard.NotNull(neverWarnFactory, "neverWarnMemoryWarningStateFactory");
+		ArgumentGuard.NotNull(progressStateFactory, "progressStateFactory");
+		ArgumentGuard.NotNull(renderJobProvider, "roomTransferInfoFactory");
+		ArgumentGuard.NotNull(canStartStateFactory, "canStartStateFactory");
+		ArgumentGuard.NotNull(occlusionModel, "receiverAgentFactory");
+		ArgumentGuard.NotNull(reflectionModel, "roomSimulationAgentFactory");
+		ArgumentGuard.NotNull(roomSimulator, "objectiveFunctionAgentFactory");
+		ArgumentGuard.NotNull(sceneProvider, "objectiveFunctionFactory");
+		ArgumentGuard.NotNull(filterDesigner, "iirOptimizationAgentFactory");
+		ArgumentGuard.NotNull(hostProvider, "settingsViewFactory");
+		ArgumentGuard.NotNull(coefficientSource, "multiAreaSettingsControllerFactory");
+		ArgumentGuard.NotNull(materialResolver, "loudnessDirectivityControllerFactory");
+		ArgumentGuard.NotNull(acousticLookup, "levelFalloffControllerFactory");
 		this.filterDesigner = filterDesigner;
 		this.roomSimulator = roomSimulator;
 		this.reflectionModel = reflectionModel;
@@ -321,15 +321,15 @@ internal class OptimizationController : IOptimizationViewModel
 	{
 		// Run inputs are checked the same way; the constructor stores four of them and passes the
 		// rest straight to the stages.
-		ArgumentGuard.vtib(optimalIirFilters, "optimalIirFilters");
-		ArgumentGuard.vtib(settings, "settings");
-		ArgumentGuard.vtib(receiverAreas, "receiverAreas");
-		ArgumentGuard.vtib(targetInfos, "targetInfosDataObject");
-		ArgumentGuard.vtib(filterChannelGroups, "filterChannelGroups");
-		ArgumentGuard.vtib(simulationModel, "simulationModel");
-		ArgumentGuard.vtib(simulationEngine, "simulationEngine");
-		ArgumentGuard.vtib(availableIirFilters, "availableIirFilters");
-		ArgumentGuard.vtib(distributionFactory, "receiverDistributionFactory");
+		ArgumentGuard.NotNull(optimalIirFilters, "optimalIirFilters");
+		ArgumentGuard.NotNull(settings, "settings");
+		ArgumentGuard.NotNull(receiverAreas, "receiverAreas");
+		ArgumentGuard.NotNull(targetInfos, "targetInfosDataObject");
+		ArgumentGuard.NotNull(filterChannelGroups, "filterChannelGroups");
+		ArgumentGuard.NotNull(simulationModel, "simulationModel");
+		ArgumentGuard.NotNull(simulationEngine, "simulationEngine");
+		ArgumentGuard.NotNull(availableIirFilters, "availableIirFilters");
+		ArgumentGuard.NotNull(distributionFactory, "receiverDistributionFactory");
 	}
 
 	private void RunReflection(IFilterSet filters, FilterChannelGroups groups, SimulationModel model, SimulationEngine engine, IRenderJob job)

@@ -25,14 +25,14 @@ internal class ResultCalculator : SinkBase
         setup = loudspeakerSetup;
         differences = diffVector;
         result = output;
-        base.bqwx(sources);
-        base.bqwx(setup);
-        base.bqwx(differences);
-        dependencies.CurrentItem.Add(sources);
-        dependencies.CurrentItem.Add(setup);
-        dependencies.CurrentItem.Add(differences);
+        base.BindInputTo(sources);
+        base.BindInputTo(setup);
+        base.BindInputTo(differences);
+        dependencies.Items.Add(sources);
+        dependencies.Items.Add(setup);
+        dependencies.Items.Add(differences);
         dependencies.CurrentItem = result;
-        base.bqwx();
+        base.SubscribeForAllInputsInputChanged();
     }
 
     internal ItemHolder Dependencies
@@ -46,14 +46,14 @@ internal class ResultCalculator : SinkBase
 
     protected override void UpdateSink(IList<IDataObject> notificationSources)
     {
-        result.xerg();
-        var fvec = new nssp(differences.Spectra[0].snlv);
+        result.BeginUpdate();
+        var fvec = new nssp(differences.Spectra[0].Frequencies);
         for (int i = 0; i < fvec.kgsr; ++i)
         {
             fvec[i] = new nsss(ComputeLevel(i));
         }
         result.Result = fvec;
-        result.xerj();
+        result.EndUpdate();
     }
 
     /// <summary>
@@ -67,7 +67,7 @@ internal class ResultCalculator : SinkBase
         int count = 0;
         for (int i = 0; i < sources.tqbq.Count; ++i)
         {
-            if (sources.tqbq[i].xpha == AreaKind.awjd)
+            if (sources.tqbq[i].xpha == AreaKind.Target)
             {
                 foreach (var curve in setup.Elements[i].Entries)
                 {
@@ -91,7 +91,7 @@ internal class ResultCalculator : SinkBase
         foreach (var segm in curve.Channels)
         {
             System.Numerics.Complex segmSum = new System.Numerics.Complex(0, 0);
-            foreach (AreaGeometry magn in segm.Level)
+            foreach (AreaGeometry magn in segm.Responses)
             {
                 segmSum += magn[fIdx] * differences.Spectra[k][fIdx];
                 ++k;

@@ -24,7 +24,7 @@ internal class SignalHolder : DataObjectBase
         {
             this.signal = value;
             // Unlike the other holders, storing a value here calls xerj immediately.
-            this.xerj();
+            this.EndUpdate();
         }
     }
 }

@@ -24,7 +24,7 @@ internal class SmootherHost : ITargetCurve
 
     public void Refresh()
     {
-        smoother.rvih();
+        smoother.Refresh();
     }
     public CoherentGroupSink GetSmoother()
     {

@@ -126,10 +126,10 @@ internal class ReceiverPlacementSink : SinkBase {
         this.AddSource(this.channelGroups);
         this.AddSource(this.settings);
 
-        this.output.Inputs.Add(this.receiverAreas);
-        this.output.Inputs.Add(this.inputs);
-        this.output.Inputs.Add(this.channelGroups);
-        this.output.Inputs.Add(this.settings);
+        this.output.Items.Add(this.receiverAreas);
+        this.output.Items.Add(this.inputs);
+        this.output.Items.Add(this.channelGroups);
+        this.output.Items.Add(this.settings);
 
         this.output.CurrentItem = this.filters;
     }
@@ -475,9 +475,9 @@ internal class ResultCalculator2 : SinkBase {
         this.AddSource(this.channelGroups);
         this.AddSource(this.model);
 
-        this.output.Inputs.Add(this.filterSet);
-        this.output.Inputs.Add(this.channelGroups);
-        this.output.Inputs.Add(this.model);
+        this.output.Items.Add(this.filterSet);
+        this.output.Items.Add(this.channelGroups);
+        this.output.Items.Add(this.model);
 
         this.output.CurrentItem = resultJob;
         this.Refresh();
@@ -670,8 +670,8 @@ internal class ReceiverMapper : SinkBase {
         this.AddSource(this.spectraData);
         this.AddSource(this.channelGroups);
 
-        this.output.Inputs.Add(this.spectraData);
-        this.output.Inputs.Add(this.channelGroups);
+        this.output.Items.Add(this.spectraData);
+        this.output.Items.Add(this.channelGroups);
 
         this.output.CurrentItem = runSettings;
         this.Refresh();

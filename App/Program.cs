@@ -29,6 +29,8 @@ namespace App
         public static int Main(string[] args)
         {
             Application.EnableVisualStyles();
+            Geometry.Bootstrapper.Initialize();
+            global::ModuleInitializer.EnsureInitialized();
             using (CompositionContainer container = Compose())
             {
                 ComposeExports(container);

@@ -9,6 +9,8 @@ using System.Windows.Forms;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.Focus.GUI.WinForms;
 using BRASATRA.Units;
+using BRASATRA.GUI.VirtualEQ.GuiInterfaces;
+using AppGrid = App.Grid;
 
 namespace App
 {
@@ -74,7 +76,27 @@ namespace App
         {
             IFocusWindow window = container.GetExportedValue<FocusWindowFactory>().Create();
             window.AddFocus(container.GetExportedValue<FocusFactory>().Create());
+            OpenEqualizer((Form)window);
             return window;
+        }
+
+        /// <summary>
+        /// The virtual EQ (008, 009): a session on a host context, its editors and chart in a tab of the window.
+        /// </summary>
+        public static AppGrid.EqualizerGui OpenEqualizer(Form window)
+        {
+            var views = new Editors.ControlFactory();
+            var host = new BRASATRA.GUI.VirtualEQ.Model.Canvas();
+            host.Bands.Add(new BandSettings { Label = "EQ 1", ThemeColor = "Blue", ThemeColorDark = "Navy", Type = FilterKind.Bell });
+            host.Bands.Add(new BandSettings { Label = "EQ 2", ThemeColor = "Green", ThemeColorDark = "DarkGreen", Type = FilterKind.HighShelf, Frequency = 8000 });
+            var session = new AppGrid.ChannelBindingFactory().OpenSession(host, (IMasterViewer)views.GetService(typeof(IMasterViewer)));
+            var equalizer = new AppGrid.EqualizerGui(host, views, session.Handle);
+            var page = new TabPage("Virtual EQ");
+            page.Controls.Add((Control)equalizer.Control);
+            ((Control)equalizer.Control).Dock = DockStyle.Fill;
+            window.Controls.OfType<TabControl>().Single().TabPages.Add(page);
+            window.FormClosed += (sender, e) => { equalizer.Dispose(); session.Dispose(); };
+            return equalizer;
         }
 
         /// <summary>

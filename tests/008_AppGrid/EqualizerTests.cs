@@ -143,6 +143,19 @@ namespace Tests.AppGrid
         }
 
         [Fact]
+        public void ProgramShowsTheEqualizerInATabOfItsWindow()
+        {
+            using (var window = new Form())
+            {
+                window.Controls.Add(new TabControl());
+                var gui = global::App.Program.OpenEqualizer(window);
+                var page = window.Controls.OfType<TabControl>().Single().TabPages[0];
+                Assert.Same(gui.Control, page.Controls[0]);
+                Assert.IsType<ChartView>(gui.Chart);
+            }
+        }
+
+        [Fact]
         public void AxisScaleAndHandleMathAreInverse()
         {
             var scale = new LogAxisScale(new DualGainSetting(-24, 24));

@@ -31,10 +31,12 @@ namespace Tests.DspControl
             return server;
         }
 
+        // The program's container (App's start) holds ConnectionFactory as IProcessorResolver.
+        static readonly Lazy<CompositionContainer> Program = new Lazy<CompositionContainer>(global::App.Program.Compose);
+
         static IProcessorResolver Resolver()
         {
-            var container = new CompositionContainer(new AssemblyCatalog(typeof(ConnectionFactory).Assembly));
-            return container.GetExportedValue<IProcessorResolver>();
+            return Program.Value.GetExportedValue<IProcessorResolver>();
         }
 
         static ThriftDspConnection Connect(DriverServer server, ItemMode mode = ItemMode.First)

@@ -1,5 +1,5 @@
 /*
- * Holds a CurveKind chosen from a fixed list of allowed values, with a default that must be in
+ * Holds a Category chosen from a fixed list of allowed values, with a default that must be in
  * that list. TryValidate is the one check used by both setters. Value rejects bad input with an
  * exception, while SetValue replaces bad input with the default before assigning.
  */
@@ -8,18 +8,20 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Core;
+using SignalFilters;
 
 #endregion
 
 #region ChoiceParameter
 
-public class ChoiceParameter : IMutableValue<CurveKind>
+public class ChoiceSetting
 {
-    CurveKind currentValue;
-    readonly IReadOnlyList<CurveKind> validValues;
-    readonly CurveKind defaultValue;
+    Category currentValue;
+    readonly IReadOnlyList<Category> validValues;
+    readonly Category defaultValue;
 
-    public ChoiceParameter(IReadOnlyList<CurveKind> _validValues, CurveKind _defaultValue)
+    public ChoiceSetting(IReadOnlyList<Category> _validValues, Category _defaultValue)
     {
         // This check makes the current value one of the valid values from the start.
         if (!_validValues.Contains(_defaultValue))
@@ -30,20 +32,20 @@ public class ChoiceParameter : IMutableValue<CurveKind>
         currentValue = _defaultValue;
     }
 
-    public IReadOnlyList<CurveKind> ValidValues
+    public IReadOnlyList<Category> ValidValues
     {
         get { return validValues; }
     }
 
-    public ValidationResult<CurveKind> TryValidate(CurveKind _value)
+    public ValidationResult<Category> TryValidate(Category _value)
     {
         if (!ValidValues.Contains(_value))
-            return new ValidationResult<CurveKind>(false, DefaultValue);
+            return new ValidationResult<Category>(false, DefaultValue);
 
-        return new ValidationResult<CurveKind>(true, _value);
+        return new ValidationResult<Category>(true, _value);
     }
 
-    public void SetValue(CurveKind _value)
+    public void SetValue(Category _value)
     {
         // An invalid input yields the default, which the constructor proved valid, so the setter
         // never throws on this path.
@@ -51,7 +53,7 @@ public class ChoiceParameter : IMutableValue<CurveKind>
         Value = result.Value;
     }
 
-    public CurveKind Value
+    public Category Value
     {
         get { return currentValue; }
         set
@@ -62,11 +64,11 @@ public class ChoiceParameter : IMutableValue<CurveKind>
                 throw new ArgumentException("Value is not valid! Use IsValid or ValidFilterShapes to find valid values.");
 
             currentValue = value;
-            TypeHelper.Notify(ValueChanged);
+            ValueChanged.SafeInvoke();
         }
     }
 
-    public CurveKind DefaultValue
+    public Category DefaultValue
     {
         get { return defaultValue; }
     }

@@ -7,23 +7,26 @@
 #region Using Directives
 
 using System;
+using Core;
+using SignalCore;
+using SignalFilters;
 
 #endregion
 
 #region ShapedFilter
 
-internal class ShapedFilter : ITrackGroup, IStatusTrack, IEventNotifier, IEventHost
+internal class ShapedFilter : ISecondarySource
 {
-    readonly Identity state = new Identity();
+    readonly ObjectIdentity state = new ObjectIdentity();
 
-    readonly ChoiceParameter priority;
-    readonly EventHandle minimum;
-    readonly EventHandle amount;
-    readonly EventHandle maximum;
-    readonly TagValue index;
+    readonly ChoiceSetting priority;
+    readonly Signal minimum;
+    readonly Signal amount;
+    readonly Signal maximum;
+    readonly Gate index;
 
-    public ShapedFilter(ChoiceParameter _priority, EventHandle _minimum, EventHandle _amount,
-        EventHandle _maximum, TagValue _index)
+    public ShapedFilter(ChoiceSetting _priority, Signal _minimum, Signal _amount,
+        Signal _maximum, Gate _index)
     {
         priority = _priority;
         minimum = _minimum;
@@ -34,14 +37,14 @@ internal class ShapedFilter : ITrackGroup, IStatusTrack, IEventNotifier, IEventH
         // The subscriptions go through the properties, which read the fields assigned just above,
         // so the assignments must come first. A null argument fails here with a
         // NullReferenceException.
-        Priority.ValueChanged += ParameterChanged;
-        Minimum.ValueChanged += ParameterChanged;
-        Amount.ValueChanged += ParameterChanged;
-        Maximum.ValueChanged += ParameterChanged;
-        Index.ValueChanged += ParameterChanged;
+        Category.ValueChanged += ParameterChanged;
+        Low.ValueChanged += ParameterChanged;
+        Level.ValueChanged += ParameterChanged;
+        High.ValueChanged += ParameterChanged;
+        Rank.ValueChanged += ParameterChanged;
     }
 
-    public Identity State
+    public ObjectIdentity State
     {
         get { return state; }
     }
@@ -50,62 +53,62 @@ internal class ShapedFilter : ITrackGroup, IStatusTrack, IEventNotifier, IEventH
     /// Each explicit member reads the parameter's Value on every access, so callers see the current
     /// setting, not one taken at construction.
     /// </summary>
-    CurveKind IStatusTrack.Priority
+    Category ILevelReading.Category
     {
-        get { return Priority.Value; }
+        get { return Category.Value; }
     }
 
-    public ChoiceParameter Priority
+    public ChoiceSetting Category
     {
         get { return priority; }
     }
 
-    double IStatusTrack.Minimum
+    double ILevelReading.Low
     {
-        get { return Minimum.Value; }
+        get { return Low.Value; }
     }
 
-    public EventHandle Minimum
+    public Signal Low
     {
         get { return minimum; }
     }
 
-    double IStatusTrack.Amount
+    double ILevelReading.Level
     {
-        get { return Amount.Value; }
+        get { return Level.Value; }
     }
 
-    public EventHandle Amount
+    public Signal Level
     {
         get { return amount; }
     }
 
-    double IStatusTrack.Maximum
+    double ILevelReading.High
     {
-        get { return Maximum.Value; }
+        get { return High.Value; }
     }
 
-    public EventHandle Maximum
+    public Signal High
     {
         get { return maximum; }
     }
 
-    int IStatusTrack.Index
+    int ILevelReading.Rank
     {
-        get { return Index.Value; }
+        get { return Rank.Value; }
     }
 
-    public TagValue Index
+    public Gate Rank
     {
         get { return index; }
     }
 
     void ParameterChanged()
     {
-        TypeHelper.Notify(Triggered);
+        Updated.SafeInvoke();
     }
 
-    public event Action Triggered;
+    public event Action Updated;
 }
 
 #endregion

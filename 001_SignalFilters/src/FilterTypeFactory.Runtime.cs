@@ -10,17 +10,19 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
+using SignalCore;
+using SignalFilters;
 
 #endregion
 
 #region PrimarySourceProvider
 
 [Export]
-public class PrimarySourceProvider : IEventBinder<IEventTrack>
+public class PrimarySourceProvider : IRepository<IMeasurable>
 {
-    public EventList<IEventTrack> Bind(IDeviceGroup _group)
+    public Collection<IMeasurable> Query(ISourceStore _group)
     {
-        return _group.Tracks;
+        return _group.Secondary;
     }
 }
 
@@ -29,11 +31,11 @@ public class PrimarySourceProvider : IEventBinder<IEventTrack>
 #region SecondarySourceProvider
 
 [Export]
-public class SecondarySourceProvider : IEventBinder<INamedTrack>
+public class SecondarySourceProvider : IRepository<IPrimarySource>
 {
-    public EventList<INamedTrack> Bind(IDeviceGroup _group)
+    public Collection<IPrimarySource> Query(ISourceStore _group)
     {
-        return _group.Scalars;
+        return _group.Primary;
     }
 }
 
@@ -42,11 +44,11 @@ public class SecondarySourceProvider : IEventBinder<INamedTrack>
 #region TertiarySourceProvider
 
 [Export]
-public class TertiarySourceProvider : IEventBinder<ITrackGroup>
+public class TertiarySourceProvider : IRepository<ISecondarySource>
 {
-    public EventList<ITrackGroup> Bind(IDeviceGroup _group)
+    public Collection<ISecondarySource> Query(ISourceStore _group)
     {
-        return _group.Groups;
+        return _group.Tertiary;
     }
 }
 
@@ -55,9 +57,9 @@ public class TertiarySourceProvider : IEventBinder<ITrackGroup>
 #region FilterFactory
 
 [Export]
-public class FilterFactory : ITrackFactory
+public class FilterFactory : ISectionMaker
 {
-    public IEventTrack Create(EventHandle _handle)
+    public IMeasurable Create(Signal _handle)
     {
         return new EventTrack(_handle);
     }
@@ -68,19 +70,20 @@ public class FilterFactory : ITrackFactory
 #region SettingsFactory
 
 [Export]
-public class SettingsFactory : IGroupFactory
+public class SettingsFactory : IQueryBuilder
 {
-    readonly IEventSource<IEventNotifier> notifiers;
+    readonly Core.IObservableCollection<IObservable> notifiers;
 
     /// <summary>
     /// Every group opened by this factory receives the same notifier source passed in here.
     /// </summary>
-    public SettingsFactory(IEventSource<IEventNotifier> _notifiers)
+    [ImportingConstructor]
+    public SettingsFactory(Core.IObservableCollection<IObservable> _notifiers)
     {
         notifiers = _notifiers;
     }
 
-    public IDeviceGroup Open()
+    public ISourceStore Build()
     {
         return new DeviceGroup(notifiers);
     }
@@ -91,9 +94,9 @@ public class SettingsFactory : IGroupFactory
 #region TransferFactory
 
 [Export]
-public class TransferFactory : IScalarFactory
+public class TransferFactory : IPrimaryMaker
 {
-    public INamedTrack Create(EventHandle _handle)
+    public IPrimarySource Make(Signal _handle)
     {
         return new NamedTrack(_handle);
     }
@@ -104,10 +107,10 @@ public class TransferFactory : IScalarFactory
 #region ShapedFilterFactory
 
 [Export]
-public class ShapedFilterFactory : ITrackGroupFactory
+public class ShapedFilterFactory : ISecondaryGenerator
 {
-    public ITrackGroup Create(ChoiceParameter _priority, EventHandle _minimum, EventHandle _amount,
-        EventHandle _maximum, TagValue _index)
+    public ISecondarySource Generate(ChoiceSetting _priority, Signal _minimum, Signal _amount,
+        Signal _maximum, Gate _index)
     {
         if (PriorityIsInvalid(_priority))
             throw new ArgumentException("Not all demanded filter shapes are supported by this filter type!");
@@ -118,14 +121,14 @@ public class ShapedFilterFactory : ITrackGroupFactory
     /// <summary>
     /// This is the only shape the factory accepts, and PriorityIsInvalid checks against this list.
     /// </summary>
-    public IReadOnlyList<CurveKind> Priorities { get; } =
-        new[] {CurveKind.Critical};
+    public IReadOnlyList<Category> Categories { get; } =
+        new[] {Category.Peak};
 
-    bool PriorityIsInvalid(ChoiceParameter _priority)
+    bool PriorityIsInvalid(ChoiceSetting _priority)
     {
         // Except is a set difference, so a parameter allowing only Critical passes. A parameter
         // allowing Critical plus any other CurveKind is rejected.
-        return _priority.ValidValues.Except(Priorities).Any();
+        return _priority.ValidValues.Except(Categories).Any();
     }
 }
 
@@ -133,9 +136,9 @@ public class ShapedFilterFactory : ITrackGroupFactory
 
 #region ResponseFactory
 
-public class ResponseFactory : IFilterFactory
+public class ResponseFactory : IAssembler
 {
-    public IFilterModel Create(ICollection<IComplexResponse> _responses)
+    public IFilterModel Assemble(ICollection<IComplexResponse> _responses)
     {
         return new FilterBank(_responses);
     }

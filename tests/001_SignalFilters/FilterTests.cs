@@ -48,7 +48,7 @@ namespace Tests.SignalFilters
         [Fact]
         public void FactoryCalculatorsEvaluateThePrototypes()
         {
-            var factory = new FilterFactory();
+            var factory = new global::SignalFilters.FilterFactory();
             var f = new[] { 1.0, 1000.0, 1e6 };
             // Magnitude = high pass, Phase = low pass
             Assert.Equal(Math.Sqrt(0.5), factory.CreateMagnitudeModel(ResponseKind.Magnitude, Sequence.Zeroth, 2, 1000).Evaluate(f)[1].Magnitude, 6);
@@ -70,14 +70,14 @@ namespace Tests.SignalFilters
         [Fact]
         public void OrderTablesListWhatEachKindAllows()
         {
-            Assert.Equal(new[] { 2, 4, 6, 8 }, FilterFactory.LookupEntries(Grade.MinusOne, ResponseKind.GroupDelay));
-            Assert.Equal(new[] { 1, 2 }, FilterFactory.LookupEntries(Grade.MinusTwo, ResponseKind.Attenuation));
-            Assert.Equal(new[] { ResponseKind.Attenuation }, FilterFactory.LookupShapes(Grade.Zero));
-            Assert.Equal(3, FilterFactory.LookupKinds(ResponseKind.Phase).Length);
+            Assert.Equal(new[] { 2, 4, 6, 8 }, global::SignalFilters.FilterFactory.LookupEntries(Grade.MinusOne, ResponseKind.GroupDelay));
+            Assert.Equal(new[] { 1, 2 }, global::SignalFilters.FilterFactory.LookupEntries(Grade.MinusTwo, ResponseKind.Attenuation));
+            Assert.Equal(new[] { ResponseKind.Attenuation }, global::SignalFilters.FilterFactory.LookupShapes(Grade.Zero));
+            Assert.Equal(3, global::SignalFilters.FilterFactory.LookupKinds(ResponseKind.Phase).Length);
             // a kind the scale does not offer is refused
-            Assert.Throws<InvalidOperationException>(() => FilterFactory.LookupEntries(Grade.PlusTwo, ResponseKind.Magnitude));
+            Assert.Throws<InvalidOperationException>(() => global::SignalFilters.FilterFactory.LookupEntries(Grade.PlusTwo, ResponseKind.Magnitude));
             // and the phase kind has no table row beyond order 8
-            Assert.ThrowsAny<Exception>(() => new FilterFactory().CreatePhaseModel(ResponseKind.Phase, Sequence.Zeroth, 9, 1000).Evaluate(new[] { 1.0 }));
+            Assert.ThrowsAny<Exception>(() => new global::SignalFilters.FilterFactory().CreatePhaseModel(ResponseKind.Phase, Sequence.Zeroth, 9, 1000).Evaluate(new[] { 1.0 }));
         }
 
         [Fact]

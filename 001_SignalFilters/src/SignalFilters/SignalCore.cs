@@ -8,8 +8,34 @@ namespace SignalCore
     {
     }
 
-    /// <summary>Marker of the parameter and track model.</summary>
+    /// <summary>An item of the parameter and track model, known by its id.</summary>
     public interface IBase
+    {
+        ObjectIdentity State { get; }
+    }
+
+    /// <summary>A read-only view of a collection of the track model.</summary>
+    public interface PrimaryCollection<out T> : System.Collections.Generic.IReadOnlyCollection<T>
+    {
+    }
+
+    /// <summary>A collection of the track model: a <see cref="Core.ObservableSet{T}"/>.</summary>
+    public class Collection<T> : Core.ObservableSet<T>, PrimaryCollection<T>
+    {
+    }
+
+    /// <summary>The selected ids of a group.</summary>
+    public class Cache<T> : Core.ObservableSet<T>
+    {
+    }
+
+    /// <summary>A read-only view of the ids of the items that changed, in order.</summary>
+    public interface SecondaryBuffer<out T> : System.Collections.Generic.IReadOnlyCollection<T>
+    {
+    }
+
+    /// <summary>The ids of the items that changed, in order.</summary>
+    public class Buffer<T> : System.Collections.Generic.List<T>, SecondaryBuffer<T>
     {
     }
 

@@ -46,7 +46,11 @@ namespace App
             var catalog = new AggregateCatalog(PartAssemblies.Select(name => PartCatalog(Assembly.Load(name))));
             var container = new CompositionContainer(catalog, CompositionOptions.DisableSilentRejection);
             var hostServices = new CompositionBatch();
-            hostServices.AddExportedValue<IUnitSystemManager>(new UnitSystemManager());
+            var unitSystemManager = new UnitSystemManager();
+            hostServices.AddExportedValue<IUnitSystemManager>(unitSystemManager);
+            NumberConverter.UnitSystemManager = unitSystemManager;
+            hostServices.AddExportedValue<s4fgwi.IViewScaling>(new DisplayLogger());
+            hostServices.AddExportedValue<BRASATRA.GUI.IUserSettingsService>(new BRASATRA.GUI.UserSettingsService());
             hostServices.AddExportedValue<IGuiFactoryInterface>(new GuiFactory());
             container.Compose(hostServices);
             return container;

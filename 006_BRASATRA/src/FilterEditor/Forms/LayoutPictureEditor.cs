@@ -15,6 +15,13 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Collections.Generic;
 using BRASATRA.Focus.GUI.WinForms;
+using BRASATRA.Focus.GUI.Interfaces;
+using BRASATRA.GUI.WinForms.ExtendedControls;
+using BRASATRA.GUI.WinForms.Extensions;
+using BRASATRA.Units;
+using CoordinatePoint = Core.Vector2;
+using PanelScale = BRASATRA.Focus.GUI.WinForms.DisplayLogger;
+using DefaultPanelScale = BRASATRA.Focus.GUI.WinForms.DisplayLogger;
 
 namespace FilterEditor.Forms {
 	internal class LayoutPictureEditor : Form, ILayoutPictureEditor {
@@ -115,7 +122,7 @@ namespace FilterEditor.Forms {
 
 		void SetSplitterDistance() {
 			// Scales the captured distance by the ratio mxli / mxlj of panelScale.
-			splitContainer1.SplitterDistance = (int)(initialSplitterDistance * panelScale.mxli / panelScale.mxlj);
+			splitContainer1.SplitterDistance = (int)(initialSplitterDistance * panelScale.ReturnedScale / panelScale.Override);
 		}
 
 		void panelImage_Paint(object sender, PaintEventArgs e) {
@@ -172,29 +179,29 @@ namespace FilterEditor.Forms {
 					pen.Width = 3 * pixelSize;
 					// A 3-pixel black line under a 1-pixel white line keeps the A–B line visible
 					// on dark and light images.
-					e.Graphics.DrawLine(pen, new PointF((float)pointA.jycy, (float)pointA.jycz), new PointF((float)pointB.jycy, (float)pointB.jycz));
+					e.Graphics.DrawLine(pen, new PointF((float)pointA.X, (float)pointA.Y), new PointF((float)pointB.X, (float)pointB.Y));
 					pen.Width = pixelSize;
 					pen.Color = Color.White;
-					e.Graphics.DrawLine(pen, new PointF((float)pointA.jycy, (float)pointA.jycz), new PointF((float)pointB.jycy, (float)pointB.jycz));
+					e.Graphics.DrawLine(pen, new PointF((float)pointA.X, (float)pointA.Y), new PointF((float)pointB.X, (float)pointB.Y));
 					pen.Color = Color.Black;
-					e.Graphics.FillRectangle(brush, (float)pointA.jycy - markerHalf, (float)pointA.jycz - markerHalf, 2 * markerHalf, 2 * markerHalf);
-					e.Graphics.DrawRectangle(pen, (float)pointA.jycy - markerHalf, (float)pointA.jycz - markerHalf, 2 * markerHalf, 2 * markerHalf);
+					e.Graphics.FillRectangle(brush, (float)pointA.X - markerHalf, (float)pointA.Y - markerHalf, 2 * markerHalf, 2 * markerHalf);
+					e.Graphics.DrawRectangle(pen, (float)pointA.X - markerHalf, (float)pointA.Y - markerHalf, 2 * markerHalf, 2 * markerHalf);
 					// The container undoes the shrink and the flip around the point so the label
 					// is drawn upright at normal size; EndContainer restores the marker transform
 					// for B.
 					var containerA = e.Graphics.BeginContainer();
-					e.Graphics.TranslateTransform((float)pointA.jycy, (float)pointA.jycz);
+					e.Graphics.TranslateTransform((float)pointA.X, (float)pointA.Y);
 					e.Graphics.ScaleTransform(pixelSize, pixelSize);
 					e.Graphics.MultiplyTransform(new Matrix(1, 0, 0, -1, 0, 0));
-					e.Graphics.DrawString("A", Font, Brushes.White, 0, 0, S3.GUI.Static.grhp);
+					e.Graphics.DrawString("A", Font, Brushes.White, 0, 0, BRASATRA.GUI.Static.grhp);
 					e.Graphics.EndContainer(containerA);
-					e.Graphics.FillRectangle(brush, (float)pointB.jycy - markerHalf, (float)pointB.jycz - markerHalf, 2 * markerHalf, 2 * markerHalf);
-					e.Graphics.DrawRectangle(pen, (float)pointB.jycy - markerHalf, (float)pointB.jycz - markerHalf, 2 * markerHalf, 2 * markerHalf);
+					e.Graphics.FillRectangle(brush, (float)pointB.X - markerHalf, (float)pointB.Y - markerHalf, 2 * markerHalf, 2 * markerHalf);
+					e.Graphics.DrawRectangle(pen, (float)pointB.X - markerHalf, (float)pointB.Y - markerHalf, 2 * markerHalf, 2 * markerHalf);
 					var containerB = e.Graphics.BeginContainer();
-					e.Graphics.TranslateTransform((float)pointB.jycy, (float)pointB.jycz);
+					e.Graphics.TranslateTransform((float)pointB.X, (float)pointB.Y);
 					e.Graphics.ScaleTransform(pixelSize, pixelSize);
 					e.Graphics.MultiplyTransform(new Matrix(1, 0, 0, -1, 0, 0));
-					e.Graphics.DrawString("B", Font, Brushes.White, 0, 0, S3.GUI.Static.grhp);
+					e.Graphics.DrawString("B", Font, Brushes.White, 0, 0, BRASATRA.GUI.Static.grhp);
 					e.Graphics.EndContainer(containerB);
 				}
 			}
@@ -217,7 +224,7 @@ namespace FilterEditor.Forms {
 			matrix.Translate(offsetX, offsetY + image.Height / scale);
 			matrix.Multiply(new Matrix(1, 0, 0, -1, 0, 0));
 			matrix.Scale(1 / scale, 1 / scale);
-			var points = new PointF[] { new PointF((float)point.jycy, (float)point.jycz) };
+			var points = new PointF[] { new PointF((float)point.X, (float)point.Y) };
 			matrix.TransformPoints(points);
 			return points[0];
 		}
@@ -281,12 +288,12 @@ namespace FilterEditor.Forms {
 			dragOffset = ScreenToImage(e.Location);
 			switch (dragIndex) {
 				case 0:
-				dragOffset.X -= (float)pointA.jycy;
-				dragOffset.Y -= (float)pointA.jycz;
+				dragOffset.X -= (float)pointA.X;
+				dragOffset.Y -= (float)pointA.Y;
 				break;
 				case 1:
-				dragOffset.X -= (float)pointB.jycy;
-				dragOffset.Y -= (float)pointB.jycz;
+				dragOffset.X -= (float)pointB.X;
+				dragOffset.Y -= (float)pointB.Y;
 				break;
 			}
 		}
@@ -309,8 +316,8 @@ namespace FilterEditor.Forms {
 			// Source and destination are the same size, so the zoom shows pixels unscaled.
 			e.Graphics.DrawImage(image, panelZoom.ClientRectangle, source, GraphicsUnit.Pixel);
 			Point[] points = new[]{
-				new Point((int)pointA.jycy, (int)pointA.jycz),
-				new Point((int)pointB.jycy, (int)pointB.jycz)
+				new Point((int)pointA.X, (int)pointA.Y),
+				new Point((int)pointB.X, (int)pointB.Y)
 			};
 			// Flips the rectangle back to Y-up to compare it with the markers: top 650 becomes
 			// 250, covering 250 to 350 around centerY 300.
@@ -345,18 +352,18 @@ namespace FilterEditor.Forms {
 			double length = NumberConverter.kqiv((float)numericUpDownLineLength.Value);
 			// Solves for lineLength so that UpdateFields, which multiplies gwue of B − A by
 			// lineLength / image.Height, gives back the entered length.
-			lineLength = image.Height * length / (pointA - pointB).gwue();
+			lineLength = image.Height * length / (pointA - pointB).Magnitude();
 			panelImage.Invalidate();
 		}
 
 		private void numericUpDownXOffset_ValueChanged(object sender, EventArgs e) {
 			if (updating) { return; }
-			origin = origin.gwue(NumberConverter.kqiv((float)numericUpDownXOffset.Value));
+			origin = origin.WithX(NumberConverter.kqiv((float)numericUpDownXOffset.Value));
 		}
 
 		private void numericUpDownYOffset_ValueChanged(object sender, EventArgs e) {
 			if (updating) { return; }
-			origin = origin.gwuf(NumberConverter.kqiv((float)numericUpDownYOffset.Value));
+			origin = origin.WithY(NumberConverter.kqiv((float)numericUpDownYOffset.Value));
 		}
 
 		private void panelImage_MouseEnter(object sender, EventArgs e) {
@@ -392,12 +399,12 @@ namespace FilterEditor.Forms {
 				// NumericUpDown.Value throws if the value lies outside the control's range: ±10000
 				// for the offsets, 0 to 1000 for the line length and, by default, 0 to 100 for
 				// opacity.
-				numericUpDownXOffset.Value = (decimal)NumberConverter.kqix(origin.jycy);
-				numericUpDownYOffset.Value = (decimal)NumberConverter.kqix(origin.jycz);
+				numericUpDownXOffset.Value = (decimal)NumberConverter.kqix(origin.X);
+				numericUpDownYOffset.Value = (decimal)NumberConverter.kqix(origin.Y);
 				// The opacity handler does not check updating, so when this write changes the
 				// value it also sets opacity to the truncated whole percent.
 				numericUpDownOpacity.Value = (decimal)(int)(opacity * 100);
-				numericUpDownLineLength.Value = (decimal)NumberConverter.kqix((pointB - pointA).gwue() * LengthPerPixel());
+				numericUpDownLineLength.Value = (decimal)NumberConverter.kqix((pointB - pointA).Magnitude() * LengthPerPixel());
 			}
 			// Fields are enabled only with an image, since the line-length handler uses
 			// image.Height.

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using BRASATRA.Focus.GUI.WinForms;
+using BRASATRA.GUI.WinForms.Extensions;
 
 namespace FilterEditor.Forms
 {

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Windows.Forms;
+using BRASATRA.Drawing.Themes.Interfaces;
 
 namespace FilterEditor.Forms
 {

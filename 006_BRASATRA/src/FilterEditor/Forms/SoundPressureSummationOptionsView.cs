@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Core;
 
 namespace FilterEditor.Forms
 {
@@ -71,14 +72,14 @@ namespace FilterEditor.Forms
         {
             // Maps the shown label back to its frequency. If two frequencies round to the same
             // label, the first matching entry wins.
-            frequencyChanged.Raise(frequencyLabels.First(entry => entry.Value == comboBoxFrequencyLimit.SelectedItem.ToString()).Key);
+            frequencyChanged.SafeInvoke(frequencyLabels.First(entry => entry.Value == comboBoxFrequencyLimit.SelectedItem.ToString()).Key);
         }
 
         void radioButtonPowerSum_CheckedChanged(object sender, EventArgs e)
         {
             // Only this button is wired, because checking either radio button unchecks the other.
             // The value sent is true when complex summation is chosen.
-            powerSumChanged.Raise(!radioButtonPowerSum.Checked);
+            powerSumChanged.SafeInvoke(!radioButtonPowerSum.Checked);
         }
     }
 }

@@ -7,6 +7,8 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using s4fgi = BRASATRA.Focus.GUI.Interfaces;
+using s3g = BRASATRA.GUI;
 
 
 namespace FilterEditor.Forms
@@ -32,7 +34,7 @@ namespace FilterEditor.Forms
 
     private void frameLoaded (object sender, EventArgs e)
     {
-      if (_frame.sgqe)
+      if (_frame.ShowRulers)
         innerFrameLoaded();
       else
         outerFrameLoaded();
@@ -49,7 +51,7 @@ namespace FilterEditor.Forms
 
     public void ShowRulers ()
     {
-      _frame.sgqe = true;
+      _frame.ShowRulers = true;
       innerFrameLoaded();
     }
 
@@ -61,15 +63,15 @@ namespace FilterEditor.Forms
     /// </summary>
     private void innerFrameLoaded()
     {
-      _mainAreaPanel.Location = new Point(_frame.sgqc+1, _frame.sgqc+1);
-      _mainAreaPanel.Width = Width-_frame.sgqc-2;
-      _mainAreaPanel.Height = Height-_frame.sgqc-2;
+      _mainAreaPanel.Location = new Point(_frame.RulerWidth+1, _frame.RulerWidth+1);
+      _mainAreaPanel.Width = Width-_frame.RulerWidth-2;
+      _mainAreaPanel.Height = Height-_frame.RulerWidth-2;
     }
 
 
     public void HideRulers ()
     {
-      _frame.sgqe = false;
+      _frame.ShowRulers = false;
       outerFrameLoaded();
     }
 
@@ -97,7 +99,7 @@ namespace FilterEditor.Forms
       double oldCenterX = (_mainAreaPanel.Location.X / scale) / 2;
       double oldCenterY = (_mainAreaPanel.Location.Y / scale) / 2;
 
-      _frame.sgqc = new PointF ((float)(-centerX+oldCenterX), (float)(-centerY-oldCenterY));
+      _frame.Origin = new PointF ((float)(-centerX+oldCenterX), (float)(-centerY-oldCenterY));
       _frame.sgqg = (float)scale;
     }
 
@@ -128,7 +130,7 @@ namespace FilterEditor.Forms
 
     public void SetZoomFactor (double offset)
     {
-      _frame.sgqd = (float)offset;
+      _frame.Zoom = (float)offset;
     }
 
 
@@ -164,23 +166,23 @@ namespace FilterEditor.Forms
       // _frame
       // 
       this._frame.sgqj = false;
-      this._frame.sgqc = System.Drawing.Color.Black;
-      this._frame.sgqd = ((System.Drawing.PointF)(resources.GetObject("_frame.Center")));
-      this._frame.sgqd = System.Drawing.Color.FromArgb(((int)(((byte)(68)))), ((int)(((byte)(68)))), ((int)(((byte)(187)))));
-      this._frame.sgqc = System.Windows.Forms.Cursors.Default;
+      this._frame.RulerColor = System.Drawing.Color.Black;
+      this._frame.Center = ((System.Drawing.PointF)(resources.GetObject("_frame.Center")));
+      this._frame.MarkerColor = System.Drawing.Color.FromArgb(((int)(((byte)(68)))), ((int)(((byte)(68)))), ((int)(((byte)(187)))));
+      this._frame.Cursor = System.Windows.Forms.Cursors.Default;
       this._frame.Dock = System.Windows.Forms.DockStyle.Fill;
       this._frame.Location = new System.Drawing.Point(0, 0);
       this._frame.Name = "_frame";
-      this._frame.sgqc = ((System.Drawing.PointF)(resources.GetObject("_frame.Origin")));
-      this._frame.sgqc = 10F;
+      this._frame.Origin = ((System.Drawing.PointF)(resources.GetObject("_frame.Origin")));
+      this._frame.TickSpacing = 10F;
       this._frame.Size = new System.Drawing.Size(515, 515);
-      this._frame.sgqc = new System.Drawing.Size(100, 100);
+      this._frame.PageSize = new System.Drawing.Size(100, 100);
       this._frame.TabIndex = 0;
-      this._frame.sgqe = ((System.Drawing.PointF)(resources.GetObject("_frame.UpperLeft")));
+      this._frame.UpperLeft = ((System.Drawing.PointF)(resources.GetObject("_frame.UpperLeft")));
       this._frame.sgqf = false;
-      this._frame.sgqc = false;
-      this._frame.sgqe = true;
-      this._frame.sgqd = false;
+      this._frame.ShowGrid = false;
+      this._frame.ShowRulers = true;
+      this._frame.ShowCenter = false;
       // 
       // _mainAreaPanel
       // 

@@ -9,6 +9,7 @@ using System;
 using System.Windows.Forms;
 
 using BRASATRA.Focus.GUI.WinForms;
+using s4fgi = BRASATRA.Focus.GUI.Interfaces;
 
 
 namespace FilterEditor.Forms
@@ -57,22 +58,22 @@ namespace FilterEditor.Forms
       _confdef = confdef;
       _callback = callback;
 
-      _labelNameValue.Text = _confdef.lpps;
+      _labelNameValue.Text = _confdef.Name;
       _labelVersionValue.Text = _confdef.lppu;
       _labelFilenameValue.Text = _confdef.lppt;
-      _banner.Image = _confdef.lppr;
+      _banner.Image = _confdef.Banner;
 
-      _buttonImport.Enabled = _confdef.lppr && _confdef.lpps;
+      _buttonImport.Enabled = _confdef.IsValid && _confdef.IsSupported;
 
       // Cleared first so that a definition passing both checks shows no text, whatever the
       // resources set.
       _labelInvalid.Text = String.Empty;
 
       // lppr is tested before lpps, so a definition failing both shows only vvnz.
-      if (!_confdef.lppr)
+      if (!_confdef.IsValid)
         _labelInvalid.Text = GuiStrings.vvnz;
       else
-        if (!_confdef.lpps)
+        if (!_confdef.IsSupported)
           _labelInvalid.Text = GuiStrings.vvnr;
     }
 

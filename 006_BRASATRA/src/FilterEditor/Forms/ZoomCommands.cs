@@ -8,6 +8,10 @@ using System;
 using System.Collections.Generic;
 
 using BRASATRA.Focus.GUI.WinForms;
+using s4fgi = BRASATRA.Focus.GUI.Interfaces;
+using s4gwe = BRASATRA.GUI.WinForms.Extensions;
+using s4dti = BRASATRA.Drawing.Themes.Interfaces;
+using ActionInvoker = Core.DelegateExtensions;
 
 
 namespace FilterEditor.Forms
@@ -80,10 +84,10 @@ namespace FilterEditor.Forms
     /// </summary>
     private void initButton (s4gwe.ToolbarButton item, string imageTag, string text)
     {
-      item.uyhh = _drawer;
+      item.ViewController = _drawer;
       item.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-      item.uyhh = imageTag;
-      item.uyhh = false;
+      item.ImageName = imageTag;
+      item.IsThemed = false;
       item.Padding = new System.Windows.Forms.Padding (1);
       item.Size = new System.Drawing.Size (23, 22);
       item.Text = text;
@@ -95,19 +99,19 @@ namespace FilterEditor.Forms
     /// </summary>
     private void _zoomIn_button_Click (object sender, EventArgs e)
     {
-      s4ut.ActionInvoker.oglk (ZoomIn);
+      ActionInvoker.SafeInvoke (ZoomIn);
     }
 
 
     private void _zoomOut_button_Click (object sender, EventArgs e)
     {
-      s4ut.ActionInvoker.oglk (ZoomOut);
+      ActionInvoker.SafeInvoke (ZoomOut);
     }
 
 
     private void _setNormalView_button_Click (object sender, EventArgs e)
     {
-      s4ut.ActionInvoker.oglk (ZoomReset);
+      ActionInvoker.SafeInvoke (ZoomReset);
     }
 
 

@@ -1,4 +1,4 @@
-using BRASATRA.Core;
+using Core;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.GUI.Interfaces;
 using BRASATRA.GUI.WinForms;
@@ -10,6 +10,8 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Windows.Forms;
 using BRASATRA.Utils;
+using SafeUiInvoker = Core.DelegateExtensions;
+using TextBoxHelper = BRASATRA.Focus.GUI.WinForms.ControlUtils;
 
 namespace BRASATRA.Focus.GUI.WinForms
 {
@@ -268,7 +270,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             // Raising the event through SafeUiInvoker means nothing happens when no handler is
             // attached.
-            SafeUiInvoker.Invoke(RemoveAreaButtonClicked);
+            SafeUiInvoker.SafeInvoke(RemoveAreaButtonClicked);
         }
 
         private void SetUnitsToTextBoxes()
@@ -284,8 +286,8 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             // The label is reported both on the Enter key and on leaving the box, so pressing
             // Enter and then tabbing away can report the same text twice.
-            TextBoxHelper.SubscribeToEnterKey(m_TextBoxLabel, OnLabelEntered);
-            TextBoxHelper.SubscribeToLeave(m_TextBoxLabel, OnLabelLeft);
+            TextBoxHelper.HitEnter(m_TextBoxLabel, OnLabelEntered);
+            TextBoxHelper.Leave(m_TextBoxLabel, OnLabelLeft);
 
             m_TextBoxFrontD.ValueChanged += m_TextBoxFrontD_ValueChanged;
 
@@ -357,44 +359,44 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         private void OnLabelEntered(String text)
         {
-           SafeUiInvoker.Invoke(LabelChanged, text);
+           SafeUiInvoker.SafeInvoke(LabelChanged, text);
         }
 
         private void OnLabelLeft(String text)
         {
-            SafeUiInvoker.Invoke(LabelChanged, text);
+            SafeUiInvoker.SafeInvoke(LabelChanged, text);
         }
 
         private void m_TextBoxFrontZRelative_ValueChanged()
         { 
-            SafeUiInvoker.Invoke(FrontZChanged, m_TextBoxFrontZRelative.Value);
+            SafeUiInvoker.SafeInvoke(FrontZChanged, m_TextBoxFrontZRelative.Value);
         }
 
         private void m_TextBoxFrontAngle_ValueChanged(object sender, EventArgs e)
         {
             // Converts degrees to radians for the presenter. For example, 90 becomes about 1.5708.
             var angleInRad = m_TextBoxFrontAngle.Value * Math.PI / 180.0; // convert to rad
-            SafeUiInvoker.Invoke(FrontAngleChanged, angleInRad);
+            SafeUiInvoker.SafeInvoke(FrontAngleChanged, angleInRad);
         }
 
         private void m_TextBoxFrontD_ValueChanged()
         {
-            SafeUiInvoker.Invoke(FrontDChanged, m_TextBoxFrontD.Value);
+            SafeUiInvoker.SafeInvoke(FrontDChanged, m_TextBoxFrontD.Value);
         }
 
         private void m_TextBoxFrontLength_ValueChanged()
         {
-            SafeUiInvoker.Invoke(FrontLengthChanged, m_TextBoxFrontLength.Value);
+            SafeUiInvoker.SafeInvoke(FrontLengthChanged, m_TextBoxFrontLength.Value);
         }
 
         private void m_TextBoxBackZRelative_ValueChanged()
         {
-            SafeUiInvoker.Invoke(BackZChanged, m_TextBoxBackZRelative.Value);
+            SafeUiInvoker.SafeInvoke(BackZChanged, m_TextBoxBackZRelative.Value);
         }
 
         private void m_TextBoxBackLength_ValueChanged()
         {
-            SafeUiInvoker.Invoke(BackLengthChanged, m_TextBoxBackLength.Value);
+            SafeUiInvoker.SafeInvoke(BackLengthChanged, m_TextBoxBackLength.Value);
         }
 
         private void m_TextBoxBackAngle_ValueChanged(object sender, EventArgs e)
@@ -402,19 +404,19 @@ namespace BRASATRA.Focus.GUI.WinForms
             // Converts degrees to radians for the presenter. For example, -90 becomes about
             // -1.5708.
             var angleInRad = m_TextBoxBackAngle.Value * Math.PI / 180.0; // convert to rad
-            SafeUiInvoker.Invoke(BackAngleChanged, angleInRad);
+            SafeUiInvoker.SafeInvoke(BackAngleChanged, angleInRad);
         }
 
         private void m_TextBoxBackD_ValueChanged()
         {
-            SafeUiInvoker.Invoke(BackDChanged, m_TextBoxBackD.Value);
+            SafeUiInvoker.SafeInvoke(BackDChanged, m_TextBoxBackD.Value);
         }
 
         private void m_ComboBoxEarHeight_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The combo box is DropDownList, so SelectedItem is always one of the strings added in
             // the constructor, or null when nothing is selected.
-            SafeUiInvoker.Invoke(EarHeightChanged, ParseSelectedEarHeight((string) m_ComboBoxEarHeight.SelectedItem));
+            SafeUiInvoker.SafeInvoke(EarHeightChanged, ParseSelectedEarHeight((string) m_ComboBoxEarHeight.SelectedItem));
         }
 
         private EarHeight ParseSelectedEarHeight(string earHeight)

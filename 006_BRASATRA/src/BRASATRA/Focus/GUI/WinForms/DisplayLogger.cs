@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace BRASATRA.Focus.GUI.WinForms
 {
     [Export]
-    public class DisplayLogger : IScreenCapturing
+    public class DisplayLogger : IScreenCapturing, s4fgwi.IViewScaling
     {
         private float _enteredScale = float.NaN;
         /// <summary>
@@ -37,5 +37,9 @@ namespace BRASATRA.Focus.GUI.WinForms
             return Convert.ToInt32(Math.Floor((Double)(screenShotIndex * Scale)));
         }
         public float Scale { get { return ReturnedScale / Override; } }
+        float s4fgwi.IViewScaling.ScaleX => Scale;
+        float s4fgwi.IViewScaling.ScaleY => Scale;
+        float s4fgwi.IViewScaling.FontScale => Scale;
+        int s4fgwi.IViewScaling.Scale(int value) => Write(value);
     }
 }

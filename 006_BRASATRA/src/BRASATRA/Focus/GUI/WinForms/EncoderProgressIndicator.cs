@@ -19,7 +19,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         private TimeDisplayMode _labelMode;
 
         private IContainer components;
-        private S3.GUI.DualProgressBar _dualProgressBar;
+        private BRASATRA.GUI.DualProgressBar _dualProgressBar;
         private Label _labelEstimatedTime;
         private TableLayoutPanel _tableLayoutPanel;
 
@@ -159,7 +159,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             _labelEstimatedTime = new Label();
             _tableLayoutPanel = new TableLayoutPanel();
-            _dualProgressBar = new S3.GUI.DualProgressBar();
+            _dualProgressBar = new BRASATRA.GUI.DualProgressBar();
 
             _tableLayoutPanel.SuspendLayout();
             this.SuspendLayout();

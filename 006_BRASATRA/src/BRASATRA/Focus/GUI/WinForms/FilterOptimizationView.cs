@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using BRASATRA.GUI.WinForms.ExtendedControls;
+using UiThread = BRASATRA.GUI.WinForms.ExtendedControls.ActionExtensionMethods;
 
 namespace BRASATRA.Focus.GUI.WinForms
 {
@@ -8,9 +9,9 @@ namespace BRASATRA.Focus.GUI.WinForms
     {
         private int _progress;
 
-        private Focus.GUI.Interfaces.OptState _optimizerState = Focus.GUI.Interfaces.OptState.NotStarted;
+        private BRASATRA.Focus.GUI.Interfaces.OptState _optimizerState = BRASATRA.Focus.GUI.Interfaces.OptState.NotStarted;
 
-        private Focus.GUI.Interfaces.OptIcon _statusIcon = Focus.GUI.Interfaces.OptIcon.None;
+        private BRASATRA.Focus.GUI.Interfaces.OptIcon _statusIcon = BRASATRA.Focus.GUI.Interfaces.OptIcon.None;
 
         private string _status = "";
 
@@ -38,7 +39,7 @@ namespace BRASATRA.Focus.GUI.WinForms
                 _progress = (int)(value * 100);
                 // Posting defers the control update to the UI thread, so this setter may be called
                 // from a worker thread.
-                UiThread.Post(BeginSetProgress);
+                UiThread.WaitableAction(BeginSetProgress);
             }
         }
 
@@ -48,12 +49,12 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// <value>
         /// The state of the optimizer.
         /// </value>
-        public Focus.GUI.Interfaces.OptState OptimizerState
+        public BRASATRA.Focus.GUI.Interfaces.OptState OptimizerState
         {
             set
             {
                 _optimizerState = value;
-                UiThread.Post(BeginSetOptimizerState);
+                UiThread.WaitableAction(BeginSetOptimizerState);
             }
         }
 
@@ -63,12 +64,12 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// <value>
         /// The status icon.
         /// </value>
-        public Focus.GUI.Interfaces.OptIcon StatusIcon
+        public BRASATRA.Focus.GUI.Interfaces.OptIcon StatusIcon
         {
             set
             {
                 _statusIcon = value;
-                UiThread.Post(BeginSetStatusIcon);
+                UiThread.WaitableAction(BeginSetStatusIcon);
             }
         }
 
@@ -150,13 +151,13 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             // The start button doubles as the stop button while running; in Stopping it is
             // disabled and any other state does nothing.
-            if (_optimizerState == Focus.GUI.Interfaces.OptState.Running)
+            if (_optimizerState == BRASATRA.Focus.GUI.Interfaces.OptState.Running)
             {
                 stopOptimization?.Invoke();
                 return;
             }
 
-            if (_optimizerState == Focus.GUI.Interfaces.OptState.NotStarted)
+            if (_optimizerState == BRASATRA.Focus.GUI.Interfaces.OptState.NotStarted)
             {
                 startOptimization?.Invoke();
             }
@@ -167,16 +168,16 @@ namespace BRASATRA.Focus.GUI.WinForms
             // Each non-None case makes a new bitmap from the system icon on every change.
             switch (_statusIcon)
             {
-                case Focus.GUI.Interfaces.OptIcon.None:
+                case BRASATRA.Focus.GUI.Interfaces.OptIcon.None:
                     warningLabel.Image = null;
                     break;
-                case Focus.GUI.Interfaces.OptIcon.Information:
+                case BRASATRA.Focus.GUI.Interfaces.OptIcon.Information:
                     warningLabel.Image = System.Drawing.SystemIcons.Information.ToBitmap();
                     break;
-                case Focus.GUI.Interfaces.OptIcon.Warning:
+                case BRASATRA.Focus.GUI.Interfaces.OptIcon.Warning:
                     warningLabel.Image = System.Drawing.SystemIcons.Warning.ToBitmap();
                     break;
-                case Focus.GUI.Interfaces.OptIcon.Error:
+                case BRASATRA.Focus.GUI.Interfaces.OptIcon.Error:
                     warningLabel.Image = System.Drawing.SystemIcons.Error.ToBitmap();
                     break;
             }
@@ -186,19 +187,19 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             switch (_optimizerState)
             {
-                case Focus.GUI.Interfaces.OptState.NotStarted:
+                case BRASATRA.Focus.GUI.Interfaces.OptState.NotStarted:
                     startButton.Enabled = true;
                     startButton.Text = GuiStrings.Start;
                     statusLabel.Text = GuiStrings.StatusLabelText;
                     progressBar1.Visible = false;
                     break;
-                case Focus.GUI.Interfaces.OptState.Running:
+                case BRASATRA.Focus.GUI.Interfaces.OptState.Running:
                     startButton.Enabled = true;
                     startButton.Text = GuiStrings.StopOptimization;
                     statusLabel.Text = GuiStrings.OptimizerTerminating;
                     progressBar1.Visible = true;
                     break;
-                case Focus.GUI.Interfaces.OptState.Stopping:
+                case BRASATRA.Focus.GUI.Interfaces.OptState.Stopping:
                     startButton.Enabled = false;
                     startButton.Text = GuiStrings.Start;
                     statusLabel.Text = GuiStrings.StatusLabelText;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.GUI.WinForms.ExtendedControls;
+using GuiDispatcher = BRASATRA.GUI.WinForms.ExtendedControls.ActionExtensionMethods;
 
 namespace BRASATRA.Focus.GUI.WinForms
 {
@@ -29,7 +30,7 @@ namespace BRASATRA.Focus.GUI.WinForms
 				// never see a half-built list.
 				lock(_lock)
 					_firPresets = new List<FirPresetItem>(from preset in value.Cast<Tuple<ulong, string>>() select new FirPresetItem(preset));
-				GuiDispatcher.Invoke(UpdateFirPresetList);
+				GuiDispatcher.WaitableAction(UpdateFirPresetList);
 			}
 		}
 
@@ -43,7 +44,7 @@ namespace BRASATRA.Focus.GUI.WinForms
 				if (_activeFirPresetId == value)
 					return;
 				_activeFirPresetId = value;
-				GuiDispatcher.Invoke(UpdateActiveFirPresetSelection);
+				GuiDispatcher.WaitableAction(UpdateActiveFirPresetSelection);
 			}
 		}
 
@@ -59,7 +60,7 @@ namespace BRASATRA.Focus.GUI.WinForms
 			set
 			{
 				_firMode = value;
-				GuiDispatcher.Invoke(UpdateFirMode);
+				GuiDispatcher.WaitableAction(UpdateFirMode);
 			}
 		}
 

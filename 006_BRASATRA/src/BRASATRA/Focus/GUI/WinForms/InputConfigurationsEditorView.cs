@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.Utils;
+using EventUtils = Core.DelegateExtensions;
 
 namespace BRASATRA.Focus.GUI.WinForms
 {
@@ -125,7 +126,7 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         private void _comboBoxAvailableInputConfigurations_SelectedIndexChanged(object sender, EventArgs e)
         {
-            EventUtils.Raise(SelectionChanged, _comboBoxAvailableInputConfigurations.Text);
+            EventUtils.SafeInvoke(SelectionChanged, _comboBoxAvailableInputConfigurations.Text);
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.Utils;
+using EventUtils = Core.DelegateExtensions;
 
 namespace BRASATRA.Focus.GUI.WinForms
 {
@@ -84,7 +85,7 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         private void _comboBoxAvailableFilters_SelectedIndexChanged(object sender, EventArgs e)
         {
-            EventUtils.Raise(SelectionChanged);
+            EventUtils.SafeInvoke(SelectionChanged);
         }
 
         private void FilterIndexChanged(Action action)

@@ -2,6 +2,7 @@ using BRASATRA.Drawing.Themes.Interfaces;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.GUI.WinForms.ExtendedControls;
 using BRASATRA.Utils;
+using ActionExtensions = Core.DelegateExtensions;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BRASATRA.Drawing.Themes.Interfaces;
 using FG = BRASATRA.Focus.GUI.Interfaces;
+using IS4WinFormsUiEngine = s4fgwi.IViewScaling;
 
 namespace BRASATRA.Focus.GUI.WinForms
 {
@@ -21,9 +22,9 @@ namespace BRASATRA.Focus.GUI.WinForms
         public ManageSystemDefinitionsView(IS4WinFormsUiEngine engine)
         {
             _engine = engine;
-            this._tbNameWidth = engine.GetUiValue(474);
-            this._lbWidth = engine.GetUiValue(375);
-            _minBoxWidth = engine.GetUiValue(220);
+            this._tbNameWidth = engine.Scale(474);
+            this._lbWidth = engine.Scale(375);
+            _minBoxWidth = engine.Scale(220);
             InitializeComponent();
         }
 
@@ -145,10 +146,10 @@ namespace BRASATRA.Focus.GUI.WinForms
             
             // Padding is the engine's value for DefaultMargin.All, counted four times to cover
             // margins on both sides of the two columns.
-            var padding = _engine.GetUiValue(DefaultMargin.All);
+            var padding = _engine.Scale(DefaultMargin.All);
             // Width is the name box width plus the left menu width plus four paddings; height is
             // the engine's value for 500.
-            ClientSize = new System.Drawing.Size(_tbNameWidth + _minBoxWidth + padding * 4, _engine.GetUiValue(500));
+            ClientSize = new System.Drawing.Size(_tbNameWidth + _minBoxWidth + padding * 4, _engine.Scale(500));
             // Right-aligns the close button, reusing its top offset as the right gap so both edges
             // keep the same spacing inside the bottom panel.
             _closeButton.Location = new System.Drawing.Point(this._bottomButtonPanel.Width - _closeButton.Width - _closeButton.Location.Y, _closeButton.Location.Y);

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using BRASATRA.Utils;
+using Core;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.Drawing.Themes.Interfaces;
 

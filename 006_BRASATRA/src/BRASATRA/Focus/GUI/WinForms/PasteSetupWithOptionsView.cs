@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.GUI.WinForms.ExtendedControls;
 using BRASATRA.Utils;
+using EventHelper = Core.DelegateExtensions;
 
 namespace BRASATRA.Focus.GUI.WinForms
 {
@@ -326,7 +327,7 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         private void buttonOk_Click(object sender, EventArgs e)
         {
-            EventHelper.Raise(OkClicked);
+            EventHelper.SafeInvoke(OkClicked);
         }
 
         /// <summary>
@@ -336,7 +337,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// </summary>
         private void buttonCancel_Click(object sender, EventArgs e)
         {
-            EventHelper.Raise(CancelClicked);
+            EventHelper.SafeInvoke(CancelClicked);
         }
 
         /// <summary>
@@ -345,79 +346,79 @@ namespace BRASATRA.Focus.GUI.WinForms
         private void checkBoxPasteX_CheckedChanged(object sender, EventArgs e)
         {
             pasteX = checkBoxPasteX.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPasteY_CheckedChanged(object sender, EventArgs e)
         {
             pasteY = checkBoxPasteY.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPasteZ_CheckedChanged(object sender, EventArgs e)
         {
             pasteZ = checkBoxPasteZ.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPasteHor_CheckedChanged(object sender, EventArgs e)
         {
             pasteHorizontal = checkBoxPasteHor.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPasteVer_CheckedChanged(object sender, EventArgs e)
         {
             pasteVertical = checkBoxPasteVer.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPasteHeightLimit_CheckedChanged(object sender, EventArgs e)
         {
             pasteHeightLimit = checkBoxPasteHeightLimit.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPastePrimaryStructure_CheckedChanged(object sender, EventArgs e)
         {
             pastePrimaryStructure = checkBoxPastePrimaryStructure.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPasteGainsAndGainGroups_CheckedChanged(object sender, EventArgs e)
         {
             pasteGainsAndGainGroups = checkBoxPasteGainsAndGainGroups.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPastePinPoints_CheckedChanged(object sender, EventArgs e)
         {
             pastePinPoints = checkBoxPastePinPoints.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPasteFilters_CheckedChanged(object sender, EventArgs e)
         {
             pasteFilters = checkBoxPasteFilters.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPasteSplayAngles_CheckedChanged(object sender, EventArgs e)
         {
             pasteSplayAngles = checkBoxPasteSplayAngles.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPasteVirtualEQ_CheckedChanged(object sender, EventArgs e)
         {
             pasteVirtualEQ = checkBoxPasteVirtualEQ.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         private void checkBoxPasteInputConfigs_CheckedChanged(object sender, EventArgs e)
         {
             pasteInputConfigs = checkBoxPasteInputConfigs.Checked;
-            EventHelper.Raise(OptionsChanged);
+            EventHelper.SafeInvoke(OptionsChanged);
         }
 
         /// <summary>
@@ -469,7 +470,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// </summary>
         private void buttonDefault_Click(object sender, EventArgs e)
         {
-            EventHelper.Raise(DefaultClicked);
+            EventHelper.SafeInvoke(DefaultClicked);
         }
 
         /// <summary>

@@ -7,6 +7,8 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows.Forms;
 using FG = BRASATRA.Focus.GUI.Interfaces;
+using IS4WinFormsUiEngine = s4fgwi.IViewScaling;
+using UnknownSdItemViewModel = FilterEditor.Forms.UnknownSystemDefinitionPanel;
 
 namespace BRASATRA.Focus.GUI.WinForms
 {
@@ -16,7 +18,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// Each unknown definition becomes one item control with a 7-pixel margin; an empty
         /// sequence leaves the list empty but still shows the buttons.
         /// </summary>
-        public ImportUnknownSystemDefinitionsView(IEnumerable<FG.IUnknownSd> unknownSystemDefinitions)
+        public ImportUnknownSystemDefinitionsView(IEnumerable<FG.SystemDefinitionInfo> unknownSystemDefinitions)
         {
             InitializeComponent();
             _items.Controls.AddRange(unknownSystemDefinitions.Select(CreateItem).Cast<Control>().Select(c => { c.Margin = new Padding(7); return c; }).ToArray());
@@ -41,7 +43,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// dropping that one control from the list, so subscribers see the removal while the item
         /// is still shown.
         /// </summary>
-        UnknownSdItemViewModel CreateItem(FG.IUnknownSd unknownSystemDefinition) => new UnknownSdItemViewModel(unknownSystemDefinition, (systemDefinition, control) =>
+        UnknownSdItemViewModel CreateItem(FG.SystemDefinitionInfo unknownSystemDefinition) => new UnknownSdItemViewModel(unknownSystemDefinition, (systemDefinition, control) =>
         {
             DeleteSystem?.Invoke(systemDefinition.ImportId);
             _items.Controls.Remove(control);
@@ -66,7 +68,7 @@ namespace BRASATRA.Focus.GUI.WinForms
     [Export]
     public class ImportUnknownSystemDefinitionsViewFactory : FG.ISbDefinitionsViewFactory
     {
-        public FG.ISbDefinitionsView Create(IEnumerable<FG.IUnknownSd> unknownSystemDefinitions)
+        public FG.ISbDefinitionsView Create(IEnumerable<FG.SystemDefinitionInfo> unknownSystemDefinitions)
         {
             return new ImportUnknownSystemDefinitionsView(unknownSystemDefinitions);
         }
@@ -77,11 +79,12 @@ namespace BRASATRA.Focus.GUI.WinForms
     {
         int _defaultMinWidth;
 
+        [ImportingConstructor]
         public SbUnknownGuiSettings(IUserSettingsService settingsService, IS4WinFormsUiEngine engine)
         {
             // The minimum width comes from the UI engine at construction; the settings service
             // argument is not used here.
-            _inputSdManagementMinimumWidth = engine.GetUiValue(114);
+            _inputSdManagementMinimumWidth = engine.Scale(114);
         }
         
         public int _inputSdManagementMinimumWidth

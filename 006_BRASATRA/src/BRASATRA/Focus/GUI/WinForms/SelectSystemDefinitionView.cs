@@ -1,6 +1,8 @@
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.GUI.WinForms;
 using BRASATRA.Utils;
+using Extensions = Core.DelegateExtensions;
+using IViewFactories = s4fgwi.IViewScaling;
 using System;
 using System.Drawing;
 using System.Linq;
@@ -21,10 +23,10 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             this.ui = ui;
             // All fixed sizes are scaled to the current DPI once, before the designer layout runs.
-            elementWidth = ui.ScaleToDpi(474);
-            elementHeight = ui.ScaleToDpi(375);
-            leftMargin = ui.ScaleToDpi(15);
-            prefilterWidth = ui.ScaleToDpi(220);
+            elementWidth = ui.Scale(474);
+            elementHeight = ui.Scale(375);
+            leftMargin = ui.Scale(15);
+            prefilterWidth = ui.Scale(220);
             InitializeComponent();
         }
 
@@ -115,13 +117,13 @@ namespace BRASATRA.Focus.GUI.WinForms
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            var elementMargin = ui.ScaleToDpi(DefaultMargin.All);
+            var elementMargin = ui.Scale(DefaultMargin.All);
 
             // The width is the result area plus the prefilter column plus four scaled margins; the
             // height is a fixed 515 scaled to DPI.
             ClientSize = new System.Drawing.Size(
                 elementWidth + prefilterWidth + elementMargin * 4,
-                ui.ScaleToDpi(515));
+                ui.Scale(515));
 
             // The initial size becomes the minimum, so the dialog can grow but never shrink below
             // its layout.

@@ -6,10 +6,11 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using S4.Drawing.Themes;
+using BRASATRA.Drawing.Themes;
 using BRASATRA.Focus.GUI.Interfaces;
-using S3.GUI;
+using BRASATRA.GUI;
 using BRASATRA.GUI.WinForms.ExtendedControls;
+using GuiThread = BRASATRA.GUI.WinForms.ExtendedControls.ActionExtensionMethods;
 
 namespace BRASATRA.Focus.GUI.WinForms
 {
@@ -106,7 +107,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             RemoveInputEventHandling();
             AddInputEventHandling();
          }
-         GuiThread.Invoke( UpdateUI );
+         GuiThread.WaitableAction( UpdateUI );
       }
 
       /// <summary>
@@ -114,7 +115,7 @@ namespace BRASATRA.Focus.GUI.WinForms
       /// </summary>
       private void InputOnOptionsChanged()
       {
-         GuiThread.Invoke( UpdateUI );
+         GuiThread.WaitableAction( UpdateUI );
       }
       #endregion UI Events
 
@@ -374,7 +375,7 @@ namespace BRASATRA.Focus.GUI.WinForms
       private void InitializeComponent()
       {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SidoraBoxInputConfigPanel));
-            this._groupBoxFilterMenu = new S3.GUI.Divider();
+            this._groupBoxFilterMenu = new BRASATRA.GUI.Divider();
             this._comboBoxInputConfig = new System.Windows.Forms.ComboBox();
             this._labelNoFilterSettings = new System.Windows.Forms.Label();
             this.SuspendLayout();

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using S4.Drawing.Themes;
+using BRASATRA.Drawing.Themes;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.GUI.WinForms.ExtendedControls;
 

@@ -2,6 +2,7 @@ using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.Focus.GUI.WinForms.Properties;
 using BRASATRA.Sync.UI.Interfaces;
 using BRASATRA.Utils;
+using ActionExtensions = Core.DelegateExtensions;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

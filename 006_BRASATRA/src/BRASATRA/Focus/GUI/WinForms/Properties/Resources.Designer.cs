@@ -52,5 +52,12 @@ namespace BRASATRA.Focus.GUI.WinForms.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        internal static System.Drawing.Bitmap panel_tooltip_16x16 {
+            get {
+                object obj = ResourceManager.GetObject("panel_tooltip_16x16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

@@ -9,7 +9,7 @@ using BRASATRA.GUI.WinForms.ExtendedControls;
 using BRASATRA.Units;
 using Xunit;
 
-namespace Tests.BRASATRA
+namespace Tests.BRASATRAViews
 {
     public class EditorTests
     {

@@ -13,8 +13,9 @@ using BRASATRA.GUI.WinForms.Extensions;
 using BRASATRA.Sync.UI.Interfaces;
 using FilterEditor.Forms;
 using Xunit;
+using Color = System.Drawing.Color;
 
-namespace Tests.BRASATRA
+namespace Tests.BRASATRAViews
 {
     public class LibraryTests
     {

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
-namespace Tests.BRASATRA
+namespace Tests.BRASATRAViews
 {
     /// <summary>Shows a view on the screen (Xvfb) in a form, and finds its parts by name.</summary>
     public static class Screen

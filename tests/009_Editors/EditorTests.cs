@@ -14,6 +14,9 @@ using Xunit;
 
 namespace Tests.Editors
 {
+    // 006_BRASATRA has a namespace FilterEditor (FilterEditor.Forms): the editor class is named here.
+    using FilterEditor = global::Editors.FilterEditor;
+
     public class EditorTests
     {
         private static T Child<T>(Control control, string name) where T : Control

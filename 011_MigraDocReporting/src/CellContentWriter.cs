@@ -35,7 +35,7 @@ namespace MigraDocReporting
         {
             var tf = cell.AddTextFrame();
             tf.Width = 1;
-            tf.Height = definition.DefaultSpacing; 
+            tf.Height = definition.PageRestarting; 
         }
         /// <summary>
         /// Method called by *SectionState* to add a line of text.
@@ -60,7 +60,7 @@ namespace MigraDocReporting
             parag.Format.Alignment = DocumentConverter.ToAlignment(alignment);
             foreach (TextRun run in runs)
             {
-                var stru = parag.AddFormattedText(run.Text, run.Style.ToString());
+                var stru = parag.AddFormattedText(run.Text, run.Type.ToString());
                 if(run.IsSubscript)
                 {
                     stru.Subscript = true;
@@ -104,7 +104,7 @@ namespace MigraDocReporting
             ColumnWidthCalculator.ComputeColumnWidths(cell.Document, table, grid, pagewidth);
             table.Borders.Visible = true;
         
-            table.Borders.Width = definition.Borders.Width;
+            table.Borders.Width = definition.Borders.Primary.Width;
             // Rows are created up front so indexing and MergeDown refer to existing rows.
             for (var i = 0; i < grid.RowCount; i++)
             {
@@ -119,8 +119,8 @@ namespace MigraDocReporting
                     var txt = grid.GetText(r, c);
                     tableCell.AddParagraph(txt.Text);
                     var cellFormat = grid.GetCell(r, c);
-                    tableCell.MergeRight = cellFormat.MergeRight;
-                    tableCell.MergeDown = cellFormat.MergeDown;
+                    tableCell.MergeRight = cellFormat.JoinRight;
+                    tableCell.MergeDown = cellFormat.JoinBottom;
                     var cellType = grid.GetCell(r, c).Type;
                     // Custom cells use their own colors; other types read from the definition's
                     // cell styles, which must contain that type.
@@ -131,18 +131,18 @@ namespace MigraDocReporting
                     }
                     else
                     {
-                        tableCell.Shading.Color = DocumentConverter.ToMigraColor(definition.CellStyles[cellType].Background);
-                        tableCell.Format.Font.Color = DocumentConverter.ToMigraColor(definition.CellStyles[cellType].Foreground);
+                        tableCell.Shading.Color = DocumentConverter.ToMigraColor(definition.RuleStyle[cellType].Background);
+                        tableCell.Format.Font.Color = DocumentConverter.ToMigraColor(definition.RuleStyle[cellType].Foreground);
                     }
                     // Non-Normal cells take their own alignment; Normal cells take the style
                     // alignment.
-                    if (cellType == CellType.Custom || grid.GetCell(r, c).Type != CellType.Normal)
+                    if (cellType == CellType.Custom || grid.GetCell(r, c).Type != CellType.Default)
                     {
                         tableCell.Format.Alignment = DocumentConverter.ToAlignment(grid.GetCell(r, c).Alignment);
                     }
                     else
                     {
-                        tableCell.Format.Alignment = DocumentConverter.ToAlignment(definition.CellStyles[cellType].Alignment);
+                        tableCell.Format.Alignment = DocumentConverter.ToAlignment(definition.RuleStyle[cellType].MyAlignment);
                     }
                 }
             }

@@ -1,5 +1,6 @@
 using MigraDoc.DocumentObjectModel;
 using MigraDoc.DocumentObjectModel.Tables;
+using PdfSharp.Drawing;
 namespace MigraDocReporting
 {
     internal static class ColumnWidthCalculator
@@ -15,7 +16,7 @@ namespace MigraDocReporting
             // If relative link (relation of lengths of all columns is linear), calculate length
             if (style.WidthMode == WidthMode.Fixed) //scal_rel
                 {
-                maxl = maxl * style.Width;
+                maxl = maxl * style.ColumnWidth;
                 }
 
             // Measure length of text enties
@@ -26,6 +27,9 @@ namespace MigraDocReporting
                 {
                 maxwidth[unit] = new Unit(0);
                 }
+            var normal = migrdoc.Styles["Normal"].Font;
+            var measure = XGraphics.CreateMeasureContext(new XSize(2000, 2000), XGraphicsUnit.Point, XPageDirection.Downwards);
+            var font = new XFont(normal.Name, normal.Size.Point, (normal.Bold ? XFontStyleEx.Bold : XFontStyleEx.Regular) | (normal.Italic ? XFontStyleEx.Italic : XFontStyleEx.Regular));
             for (var column = 0; column < style.ColumnCount; column++)
                 {
                 tbl.AddColumn();
@@ -33,16 +37,16 @@ namespace MigraDocReporting
                     {
                     // Text is measured with the document's "Normal" font, so runs in other fonts
                     // may end up wider than the column.
-                    var m_width = new TextMeasurement(migrdoc.Styles["Normal"].Font).MeasureString(style.GetText(row, column).Text);
+                    var m_width = measure.MeasureString(style.GetText(row, column).Text, font);
                     var width = new Unit(m_width.Width);
 
                     // 3 mm is added to each measurement as room for cell padding.
                     width += Unit.FromMillimeter(3);
 
                     var mergedColumns = 0;
-                    if (style.GetCell(row, column).MergedColumns > 0)
+                    if (style.GetCell(row, column).JoinRight > 0)
                         {
-                        mergedColumns = style.GetCell(row, column).MergedColumns;
+                        mergedColumns = style.GetCell(row, column).JoinRight;
                         // A merge running past the last column is clipped. In a 4-column grid,
                         // column 2 with 5 merged columns keeps only 1 extra column.
                         if ((column + mergedColumns) >= (style.ColumnCount))

@@ -76,7 +76,7 @@ namespace MigraDocReporting
         // different for text, paging, and logo we need another method.
         private void AddValue(ReportValue value, MigraDoc.DocumentObjectModel.Paragraph paragraph)
         {
-            switch (value.Kind)
+            switch (value.ContentType)
             {
                 // Unspecified kind prints the value's date in the current culture, so output
                 // differs by machine locale.
@@ -87,12 +87,12 @@ namespace MigraDocReporting
                         paragraph.AddText(formattedTime);
                         break;
                     }
-                case SectionKind.PageNumber:
+                case SectionKind.PageField:
                     {
                         // Page field, optionally followed by "/" and the section page count, as in
                         // "3/12".
                         paragraph.AddPageField();
-                        var aa = value.PageCountMode;
+                        var aa = value.PageField;
                         if (aa == ToggleState.On)
                         {
                             paragraph.AddChar('/');
@@ -124,12 +124,12 @@ namespace MigraDocReporting
             // Page numbering restarts at 1 in the last section.
             sec.PageSetup.StartingNumber = 1;
             var parag = new Paragraph();
-            parag.Format.Borders.Bottom.Visible = context.Definition.PageLayout.Header.ShowLine;
-            AddValue(definition.PageLayout.Header.Left, parag);
+            parag.Format.Borders.Bottom.Visible = context.Definition.Borders.Primary.Visible;
+            AddValue(definition.Borders.Primary.Header, parag);
             parag.AddTab();
-            AddValue(definition.PageLayout.Header.Center, parag);
+            AddValue(definition.Borders.Primary.Body, parag);
             parag.AddTab();
-            AddValue(definition.PageLayout.Header.Right, parag);
+            AddValue(definition.Borders.Primary.Footer, parag);
             
             // A paragraph can belong to only one parent, so the primary header receives a clone.
             sec.Headers.EvenPage.Add(parag);
@@ -143,12 +143,12 @@ namespace MigraDocReporting
             sec.PageSetup.OddAndEvenPagesHeaderFooter = true;
             sec.PageSetup.StartingNumber = 1;
             var parag = new Paragraph();
-            parag.Format.Borders.Top.Visible = context.Definition.PageLayout.Footer.ShowLine;
-            AddValue(definition.PageLayout.Footer.Left, parag);
+            parag.Format.Borders.Top.Visible = context.Definition.Borders.Secondary.Visible;
+            AddValue(definition.Borders.Secondary.Header, parag);
             parag.AddTab();
-            AddValue(definition.PageLayout.Footer.Center, parag);
+            AddValue(definition.Borders.Secondary.Body, parag);
             parag.AddTab();
-            AddValue(definition.PageLayout.Footer.Right, parag);
+            AddValue(definition.Borders.Secondary.Footer, parag);
             
             // The primary footer receives a clone because a paragraph can belong to only one
             // parent.
@@ -223,11 +223,11 @@ namespace MigraDocReporting
         public override void AddHeading(System.Collections.Generic.IList<int> numbers, string text)
         {
             var sec = document.LastSection;
-            var str = definition.HeadingNumbering.Format(numbers) + " " + text;
+            var str = definition.Chapters.Format(numbers) + " " + text;
             var parag = new Paragraph();
             // Only headings no deeper than TocDepth are collected and bookmarked for the table of
             // contents.
-            if (numbers.Count <= definition.TocDepth)
+            if (numbers.Count <= definition.TableOfContentsDepth)
             {
                 headings.Add(new SectionHeading(numbers, text));
                 // The title text doubles as bookmark name, so two headings with the same number
@@ -252,6 +252,7 @@ namespace MigraDocReporting
 		public override bool Begin(ReportDefinition definition, PageContent content)
 		{
             this.definition = definition;
+            ReportFontResolver.Register();
             var builder = new DocumentBuilder(context, this.definition, content, outputFormat);
             document = builder.Build();
             writer = new DocumentWriter(document, this.definition);
@@ -272,7 +273,7 @@ namespace MigraDocReporting
                 // Header, footer and contents are added at save time; saving twice adds them
                 // again.
                 AddHeaderAndFooter();
-                if (definition.TocDepth > 0)
+                if (definition.TableOfContentsDepth > 0)
                 {
                     BuildTableOfContents();
                 }
@@ -282,7 +283,7 @@ namespace MigraDocReporting
                         {
                             // The renderer is created for Unicode text with default font
                             // embedding.
-                            var pdfRendererr = new PdfDocumentRenderer(true, PdfSharp.Pdf.PdfFontEmbedding.Default);
+                            var pdfRendererr = new PdfDocumentRenderer();
                             pdfRendererr.Document = document;
                             pdfRendererr.RenderDocument();
                             pdfRendererr.Save(path);
@@ -317,7 +318,7 @@ namespace MigraDocReporting
         public override MemoryStream SaveToStream()
         {
             AddHeaderAndFooter();
-            if (definition.TocDepth > 0)
+            if (definition.TableOfContentsDepth > 0)
             {
                 BuildTableOfContents();
             }
@@ -326,7 +327,7 @@ namespace MigraDocReporting
             {
                 case Side.Right:
                     {
-                        var pdfRendererr = new PdfDocumentRenderer(true, PdfSharp.Pdf.PdfFontEmbedding.Default);
+                        var pdfRendererr = new PdfDocumentRenderer();
                         pdfRendererr.Document = document;
                         pdfRendererr.RenderDocument();
                         pdfRendererr.Save(memoutput, false);
@@ -357,7 +358,7 @@ namespace MigraDocReporting
             Section tableContents;
             // With a title page the contents go into the second section, otherwise the first; that
             // section must exist.
-            if (definition.PageLayout.HasTitlePage)
+            if (definition.TitlePage != null)
             {
                 tableContents = document.Sections[1];
             }

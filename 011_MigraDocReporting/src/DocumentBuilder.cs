@@ -35,15 +35,15 @@ namespace MigraDocReporting
             this.AddTocStyle();
 
             // if a title page is requested, then create this section first
-            if (this.definition.Borders.ShowTitlePage)
+            if (this.definition.TitlePage != null)
             {
                 this.AddTitlePage(this.titlePage);
             }
             // For Side.Bottom output, ColumnFormat is forced to 0, which skips the extra section
             // below.
-            if (this.format.Extension == Side.Bottom) { definition.ColumnFormat = 0;}
+            if (this.format.Kind == Side.Bottom) { definition.TableOfContentsDepth = 0;}
 
-            if (definition.ColumnFormat > 0)
+            if (definition.TableOfContentsDepth > 0)
             {
                 document.AddSection();
             }
@@ -71,10 +71,10 @@ namespace MigraDocReporting
             var pageRenderer = new DocumentWriter(document, this.definition);
 
             var paraInfo = section.AddParagraph(title.Heading);
-            paraInfo.Format.Font.Color = DocumentConverter.ToMigraColor(this.definition.Borders.TitleColor);
-            paraInfo.Format.Font.Name = DocumentConverter.ToFontName(this.definition.Borders[BRASATRA.Report.ReportModel.TextType.Default].Alignment);
+            paraInfo.Format.Font.Color = DocumentConverter.ToMigraColor(this.definition.TitlePage.SecondaryColor);
+            paraInfo.Format.Font.Name = DocumentConverter.ToFontName(this.definition.TextStyle[BRASATRA.Report.ReportModel.TextType.Default].Alignment);
             paraInfo.Format.Alignment = ParagraphAlignment.Center;
-            paraInfo.Format.Font.Size = Unit.FromPoint(this.definition.Borders.TitleFontSize);
+            paraInfo.Format.Font.Size = Unit.FromPoint(this.definition.TitlePage.LabelSize);
             paraInfo.Format.SpaceAfter = Unit.FromCentimeter(2);
 
             // The image is saved to a temporary file because the writer takes a file path; it is
@@ -83,9 +83,9 @@ namespace MigraDocReporting
 
             var paraDate = section.AddParagraph();
             paraDate.Format.SpaceBefore = Unit.FromCentimeter(1);
-            paraDate.Format.Font.Name = DocumentConverter.ToFontName(this.definition.Borders[BRASATRA.Report.ReportModel.TextType.Default].Alignment);
-            paraDate.Format.Font.Color = DocumentConverter.ToMigraColor(this.definition.Borders.SubtitleColor);
-            paraDate.Format.Font.Size = Unit.FromPoint(this.definition.Borders.SubtitleFontSize);
+            paraDate.Format.Font.Name = DocumentConverter.ToFontName(this.definition.TextStyle[BRASATRA.Report.ReportModel.TextType.Default].Alignment);
+            paraDate.Format.Font.Color = DocumentConverter.ToMigraColor(this.definition.TitlePage.PrimaryColor);
+            paraDate.Format.Font.Size = Unit.FromPoint(this.definition.TitlePage.Padding);
 
             // Every title line ends with a newline, including the last.
             var date = title.Title.Aggregate("", (previouse, current) => previouse + current + "\n");
@@ -94,13 +94,13 @@ namespace MigraDocReporting
             paraDate.Format.SpaceAfter = Unit.FromCentimeter(2);
 
             // The render-date paragraph is formatted but gets no text.
-            if (this.definition.Borders.ShowRenderDate)
+            if (this.definition.TitlePage.ShowRenderDate)
             {
                 var paraRendering = section.AddParagraph();
 
                 paraRendering.Format.Alignment = ParagraphAlignment.Left;
-                paraRendering.Format.Font.Color = DocumentConverter.ToMigraColor(this.definition.Borders.SubtitleColor);
-                paraRendering.Format.Font.Size = Unit.FromPoint(this.definition.Borders.SmallFontSize);
+                paraRendering.Format.Font.Color = DocumentConverter.ToMigraColor(this.definition.TitlePage.PrimaryColor);
+                paraRendering.Format.Font.Size = Unit.FromPoint(this.definition.TitlePage.SubtitleSize);
             }
         }
 
@@ -115,12 +115,12 @@ namespace MigraDocReporting
 
         private void ApplyTextStyle(Style currentStyle, TextType currentTextType)
         {
-            var textElements = this.definition.Borders[currentTextType];
+            var textElements = this.definition.TextStyle[currentTextType];
             currentStyle.Font.Bold = textElements.Bold;
             // The font colour is taken from BackgroundColor.
             currentStyle.Font.Color = DocumentConverter.ToMigraColor(textElements.BackgroundColor);
             currentStyle.Font.Italic = textElements.Underline;
-            currentStyle.Font.Size = Unit.FromPoint(textElements.FontSize);
+            currentStyle.Font.Size = Unit.FromPoint(textElements.Size);
             if (textElements.WordWrap)
             {
                 currentStyle.Font.Underline = Underline.Dash;
@@ -131,7 +131,7 @@ namespace MigraDocReporting
         {
             var count = 1;
 
-            foreach (LevelSettings element in this.definition.Borders)
+            foreach (LevelSettings element in this.definition.NumberingStyles)
             {
                 var heading = "Heading";
                 // The heading number follows enumeration order, so the first LevelSettings sets
@@ -144,7 +144,7 @@ namespace MigraDocReporting
                 s.ParagraphFormat.SpaceAfter = Unit.FromPoint(element.Indent);
                 s.Font.Italic = element.Italic;
                 s.Font.Bold = element.Bold;
-                s.Font.Name = DocumentConverter.ToFontName(this.definition.Borders[BRASATRA.Report.ReportModel.TextType.Default].Alignment);
+                s.Font.Name = DocumentConverter.ToFontName(this.definition.TextStyle[BRASATRA.Report.ReportModel.TextType.Default].Alignment);
             }
         }
 
@@ -155,8 +155,8 @@ namespace MigraDocReporting
             // Because all styles are derived from Normal, the next line changes the 
             // font of the whole document. Or, more exactly, it changes the font of
             // all styles and paragraphs that do not redefine the font.
-            this.style.Font.Name = DocumentConverter.ToFontName(this.definition.Borders[BRASATRA.Report.ReportModel.TextType.Default].Alignment);
-            this.style.Font.Size = Unit.FromPoint(this.definition.Borders[BRASATRA.Report.ReportModel.TextType.Default].FontSize);
+            this.style.Font.Name = DocumentConverter.ToFontName(this.definition.TextStyle[BRASATRA.Report.ReportModel.TextType.Default].Alignment);
+            this.style.Font.Size = Unit.FromPoint(this.definition.TextStyle[BRASATRA.Report.ReportModel.TextType.Default].Size);
 
             // These style names match TextType names, which WriteParagraph uses as style names.
             this.style = this.document.Styles.AddStyle("Default", "Normal");

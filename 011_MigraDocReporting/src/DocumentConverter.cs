@@ -17,7 +17,7 @@ namespace MigraDocReporting
                     return MigraDoc.DocumentObjectModel.ParagraphAlignment.Left;
                 case TextAlignment.Center:
                     return MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
-                case TextAlignment.End:
+                case TextAlignment.Right:
                     return MigraDoc.DocumentObjectModel.ParagraphAlignment.Right;
             }
             // Unknown alignments fall back to Left.
@@ -56,7 +56,7 @@ namespace MigraDocReporting
             // number.
             status.Increment();
             // add heading
-            var prefix = string.Concat(report.Borders.FormatNumber(status.Snapshot), " ");
+            var prefix = string.Concat(report.ColumnFormat.Format(status.Snapshot), " ");
 
             pdfParagraph.AddText(prefix);
             foreach (var element in paragraphElement.Runs)

@@ -41,7 +41,7 @@ namespace MigraDocReporting
             foreach (var currentLine in lines)
                 {
                 iterator.Increment();
-                string headingIndentation = titlepageSettings.Borders.Format(iterator.Snapshot) + " ";
+                string headingIndentation = titlepageSettings.ColumnFormat.Format(iterator.Snapshot) + " ";
                 XmlNode breakTag = doc.CreateElement("p");
 
                 //Handle first (special case) and following lines
@@ -116,7 +116,7 @@ namespace MigraDocReporting
             XmlNode headingTag;
             //Set number of level (to h1-h6 at most)
             headingTag = doc.CreateElement(string.Format("h{0}", (levels.Count < 7) ? levels.Count : 6)); // Smalest available is h6, if its higher, just use h6.
-            string number = string.Format("{0} ", titlepageSettings.Borders.Format(levels));
+            string number = string.Format("{0} ", titlepageSettings.Chapters.Format(levels));
             headingTag.InnerText = number;
             headingTag.InnerText += labltext;
             document.AppendChild(headingTag);
@@ -135,7 +135,7 @@ namespace MigraDocReporting
             if (style.WidthMode == WidthMode.Fixed) //scal_rel
                 {
                 // Fixed mode sets the table width in percent, so Width 0.75 gives "width:75%".
-                attrStyle.InnerText += string.Format("{0}{1}{2}", "width:", string.Format("{0:####}", (style.Width * 100)), "%");
+                attrStyle.InnerText += string.Format("{0}{1}{2}", "width:", string.Format("{0:####}", (style.ColumnWidth * 100)), "%");
                 }
             tableTag.Attributes.Append(attrStyle);
 
@@ -231,7 +231,7 @@ namespace MigraDocReporting
                 CreateHTMLElements();
                 document = body;
                 HtmlWriter.WriteDocumentStyles(titlepageSettings, generalStyleTag);
-                if (titlepageSettings.Borders.ShowHeadline)
+                if (titlepageSettings.TitlePage != null)
                     {
                     AddInformationToTitlepage();
                     }
@@ -309,7 +309,7 @@ namespace MigraDocReporting
         private void AddInformationToTitlepage()
             {
             // Add logo
-            AddImage(titlepageInformation.Image, "", titlepageInformation.LogoScale);
+            AddImage(titlepageInformation.Image, "", titlepageInformation.Scale);
 
             // Add Title
             XmlElement headline = doc.CreateElement("p");
@@ -318,16 +318,16 @@ namespace MigraDocReporting
             headline.Attributes.Append(attrStyle);
             XmlAttribute attrTextFontSize = doc.CreateAttribute("style");
             String fontSize = "";
-            fontSize += String.Format("color:{0}", HtmlWriter.ToHexColor(titlepageSettings.Borders.HeadlineColor));
+            fontSize += String.Format("color:{0}", HtmlWriter.ToHexColor(titlepageSettings.TitlePage.SecondaryColor));
             // First() throws when there are no level settings.
-            fontSize += String.Format(";font-size:{0}", titlepageSettings.Borders.First().FontSize + 3);
+            fontSize += String.Format(";font-size:{0}", titlepageSettings.NumberingStyles.First().FontSize + 3);
             attrTextFontSize.Value = fontSize;
             headline.Attributes.Append(attrTextFontSize);
-            headline.InnerText = titlepageInformation.Title;
+            headline.InnerText = titlepageInformation.Heading;
             document.AppendChild(headline);
 
             //Add sub headline
-            foreach (string subheadLine in titlepageInformation.Subtitles)
+            foreach (string subheadLine in titlepageInformation.Title)
                 {
                 XmlElement subheadline = doc.CreateElement("p");
                 XmlAttribute attrStyleSubTitel = doc.CreateAttribute("align");
@@ -335,8 +335,8 @@ namespace MigraDocReporting
                 subheadline.Attributes.Append(attrStyleSubTitel);
                 XmlAttribute attrSUBTextFontSize = doc.CreateAttribute("style");
                 String fontSizeSubTitle = "";
-                fontSizeSubTitle += String.Format("color:{0}", HtmlWriter.ToHexColor(titlepageSettings.Borders.AnnotationColor));
-                fontSizeSubTitle += String.Format(";font-size:{0}", titlepageSettings.Borders.First().FontSize);
+                fontSizeSubTitle += String.Format("color:{0}", HtmlWriter.ToHexColor(titlepageSettings.TitlePage.PrimaryColor));
+                fontSizeSubTitle += String.Format(";font-size:{0}", titlepageSettings.NumberingStyles.First().FontSize);
                 attrSUBTextFontSize.Value = fontSizeSubTitle;
                 subheadline.Attributes.Append(attrSUBTextFontSize);
                 string text = subheadLine;

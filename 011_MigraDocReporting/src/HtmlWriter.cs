@@ -30,7 +30,7 @@ namespace MigraDocReporting
             attrAlign.InnerText = "text-align: " + AlignmentName(alignment);
             textResult.Attributes.Append(attrAlign);
             XmlAttribute attrClass = doc.CreateAttribute("class");
-            attrClass.Value = run.TextType.ToString();
+            attrClass.Value = run.Type.ToString();
             textResult.Attributes.Append(attrClass);
 
             if (run.IsSubscript == false && run.IsSuperscript == false)
@@ -63,7 +63,7 @@ namespace MigraDocReporting
             attrAlign.InnerText = "text-align: " + AlignmentName(alignment);
             textResult.Attributes.Append(attrAlign);
             XmlAttribute attrClass = doc.CreateAttribute("class");
-            attrClass.Value = run.TextType.ToString();
+            attrClass.Value = run.Type.ToString();
             textResult.Attributes.Append(attrClass);
             if (run.IsSubscript == false && run.IsSuperscript == false)
                 {
@@ -91,12 +91,12 @@ namespace MigraDocReporting
         public static void WriteDocumentStyles(ReportDefinition definition, XmlNode styleTag)
             {
             int levelCounter = 1;
-            foreach(LevelSettings textType in definition.Borders)
+            foreach(LevelSettings textType in definition.NumberingStyles)
                 {
                 styleTag.InnerText += SetHeading(textType, levelCounter++);
                 }
             SetTableStyle(styleTag);
-            var keepHeadingsOutOfIteration = new List<CellStyle>(definition.Borders.CellStyles);
+            var keepHeadingsOutOfIteration = new List<CellStyle>(definition.RuleStyle.Items);
             // The last cell style is left out of the background rules. The list must not be empty,
             // because Enumerable.Last throws on an empty sequence.
             keepHeadingsOutOfIteration.Remove(Enumerable.Last(keepHeadingsOutOfIteration));
@@ -104,7 +104,7 @@ namespace MigraDocReporting
                 {
                 styleTag.InnerText += SetCellBackgroundColor(headingColor, definition);
                 }
-            foreach (var styleObject in definition.Borders.TextStyles)
+            foreach (var styleObject in definition.TextStyle.Items)
                 {
                 styleTag.InnerText += SetTextStyle(styleObject);
                 }
@@ -137,13 +137,13 @@ namespace MigraDocReporting
             {
             // This lookup throws when the cell type has no settings, which stops rendering before
             // any markup is added.
-            _ = definition.Borders[format.CellType]; //Used to check if exists, return value not used
+            _ = definition.RuleStyle[format.Type]; //Used to check if exists, return value not used
 
             //Use span to reference the already defined styles
 
             XmlElement textResult = doc.CreateElement("span");
 
-            if (format.CellType == CellType.Custom)
+            if (format.Type == CellType.Custom)
                 {
                 XmlAttribute attrBGcolor = doc.CreateAttribute("bgcolor");
                 attrBGcolor.Value = ToHexColor(format.Background);
@@ -155,12 +155,12 @@ namespace MigraDocReporting
             else
                 {
                 XmlAttribute attrClass = doc.CreateAttribute("class");
-                attrClass.Value = "cell" + format.CellType;
+                attrClass.Value = "cell" + format.Type;
                 textResult.Attributes.Append(attrClass);
                 }
             // Every non-Default cell gets an align attribute on the td. Default cells take their
             // alignment from CSS only.
-            if (format.CellType == CellType.Custom || format.CellType != CellType.Default)
+            if (format.Type == CellType.Custom || format.Type != CellType.Default)
                 {
                 XmlAttribute attrTextAlign = doc.CreateAttribute("align");
                 attrTextAlign.Value = AlignmentName(format.Alignment);
@@ -212,8 +212,8 @@ namespace MigraDocReporting
         private static void SetDefaultTextStyle(XmlNode styleTag, ReportDefinition definition)
             {
             // Font size is written without a unit.
-            styleTag.InnerText += String.Format("*{{font-family:{0}}}", definition.Borders[TextType.Default].FontName);
-            styleTag.InnerText += String.Format("*{{font-size:{0}}}", definition.Borders[TextType.Default].FontSize);
+            styleTag.InnerText += String.Format("*{{font-family:{0}}}", DocumentConverter.ToFontName(definition.TextStyle[TextType.Default].Alignment));
+            styleTag.InnerText += String.Format("*{{font-size:{0}}}", definition.TextStyle[TextType.Default].Size);
             }
 
         private static string SetHeading(LevelSettings level, int number)
@@ -239,17 +239,17 @@ namespace MigraDocReporting
         //Sets the background color for a specified cell-type
         private static string SetCellBackgroundColor(CellStyle cellStyle, ReportDefinition definition)
             {
-            return string.Format("span.cell{0}{{", cellStyle.CellType) +
-                "color" + ":" + ToHexColor(definition.Borders[cellStyle.CellType].Foreground)
-                + ";background-color" + ":" + ToHexColor(definition.Borders[cellStyle.CellType].Background)
-                + ";align" + ":" + AlignmentName(cellStyle.Alignment) + "}";
+            return string.Format("span.cell{0}{{", cellStyle.MyCellType) +
+                "color" + ":" + ToHexColor(definition.RuleStyle[cellStyle.MyCellType].Foreground)
+                + ";background-color" + ":" + ToHexColor(definition.RuleStyle[cellStyle.MyCellType].Background)
+                + ";align" + ":" + AlignmentName(cellStyle.MyAlignment) + "}";
             }
 
         //Defines the appearance of text alongside its properties (i.e. italic, bold, background/foreground color).
         private static string SetTextStyle(TextStyle style)
             {
-            String result = "." + style.TextType + "{";
-            result += "color" + ":" + ToHexColor(style.ForegroundColor);
+            String result = "." + style.Type + "{";
+            result += "color" + ":" + ToHexColor(style.TextColor);
             result += ";background-color" + ":" + ToHexColor(style.BackgroundColor);
             result += ";align" + ":left";
             if (style.Underline)

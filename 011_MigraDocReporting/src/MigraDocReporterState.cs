@@ -66,7 +66,7 @@ namespace MigraDocReporting
                 }
             // The context document stores the image, and only the name it returns is passed to the
             // writer.
-            string imageFilename = context.Document.AddImage(image);
+            string imageFilename = context.ImageStore.SaveTempImage(image);
             writer.Write(imageFilename, annotation, scale);
             }
 

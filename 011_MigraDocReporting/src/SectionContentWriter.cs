@@ -49,7 +49,7 @@ namespace MigraDocReporting
             // definition's default spacing.
             var tf = document.LastSection.AddTextFrame();
             tf.Width = 1;
-            tf.Height = definition.DefaultSpacing; 
+            tf.Height = definition.PageRestarting; 
         }
         /// <summary>
         /// Method called by *SectionState* to add a line of text.
@@ -78,7 +78,7 @@ namespace MigraDocReporting
                 string stru = run.Text;
                 // The run's style enum name is used as the MigraDoc style name, so a style of that
                 // exact name must exist in the document.
-                var aside = parag.AddFormattedText(stru, run.Style.ToString());
+                var aside = parag.AddFormattedText(stru, run.Type.ToString());
                 // Subscript and superscript are set independently; a run flagged as both gets both
                 // flags.
                 if (run.IsSubscript) 
@@ -123,7 +123,7 @@ namespace MigraDocReporting
             ColumnWidthCalculator.ComputeColumnWidths(document, table, grid, pagewidth);
             table.Borders.Visible = true;
 
-            table.Borders.Width = definition.Borders.Width;
+            table.Borders.Width = definition.Borders.Primary.Width;
             // All rows are created before any cell is touched, because the indexer below and
             // MergeDown need the target rows to exist.
             for (var i = 0; i < grid.RowCount; i++)
@@ -142,8 +142,8 @@ namespace MigraDocReporting
                     cell.AddParagraph(txt.Text);
                     var cellType = grid.GetCell(r, c).Type;
                     var cellFormat = grid.GetCell(r, c);
-                    cell.MergeRight = cellFormat.MergeRight;
-                    cell.MergeDown = cellFormat.MergeDown;
+                    cell.MergeRight = cellFormat.JoinRight;
+                    cell.MergeDown = cellFormat.JoinBottom;
                     // Custom cells carry their own colors; every other type takes colors from the
                     // definition's style for that type, so CellStyles must hold an entry for each
                     // non-custom type used.
@@ -154,19 +154,19 @@ namespace MigraDocReporting
                     }
                     else
                     {
-                        cell.Shading.Color = DocumentConverter.ToMigraColor(definition.CellStyles[cellType].Background);
-                        cell.Format.Font.Color = DocumentConverter.ToMigraColor(definition.CellStyles[cellType].Foreground);
+                        cell.Shading.Color = DocumentConverter.ToMigraColor(definition.RuleStyle[cellType].Background);
+                        cell.Format.Font.Color = DocumentConverter.ToMigraColor(definition.RuleStyle[cellType].Foreground);
                     }
 
                     // Any type other than Normal takes alignment from the grid cell; only Normal
                     // cells use the definition's style alignment.
-                    if (cellType == CellType.Custom || grid.GetCell(r, c).Type != CellType.Normal)
+                    if (cellType == CellType.Custom || grid.GetCell(r, c).Type != CellType.Default)
                     {
                         cell.Format.Alignment = DocumentConverter.ToAlignment(grid.GetCell(r, c).Alignment);
                     }
                     else
                     {
-                        cell.Format.Alignment = DocumentConverter.ToAlignment(definition.CellStyles[cellType].Alignment);
+                        cell.Format.Alignment = DocumentConverter.ToAlignment(definition.RuleStyle[cellType].MyAlignment);
                     }
                 }
             }

@@ -9,6 +9,9 @@ namespace MigraDocReporting
         TitlePage,
         Contents,
         Body,
-        Appendix
+        Appendix,
+        Image,
+        PageField,
+        Text
     }
 }

@@ -104,6 +104,9 @@ namespace MigraDocReporting
             }
         }
         private bool showNumber = true;
+
+        /// <summary>Gets or sets a value indicating whether the heading is underlined (HTML output).</summary>
+        public bool Underline { get; set; }
     }
 
     /// <summary>Represents a string builder strategy to create numeric section labels.</summary>
@@ -744,7 +747,7 @@ namespace MigraDocReporting
             ts1.Bold = false;
             ts1.Italic = false;
             ts1.BackgroundColor = System.Drawing.Color.Black;
-            ts1.Alignment = ElementSize.Normal;
+            ts1.Alignment = ElementSize.Medium;
             ts1.Underline = false;
             ts1.Size = 11;
             ts1.WordWrap = false;
@@ -756,7 +759,7 @@ namespace MigraDocReporting
             ts2.Bold = true;
             ts2.Italic = false;
             ts2.BackgroundColor = System.Drawing.Color.Red;
-            ts2.Alignment = ElementSize.Normal;
+            ts2.Alignment = ElementSize.Medium;
             ts2.Underline = false;
             ts2.Size = 11;
             ts2.WordWrap = true;
@@ -768,7 +771,7 @@ namespace MigraDocReporting
             ts3.Bold = false;
             ts3.Italic = false;
             ts3.BackgroundColor = System.Drawing.Color.Gray;
-            ts3.Alignment = ElementSize.Normal;
+            ts3.Alignment = ElementSize.Medium;
             ts3.Underline = true;
             ts3.Size = 11;
             ts3.WordWrap = false;
@@ -917,6 +920,9 @@ namespace MigraDocReporting
         private bool bold;
         private System.Drawing.Color secondaryColor;
         private int padding;
+
+        /// <summary>Gets or sets a value indicating whether the title page has a render-date line.</summary>
+        public bool ShowRenderDate { get; set; }
 
         /// <summary>Gets or sets the color of the text in the content of the title page.</summary>
         public System.Drawing.Color PrimaryColor

@@ -6,15 +6,10 @@ namespace Tests.MigraDocReporting
 {
     public class HeadingNumberingTests
     {
-        private class Decimal : IHeadingLabeler
-        {
-            public string Format(int index) { return index.ToString(); }
-        }
-
         [Fact]
         public void DotSeparated_JoinsLevels_AndReusesLastLabelerForDeeperLevels()
         {
-            var f = new DotSeparatedNumbering(new List<IHeadingLabeler> { new UpperAlphaNumbering(), new Decimal() });
+            var f = new DotSeparatedNumbering(new List<IHeadingLabeler> { new UpperAlphaNumbering(), new DecimalNumberPart() });
             Assert.Equal("B.2.3", f.Format(new[] { 1, 2, 3 }));
             Assert.Equal("", f.Format(new int[0]));
         }
@@ -22,7 +17,7 @@ namespace Tests.MigraDocReporting
         [Fact]
         public void DashSeparated_UsesOneLabelerPerLevel()
         {
-            var f = new DashSeparatedNumbering(new List<IHeadingLabeler> { new UpperAlphaNumbering(), new Decimal() });
+            var f = new DashSeparatedNumbering(new List<IHeadingLabeler> { new UpperAlphaNumbering(), new DecimalNumberPart() });
             Assert.Equal("A - 2", f.Format(new[] { 0, 2 }));
         }
 
@@ -32,6 +27,25 @@ namespace Tests.MigraDocReporting
             var a = new UpperAlphaNumbering();
             Assert.Equal("Y", a.Format(24));
             Assert.Equal("BA", a.Format(25));
+            Assert.Equal("ba", new LowerAlphaNumbering().Format(25));
+        }
+
+        [Fact]
+        public void SpaceSeparated_EndsEveryLevelWithASpace_AndDecimalRejectsZero()
+        {
+            var f = new SpaceSeparatedNumbering(new List<IHeadingLabeler> { new DecimalNumberPart(), new LowerAlphaNumbering() });
+            Assert.Equal("1 c ", f.Format(new[] { 1, 2 }));
+            Assert.Throws<System.Exception>(() => new DecimalNumberPart().Format(0));
+        }
+
+        [Fact]
+        public void NumberingState_RestartsDeeperLevelAfterAscend()
+        {
+            var n = new NumberingState();
+            n.Increment(); n.Descend(); n.Increment(); n.Increment();
+            Assert.Equal(new[] { 1, 2 }, n.Snapshot);
+            n.Ascend(); n.Increment(); n.Descend(); n.Increment();
+            Assert.Equal(new[] { 2, 1 }, n.Snapshot);
         }
     }
 }

@@ -33,6 +33,7 @@ namespace App
             Application.EnableVisualStyles();
             Geometry.Bootstrapper.Initialize();
             global::ModuleInitializer.EnsureInitialized();
+            SignalFilters.FilterRegistry.RegisterAll();
             using (CompositionContainer container = Compose())
             {
                 ComposeExports(container);
@@ -56,6 +57,7 @@ namespace App
             hostServices.AddExportedValue<s4fgwi.IViewScaling>(new DisplayLogger());
             hostServices.AddExportedValue<BRASATRA.GUI.IUserSettingsService>(new BRASATRA.GUI.UserSettingsService());
             hostServices.AddExportedValue<IGuiFactoryInterface>(new GuiFactory());
+            hostServices.AddExportedValue<Core.IObservableCollection<SignalFilters.IObservable>>(new Core.ObservableSet<SignalFilters.IObservable>());
             container.Compose(hostServices);
             return container;
         }

@@ -1,8 +1,15 @@
-using EASE.SB.Base;
-using S4.Core;
+using s4fgwi;
+using dmsb = Core.Vector3;
+using hxuw = BRASATRA.Focus.GUI.Interfaces.BoxMeasurement;
+using sicj = FilterEditor.Forms.BoxTableControl;
+using svfv = BRASATRA.GUI.WinForms.ExtendedControls.LengthTextBoxGui;
+using svfl = BRASATRA.GUI.WinForms.ExtendedControls.ActionExtensionMethods;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.GUI.WinForms.ExtendedControls;
-using S4.Units;
+using BRASATRA.Units;
+using lhyh = BRASATRA.Units.IUnitSystemManager;
+using lhyi = BRASATRA.Units.UnitSystemManager;
+using ybxx = BRASATRA.Units.NumberConverter;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -137,7 +144,7 @@ namespace BRASATRA.Focus.GUI.WinForms
                 for (int index = 0; index < m_configContainedBoxes.Length; index++)
                 {
                     sicj row = (sicj) m_panelBoxRows.Controls[index];
-                    row.naoy(showBasicProperties);
+                    row.SetShowTotalDelay(showBasicProperties);
                 }
             }
 
@@ -238,11 +245,11 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             get
             {
-                return m_textBoxSpacing.schr;
+                return m_textBoxSpacing.Value;
             }
             set
             {
-                m_textBoxSpacing.schr = value;
+                m_textBoxSpacing.Value = value;
             }
         }
 
@@ -257,9 +264,9 @@ namespace BRASATRA.Focus.GUI.WinForms
             set
             {
                 m_position = value;
-                m_textBoxX.schr = m_position.ypfi;
-                m_textBoxY.schr = m_position.ypfj;
-                m_textBoxZ.schr = m_position.ypfk;
+                m_textBoxX.Value = m_position.X;
+                m_textBoxY.Value = m_position.Y;
+                m_textBoxZ.Value = m_position.Z;
             }
         }
 
@@ -267,11 +274,11 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             get
             {
-                return m_textBoxArrayWidth.schr;
+                return m_textBoxArrayWidth.Value;
             }
             set
             {
-                m_textBoxArrayWidth.schr = value;
+                m_textBoxArrayWidth.Value = value;
             }
         }
 
@@ -279,11 +286,11 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             get
             {
-                return m_textBoxHor.schr;
+                return m_textBoxHor.Value;
             }
             set
             {
-                m_textBoxHor.schr = value;
+                m_textBoxHor.Value = value;
             }
         }
 
@@ -291,11 +298,11 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             get
             {
-                return m_textBoxCoverageAngle.schr;
+                return m_textBoxCoverageAngle.Value;
             }
             set
             {
-                m_textBoxCoverageAngle.schr = value;
+                m_textBoxCoverageAngle.Value = value;
             }
         }
 
@@ -385,9 +392,9 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// </summary>
         void InitializeValueTextBox(svfv textBox, string quantity, Action onValueChanged, lhyh units)
         {
-            textBox.schr = units;
-            textBox.schr = quantity;
-            textBox.pxsk += onValueChanged;
+            textBox.UnitSystemManager = units;
+            textBox.UnitName = quantity;
+            textBox.ValueChanged += onValueChanged;
         }
 
         /// <summary>
@@ -396,13 +403,13 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// </summary>
         void DetachValueTextBoxHandlers()
         {
-            m_textBoxX.pxsk -= OnXChanged;
-            m_textBoxY.pxsk -= OnYChanged;
-            m_textBoxZ.pxsk -= OnZChanged;
-            m_textBoxHor.pxsk -= OnHorAngleChanged;
-            m_textBoxSpacing.pxsk -= OnSpacingChanged;
-            m_textBoxArrayWidth.pxsk -= OnTotalWidthChanged;
-            m_textBoxCoverageAngle.pxsk -= OnCoverageAngleChanged;
+            m_textBoxX.ValueChanged -= OnXChanged;
+            m_textBoxY.ValueChanged -= OnYChanged;
+            m_textBoxZ.ValueChanged -= OnZChanged;
+            m_textBoxHor.ValueChanged -= OnHorAngleChanged;
+            m_textBoxSpacing.ValueChanged -= OnSpacingChanged;
+            m_textBoxArrayWidth.ValueChanged -= OnTotalWidthChanged;
+            m_textBoxCoverageAngle.ValueChanged -= OnCoverageAngleChanged;
         }
 
         /// <summary>
@@ -449,7 +456,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// </summary>
         void OnConfigContainedSizeChanged(object sender, EventArgs e)
         {
-            svfl.mbpf(UpdateInputConfigsHeight);
+            svfl.WaitableAction(UpdateInputConfigsHeight);
         }
 
         void FillBoxCountComboBox()
@@ -483,7 +490,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             {
                 sicj row = (sicj) m_panelBoxRows.Controls[index];
                 hxuw box = m_configContainedBoxes[index];
-                row.naoy(box);
+                row.ShowMeasurement(box);
             }
 
             for (int index = m_panelBoxRows.Controls.Count; index < m_configContainedBoxes.Length; index++)
@@ -492,7 +499,7 @@ namespace BRASATRA.Focus.GUI.WinForms
                 // New rows dock to the bottom, so the order of the rows in the panel follows the
                 // order in which they were added.
                 row.Dock = DockStyle.Bottom;
-                row.naoy(m_configContainedBoxes[index]);
+                row.ShowMeasurement(m_configContainedBoxes[index]);
                 m_panelBoxRows.Controls.Add(row);
             }
             int newSize = 0;
@@ -574,19 +581,19 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         void OnXChanged()
         {
-            m_position = m_position.nkhl(m_textBoxX.schr);
+            m_position = m_position.WithX(m_textBoxX.Value);
             RaiseValueChanged("Position");
         }
 
         void OnYChanged()
         {
-            m_position = m_position.nkhm(m_textBoxY.schr);
+            m_position = m_position.WithY(m_textBoxY.Value);
             RaiseValueChanged("Position");
         }
 
         void OnZChanged()
         {
-            m_position = m_position.nkhn(m_textBoxZ.schr);
+            m_position = m_position.WithZ(m_textBoxZ.Value);
             RaiseValueChanged("Position");
         }
 
@@ -790,18 +797,18 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             // m_textBoxX
             // 
             resources.ApplyResources(m_textBoxX, "textBoxX");
-            m_textBoxX.schr = QuantityLength;
+            m_textBoxX.UnitName = QuantityLength;
             m_textBoxX.Name = "textBoxX";
-            m_textBoxX.schr = new lhyi();
-            m_textBoxX.schr = 0D;
+            m_textBoxX.UnitSystemManager = new lhyi();
+            m_textBoxX.Value = 0D;
             // 
             // m_textBoxY
             // 
             resources.ApplyResources(m_textBoxY, "textBoxY");
-            m_textBoxY.schr = QuantityLength;
+            m_textBoxY.UnitName = QuantityLength;
             m_textBoxY.Name = "textBoxY";
-            m_textBoxY.schr = new lhyi();
-            m_textBoxY.schr = 0D;
+            m_textBoxY.UnitSystemManager = new lhyi();
+            m_textBoxY.Value = 0D;
             // 
             // m_labelZ
             // 
@@ -811,10 +818,10 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             // m_textBoxZ
             // 
             resources.ApplyResources(m_textBoxZ, "textBoxZ");
-            m_textBoxZ.schr = QuantityLength;
+            m_textBoxZ.UnitName = QuantityLength;
             m_textBoxZ.Name = "textBoxZ";
-            m_textBoxZ.schr = new lhyi();
-            m_textBoxZ.schr = 0D;
+            m_textBoxZ.UnitSystemManager = new lhyi();
+            m_textBoxZ.Value = 0D;
             // 
             // m_labelY
             // 
@@ -836,10 +843,10 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             // m_textBoxHor
             // 
             resources.ApplyResources(m_textBoxHor, "textBoxHor");
-            m_textBoxHor.schr = QuantityLength;
+            m_textBoxHor.UnitName = QuantityLength;
             m_textBoxHor.Name = "textBoxHor";
-            m_textBoxHor.schr = new lhyi();
-            m_textBoxHor.schr = 0D;
+            m_textBoxHor.UnitSystemManager = new lhyi();
+            m_textBoxHor.Value = 0D;
             // 
             // m_groupBoxConfiguration
             // 
@@ -880,10 +887,10 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             // m_textBoxSpacing
             // 
             resources.ApplyResources(m_textBoxSpacing, "textBoxSpacing");
-            m_textBoxSpacing.schr = QuantityLength;
+            m_textBoxSpacing.UnitName = QuantityLength;
             m_textBoxSpacing.Name = "textBoxSpacing";
-            m_textBoxSpacing.schr = new lhyi();
-            m_textBoxSpacing.schr = 0D;
+            m_textBoxSpacing.UnitSystemManager = new lhyi();
+            m_textBoxSpacing.Value = 0D;
             // 
             // m_labelApproxFreqLimit
             // 
@@ -903,18 +910,18 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             // m_textBoxCoverageAngle
             // 
             resources.ApplyResources(m_textBoxCoverageAngle, "textBoxCoverageAngle");
-            m_textBoxCoverageAngle.schr = QuantityLength;
+            m_textBoxCoverageAngle.UnitName = QuantityLength;
             m_textBoxCoverageAngle.Name = "textBoxCoverageAngle";
-            m_textBoxCoverageAngle.schr = new lhyi();
-            m_textBoxCoverageAngle.schr = 0D;
+            m_textBoxCoverageAngle.UnitSystemManager = new lhyi();
+            m_textBoxCoverageAngle.Value = 0D;
             // 
             // m_textBoxArrayWidth
             // 
             resources.ApplyResources(m_textBoxArrayWidth, "textBoxArrayWidth");
-            m_textBoxArrayWidth.schr = QuantityLength;
+            m_textBoxArrayWidth.UnitName = QuantityLength;
             m_textBoxArrayWidth.Name = "textBoxArrayWidth";
-            m_textBoxArrayWidth.schr = new lhyi();
-            m_textBoxArrayWidth.schr = 0D;
+            m_textBoxArrayWidth.UnitSystemManager = new lhyi();
+            m_textBoxArrayWidth.Value = 0D;
             // 
             // m_labelArrayWidth
             // 
@@ -945,6 +952,9 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             // m_tableLayoutPanelBoxPropertiesHeaderRow
             // 
             resources.ApplyResources(m_tableLayoutPanelBoxPropertiesHeaderRow, "tableLayoutPanelBoxPropertiesHeaderRow");
+            // The column widths (12 / 15.75 % x4 / 25 %): the resx layout settings are not read under Mono.
+            foreach (float width in new[] { 12f, 15.75f, 15.75f, 15.75f, 15.75f, 25f })
+                m_tableLayoutPanelBoxPropertiesHeaderRow.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, width));
             m_tableLayoutPanelBoxPropertiesHeaderRow.Controls.Add(m_labelTableDelay, 4, 0);
             m_tableLayoutPanelBoxPropertiesHeaderRow.Controls.Add(m_labelTableZ, 3, 0);
             m_tableLayoutPanelBoxPropertiesHeaderRow.Controls.Add(m_labelTableNr, 0, 0);

@@ -99,3 +99,39 @@ namespace BRASATRA.GUI.WinForms.ExtendedControls
         }
     }
 }
+
+namespace BRASATRA.GUI.WinForms.ExtendedControls
+{
+    /// <summary>A text box that raises dcki when its text is taken: on Enter, or on leaving after a change.</summary>
+    public class svfs : TextBox
+    {
+        private string _taken = string.Empty;
+
+        public event EventHandler dcki;
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.KeyCode == Keys.Enter)
+            {
+                Take();
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        protected override void OnLeave(EventArgs e)
+        {
+            base.OnLeave(e);
+            if (Text != _taken)
+            {
+                Take();
+            }
+        }
+
+        private void Take()
+        {
+            _taken = Text;
+            dcki?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using BRASATRA.Focus.GUI.Interfaces;
+using BRASATRA.Focus.GUI.WinForms;
+using BRASATRA.GUI.WinForms.ExtendedControls;
+using BRASATRA.Units;
+using FilterEditor.Forms;
+using Xunit;
+
+namespace Tests.BRASATRAViews
+{
+    public class ArrayTests
+    {
+        class Dpi : s4fgwi.sibo
+        {
+            public int tnuh => 96;
+        }
+
+        [Fact]
+        public void ArrayPanelEditsSetupPositionAnglesBoxCountSpacingAndShowsBoxRows()
+        {
+            var panel = new sidc(new Dpi(), new UnitSystemManager());
+            var changed = new List<string>();
+            panel.oywc += changed.Add;
+            using (Screen.Show(panel))
+            {
+                var count = Screen.Find<ComboBox>(panel, "comboBoxBoxCount");
+                Assert.Equal(Enumerable.Range(3, 97), count.Items.Cast<int>());
+                panel.nkpr = 10;
+                Assert.Equal(10, count.SelectedItem);
+                Assert.Throws<ArgumentOutOfRangeException>(() => panel.nkpr = 100);
+                Assert.Throws<ArgumentOutOfRangeException>(() => panel.nkpn = 4);
+                count.SelectedItem = 12;
+                Assert.Equal(12, panel.nkpr);
+
+                ((hxwo)panel).nkpq = hxwb.FirstBox;
+                Assert.True(Screen.Find<RadioButton>(panel, "radioButtonAsymmetricSetup").Checked);
+                Screen.Find<RadioButton>(panel, "radioButtonSymetricSetup").PerformClick();
+                Assert.Equal(hxwb.Full, ((hxwo)panel).nkpq);
+
+                panel.nkpo = new global::Core.Vector3(1, 2, 3);
+                Assert.Equal(1.0.ToString("F2"), Screen.Find<LengthTextBoxGui>(panel, "textBoxX").Text);
+                Screen.Type(Screen.Find<LengthTextBoxGui>(panel, "textBoxY"), "4");
+                Assert.Equal(new global::Core.Vector3(1, 4, 3), panel.nkpo);
+                Screen.Type(Screen.Find<LengthTextBoxGui>(panel, "textBoxHor"), "-15");
+                Screen.Type(Screen.Find<LengthTextBoxGui>(panel, "textBoxSpacing"), "0.5");
+                Assert.Equal(-15, panel.nkpp);
+                Assert.Equal(0.5, panel.nkpt);
+                Assert.Equal(new[] { "BoxCount", "SetupType", "Position", "HorAngle", "Spacing" }, changed);
+
+                panel.kqqs(Enumerable.Range(1, 3).Select(i => new BoxMeasurement { lgac = i }));
+                var rows = Screen.Find<Panel>(panel, "panelBoxRows").Controls.OfType<BoxTableControl>().ToList();
+                Assert.Equal(3, rows.Count);
+                panel.kqqu(false);
+                Assert.Equal(5, Screen.Find<TableLayoutPanel>(panel, "tableLayoutPanelBoxPropertiesHeaderRow").ColumnCount);
+                panel.kqqv(new Panel());
+                Assert.True(Screen.Find<GroupBox>(panel, "_groupBoxInputConfigs").Visible);
+            }
+        }
+    }
+}

@@ -1,8 +1,10 @@
 namespace s4fgwi {
-    using s4fgi;
-    using s4un;
-    using s4dti;
-    using s4syui;
+    using System.ComponentModel.Composition;
+    using BRASATRA.Focus.GUI.WinForms;
+    using sibx = BRASATRA.Focus.GUI.WinForms.SelectSystemDefinitionView;
+    using lhyh = BRASATRA.Units.IUnitSystemManager;
+    using aitz = BRASATRA.Drawing.Themes.Interfaces.IIconLoader;
+    using BRASATRA.Sync.UI.Interfaces;
     using BRASATRA.Focus.GUI.Interfaces;
     
     /// <summary>
@@ -13,14 +15,6 @@ namespace s4fgwi {
         
         public hxuv wxij() {
             return new sicx();
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
-    public class ModelViewFactory : hxxo {
-        
-        public hxvn almw() {
-            return new sibv();
         }
     }
     
@@ -35,68 +29,11 @@ namespace s4fgwi {
     }
     
     [System.ComponentModel.Composition.Export()]
-    public class DialogViewFactory : hxxc {
-        
-        public hxxb llne() {
-            return new sidi();
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
-    public class PanelViewFactory : hxxg {
-        
-        public hxxf lfrf() {
-            return new sidj();
-        }
-    }
-    
-    /// <summary>
-    /// No Export attribute either; it needs registering outside attribute discovery.
-    /// </summary>
-    public class ToolViewFactory : hxxq {
-        
-        public hxwh arxp() {
-            return new sico();
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
-    public class DrawingViewFactory : hxxr {
-        
-        private readonly aitz drawing;
-        
-        /// <summary>
-        /// The drawing passed in is shared by every view this factory creates; no null check is
-        /// made here.
-        /// </summary>
-        public DrawingViewFactory(aitz drawing) {
-            this.drawing = drawing;
-        }
-        
-        public hxvf awjz() {
-            return new sidk(drawing);
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
-    public class SystemsViewFactory : hxxs {
-        
-        private readonly aitz drawing;
-        
-        public SystemsViewFactory(aitz drawing) {
-            this.drawing = drawing;
-        }
-        
-        public hxvg mvxm() {
-            return new sibt(drawing);
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
     public class SelectSystemDefinitionViewFactory : hxxt {
         
         private readonly IViewScaling scaling;
         
+        [ImportingConstructor]
         public SelectSystemDefinitionViewFactory(IViewScaling scaling) {
             this.scaling = scaling;
         }
@@ -110,34 +47,6 @@ namespace s4fgwi {
     }
     
     [System.ComponentModel.Composition.Export()]
-    public class ChartViewFactory : hxxv {
-        
-        private readonly aitz drawing;
-        
-        public ChartViewFactory(aitz drawing) {
-            this.drawing = drawing;
-        }
-        
-        public hxvc fjln() {
-            return new sica(drawing);
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
-    public class SettingsViewFactory : hxxw {
-        
-        private readonly IViewScaling scaling;
-        
-        public SettingsViewFactory(IViewScaling scaling) {
-            this.scaling = scaling;
-        }
-        
-        public hxve mmvv() {
-            return new sibs(scaling);
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
     public class UnitsViewFactory : hxxx {
         
         private readonly lhyh units;
@@ -147,6 +56,7 @@ namespace s4fgwi {
         /// <summary>
         /// Both dependencies are stored as given and shared by every view created.
         /// </summary>
+        [ImportingConstructor]
         public UnitsViewFactory(lhyh units, aitz drawing) {
             this.units = units;
             this.drawing = drawing;
@@ -154,45 +64,6 @@ namespace s4fgwi {
         
         public hxvh aljq() {
             return new sibu(units, drawing);
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
-    public class InfoViewFactory : hxvi {
-        
-        public hxwi xrgv() {
-            return new sicy();
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
-    public class PrimaryOptionViewFactory : hxvj {
-        
-        private static hxvj instance;
-        
-        /// <summary>
-        /// Each construction overwrites the static Instance, so it refers to whichever factory was
-        /// created last, and stays null until one is created.
-        /// </summary>
-        public PrimaryOptionViewFactory() {
-            Instance = this;
-        }
-        
-        /// <summary>
-        /// Settable from outside, so whatever assigns it replaces the instance this factory
-        /// registered for itself.
-        /// </summary>
-        public static hxvj Instance {
-            get {
-                return instance;
-            }
-            set {
-                instance = value;
-            }
-        }
-        
-        public hxvo pftn() {
-            return new sida();
         }
     }
     
@@ -228,26 +99,11 @@ namespace s4fgwi {
     }
     
     [System.ComponentModel.Composition.Export()]
-    public class ListViewFactory : hxxy {
-        
-        public hxwj evst() {
-            return new sics();
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
-    public class TreeViewFactory : hxvr {
-        
-        public hxvq ttwi() {
-            return new sicb();
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
     public class ChangeSystemViewFactory : hxxz {
         
         private readonly IViewScaling scaling;
         
+        [ImportingConstructor]
         public ChangeSystemViewFactory(IViewScaling scaling) {
             this.scaling = scaling;
         }
@@ -262,41 +118,23 @@ namespace s4fgwi {
     }
     
     [System.ComponentModel.Composition.Export()]
-    public class ResultViewFactory : hxvw {
-        
-        public hxwn wvuf() {
-            return new sidb();
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
     public class SummaryViewFactory : hxya {
         
-        private readonly IItemCountProvider countProvider;
+        private readonly sibo countProvider;
         
         private readonly lhyh units;
         
         /// <summary>
         /// The count provider and units are passed unchanged to each new summary view.
         /// </summary>
-        public SummaryViewFactory(IItemCountProvider countProvider, lhyh units) {
+        [ImportingConstructor]
+        public SummaryViewFactory(sibo countProvider, lhyh units) {
             this.countProvider = countProvider;
             this.units = units;
         }
         
         public hxwo bpkv() {
             return new sidc(countProvider, units);
-        }
-    }
-    
-    [System.ComponentModel.Composition.Export()]
-    public class SyncDialogViewFactory : aics {
-        
-        /// <summary>
-        /// Every call returns a fresh dialog view; nothing is cached.
-        /// </summary>
-        public aicx becy() {
-            return new siby();
         }
     }
 }

@@ -1,5 +1,4 @@
 using s4syui = BRASATRA.Sync.UI.Interfaces;
-using BRASATRA.Drawing.TwoD.WinFormsGui;
 using System.ComponentModel.Composition;
 using System.Windows.Forms;
 

@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using s4fgi;
-using s4gwe;
+using BRASATRA.Focus.GUI.Interfaces;
+using svfl = BRASATRA.GUI.WinForms.ExtendedControls.ActionExtensionMethods;
 using BRASATRA.Focus.GUI.WinForms;
 
 
@@ -35,25 +35,25 @@ namespace s4fgwi {
 				progressValue = (int)(value * 100);
 				// Stores the value first, then queues the UI update through svfl, so setters may
 				// be called off the UI thread.
-				svfl.mbpf(UpdateProgress);
+				svfl.WaitableAction(UpdateProgress);
 			}
 		}
 		public hxvk jfar {
 			set {
 				state = value;
-				svfl.mbpf(UpdateState);
+				svfl.WaitableAction(UpdateState);
 			}
 		}
 		public hxvl jfap {
 			set {
 				warningLevel = value;
-				svfl.mbpf(UpdateWarningIcon);
+				svfl.WaitableAction(UpdateWarningIcon);
 			}
 		}
 		public string jfao {
 			set {
 				warningText = value;
-				svfl.mbpf(UpdateWarningText);
+				svfl.WaitableAction(UpdateWarningText);
 			}
 		}
 		public event Action vimn { add => cancelClicked += value; remove => cancelClicked -= value; }

@@ -1,3 +1,7 @@
+using s3g = BRASATRA.GUI;
+using side = BRASATRA.Focus.GUI.WinForms.SidebarTreeView;
+using sucz = Core.DelegateExtensions;
+
 namespace s4fgwi
 {
     partial class sicx
@@ -12,10 +16,10 @@ namespace s4fgwi
         private System.Windows.Forms.CheckBox _checkBoxKeepArrayTiltAngle;
         private System.Windows.Forms.ComboBox _comboBoxFirstBox;
         private System.Windows.Forms.ComboBox _comboBoxLastBox;
-        private s3g.mplx _dividerLabel1;
-        private s3g.mplx _dividerLabel2;
-        private s3g.mplx _dividerLabel3;
-        private s3g.mplx _dividerLabel4;
+        private s3g.Divider _dividerLabel1;
+        private s3g.Divider _dividerLabel2;
+        private s3g.Divider _dividerLabel3;
+        private s3g.Divider _dividerLabel4;
         private bool _keepArrayTiltAngle;
         private System.Windows.Forms.Label _label1;
         private System.Windows.Forms.Label _label2;
@@ -40,7 +44,7 @@ namespace s4fgwi
         private void AutoSplayGuiFormClosing(object mn, System.Windows.Forms.FormClosingEventArgs mo)
         {
             _isClosing = true;
-            s4ut.sucz.oglk(Cancel);
+            sucz.SafeInvoke(Cancel);
             _isClosing = false;
 
             if (!_closeRequested)
@@ -83,19 +87,19 @@ namespace s4fgwi
             this._radioButtonSpiral = new System.Windows.Forms.RadioButton();
             this._radioButtonArcuate = new System.Windows.Forms.RadioButton();
             this._panelBoxSelection = new System.Windows.Forms.Panel();
-            this._dividerLabel1 = new s3g.mplx();
+            this._dividerLabel1 = new s3g.Divider();
             this._panelAutoSplayStrategy = new System.Windows.Forms.Panel();
             this._checkBoxKeepArrayTiltAngle = new System.Windows.Forms.CheckBox();
-            this._dividerLabel2 = new s3g.mplx();
+            this._dividerLabel2 = new s3g.Divider();
             this._panelBoxStrategyTitle = new System.Windows.Forms.Panel();
             this._smallButtonToggleStrategy = new s3g.mpnh();
             this._panelTargetAudienceAreas = new System.Windows.Forms.Panel();
             this._treeViewTargetAudienceAreas = new side();
-            this._dividerLabel4 = new s3g.mplx();
+            this._dividerLabel4 = new s3g.Divider();
             this._panelContainer = new System.Windows.Forms.Panel();
             this._panelTargetAreasTitle = new System.Windows.Forms.Panel();
             this._smallButtonToggleTargetAreas = new s3g.mpnh();
-            this._dividerLabel3 = new s3g.mplx();
+            this._dividerLabel3 = new s3g.Divider();
             this._panelOkButton = new System.Windows.Forms.Panel();
             this._panelBoxSelection.SuspendLayout();
             this._panelAutoSplayStrategy.SuspendLayout();
@@ -187,10 +191,10 @@ namespace s4fgwi
             // 
             // _dividerLabel1
             // 
-            this._dividerLabel1.kprz = false;
-            this._dividerLabel1.kprz = 0;
+            this._dividerLabel1.IsVertical = false;
+            this._dividerLabel1.TextIndent = 0;
             mp.ApplyResources(this._dividerLabel1, "_dividerLabel1");
-            this._dividerLabel1.kprz = System.Windows.Forms.Border3DStyle.Etched;
+            this._dividerLabel1.Border3DStyle = System.Windows.Forms.Border3DStyle.Etched;
             this._dividerLabel1.Name = "_dividerLabel1";
             // 
             // _panelAutoSplayStrategy
@@ -211,10 +215,10 @@ namespace s4fgwi
             // 
             // _dividerLabel2
             // 
-            this._dividerLabel2.kprz = false;
-            this._dividerLabel2.kprz = 0;
+            this._dividerLabel2.IsVertical = false;
+            this._dividerLabel2.TextIndent = 0;
             mp.ApplyResources(this._dividerLabel2, "_dividerLabel2");
-            this._dividerLabel2.kprz = System.Windows.Forms.Border3DStyle.Etched;
+            this._dividerLabel2.Border3DStyle = System.Windows.Forms.Border3DStyle.Etched;
             this._dividerLabel2.Name = "_dividerLabel2";
             this._dividerLabel2.Click += new System.EventHandler(DividerLabel2Click);
             // 
@@ -228,8 +232,8 @@ namespace s4fgwi
             // _smallButtonToggleStrategy
             // 
             this._smallButtonToggleStrategy.BackColor = System.Drawing.Color.Transparent;
-            this._smallButtonToggleStrategy.mvpv = s3g.mpnf.Advanced;
-            this._smallButtonToggleStrategy.mvpv = ((s3g.mpng)(1));
+            this._smallButtonToggleStrategy.Mode = s3g.mpnf.Advanced;
+            this._smallButtonToggleStrategy.Look = ((s3g.mpng)(1));
             this._smallButtonToggleStrategy.Cursor = System.Windows.Forms.Cursors.Hand;
             mp.ApplyResources(this._smallButtonToggleStrategy, "_smallButtonToggleStrategy");
             this._smallButtonToggleStrategy.Name = "_smallButtonToggleStrategy";
@@ -255,9 +259,9 @@ namespace s4fgwi
             // _dividerLabel4
             // 
             mp.ApplyResources(this._dividerLabel4, "_dividerLabel4");
-            this._dividerLabel4.kprz = false;
-            this._dividerLabel4.kprz = 0;
-            this._dividerLabel4.kprz = System.Windows.Forms.Border3DStyle.Etched;
+            this._dividerLabel4.IsVertical = false;
+            this._dividerLabel4.TextIndent = 0;
+            this._dividerLabel4.Border3DStyle = System.Windows.Forms.Border3DStyle.Etched;
             this._dividerLabel4.Name = "_dividerLabel4";
             // 
             // _panelContainer
@@ -280,8 +284,8 @@ namespace s4fgwi
             // _smallButtonToggleTargetAreas
             // 
             this._smallButtonToggleTargetAreas.BackColor = System.Drawing.Color.Transparent;
-            this._smallButtonToggleTargetAreas.mvpv = s3g.mpnf.Advanced;
-            this._smallButtonToggleTargetAreas.mvpv = ((s3g.mpng)(1));
+            this._smallButtonToggleTargetAreas.Mode = s3g.mpnf.Advanced;
+            this._smallButtonToggleTargetAreas.Look = ((s3g.mpng)(1));
             this._smallButtonToggleTargetAreas.Cursor = System.Windows.Forms.Cursors.Hand;
             mp.ApplyResources(this._smallButtonToggleTargetAreas, "_smallButtonToggleTargetAreas");
             this._smallButtonToggleTargetAreas.Name = "_smallButtonToggleTargetAreas";
@@ -289,10 +293,10 @@ namespace s4fgwi
             // 
             // _dividerLabel3
             // 
-            this._dividerLabel3.kprz = false;
-            this._dividerLabel3.kprz = 0;
+            this._dividerLabel3.IsVertical = false;
+            this._dividerLabel3.TextIndent = 0;
             mp.ApplyResources(this._dividerLabel3, "_dividerLabel3");
-            this._dividerLabel3.kprz = System.Windows.Forms.Border3DStyle.Etched;
+            this._dividerLabel3.Border3DStyle = System.Windows.Forms.Border3DStyle.Etched;
             this._dividerLabel3.Name = "_dividerLabel3";
             this._dividerLabel3.Click += new System.EventHandler(DividerLabel3Click);
             // 

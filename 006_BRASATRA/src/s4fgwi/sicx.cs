@@ -2,10 +2,10 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using s3g;
+using BRASATRA.GUI;
 using BRASATRA.Focus.GUI.WinForms;
-using s4fgi;
-using s4ut;
+using BRASATRA.Focus.GUI.Interfaces;
+using sucz = Core.DelegateExtensions;
 namespace s4fgwi
 {
     /// <summary>
@@ -272,32 +272,32 @@ namespace s4fgwi
 
         public bool RequestDispatchingShowPanel
         {
-            get { return this._smallButtonToggleStrategy.mvpv == mpnf.Advanced; }
+            get { return this._smallButtonToggleStrategy.Mode == mpnf.Advanced; }
             set
             {
                 if (value)
                 {
-                    this._smallButtonToggleStrategy.mvpv = mpnf.Advanced;
+                    this._smallButtonToggleStrategy.Mode = mpnf.Advanced;
                 }
                 else
                 {
-                    this._smallButtonToggleStrategy.mvpv = mpnf.Normal; 
+                    this._smallButtonToggleStrategy.Mode = mpnf.Normal; 
                 }
             }
         }
 
         public bool AreasSelectionShowPanel
         {
-            get { return this._smallButtonToggleTargetAreas.mvpv == mpnf.Advanced; }
+            get { return this._smallButtonToggleTargetAreas.Mode == mpnf.Advanced; }
             set
             {
                 if (value)
                 {
-                    this._smallButtonToggleTargetAreas.mvpv = mpnf.Advanced; 
+                    this._smallButtonToggleTargetAreas.Mode = mpnf.Advanced; 
                 }
                 else
                 {
-                    this._smallButtonToggleTargetAreas.mvpv = mpnf.Normal; 
+                    this._smallButtonToggleTargetAreas.Mode = mpnf.Normal; 
                 }
             }
         }
@@ -488,12 +488,12 @@ namespace s4fgwi
             // The Visible test keeps repeated calls from growing or shrinking the window more than
             // once. The window height changes by the panel height, so the other sections keep
             // their size.
-            if ((this._smallButtonToggleStrategy.mvpv == mpnf.Advanced) && !this._panelAutoSplayStrategy.Visible)
+            if ((this._smallButtonToggleStrategy.Mode == mpnf.Advanced) && !this._panelAutoSplayStrategy.Visible)
             {
                 this._panelAutoSplayStrategy.Visible = true;
                 this.Height += this._panelAutoSplayStrategy.Height;
             }
-            else if((this._smallButtonToggleStrategy.mvpv == mpnf.Normal) && this._panelAutoSplayStrategy.Visible)
+            else if((this._smallButtonToggleStrategy.Mode == mpnf.Normal) && this._panelAutoSplayStrategy.Visible)
             {
                 this._panelAutoSplayStrategy.Visible = false;   
                 this.Height -= this._panelAutoSplayStrategy.Height;
@@ -509,12 +509,12 @@ namespace s4fgwi
             this._panelContainer.SuspendLayout();
             // Same rule as the strategy panel. The height changes only when visibility actually
             // flips.
-            if ((this._smallButtonToggleTargetAreas.mvpv == mpnf.Advanced) && !this._panelTargetAudienceAreas.Visible)
+            if ((this._smallButtonToggleTargetAreas.Mode == mpnf.Advanced) && !this._panelTargetAudienceAreas.Visible)
             {
                 this._panelTargetAudienceAreas.Visible = true;
                 this.Height += this._panelTargetAudienceAreas.Height;
             }
-            else if ((this._smallButtonToggleTargetAreas.mvpv == mpnf.Normal) && this._panelTargetAudienceAreas.Visible)
+            else if ((this._smallButtonToggleTargetAreas.Mode == mpnf.Normal) && this._panelTargetAudienceAreas.Visible)
             {
                 this._panelTargetAudienceAreas.Visible = false;
                 this.Height -= this._panelTargetAudienceAreas.Height;
@@ -625,24 +625,24 @@ namespace s4fgwi
         {
             // The button state is the source of truth. UpdateStrategyPanel then makes the panel
             // and the window height match it.
-            this._smallButtonToggleStrategy.mvpv = this._smallButtonToggleStrategy.mvpv == mpnf.Normal ? mpnf.Advanced : mpnf.Normal; 
+            this._smallButtonToggleStrategy.Mode = this._smallButtonToggleStrategy.Mode == mpnf.Normal ? mpnf.Advanced : mpnf.Normal; 
             this.UpdateStrategyPanel(); 
         }
 
         private void SmallButtonToggleTargetAreasClick(object nh, System.EventArgs ni)
         {
-            this._smallButtonToggleTargetAreas.mvpv = this._smallButtonToggleTargetAreas.mvpv == mpnf.Normal ? mpnf.Advanced : mpnf.Normal;
+            this._smallButtonToggleTargetAreas.Mode = this._smallButtonToggleTargetAreas.Mode == mpnf.Normal ? mpnf.Advanced : mpnf.Normal;
             this.UpdateTargetAreasPanel(); 
         }
 
         private void ButtonStartAutoSplayClick(object nj, System.EventArgs nk)
         {
-            sucz.oglk(AutoSplay); 
+            sucz.SafeInvoke(AutoSplay); 
         }
 
         private void ButtonCancelClick(object nl, System.EventArgs nm)
         {
-            sucz.oglk(Cancel); 
+            sucz.SafeInvoke(Cancel); 
         }
 
         private void CheckBoxKeepArrayTiltAngleCheckedChanged(object nn, System.EventArgs no)

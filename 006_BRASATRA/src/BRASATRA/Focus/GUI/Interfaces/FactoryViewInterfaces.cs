@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+
+namespace BRASATRA.Focus.GUI.Interfaces
+{
+    /// <summary>How the auto-splay places the boxes of an array.</summary>
+    public enum hxut
+    {
+        Conventional,
+        Arcuate,
+        Spiral
+    }
+
+    /// <summary>A sub-area of an audience area: its name and id.</summary>
+    public interface hxuu
+    {
+        string xfyd { get; }
+        ulong xfye { get; }
+    }
+
+    /// <summary>An audience area with its sub-areas, offered as auto-splay targets.</summary>
+    public interface hxvx
+    {
+        string ryez { get; }
+        IEnumerable<hxuu> ryfa { get; }
+    }
+
+    /// <summary>The auto-splay dialog (sicx).</summary>
+    public interface hxuv
+    {
+        List<string> BoxTypeLabels { set; }
+        IList<hxvx> TargetAreas { set; }
+        int FirstBox { get; set; }
+        int LastBox { get; set; }
+        hxut Strategy { get; set; }
+        bool ArcStrategyDisabled { set; }
+        IList<ulong> SelectedAreas { get; set; }
+        bool KeepArrayTiltAngle { get; set; }
+        bool KeepArrayTiltAngleEnable { set; }
+        bool RequestDispatchingShowPanel { get; set; }
+        bool AreasSelectionShowPanel { get; set; }
+        event Action AutoSplay;
+        event Action Cancel;
+        void ShowGui();
+        void CloseGui();
+    }
+
+    public interface hxxu
+    {
+        hxuv wxij();
+    }
+
+    /// <summary>What the optimisation start button does: nothing, start a run, or stop it.</summary>
+    public enum hxvk
+    {
+        Disabled,
+        Ready,
+        Running
+    }
+
+    /// <summary>The icon beside the optimisation status message.</summary>
+    public enum hxvl
+    {
+        None,
+        Information,
+        Warning,
+        Error
+    }
+
+    /// <summary>The two places of the optimisation panel that take the settings views.</summary>
+    public interface hxvm
+    {
+        void ghis(object view);
+        void xcay(object view);
+    }
+
+    /// <summary>The optimisation run panel (sicp): result name, progress, state, status; five events.</summary>
+    public interface hxvo
+    {
+        string xqak { get; set; }
+        double jfaq { set; }
+        hxvk jfar { set; }
+        hxvl jfap { set; }
+        string jfao { set; }
+        event Action vimn;
+        event Action<string> bube;
+        event Action vimp;
+        event Action vimm;
+        event Action vimo;
+    }
+
+    public interface hxvp
+    {
+        hxvo fwkl();
+    }
+
+    /// <summary>The move/turn step tool (sibu): step sizes and one event per button or key.</summary>
+    public interface hxvh
+    {
+        object idkw();
+        double nccy { get; set; }
+        double nccz { get; set; }
+        event Action pohh;
+        event Action pohi;
+        event Action pohj;
+        event Action pohk;
+        event Action pohl;
+        event Action pohm;
+        event Action pohn;
+        event Action poho;
+        event Action pohp;
+        event Action pohq;
+        event Action pohr;
+    }
+
+    public interface hxxx
+    {
+        hxvh aljq();
+    }
+
+    public interface hxxp
+    {
+        BRASATRA.Sync.UI.Interfaces.aicw apwc();
+    }
+
+    public interface hxxt
+    {
+        ISelectSystemDefinitionView fbww();
+    }
+
+    public interface hxxz
+    {
+        IChangeSystemView yqwt();
+    }
+
+    public interface hxya
+    {
+        hxwo bpkv();
+    }
+
+    /// <summary>The expandable colour legend beside a map view (sibk).</summary>
+    public interface hxux
+    {
+        event Action qrpp;
+        event Action qrpq;
+        void osmh(BRASATRA.GUI.mplo legend);
+        object osmg();
+        bool mcgz { get; set; }
+        bool mcgx { get; set; }
+        bool mcgy { get; set; }
+    }
+
+    /// <summary>The FIR generation settings dialog (sicm): sample rate in Hz, number of taps.</summary>
+    public interface hxxl
+    {
+        event Action agfg;
+        event Action agfh;
+        event Action agfe;
+        event Action agff;
+        double kojn { get; set; }
+        int kojo { get; set; }
+        void btio();
+        void btip(object control);
+        void btiq(object control);
+        void btir();
+    }
+
+    /// <summary>
+    /// The audience-zones list (sidr): add / copy requests, the coordinate toggle, the reference
+    /// height, and the area rows.
+    /// </summary>
+    public interface hxwz
+    {
+        event Action llbm;
+        event Action llbn;
+        event Action llbo;
+        event Action llbp;
+        event Action<double> llbq;
+        void brak();
+        void bral();
+        void bram(IAudienceAreaRelativePropertiesView area);
+        void bran(IAudienceAreaRelativePropertiesView area);
+        void brao(IEnumerable<IAudienceAreaRelativePropertiesView> areas);
+        void brap();
+        void braq();
+        void brar(double referenceHeight);
+    }
+
+    public interface hxxa
+    {
+        hxwz lywp();
+    }
+}
+
+namespace BRASATRA.Sync.UI.Interfaces
+{
+    /// <summary>The result filter (sibm): standard results or the sub results only.</summary>
+    public interface aicw
+    {
+        object omuc { get; }
+        bool omud { get; set; }
+        event Action yakj;
+    }
+}

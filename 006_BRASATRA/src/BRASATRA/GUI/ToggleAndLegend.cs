@@ -1,0 +1,128 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace BRASATRA.GUI
+{
+    /// <summary>The state of a section toggle button: section closed (Normal) or open (Advanced).</summary>
+    public enum mpnf
+    {
+        Normal,
+        Advanced
+    }
+
+    /// <summary>What a section toggle button draws: plus / minus, or an arrow down / up.</summary>
+    public enum mpng
+    {
+        PlusMinus,
+        Arrow
+    }
+
+    /// <summary>
+    /// A small button that opens and closes a section of a dialog (sicx); the owner flips Mode on
+    /// Click. It draws + (arrow down) while Normal and - (arrow up) while Advanced.
+    /// </summary>
+    public class mpnh : Control
+    {
+        private mpnf _mode;
+        private mpng _look;
+
+        public mpnh()
+        {
+            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.ResizeRedraw, true);
+            Size = new Size(16, 16);
+        }
+
+        public mpnf Mode
+        {
+            get { return _mode; }
+            set { _mode = value; Invalidate(); }
+        }
+
+        public mpng Look
+        {
+            get { return _look; }
+            set { _look = value; Invalidate(); }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            int size = Math.Min(Width, Height) - 6;
+            if (size < 3)
+            {
+                return;
+            }
+            int x = (Width - size) / 2;
+            int y = (Height - size) / 2;
+            using (var pen = new Pen(Enabled ? SystemColors.ControlText : SystemColors.GrayText))
+            {
+                if (_look == mpng.Arrow)
+                {
+                    Point[] arrow = _mode == mpnf.Normal
+                        ? new[] { new Point(x, y + size / 4), new Point(x + size, y + size / 4), new Point(x + size / 2, y + size * 3 / 4) }
+                        : new[] { new Point(x, y + size * 3 / 4), new Point(x + size, y + size * 3 / 4), new Point(x + size / 2, y + size / 4) };
+                    e.Graphics.DrawPolygon(pen, arrow);
+                    return;
+                }
+                e.Graphics.DrawRectangle(pen, x, y, size, size);
+                e.Graphics.DrawLine(pen, x + 2, y + size / 2, x + size - 2, y + size / 2);
+                if (_mode == mpnf.Normal)
+                {
+                    e.Graphics.DrawLine(pen, x + size / 2, y + 2, x + size / 2, y + size - 2);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Draws a colour scale (the legend of a result map): the colours from Maximum at the top to
+    /// Minimum at the bottom, with the value at each colour band's edge in a font of rlft pixels.
+    /// </summary>
+    public class mplo
+    {
+        public mplo(double minimum, double maximum, string unit, params Color[] colors)
+        {
+            if (colors == null || colors.Length == 0)
+            {
+                throw new ArgumentException("A colour scale needs at least one colour.", nameof(colors));
+            }
+            Minimum = minimum;
+            Maximum = maximum;
+            Unit = unit;
+            Colors = colors;
+        }
+
+        public double Minimum { get; }
+        public double Maximum { get; }
+        public string Unit { get; }
+
+        /// <summary>Top colour first.</summary>
+        public Color[] Colors { get; }
+
+        /// <summary>Text height in pixels.</summary>
+        public int rlft { get; set; } = 10;
+
+        public void cqjd(Graphics graphics, int width, int height)
+        {
+            int bands = Colors.Length;
+            int barWidth = Math.Max(4, width / 3);
+            float bandHeight = (float)height / bands;
+            using (var font = new Font(FontFamily.GenericSansSerif, Math.Max(1, rlft), GraphicsUnit.Pixel))
+            {
+                for (int i = 0; i < bands; i++)
+                {
+                    using (var brush = new SolidBrush(Colors[i]))
+                    {
+                        graphics.FillRectangle(brush, 0, i * bandHeight, barWidth, bandHeight + 1);
+                    }
+                    double value = Maximum - (Maximum - Minimum) * i / bands;
+                    graphics.DrawString(value.ToString("0.#", CultureInfo.CurrentCulture), font, SystemBrushes.ControlText, barWidth + 1, i * bandHeight);
+                }
+                graphics.DrawString(Unit ?? string.Empty, font, SystemBrushes.ControlText, barWidth + 1, height - font.Height);
+            }
+        }
+    }
+}

@@ -56,6 +56,7 @@ namespace App
             NumberConverter.UnitSystemManager = unitSystemManager;
             hostServices.AddExportedValue<s4fgwi.IViewScaling>(new DisplayLogger());
             hostServices.AddExportedValue<BRASATRA.GUI.IUserSettingsService>(new BRASATRA.GUI.UserSettingsService());
+            hostServices.AddExportedValue<BRASATRA.Drawing.Themes.Interfaces.IIconLoader>(new BRASATRA.Drawing.Themes.IconLoader());
             hostServices.AddExportedValue<IGuiFactoryInterface>(new GuiFactory());
             hostServices.AddExportedValue<Core.IObservableCollection<SignalFilters.IObservable>>(new Core.ObservableSet<SignalFilters.IObservable>());
             container.Compose(hostServices);

@@ -61,3 +61,38 @@ namespace Tests.BRASATRAViews
         }
     }
 }
+
+namespace Tests.BRASATRAViews
+{
+    public class GainDelayPolarityTests
+    {
+        [Fact]
+        public void ItemEditorFromTheProgramsFactoryStepsGainAndDelayAndInvertsPolarity()
+        {
+            using (var container = global::App.Program.Compose())
+            {
+                var editor = container.GetExportedValue<s4fgwi.sidu>().txez();
+                var view = (Control)editor;
+                var log = new List<string>();
+                editor.xhxx += () => log.Add("gain " + editor.gchd);
+                editor.xhxy += () => log.Add("delay " + editor.gche);
+                editor.xhxz += () => log.Add("polarity " + editor.gchf);
+                using (Screen.Show(view))
+                {
+                    var gain = Screen.Find<UnitUpDown>(view, "_unitValueUpDownGain");
+                    var delay = Screen.Find<UnitUpDown>(view, "_unitValueUpDownDelay");
+                    Assert.Equal(1, gain.DecimalPlaces);
+                    Assert.Equal(3, delay.DecimalPlaces);
+                    gain.UpButton();
+                    delay.UpButton();
+                    Screen.Find<CheckBox>(view, "_checkBoxInvertPolarity").Checked = true;
+                    Assert.Equal(new[] { "gain 1.1", "delay 2", "polarity True" }, log);
+                    editor.qbei();
+                    Assert.True(Screen.Find<Label>(view, "_shortWarningLabel").Visible);
+                    editor.qbej();
+                    Assert.False(Screen.Find<Label>(view, "_shortWarningLabel").Visible);
+                }
+            }
+        }
+    }
+}

@@ -5,11 +5,18 @@ namespace s4fgwi
     using System.ComponentModel.Composition;
     using System.Drawing;
     using System.Windows.Forms;
-    using s4dti;
-    using s4fgi;
-    using s4gwe;
-    using s4un;
-    using s4ut;
+    using aitz = BRASATRA.Drawing.Themes.Interfaces.IIconLoader;
+    using aity = BRASATRA.Drawing.Themes.Interfaces.IIcon;
+    using s4dth = BRASATRA.Drawing.Themes;
+    using BRASATRA.Focus.GUI.Interfaces;
+    using svfw = BRASATRA.GUI.WinForms.ExtendedControls.UnitUpDown;
+    using lhym = BRASATRA.Units.ParameterBinding;
+    using lhyl = BRASATRA.Units.ParameterGroup;
+    using lhzy = BRASATRA.Units.GainFormatter;
+    using lhyu = BRASATRA.Units.DelayFormatter<BRASATRA.Units.DelayUnit, BRASATRA.Units.DelayValue>;
+    using lhyn = BRASATRA.Units.FormatMode;
+    using lhyi = BRASATRA.Units.UnitSystemManager;
+    using sucz = Core.DelegateExtensions;
 
     /// <summary>
     /// Editor for a channel's gain, delay and polarity inversion. Each change is raised as its own
@@ -43,26 +50,26 @@ namespace s4fgwi
         {
             if (imageProvider == null)
             {
-                imageProvider = new s4dth.qogj();
+                imageProvider = new s4dth.IconLoader();
             }
             // The image is fetched before InitializeComponent builds the picture box, and assigned
             // after it.
-            aity warningImage = imageProvider.byyn("warning");
+            aity warningImage = imageProvider.GetIcon("warning");
             InitializeComponent();
-            _warningPictureBox.Image = warningImage.qovc;
+            _warningPictureBox.Image = warningImage.Image;
 
             // One manager, built here, serves both fields. It replaces the managers and quantities
             // set in InitializeComponent.
             lhym manager = CreateUnitSystemManager();
-            _unitValueUpDownDelay.rvmt = Delay;
-            _unitValueUpDownDelay.rvmt = manager;
+            _unitValueUpDownDelay.ParameterName = Delay;
+            _unitValueUpDownDelay.ConvertInfo = manager;
 
-            _unitValueUpDownGain.rvmt = Gain;
-            _unitValueUpDownGain.rvmt = manager;
+            _unitValueUpDownGain.ParameterName = Gain;
+            _unitValueUpDownGain.ConvertInfo = manager;
 
             // Subscribed after the setup above, so the setup writes raise no change events.
-            _unitValueUpDownGain.irjr += OnGainValueChanged;
-            _unitValueUpDownDelay.irjr += OnDelayValueChanged;
+            _unitValueUpDownGain.Changed += OnGainValueChanged;
+            _unitValueUpDownDelay.Changed += OnDelayValueChanged;
         }
 
         
@@ -93,11 +100,11 @@ namespace s4fgwi
         {
             get
             {
-                return _unitValueUpDownGain.rvmt;
+                return _unitValueUpDownGain.Value;
             }
             set
             {
-                _unitValueUpDownGain.rvmt = value;
+                _unitValueUpDownGain.Value = value;
             }
         }
 
@@ -106,11 +113,11 @@ namespace s4fgwi
         {
             get
             {
-                return _unitValueUpDownDelay.rvmt;
+                return _unitValueUpDownDelay.Value;
             }
             set
             {
-                _unitValueUpDownDelay.rvmt = value;
+                _unitValueUpDownDelay.Value = value;
             }
         }
 
@@ -136,24 +143,24 @@ namespace s4fgwi
         {
             lhyl collection = new lhyl();
             lhzy gainRange = new lhzy();
-            gainRange.ucat = default(lhyn);
-            gainRange.ucat = 1;
-            gainRange.ucat = 0.1;
-            collection.nqgr(Gain, gainRange);
-            lhyu<libg, libt> delayRange = new lhyu<libg, libt>();
-            delayRange.ucat = default(lhyn);
-            delayRange.ucat = 3;
-            delayRange.ucat = 1D;
-            collection.nqgr(Delay, delayRange);
+            gainRange.Mode = default(lhyn);
+            gainRange.Decimals = 1;
+            gainRange.StepValue = 0.1;
+            collection.SetScale(Gain, gainRange);
+            lhyu delayRange = new lhyu();
+            delayRange.Mode = default(lhyn);
+            delayRange.Decimals = 3;
+            delayRange.StepValue = 1D;
+            collection.SetScale(Delay, delayRange);
             lhym manager = new lhym();
-            manager.nrvw(collection);
+            manager.SetGroup(collection);
             return manager;
         }
 
         
         private void innerPolarityCheckboxChangedHandler(object sender, EventArgs e)
         {
-            sucz.oglk(xhxz);
+            sucz.SafeInvoke(xhxz);
         }
 
         
@@ -203,12 +210,12 @@ namespace s4fgwi
         {
             components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(s4fgwi.sidt));
-            s4un.lhyi delayUnitSystemManager = new s4un.lhyi();
-            s4un.lhyi gainUnitSystemManager = new s4un.lhyi();
+            lhyi delayUnitSystemManager = new lhyi();
+            lhyi gainUnitSystemManager = new lhyi();
             _checkBoxInvertPolarity = new System.Windows.Forms.CheckBox();
-            _unitValueUpDownDelay = new global::s4gwe.svfw();
+            _unitValueUpDownDelay = new svfw();
             _labelDelay = new System.Windows.Forms.Label();
-            _unitValueUpDownGain = new global::s4gwe.svfw();
+            _unitValueUpDownGain = new svfw();
             _labelGain = new System.Windows.Forms.Label();
             _tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             gainPanel = new System.Windows.Forms.Panel();
@@ -228,17 +235,17 @@ namespace s4fgwi
             _checkBoxInvertPolarity.UseVisualStyleBackColor = true;
             _checkBoxInvertPolarity.CheckedChanged += new System.EventHandler(innerPolarityCheckboxChangedHandler);
             resources.ApplyResources(_unitValueUpDownDelay, "_unitValueUpDownDelay");
-            _unitValueUpDownDelay.rvmt = "Length";
+            _unitValueUpDownDelay.ParameterName = "Length";
             _unitValueUpDownDelay.Name = "_unitValueUpDownDelay";
-            _unitValueUpDownDelay.rvmt = delayUnitSystemManager;
-            _unitValueUpDownDelay.rvmt = 1D;
+            _unitValueUpDownDelay.UnitSystemManager = delayUnitSystemManager;
+            _unitValueUpDownDelay.Value = 1D;
             resources.ApplyResources(_labelDelay, "_labelDelay");
             _labelDelay.Name = "_labelDelay";
             resources.ApplyResources(_unitValueUpDownGain, "_unitValueUpDownGain");
-            _unitValueUpDownGain.rvmt = "Length";
+            _unitValueUpDownGain.ParameterName = "Length";
             _unitValueUpDownGain.Name = "_unitValueUpDownGain";
-            _unitValueUpDownGain.rvmt = gainUnitSystemManager;
-            _unitValueUpDownGain.rvmt = 1D;
+            _unitValueUpDownGain.UnitSystemManager = gainUnitSystemManager;
+            _unitValueUpDownGain.Value = 1D;
             resources.ApplyResources(_labelGain, "_labelGain");
             _labelGain.Name = "_labelGain";
             resources.ApplyResources(_tableLayoutPanel1, "_tableLayoutPanel1");
@@ -285,12 +292,12 @@ namespace s4fgwi
 
         private void OnGainValueChanged()
         {
-            sucz.oglk(xhxx);
+            sucz.SafeInvoke(xhxx);
         }
 
         private void OnDelayValueChanged()
         {
-            sucz.oglk(xhxy);
+            sucz.SafeInvoke(xhxy);
         }
     }
 
@@ -302,6 +309,7 @@ namespace s4fgwi
     {
         private readonly aitz _imageProvider;
 
+        [ImportingConstructor]
         public sidu(aitz imageProvider)
         {
             _imageProvider = imageProvider;

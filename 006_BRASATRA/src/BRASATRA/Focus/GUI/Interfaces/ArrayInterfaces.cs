@@ -31,3 +31,30 @@ namespace BRASATRA.Focus.GUI.Interfaces
         void kqqv(object control);
     }
 }
+
+namespace BRASATRA.Focus.GUI.Interfaces
+{
+    /// <summary>The gain / delay / polarity editor of an item (sidt): one event per value the user changes.</summary>
+    public interface hxxd
+    {
+        event Action xhxx;
+        event Action xhxy;
+        event Action xhxz;
+        /// <summary>Shows the warning icon and text.</summary>
+        void qbei();
+        /// <summary>Hides them.</summary>
+        void qbej();
+        /// <summary>Gain in dB.</summary>
+        double gchd { get; set; }
+        /// <summary>Delay in ms.</summary>
+        double gche { get; set; }
+        /// <summary>Polarity inverted.</summary>
+        bool gchf { get; set; }
+    }
+
+    /// <summary>Makes gain / delay / polarity editors.</summary>
+    public interface hxxe
+    {
+        hxxd txez();
+    }
+}

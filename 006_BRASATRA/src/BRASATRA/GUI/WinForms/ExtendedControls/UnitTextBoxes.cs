@@ -161,3 +161,25 @@ namespace BRASATRA.GUI.WinForms.ExtendedControls
         protected override void RaiseValueChanged() => ValueChanged?.Invoke(this, EventArgs.Empty);
     }
 }
+
+namespace BRASATRA.GUI.WinForms.ExtendedControls
+{
+    /// <summary>
+    /// An up-down for a quantity's value: formatted by a unit set (ConvertInfo, with the decimals and
+    /// step of ParameterName) or, without one, shown in the unit system manager's unit of the quantity
+    /// (a length in m or ft). Text that is not a number is refused by the up-down and the value kept.
+    /// </summary>
+    public class UnitUpDown : BRASATRA.GUI.WinForms.Extensions.UnitValueUpDown
+    {
+        public IUnitSystemManager UnitSystemManager { get; set; }
+
+        private bool Converts => ConvertInfo == null && UnitSystemManager != null && ParameterName != null;
+
+        /// <summary>The value in its kept unit.</summary>
+        public new double Value
+        {
+            get { return Converts ? UnitSystemManager.FromDisplay(ParameterName, base.Value) : base.Value; }
+            set { base.Value = Converts ? UnitSystemManager.ToDisplay(ParameterName, value) : value; }
+        }
+    }
+}

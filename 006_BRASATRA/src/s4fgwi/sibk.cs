@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using s4fgi = BRASATRA.Focus.GUI.Interfaces;
 using s3g = BRASATRA.GUI;
+using sidg = BRASATRA.Focus.GUI.WinForms.DisplayLogger;
+using sidh = BRASATRA.Focus.GUI.WinForms.DisplayLogger;
 
 namespace s4fgwi
 {
@@ -86,7 +88,7 @@ namespace s4fgwi
         {
             // Rescales the designer width once on load by the ratio of the two scale values, e.g.
             // 42 * 144 / 96 = 63. Multiplying before dividing keeps integer precision.
-            this.panelColorLegendRight.Width = (int)(this.panelColorLegendRight.Width * scaleInfo.mxli / scaleInfo.mxlj);
+            this.panelColorLegendRight.Width = (int)(this.panelColorLegendRight.Width * scaleInfo.ReturnedScale / scaleInfo.Override);
         }
 
         private void panelColorLegendOpener_Paint(object sender, PaintEventArgs e)

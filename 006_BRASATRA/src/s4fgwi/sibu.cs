@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using s4dti;
-using s4gwe;
-using s4un;
-using s4ut;
+using aitz = BRASATRA.Drawing.Themes.Interfaces.IIconLoader;
+using s4fgi = BRASATRA.Focus.GUI.Interfaces;
+using lhyh = BRASATRA.Units.IUnitSystemManager;
+using sucz = Core.DelegateExtensions;
 
 namespace s4fgwi
 {
@@ -25,11 +25,11 @@ namespace s4fgwi
 
             // Both up-down and label pairs share one units object, so the displayed step and the
             // entered step use the same unit conversion.
-            this.stepMoveUpDown.rvmt = units;
-            this.stepMoveLabel.newi = units;
+            this.stepMoveUpDown.UnitSystemManager = units;
+            this.stepMoveLabel.UnitSystemManager = units;
 
-            this.stepTurnUpDown.rvmt = units;
-            this.stepTurnLabel.newi = units;
+            this.stepTurnUpDown.UnitSystemManager = units;
+            this.stepTurnLabel.UnitSystemManager = units;
 
             Load += new EventHandler(sibu_Load);
 
@@ -54,8 +54,8 @@ namespace s4fgwi
 
             // Runs after the resources have set the labels, so the unit suffix built from the
             // label's own values replaces the designer text.
-            this.stepMoveLabel.newi = string.Format("{0} [{1}]", BRASATRA.Focus.GUI.WinForms.GuiStrings.vvos, stepMoveLabel.newi.nrvy(stepMoveLabel.newj));
-            this.stepTurnLabel.newi = string.Format("{0} [{1}]", BRASATRA.Focus.GUI.WinForms.GuiStrings.vvos, stepTurnLabel.newi.nrvy(stepTurnLabel.newj));
+            this.stepMoveLabel.Format = string.Format("{0} [{1}]", BRASATRA.Focus.GUI.WinForms.GuiStrings.vvos, stepMoveLabel.UnitSystemManager.GetUnit(stepMoveLabel.UnitName));
+            this.stepTurnLabel.Format = string.Format("{0} [{1}]", BRASATRA.Focus.GUI.WinForms.GuiStrings.vvos, stepTurnLabel.UnitSystemManager.GetUnit(stepTurnLabel.UnitName));
         }
 
         private void SetButtonIcon(string iconName, Button button)
@@ -64,7 +64,7 @@ namespace s4fgwi
             // Button sizes come from resources, so this must run after layout, which is why it is
             // called from Load and not from the constructor.
             int height = (int)(0.7 * button.Height);
-            System.Drawing.Image icon = this.iconProvider.byyn(iconName).qovc;
+            System.Drawing.Image icon = this.iconProvider.GetIcon(iconName).Image;
             button.Image = ScaleImage(icon, height);
         }
 
@@ -112,12 +112,12 @@ namespace s4fgwi
         {
             get
             {
-                return this.stepMoveUpDown.rvmt;
+                return this.stepMoveUpDown.Value;
             }
 
             set
             {
-                this.stepMoveUpDown.rvmt = value;
+                this.stepMoveUpDown.Value = value;
             }
         }
 
@@ -125,12 +125,12 @@ namespace s4fgwi
         {
             get
             {
-                return this.stepTurnUpDown.rvmt;
+                return this.stepTurnUpDown.Value;
             }
 
             set
             {
-                this.stepTurnUpDown.rvmt = value;
+                this.stepTurnUpDown.Value = value;
             }
         }
 
@@ -147,57 +147,57 @@ namespace s4fgwi
 
         private void minusXButton_Click(object sender, EventArgs e)
         {
-            sucz.oglk(this.pohl);
+            sucz.SafeInvoke(this.pohl);
         }
 
         private void plusXButton_Click(object sender, EventArgs e)
         {
-            sucz.oglk(this.pohi);
+            sucz.SafeInvoke(this.pohi);
         }
 
         private void stepMoveUpDown_ValueChanged()
         {
-            sucz.oglk(this.poho);
+            sucz.SafeInvoke(this.poho);
         }
 
         private void minusYButton_Click(object sender, EventArgs e)
         {
-            sucz.oglk(this.pohm);
+            sucz.SafeInvoke(this.pohm);
         }
 
         private void plusYButton_Click(object sender, EventArgs e)
         {
-            sucz.oglk(this.pohj);
+            sucz.SafeInvoke(this.pohj);
         }
 
         private void minusZButton_Click(object sender, EventArgs e)
         {
-            sucz.oglk(this.pohn);
+            sucz.SafeInvoke(this.pohn);
         }
 
         private void plusZButton_Click(object sender, EventArgs e)
         {
-            sucz.oglk(this.pohk);
+            sucz.SafeInvoke(this.pohk);
         }
 
         private void closeButton_Click(object sender, EventArgs e)
         {
-            sucz.oglk(this.pohh);
+            sucz.SafeInvoke(this.pohh);
         }
 
         private void plusHorButton_Click(object sender, EventArgs e)
         {
-            sucz.oglk(this.pohq);
+            sucz.SafeInvoke(this.pohq);
         }
 
         private void minusHorButton_Click(object sender, EventArgs e)
         {
-            sucz.oglk(this.pohp);
+            sucz.SafeInvoke(this.pohp);
         }
 
         private void stepTurnUpDown_ValueChanged()
         {
-            sucz.oglk(this.pohr);
+            sucz.SafeInvoke(this.pohr);
         }
 
         public event Action pohh;
@@ -239,20 +239,20 @@ namespace s4fgwi
             // events as the minus buttons, and the others raise the plus events.
             this.keyActions = new Dictionary<Keys, Action>
             {
-                { Keys.Control | Keys.Left, () => sucz.oglk(this.pohl) },
-                { Keys.Control | Keys.Right, () => sucz.oglk(this.pohi) },
-                { Keys.Control | Keys.Up, () => sucz.oglk(this.pohj) },
+                { Keys.Control | Keys.Left, () => sucz.SafeInvoke(this.pohl) },
+                { Keys.Control | Keys.Right, () => sucz.SafeInvoke(this.pohi) },
+                { Keys.Control | Keys.Up, () => sucz.SafeInvoke(this.pohj) },
 
-                { Keys.Control | Keys.Down, () => sucz.oglk(this.pohm) },
+                { Keys.Control | Keys.Down, () => sucz.SafeInvoke(this.pohm) },
 
-                { Keys.Control | Keys.PageUp, () => sucz.oglk(this.pohk) },
-                { Keys.Control | Keys.PageDown, () => sucz.oglk(this.pohn) },
+                { Keys.Control | Keys.PageUp, () => sucz.SafeInvoke(this.pohk) },
+                { Keys.Control | Keys.PageDown, () => sucz.SafeInvoke(this.pohn) },
 
-                { Keys.Control | Keys.Oemplus, () => sucz.oglk(this.pohq) },
-                { Keys.Control | Keys.OemMinus, () => sucz.oglk(this.pohp) },
+                { Keys.Control | Keys.Oemplus, () => sucz.SafeInvoke(this.pohq) },
+                { Keys.Control | Keys.OemMinus, () => sucz.SafeInvoke(this.pohp) },
 
-                { Keys.Control | Keys.Add, () => sucz.oglk(this.pohq) },
-                { Keys.Control | Keys.Subtract, () => sucz.oglk(this.pohp) },
+                { Keys.Control | Keys.Add, () => sucz.SafeInvoke(this.pohq) },
+                { Keys.Control | Keys.Subtract, () => sucz.SafeInvoke(this.pohp) },
             };
         }
     }

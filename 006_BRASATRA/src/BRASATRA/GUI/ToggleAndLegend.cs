@@ -126,3 +126,55 @@ namespace BRASATRA.GUI
         }
     }
 }
+
+namespace BRASATRA.GUI.WinForms.ExtendedControls
+{
+    /// <summary>
+    /// A label showing a value of a quantity in the unit system manager's unit: Format gets the
+    /// value in the display unit as {0} and the unit text as {1}; without a Format the value is
+    /// shown with DecimalPlaces decimals and its unit.
+    /// </summary>
+    public class UnitLabel : System.Windows.Forms.Label
+    {
+        private BRASATRA.Units.IUnitSystemManager _unitSystemManager;
+        private string _format;
+        private string _unitName = "Length";
+        private double _value;
+        private int _decimalPlaces = 2;
+
+        public BRASATRA.Units.IUnitSystemManager UnitSystemManager
+        {
+            get { return _unitSystemManager; }
+            set
+            {
+                if (_unitSystemManager != null) _unitSystemManager.UnitSystemChanged -= ShowValue;
+                _unitSystemManager = value;
+                if (_unitSystemManager != null) _unitSystemManager.UnitSystemChanged += ShowValue;
+                ShowValue();
+            }
+        }
+
+        public string UnitName { get { return _unitName; } set { _unitName = value; ShowValue(); } }
+        public string Format { get { return _format; } set { _format = value; ShowValue(); } }
+        public double Value { get { return _value; } set { _value = value; ShowValue(); } }
+        public int DecimalPlaces { get { return _decimalPlaces; } set { _decimalPlaces = value; ShowValue(); } }
+
+        private void ShowValue()
+        {
+            double shown = _unitSystemManager == null ? _value : _unitSystemManager.ToDisplay(_unitName, _value);
+            string unit = _unitSystemManager == null ? string.Empty : _unitSystemManager.GetUnit(_unitName);
+            Text = _format == null
+                ? (shown.ToString("F" + _decimalPlaces, CultureInfo.CurrentCulture) + " " + unit).Trim()
+                : string.Format(CultureInfo.CurrentCulture, _format, shown, unit);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _unitSystemManager != null)
+            {
+                _unitSystemManager.UnitSystemChanged -= ShowValue;
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.ComponentModel;
+using s4gwe;
+using IAdvancedSettingsView = s4sisigui.IOptimizationSettingsEditor;
+using FilterNormalizationMode = s4sisigui.NormalizationModeOption;
 
 public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
 {
@@ -41,7 +44,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
         // is first shown.
         OnAdvancedCheckedChanged(null, null);
     }
-    public double Resolution
+    public double ReceiverLineDensity
     {
         get
         {
@@ -58,7 +61,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
     }
     private readonly object _lock = new object();
     private FilterNormalizationMode _normalizationMode = FilterNormalizationMode.MaxGain;
-    public FilterNormalizationMode NormalizationMode
+    public FilterNormalizationMode FilterNormalizationMode
     {
         get
         {
@@ -73,7 +76,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
             }
         }
     }
-    public ICollection<string> ReferenceReceivers
+    public ICollection<string> ReferenceReceiverNames
     {
         get
         {
@@ -88,7 +91,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
             }
         }
     }
-    public int ReferenceReceiverIndex
+    public int SelectedReferenceReceiverIndex
     {
         get
         {
@@ -108,7 +111,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
             }
         }
     }
-    public Tuple<double, double> FrequencyRange
+    public Tuple<double, double> OptimizationFrequencyRange
     {
         get
         {
@@ -163,7 +166,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
     {
         return this;
     }
-    public void SetEnabled(bool enabled)
+    public void SetReferenceReceiversAvailable(bool enabled)
     {
         // SetEnabled can be called from any thread, and the chosen action runs through
         // UiDispatcher.

@@ -1,6 +1,9 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
+using s4gwe;
+using IAreaSettings = s4sisigui.IAreaTargetInfo;
+using AreaType = s4sisigui.AreaKind;
 
 internal partial class AreaSettingsEditor : UserControl
 {
@@ -15,7 +18,7 @@ internal partial class AreaSettingsEditor : UserControl
         InitializeComponent();
         ReadSettings();
         UpdateControls();
-        _areaSettings.mcjo += OnSettingsPropertyChanged;
+        _areaSettings.PropertyChanged += OnSettingsPropertyChanged;
     }
     private readonly object _lock = new object();
     private string _name = "";
@@ -28,12 +31,12 @@ internal partial class AreaSettingsEditor : UserControl
             {
                 if (_areaSettings != null)
                 {
-                    _areaSettings.mcjo -= OnSettingsPropertyChanged;
+                    _areaSettings.PropertyChanged -= OnSettingsPropertyChanged;
                 }
                 _areaSettings = areaSettings;
                 // A null areaSettings would throw here after the old subscription was already
                 // removed.
-                _areaSettings.mcjo += OnSettingsPropertyChanged;
+                _areaSettings.PropertyChanged += OnSettingsPropertyChanged;
                 ReadSettings();
                 UpdateControls();
             }
@@ -41,12 +44,12 @@ internal partial class AreaSettingsEditor : UserControl
     }
     private void ReadSettings()
     {
-        _name = _areaSettings.jfwy;
-        _areaType = _areaSettings.jfwz;
+        _name = _areaSettings.AreaName;
+        _areaType = _areaSettings.AreaType;
     }
     private void WriteSettings()
     {
-        _areaSettings.jfwz = _areaType;
+        _areaSettings.AreaType = _areaType;
     }
     private void ReadRadioButtons()
     {
@@ -91,12 +94,12 @@ internal partial class AreaSettingsEditor : UserControl
         switch (e.PropertyName)
         {
             case "Name":
-                _name = _areaSettings.jfwy;
+                _name = _areaSettings.AreaName;
                 // Notifications may come from any thread, so the UI update is marshalled.
                 UiDispatcher.udnd(UpdateControls);
                 break;
             case "AreaType":
-                _areaType = _areaSettings.jfwz;
+                _areaType = _areaSettings.AreaType;
                 UiDispatcher.udnd(UpdateControls);
                 break;
             case "Weight":

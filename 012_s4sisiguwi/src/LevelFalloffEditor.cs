@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
+using s4gwe;
+using IEditorFactory = s4sisigui.IDataObjectProvider;
+using ILevelFalloffView = s4sisigui.ILevelDecreaseEditor;
 
 [System.ComponentModel.Composition.Export]
 public class LevelFalloffEditorFactory : IEditorFactory
 {
-    public ILevelFalloffView CreateEditor()
+    public ILevelFalloffView CreateLevelDecreaseEditor()
     {
         return new LevelFalloffEditor();
     }
@@ -45,7 +48,7 @@ public partial class LevelFalloffEditor : UserControl, ILevelFalloffView
         // if Other is checked.
         OnOtherCheckedChanged(null, null);
     }
-    public bool IsAvailable
+    public bool IsUniform
     {
         get
         {
@@ -57,7 +60,7 @@ public partial class LevelFalloffEditor : UserControl, ILevelFalloffView
         }
     }
     private readonly object _lock = new object();
-    public double LevelDecrease
+    public double LevelDecreasePerDoublingDistance
     {
         get
         {
@@ -97,7 +100,7 @@ public partial class LevelFalloffEditor : UserControl, ILevelFalloffView
             } while (current != original);
         }
     }
-    public object GetEditor()
+    public object GetView()
     {
         return this;
     }

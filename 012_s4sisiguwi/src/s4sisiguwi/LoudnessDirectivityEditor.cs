@@ -5,6 +5,8 @@ using System.Linq;
 using System.Windows.Forms;
 using s4gwe;
 using s4sisigui;
+using ILoudnessDirectivityEditor = s4sisigui.IObjectiveWeightsEditor;
+using ObjectiveWeightPreset = s4sisigui.WeightPresetOption;
 
 namespace s4sisiguwi
 {
@@ -127,7 +129,7 @@ namespace s4sisiguwi
 			}
 		}
 
-		public double NonAudienceAvoidance
+		public double NonAudienceAreaAvoidance
 		{
 			get { return _nonAudienceAreaAvoidance; }
 			set
@@ -175,7 +177,7 @@ namespace s4sisiguwi
 			set { NotifyPropertyChanged( "FilterSmoothness" ); }
 		}
 
-		public ObjectiveWeightPreset Preset
+		public ObjectiveWeightPreset ObjectiveFunctionWeightPreset
 		{
 			get { return _objectiveFunctionWeightPreset; }
 			set
@@ -191,7 +193,7 @@ namespace s4sisiguwi
 
 		#endregion
 
-		public object GetControl()
+		public object GetView()
 		{
 			return this;
 		}

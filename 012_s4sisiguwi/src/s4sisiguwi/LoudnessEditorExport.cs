@@ -1,5 +1,7 @@
 using System.ComponentModel.Composition;
 using s4sisigui;
+using ILoudnessEditorExport = s4sisigui.IGuiFrameworkProvider;
+using ILoudnessDirectivityEditor = s4sisigui.IObjectiveWeightsEditor;
 
 namespace s4sisiguwi
 {
@@ -9,7 +11,7 @@ namespace s4sisiguwi
 	[Export]
 	public class LoudnessEditorExport : ILoudnessEditorExport
 	{
-	    public ILoudnessDirectivityEditor CreateLoudnessEditor()
+	    public ILoudnessDirectivityEditor CreateObjectiveWeightsEditor()
 	    {
 	        return new LoudnessDirectivityEditor();
 	    }

@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using s4sisigui;
+using IModularSettingsEditor = s4sisigui.IOptimizationSettingsPanel;
 
 namespace s4sisiguwi
 {
@@ -20,7 +21,7 @@ namespace s4sisiguwi
 			InitializeComponent();
 		}
 
-		public bool IsEnabled
+		public bool IsManualTrigger
 		{
 			get { return Enabled; }
 			set { Enabled = value; }
@@ -30,35 +31,35 @@ namespace s4sisiguwi
 		/// The argument must be a Control, or the cast throws. Calling this again adds a second
 		/// control, and the earlier one stays in Controls.
 		/// </summary>
-		public void AddThirdEditor(object control)
+		public void SetAreaTargetsView(object control)
 		{
 			_areaModularView = ( Control )control;
 			_areaModularView.Dock = DockStyle.Top;
 			Controls.Add( _areaModularView );
 		}
 
-		public void AddFirstEditor(object control)
+		public void SetObjectiveWeightsView(object control)
 		{
 			_modularView = ( Control )control;
 			_modularView.Dock = DockStyle.Top;
 			Controls.Add( _modularView );
 		}
 
-		public void AddFourthEditor(object control)
+		public void SetLevelDecreaseView(object control)
 		{
 			_virtualSourcesView = ( Control )control;
 			_virtualSourcesView.Dock = DockStyle.Top;
 			Controls.Add( _virtualSourcesView );
 		}
 
-		public void AddSecondEditor(object control)
+		public void SetReferenceSettingsView(object control)
 		{
 			_settingsView = ( Control )control;
 			_settingsView.Dock = DockStyle.Top;
 			Controls.Add( _settingsView );
 		}
 
-		public object GetControl()
+		public object GetView()
 		{
 			return this;
 		}

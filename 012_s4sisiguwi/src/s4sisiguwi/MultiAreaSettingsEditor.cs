@@ -4,6 +4,8 @@ using System.Linq;
 using System.Windows.Forms;
 using s4gwe;
 using s4sisigui;
+using IMultiAreaSettingsEditor = s4sisigui.IAreaTargetListEditor;
+using IAreaSettings = s4sisigui.IAreaTargetInfo;
 
 namespace s4sisiguwi
 {
@@ -28,7 +30,7 @@ namespace s4sisiguwi
 		/// Until the control has loaded, this only stores the list. The editors are built in the
 		/// Load handler.
 		/// </summary>
-		public void SetAreas( IEnumerable<IAreaSettings> enumerable )
+		public void SetItems( IEnumerable<IAreaSettings> enumerable )
 		{
 			lock( _lockObject )
 			{
@@ -42,7 +44,7 @@ namespace s4sisiguwi
 			}
 		}
 		
-		public object GetControl()
+		public object GetView()
 		{
 			return this;
 		}

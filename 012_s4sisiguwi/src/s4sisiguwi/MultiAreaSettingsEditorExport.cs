@@ -1,5 +1,7 @@
 using System.ComponentModel.Composition;
 using s4sisigui;
+using IMultiAreaEditorExport = s4sisigui.IPluginSettings;
+using IMultiAreaSettingsEditor = s4sisigui.IAreaTargetListEditor;
 
 namespace s4sisiguwi
 {
@@ -9,7 +11,7 @@ namespace s4sisiguwi
 	[Export]
 	public class MultiAreaSettingsEditorExport : IMultiAreaEditorExport
 	{
-		public IMultiAreaSettingsEditor CreateMultiAreaSettingsEditor()
+		public IMultiAreaSettingsEditor CreateAreaTargetListEditor()
 		{
 			return new MultiAreaSettingsEditor();
 		}

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using s4co;
+using EventRaiser = Core.DelegateExtensions;
 
 namespace s4sisiguwi {
 
@@ -28,7 +28,7 @@ namespace s4sisiguwi {
 		/// The check box means "ignore", so IncludeArea is its inverse; the setter changes the box
 		/// only when the requested inclusion differs from the current one.
 		/// </summary>
-		public bool IncludeArea { get => !_checkBoxIgnoreArea.Checked; set { if (_checkBoxIgnoreArea.Checked == value) { _checkBoxIgnoreArea.Checked = !value; EventRaiser.sqgm(_changed); } } }
+		public bool IncludeArea { get => !_checkBoxIgnoreArea.Checked; set { if (_checkBoxIgnoreArea.Checked == value) { _checkBoxIgnoreArea.Checked = !value; EventRaiser.SafeInvoke(_changed); } } }
 
 		public void SetAreaName(string name) { _labelAreaName.Text = name; }
 		/// <summary>
@@ -39,7 +39,7 @@ namespace s4sisiguwi {
 		public object GetView() { return this; }
 
 		private void CheckBoxIgnoreArea_CheckedChanged(object sender, EventArgs e) {
-			EventRaiser.sqgm(_changed);
+			EventRaiser.SafeInvoke(_changed);
 		}
 
 		protected override void Dispose(bool disposing) {

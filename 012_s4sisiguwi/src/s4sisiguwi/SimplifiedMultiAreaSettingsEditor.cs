@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace s4sisiguwi {
 
-	public class SimplifiedMultiAreaSettingsEditor : UserControl, s4sisigui.IMultiAreaSettingsEditor2 {
+	public class SimplifiedMultiAreaSettingsEditor : UserControl, s4sisigui.IAreaSettingsListEditor {
 
 		private System.ComponentModel.IContainer _components;
 		private Panel _panelAreaControls;
@@ -24,7 +24,7 @@ namespace s4sisiguwi {
 			base.OnLoad(e);
 		}
 
-		public void SetControls(System.Collections.Generic.IEnumerable<object> controls) {
+		public void SetItems(System.Collections.Generic.IEnumerable<object> controls) {
 			_panelAreaControls.Controls.Clear();
 			// Docked-top controls are added last to first so that the first item shows at the top
 			// and tab order follows the sequence; an empty sequence just leaves the panel cleared.
@@ -85,7 +85,7 @@ namespace s4sisiguwi {
 	}
 
 	[System.ComponentModel.Composition.Export]
-	internal class SimplifiedMultiAreaSettingsEditorFactory : s4sisigui.IMultiAreaSettingsEditorFactory {
-		public s4sisigui.IMultiAreaSettingsEditor2 Create() { return new SimplifiedMultiAreaSettingsEditor(); }
+	internal class SimplifiedMultiAreaSettingsEditorFactory : s4sisigui.IAreaSettingsListEditorFactory {
+		public s4sisigui.IAreaSettingsListEditor Create() { return new SimplifiedMultiAreaSettingsEditor(); }
 	}
 }

@@ -2,6 +2,12 @@ using System;
 using System.Threading;
 using s4gwe;
 using s4sisigui;
+using IViewFactory = s4sisigui.IServiceLocator;
+using IModularSettingsEditor = s4sisigui.IOptimizationSettingsPanel;
+using IMultiAreaSettingsEditor = s4sisigui.IAreaTargetListEditor;
+using ILoudnessDirectivityEditor = s4sisigui.IObjectiveWeightsEditor;
+using ILevelFalloffView = s4sisigui.ILevelDecreaseEditor;
+using IAdvancedSettingsView = s4sisigui.IOptimizationSettingsEditor;
 
 namespace s4sisiguwi
 {
@@ -11,12 +17,12 @@ namespace s4sisiguwi
 	/// </summary>
 	public class ViewFactory : IViewFactory
 	{
-		public object CreateView( Type type )
+		public object GetService( Type type )
 		{
 			object view = null;
 			if( Thread.CurrentThread.GetApartmentState() != ApartmentState.STA )
 			{
-				view = UiDispatcher.udnd<object>( () => CreateView( type ) );
+				view = UiDispatcher.udnd<object>( () => GetService( type ) );
 			}
 			else
 			{

@@ -1,0 +1,48 @@
+// The views' UI-thread marshal (s4gwe = BRASATRA.GUI.WinForms.Extensions). udnd(action) runs a view's update on
+// the thread that owns the view (the action's target control), waiting for it; udnd(function) makes a view on
+// an STA thread, where WinForms controls must be made: the calling one, or else an STA thread of its own.
+using System;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace s4gwe
+{
+	public static class UiDispatcher
+	{
+		public static void udnd(Action action)
+		{
+			Control owner = action.Target as Control;
+			if (owner != null && owner.InvokeRequired)
+			{
+				owner.Invoke(action);
+			}
+			else
+			{
+				action();
+			}
+		}
+
+		public static T udnd<T>(Func<T> function)
+		{
+			if (Thread.CurrentThread.GetApartmentState() == ApartmentState.STA)
+			{
+				return function();
+			}
+			T result = default(T);
+			Exception error = null;
+			var thread = new Thread(() =>
+			{
+				try { result = function(); }
+				catch (Exception e) { error = e; }
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			thread.Join();
+			if (error != null)
+			{
+				throw error;
+			}
+			return result;
+		}
+	}
+}

@@ -328,5 +328,28 @@ namespace Tests.BRASATRAViews
             }
             Assert.Throws<ArgumentNullException>(() => new sids(null));
         }
+
+        [Fact]
+        public void OptimisationPanelStartButtonStartsWhenReadyAndStopsWhenRunning()
+        {
+            var panel = (sicp)Make(c => c.GetExportedValue<SecondaryOptionViewFactory>().fwkl());
+            var log = new List<string>();
+            panel.vimp += () => log.Add("start");
+            panel.vimm += () => log.Add("stop");
+            using (Screen.Show(panel))
+            {
+                var start = Screen.Find<Button>(panel, "startButton");
+                panel.jfar = hxvk.Disabled;
+                Assert.False(start.Enabled);
+                panel.jfar = hxvk.Ready;
+                start.PerformClick();
+                panel.jfar = hxvk.Running;
+                Assert.False(Screen.Find<TextBox>(panel, "resultNameTextBox").Enabled);
+                start.PerformClick();
+                Assert.Equal(new[] { "start", "stop" }, log);
+                panel.jfaq = 0.257;
+                Assert.Equal(25, ((ToolStripProgressBar)Screen.Find<StatusStrip>(panel, "statusStrip1").Items["progressBar1"]).Value);
+            }
+        }
     }
 }

@@ -27,25 +27,25 @@ namespace s4syno
             return (T)obj;
         }
 
-        internal static byte[] Serialize(s4lo.ISerializedSource source)
+        internal static byte[] Serialize(Persistence.IReplicaReader source)
         {
-            var document = new s4lo.SerializationDocument();
-            s4lo.SerializationHelper.aeir(source, document, new s4lo.RootElementKey(RootKey), new s4lo.SerializationContext());
-            return document.bqyy(true);
+            var document = new Persistence.DictionaryStore();
+            Persistence.LoadSaveManager.SaveObject(source, document, new Persistence.StorageKey(RootKey), new Persistence.SaveContext());
+            return document.SerializeToBytes(true);
         }
 
         private static object DeserializeObject(byte[] bytes)
         {
-            var document = new s4lo.SerializationDocument();
-            document.bqyz(bytes, true);
-            var rootState = s4lo.SerializationHelper.aeir(document, new s4lo.RootElementKey(RootKey));
+            var document = new Persistence.DictionaryStore();
+            document.LoadFromBytes(bytes, true);
+            var rootState = Persistence.LoadSaveManager.HasEntry(document, new Persistence.StorageKey(RootKey));
             // The root key is checked first so bytes without it fail with a clear message before
             // resolving the entity.
             if (!rootState)
             {
                 throw new ArgumentException("Invalid root element key.");
             }
-            return s4lo.SerializationHelper.aeir(document, new s4lo.RootElementKey(RootKey), new s4lo.EntityResolver());
+            return Persistence.LoadSaveManager.LoadDictionary(document, new Persistence.StorageKey(RootKey), new Persistence.ValueStore());
         }
     }
 }

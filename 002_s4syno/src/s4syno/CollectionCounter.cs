@@ -14,11 +14,11 @@ namespace s4syno
         }
 
         // get record count in the table
-        public int CountItems()
+        public int Execute()
         {
             // Convert.ToInt32 narrows the driver's long count and throws OverflowException above
             // int.MaxValue.
-            return System.Convert.ToInt32(((MongoCollection)base.tbhx).Count());
+            return System.Convert.ToInt32(((MongoCollection)base.Collection).Count());
         }
     }
 }

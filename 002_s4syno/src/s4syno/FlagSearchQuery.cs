@@ -68,8 +68,8 @@ namespace s4syno
             bool excluding = false)
             : base(connectionString, databaseName, collectionName)
         {
-            s4ut.ArgumentChecks.vrwg(flagName, "flagName");
-            s4ut.ArgumentChecks.vrwg(searchTerms, "searchTerms");
+            s4ut.ArgumentChecks.NotNull(flagName, "flagName");
+            s4ut.ArgumentChecks.NotNull(searchTerms, "searchTerms");
 
             this.connectionString = connectionString;
             this.databaseName = databaseName;

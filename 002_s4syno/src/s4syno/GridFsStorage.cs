@@ -70,7 +70,7 @@ namespace s4syno
         {
             // The stored name gets its extension from the image format, so "logo" saved as a given
             // format is stored under that format's extension.
-            var fileName = Path.ChangeExtension(name, s4sy.MimeTypes.ruxh(format));
+            var fileName = Path.ChangeExtension(name, s4sy.MimeTypes.GetFileExtension(format));
             string result;
             using (var stream = new MemoryStream())
             {

@@ -40,9 +40,9 @@ namespace s4syno
             // later touch Image.
             this.ImageLoader = imageLoader ?? new Func<string, string, string, IImage>(GridFsStorage.LoadImage);
 
-            s4ut.ArgumentChecks.vrwg(image, "image");
-            s4ut.ArgumentChecks.vrwg(formatSpec, "format");
-            s4ut.ArgumentChecks.vrwg(flags, "flags");
+            s4ut.ArgumentChecks.NotNull(image, "image");
+            s4ut.ArgumentChecks.NotNull(formatSpec, "format");
+            s4ut.ArgumentChecks.NotNull(flags, "flags");
 
             this.Name = ImageRecord.RequireText(name, "name");
             this.ConnectionString = ImageRecord.RequireText(connectionString, "connectionString");
@@ -50,7 +50,7 @@ namespace s4syno
 
             this.FileFormat = formatSpec;
 
-            this.Format = s4sy.MimeTypes.ruxi(formatSpec);
+            this.Format = s4sy.MimeTypes.GetFormatName(formatSpec);
 
             this.Image = image;
 

@@ -1,4 +1,4 @@
-using s4co;
+using EventRaiser = Core.DelegateExtensions;
 using s4lo;
 using s4ut;
 using s4sy;
@@ -53,29 +53,29 @@ namespace s4syno
             {
                 // Raised before the import is attempted, so it fires even for files that later
                 // fail.
-                EventRaiser.xiph(this.FileImported, file);
+                EventRaiser.SafeInvoke(this.FileImported, file);
                 try
                 {
                     this.ImportFile(file);
                 }
                 catch (Exception ex)
                 {
-                    EventRaiser.xiph(this.ErrorOccurred, ex);
+                    EventRaiser.SafeInvoke(this.ErrorOccurred, ex);
                 }
                 // Progress is counted after each file whether it succeeded or not, so the final
                 // value equals the number of files.
-                EventRaiser.xiph(this.ProgressChanged, ++index);
+                EventRaiser.SafeInvoke(this.ProgressChanged, ++index);
             }
-            EventRaiser.xiph(this.Completed);
+            EventRaiser.SafeInvoke(this.Completed);
         }
 
         private void ImportFile(string file)
         {
             // Each stage failure is rethrown as InvalidOperationException with the stage's
             // exception as the inner one, which Run then reports.
-            var loadSave = SafeInvoker.poxs(this.loader, file, new Action<Exception>(ThrowImportFailed));
-            var serializableItem = SafeInvoker.poxs(this.converter, loadSave, new Action<Exception>(ThrowImportFailed));
-            SafeInvoker.poxs(this.store, serializableItem, new Action<Exception>(ThrowImportFailed));
+            var loadSave = SafeInvoker.Run(this.loader, file, new Action<Exception>(ThrowImportFailed));
+            var serializableItem = SafeInvoker.Run(this.converter, loadSave, new Action<Exception>(ThrowImportFailed));
+            SafeInvoker.Run(this.store, serializableItem, new Action<Exception>(ThrowImportFailed));
         }
 
         private static void ThrowImportFailed(Exception exception)

@@ -8,6 +8,10 @@ namespace s4syno
 
     using s4ut;
 
+    using CollectionReader = BRASATRA.Sync.NoSql.DeleteCommand;
+    using CollectionWriter = BRASATRA.Sync.NoSql.InsertCommand;
+    using CollectionRemover = BRASATRA.Sync.NoSql.UpdateCommand;
+
     /// <summary>
     /// The Mongo client factory.
     /// </summary>

@@ -21,9 +21,9 @@ namespace s4syno
         /// </param>
         public MongoConnection2(string connectionString, string databaseName, string collectionName)
         {
-            s4ut.ArgumentChecks.vrwg(connectionString, "connectionString");
-            s4ut.ArgumentChecks.vrwg(databaseName, "databaseName");
-            s4ut.ArgumentChecks.vrwg(collectionName, "collectionName");
+            s4ut.ArgumentChecks.NotNull(connectionString, "connectionString");
+            s4ut.ArgumentChecks.NotNull(databaseName, "databaseName");
+            s4ut.ArgumentChecks.NotNull(collectionName, "collectionName");
 
             this.ConnectionString = connectionString;
             this.DatabaseName = databaseName;

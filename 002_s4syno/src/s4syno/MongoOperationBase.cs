@@ -78,7 +78,7 @@ namespace s4syno
         /// <summary>
         /// Gets or sets a value indicating whether up to date.
         /// </summary>
-        protected bool UpToDate { get; set; }
+        protected bool Executed { get; set; }
 
         /// <summary>
         /// The apply record.

@@ -7,6 +7,8 @@ namespace s4syno
 
     using s4ut;
 
+    using CountOperation = CollectionCounter;
+
     /// <summary>
     /// The Mongo repository.
     /// </summary>

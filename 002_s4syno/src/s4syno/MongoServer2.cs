@@ -30,7 +30,7 @@ namespace s4syno
             actions.Add(ResolutionState.Pending, s4ut.Logger.WriteLine);
             // A port conflict is the only state that triggers a retry; every other state just
             // logs.
-            actions.Add(ResolutionState.Conflict, this.RetryOnNextPort);
+            actions.Add(ResolutionState.Active, this.RetryOnNextPort);
             actions.Add(ResolutionState.Closed, s4ut.Logger.WriteLine);
 
             this.resolutionActions = actions;
@@ -274,6 +274,8 @@ namespace s4syno
         private void LaunchProcess(string processFile, string processDirectory, string processArgs)
         {
             var runtimeException = false;
+            // Only the output of this launch is judged, or an earlier bind error would retry again.
+            this.outputMessages.Clear();
 
             try
             {
@@ -321,15 +323,15 @@ namespace s4syno
         private void OnOutput(string message)
         {
             // Messages are kept so AnalyzeStartup can scan everything the process printed; the
-            // list is never cleared, so older errors stay visible on later starts.
+            // list is cleared at each launch, so errors of an earlier start are not judged again.
             this.outputMessages.Add(message);
             this.settings.Logger(message);
         }
 
         private void ApplyCommand(s4sy.ICollectionOperation command, s4sy.IRecord result)
         {
-            command.Apply(result);
-            s4co.EventRaiser.Raise(this.Completed);
+            command.ApplyRecord(result);
+            Core.DelegateExtensions.SafeInvoke(this.Completed);
         }
 
         // Private members

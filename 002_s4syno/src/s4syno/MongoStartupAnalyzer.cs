@@ -45,7 +45,7 @@ namespace s4syno
             {
                 this.Prefix = Resources.ServerStartError;
                 this.Suffix = Resources.ServerStartErrorDetail;
-                return ResolutionState.Conflict;
+                return ResolutionState.Active;
             }
 
             if (executionError.Contains(DataDirectoryError))

@@ -312,7 +312,7 @@ namespace s4syno
 		{
 			var data = GridFsStorage.LoadFileBytes(DataFileReference, ConnectionString, DatabaseName);
 			// Data file bytes are turned into the manifest object through BinarySerializer.
-			manifest = BinarySerializer.Serialize<ISaveableEntity>(data);
+			manifest = BinarySerializer.Deserialize<ISaveableEntity>(data);
 		}
 
 		private string GetDefaultValue(string key)

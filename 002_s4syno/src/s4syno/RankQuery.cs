@@ -50,10 +50,10 @@ namespace s4syno
         public RankQuery(string id, int pageSize, IDictionary<string, string> flagFilters, string searchTerm, IEnumerable<string> requestedCreators, string connectionString, string databaseName, string collectionName)
             : base(connectionString, databaseName, collectionName)
         {
-            s4ut.ArgumentChecks.vrwg(flagFilters, "flagFilters");
-            s4ut.ArgumentChecks.vrwg(id, "id");
-            s4ut.ArgumentChecks.vrwg(searchTerm, "searchTerm");
-            s4ut.ArgumentChecks.vrwg(requestedCreators, "requestedCreators");
+            s4ut.ArgumentChecks.NotNull(flagFilters, "flagFilters");
+            s4ut.ArgumentChecks.NotNull(id, "id");
+            s4ut.ArgumentChecks.NotNull(searchTerm, "searchTerm");
+            s4ut.ArgumentChecks.NotNull(requestedCreators, "requestedCreators");
 
             this.requiredId = id;
             this.flagFilters = flagFilters;

@@ -16,9 +16,9 @@ using MongoDB.Driver.GridFS;
 using MongoDB.Driver.Builders;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization;
-using BRASATRA.Core;
-using BRASATRA.LoadSave;
-using BRASATRA.Utils;
+using s4sy;
+using s4syno;
+using s4ut;
 
 namespace BRASATRA.Sync.NoSql
 {
@@ -97,7 +97,7 @@ namespace BRASATRA.Sync.NoSql
             // Each image's FileReference is overwritten with the value returned by SaveImage.
             foreach (var image in item.Images)
                 image.FileReference = GridFsStorage.SaveImage(image.Image, 
-                    image.FileName, image.Format, ConnectionString, DatabaseName);
+                    image.Name, image.FileFormat, ConnectionString, DatabaseName);
         }     
 
         private String CreateGridFSDocumentFromHashStream(IRecord item)
@@ -151,7 +151,7 @@ namespace BRASATRA.Sync.NoSql
                 .Set("Version", item.Version)
                 .Set("Flags", new BsonDocument(item.Flags.ToDictionary(e => e.Key, e => 
                     (object)e.Value)))
-                .Set("Translations", new BsonDocument(nosqlItem.ConnectionString.ToDictionary(e => e.Key, 
+                .Set("Translations", new BsonDocument(nosqlItem.Translations.ToDictionary(e => e.Key, 
                     e => (object)e.Value)));
 
             this.Collection.Update(query, update);

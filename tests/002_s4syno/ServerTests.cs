@@ -54,3 +54,66 @@ namespace Tests.s4syno
         }
     }
 }
+
+namespace Tests.s4syno
+{
+    public class ServerStartRuleTests
+    {
+        [Fact]
+        public void KeepAliveFileLetsASecondClientAttachToTheRunningServer()
+        {
+            var data = StandIn.NewFolder();
+            var first = new MongoServerFactory().BuildStore(StandIn.Settings(data, StandIn.FreePort()));
+            var second = new MongoServerFactory().BuildStore(StandIn.Settings(data, StandIn.FreePort()));
+            try
+            {
+                var entry = File.ReadAllLines(Path.Combine(data, "KeepAlive")).First().Split('|');
+                Assert.Equal(first.Port.ToString(), entry[2]);
+                Assert.Equal(first.Port, second.Port);
+                Assert.True(second.IsServerAvailable());
+                Assert.Equal(((MongoServer2)first).SessionCount, ((MongoServer2)second).SessionCount);
+            }
+            finally
+            {
+                second.Dispose();
+                first.Dispose();
+            }
+            Assert.False(File.Exists(Path.Combine(data, "KeepAlive")));
+            Directory.Delete(data, true);
+        }
+
+        [Fact]
+        public void ATakenPortMakesItStartOnTheNextOne()
+        {
+            var data = StandIn.NewFolder();
+            // The port's holder answers no protocol: it closes each connection it takes.
+            var taken = new TcpListener(IPAddress.Loopback, 0);
+            taken.Start();
+            var port = ((IPEndPoint)taken.LocalEndpoint).Port;
+            new System.Threading.Thread(() => { try { while (true) taken.AcceptTcpClient().Close(); } catch (Exception) { } }) { IsBackground = true }.Start();
+            var client = new MongoServerFactory().BuildStore(StandIn.Settings(data, port));
+            try
+            {
+                Assert.Equal(port + 1, client.Port);
+                Assert.True(client.IsServerAvailable());
+            }
+            finally
+            {
+                client.Dispose();
+                taken.Stop();
+            }
+            Directory.Delete(data, true);
+        }
+
+        [Fact]
+        public void MissingFilesOnlySetTheStatusTexts()
+        {
+            var client = new MongoServerFactory().BuildStore(new MongoConfiguration(StandIn.Folder, "missing.exe", StandIn.NewFolder(), StandIn.FreePort()));
+
+            Assert.False(client.IsRunning);
+            Assert.Equal("The package database could not be found.", client.StatusMessage);
+            Assert.NotEmpty(client.StatusDetail);
+            client.Dispose();
+        }
+    }
+}

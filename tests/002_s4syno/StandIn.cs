@@ -48,7 +48,7 @@ namespace Tests.s4syno
             }
         }
 
-        internal const string Executable = "mongod_standin.py";
+        internal const string Executable = "BELREREXDatabaseService.exe";
 
         internal static int FreePort()
         {

@@ -195,7 +195,8 @@ namespace s4syno
 				return null;
 			}
 
-			return result;
+			// Mono still finds its own child after it exited; only a running process counts.
+			return result.HasExited ? null : result;
 		}
 	}
 }

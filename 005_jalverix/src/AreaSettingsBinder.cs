@@ -125,12 +125,12 @@ internal class AreaSettingsBinder
     {
         Bound level = hostArea.RelativeLevel;
         bool clamped = false;
-        if (level.Value < MinimumRelativeLevel)
+        if (level.Decibels < MinimumRelativeLevel)
         {
             level = new Bound(MinimumRelativeLevel);
             clamped = true;
         }
-        if (level.Value > MaximumRelativeLevel)
+        if (level.Decibels > MaximumRelativeLevel)
         {
             level = new Bound(MaximumRelativeLevel);
             clamped = true;
@@ -149,12 +149,12 @@ internal class AreaSettingsBinder
     {
         Bound decay = hostArea.SplDecay;
         bool clamped = false;
-        if (decay.Value < MinimumSplDecay)
+        if (decay.Decibels < MinimumSplDecay)
         {
             decay = new Bound(MinimumSplDecay);
             clamped = true;
         }
-        if (decay.Value > MaximumSplDecay)
+        if (decay.Decibels > MaximumSplDecay)
         {
             decay = new Bound(MaximumSplDecay);
             clamped = true;
@@ -196,12 +196,12 @@ internal class AreaSettingsBinder
     {
         Bound level = dataSource.RelativeTargetLevel;
         bool clamped = false;
-        if (level.Value < MinimumRelativeLevel)
+        if (level.Decibels < MinimumRelativeLevel)
         {
             level = new Bound(MinimumRelativeLevel);
             clamped = true;
         }
-        if (level.Value > MaximumRelativeLevel)
+        if (level.Decibels > MaximumRelativeLevel)
         {
             level = new Bound(MaximumRelativeLevel);
             clamped = true;
@@ -220,12 +220,12 @@ internal class AreaSettingsBinder
     {
         Bound decay = dataSource.LevelDecreaseFromFrontToBack;
         bool clamped = false;
-        if (decay.Value < MinimumSplDecay)
+        if (decay.Decibels < MinimumSplDecay)
         {
             decay = new Bound(MinimumSplDecay);
             clamped = true;
         }
-        if (decay.Value > MaximumSplDecay)
+        if (decay.Decibels > MaximumSplDecay)
         {
             decay = new Bound(MaximumSplDecay);
             clamped = true;

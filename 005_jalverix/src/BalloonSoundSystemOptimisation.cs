@@ -168,7 +168,7 @@ internal class OptimizationViewModel : IOptimizationViewModel
     public void Reset()
     {
         optimizationSettings.ResetToDefaults();
-        foreach (DataSource dataSource in optimizerInputs.DataSources)
+        foreach (DataSource dataSource in optimizerInputs.TargetInfos)
         {
             dataSource.Reset();
         }
@@ -213,11 +213,11 @@ internal class OptimizationViewModel : IOptimizationViewModel
     /// </summary>
     private void CreateComputation()
     {
-        IProgressState progressState = progressFactory.Create(optimalFilters);
-        ICanStartState canStartState = canStartFactory.Create(filterSet);
-        IOptimizationState optimizationState = stateFactory.Create(renderJob, optimalFilters);
-        IMemoryWarningState memoryWarningState = memoryWarningFactory.Create();
-        computation = statusFactory.Create(progressState, canStartState, optimizationState, memoryWarningState);
+        IProgressState progressState = progressFactory.CreateProgressState(optimalFilters);
+        ICanStartState canStartState = canStartFactory.CreateCanStartState(filterSet);
+        IOptimizationState optimizationState = stateFactory.CreateOptimizationState(renderJob, optimalFilters);
+        IMemoryWarningState memoryWarningState = memoryWarningFactory.CreateMemoryWarningState();
+        computation = statusFactory.CreateStatus(progressState, canStartState, optimizationState, memoryWarningState);
     }
     private void AttachHost(IOptimizerHostProvider optimizerHostProvider)
     {
@@ -229,7 +229,7 @@ internal class OptimizationViewModel : IOptimizationViewModel
     /// </summary>
     private void OpenSession(IOptimizerInputs targetInfosDataObject)
     {
-        session = sessionFactory.CreateSession(targetInfosDataObject, distributionFactory.Create(filterSet));
+        session = sessionFactory.CreateSession(targetInfosDataObject, distributionFactory.CreateReceiversInAreasTracker(filterSet));
         optimizerHost.Attach(session.Open());
     }
     /// <summary>
@@ -249,7 +249,7 @@ internal class OptimizationViewModel : IOptimizationViewModel
     {
         // Any state other than Running enables the button, so it is disabled only while a run is
         // in progress.
-        optimizerHost.IsStartEnabled = computation.ComputationState != ComputationStates.Running;
+        optimizerHost.IsStartEnabled = computation.State != ComputationStates.Running;
     }
     private void InitialiseSettings()
     {

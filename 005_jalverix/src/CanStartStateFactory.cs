@@ -8,10 +8,12 @@ using System.ComponentModel.Composition;
 /// Exported object that provides the information if the optimization can be started.
 /// </summary>
 [Export]
+[Export(typeof(CanStartStateFactory2))]
 public class CanStartStateFactory : CanStartStateFactory2
 {
 	private readonly IGuiFramework guiFramework;
 	
+	[ImportingConstructor]
 	public CanStartStateFactory(IGuiFramework guiFramework)
 	{
 		this.guiFramework = guiFramework;

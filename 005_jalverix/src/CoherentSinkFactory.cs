@@ -5,6 +5,7 @@
 using System.ComponentModel.Composition;
 
 [Export]
+[Export(typeof(IReflectionModel))]
 public class CoherentSinkFactory : IReflectionModel
 {
   public Agent Reflect (IFilterSet filterSet, FilterChannelGroups channelGroups, SimulationModel model, SimulationEngine engine, IRenderJob renderJob)

@@ -5,6 +5,7 @@ using System.ComponentModel.Composition;
 using BRASATRA.ObjectModel.Data_Processing_Logic;
 
 [Export]
+[Export(typeof(IFilterBankProvider))]
 public class DataStoreFactory : IFilterBankProvider
 {
     public IFilterSet GetFilterBank()

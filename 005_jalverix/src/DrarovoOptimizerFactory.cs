@@ -18,6 +18,7 @@ public class DrarovoOptimizerFactory : IOptimizerFactory
 	private readonly CanStartStateFactory2 canStartStateFactory;
 	private readonly OptimizationStateFactory optimizationStateFactory;
 
+	[ImportingConstructor]
 	public DrarovoOptimizerFactory(OptimizationStatusFactory exportedOptimizationStateFactory, NeverWarnFactory exportedSimulationRunStateFactory, ProgressStateFactory exportedSimulationStartedStateFactory, CanStartStateFactory2 exportedLastOptimizationStateState, OptimizationStateFactory exportedInputStatesToResettableTunerGainSetState)
 	{
 		this.optimizationStateFactory = exportedInputStatesToResettableTunerGainSetState;

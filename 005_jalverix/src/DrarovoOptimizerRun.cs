@@ -86,7 +86,7 @@ internal class DrarovoOptimizerRun : IOptimizationViewModel
 	public void Refresh()
 	{
 		this.settings.Refresh();
-		foreach (var inputGainPair in this.inputs.DataSources)
+		foreach (var inputGainPair in this.inputs.TargetInfos)
 		{
 			inputGainPair.Invalidate();
 		}

@@ -26,7 +26,7 @@ internal partial class FilterChannelGroupsDataObject : DataObjectBase,
 
     #region FilterChannelGroups Members
 
-    public IList<ChannelGroupDefinition> Items
+    public IList<ChannelGroupDefinition> Groups
     {
         get { return items; }
     }

@@ -38,6 +38,7 @@ public class FlexibleOptimizerFactory : IOptimizerFactory
 	/// <summary>
 	/// Only stores the injected collaborators; every run this factory creates shares them.
 	/// </summary>
+	[ImportingConstructor]
 	public FlexibleOptimizerFactory(ObjectResolver objectResolver, ModelComparer comparer, IMemoryWarningStateFactory receiverDistributionToOptimizationOutput, CanStartStateFactory2 lastOptimizationStateToReceiversInAreas, OptimizationStateFactory inputStatesToTuneStateState, ProgressStateFactory simulationStartToProgressStateState, OptimizationStatusFactory progressAndInitializationToOptimizationStateState, GainSetOwner tunerGainSetOwner, GainSetCalculator tunerGainSetCalculator, DistributionFactory lastOptimizationResultToTunerGainSetState)
 	{
 		this.progressStateFactory = simulationStartToProgressStateState;

@@ -53,8 +53,8 @@ internal class LayoutSink : SinkBase
     {
       // Areas excluded by the don't-care mode still add a count of 0, so the counts stay aligned
       // with area indices. receiverAreas and inputs.Areas are indexed in parallel.
-      if (settings.UnspecifiedRegionsHandlingMode == DontCareMode.Active && inputs.Areas [area].Kind == AreaKind.Avoid
-        || settings.UnspecifiedRegionsHandlingMode == DontCareMode.Inactive && inputs.Areas [area].Kind == AreaKind.DontCare)
+      if (settings.UnspecifiedRegionsHandlingMode == DontCareMode.Active && inputs.TargetInfos [area].AreaType == AreaKind.Avoid
+        || settings.UnspecifiedRegionsHandlingMode == DontCareMode.Inactive && inputs.TargetInfos [area].AreaType == AreaKind.DontCare)
       {
         itemCounts.Add (0);
       }
@@ -63,7 +63,7 @@ internal class LayoutSink : SinkBase
         var edges = new List<Edge> ();
         foreach (Triangle triangle in receiverAreas.Areas [area].Triangles)
         {
-          Edge edge = triangle.Intersect (transformation);
+          Edge edge = triangle.IntersectPlane (transformation);
           if (!(edge is null))
             edges.Add (edge);
         }
@@ -87,7 +87,7 @@ internal class LayoutSink : SinkBase
       List<Edge> sorted = SortEdges (joined);
       // Heights are spread over the straight distance from the first sorted start to the last
       // sorted end.
-      double totalLength = FilterGains.Distance (sorted [0].Start, sorted [sorted.Count - 1].End);
+      double totalLength = FilterGains.DistanceBetween (sorted [0].Start, sorted [sorted.Count - 1].End);
       foreach (Edge edge in sorted)
       {
         var item = new VenueItem ();
@@ -96,15 +96,15 @@ internal class LayoutSink : SinkBase
         // Segments with either end behind the group, at negative X, are dropped.
         if (item.Start.X >= 0d && item.End.X >= 0d)
         {
-          double height = inputs.Areas [areaIndex].Height.Value;
-          double center = inputs.Areas [areaIndex].Elevation.Value + 0.5 * height;
+          double height = inputs.TargetInfos [areaIndex].Height.Value;
+          double center = inputs.TargetInfos [areaIndex].Elevation.Value + 0.5 * height;
           // Heights fall linearly from the area's mid height. With elevation 0 and height 2 the
           // center is 1, and a point halfway along the total length gets 1 - 2 * 0.5 = 0.
-          item.StartHeight = new Bound (center - height * (sorted [0].Start - edge.Start).Length / totalLength);
-          item.EndHeight = new Bound (center - height * (sorted [0].Start - edge.End).Length / totalLength);
+          item.StartHeight = new Bound (center - height * (sorted [0].Start - edge.Start).Magnitude / totalLength);
+          item.EndHeight = new Bound (center - height * (sorted [0].Start - edge.End).Magnitude / totalLength);
           // Only audience areas produce active segments; all other kept segments are flagged
           // inactive.
-          item.IsActive = inputs.Areas [areaIndex].Kind == AreaKind.Audience;
+          item.IsActive = inputs.TargetInfos [areaIndex].AreaType == AreaKind.Audience;
           items.Add (item);
         }
       }
@@ -153,22 +153,22 @@ internal class LayoutSink : SinkBase
   private bool TryConnect (Edge chain, Edge other)
   {
     double tolerance = 1e-12;
-    if (FilterGains.Distance (chain.Start, other.Start) < tolerance)
+    if (FilterGains.DistanceBetween (chain.Start, other.Start) < tolerance)
     {
       chain.Start = other.End;
       return true;
     }
-    if (FilterGains.Distance (chain.Start, other.End) < tolerance)
+    if (FilterGains.DistanceBetween (chain.Start, other.End) < tolerance)
     {
       chain.Start = other.Start;
       return true;
     }
-    if (FilterGains.Distance (chain.End, other.Start) < tolerance)
+    if (FilterGains.DistanceBetween (chain.End, other.Start) < tolerance)
     {
       chain.End = other.End;
       return true;
     }
-    if (FilterGains.Distance (chain.End, other.End) < tolerance)
+    if (FilterGains.DistanceBetween (chain.End, other.End) < tolerance)
     {
       chain.End = other.Start;
       return true;
@@ -207,6 +207,6 @@ internal class LayoutSink : SinkBase
     // height, so a point 3 units ahead at height 2 maps to (3, 2).
     double side = Math.Sign ((point - reference).Dot (channelGroups.Groups [0].AverageOffset));
     var projected = new FilterGains (reference.X, reference.Y, point.Z);
-    return new Point2D (side * FilterGains.Distance (projected, point), point.Z);
+    return new Point2D (side * FilterGains.DistanceBetween (projected, point), point.Z);
   }
 }

@@ -11,10 +11,12 @@ using sssogi;
 /// to memory requirements.
 /// </summary>
 [Export]
+[Export(typeof(IMemoryWarningStateFactory))]
 public class MemoryWarningStateFactory : IMemoryWarningStateFactory
 {
 	private readonly IGuiFramework guiFramework;
 
+	[ImportingConstructor]
 	public MemoryWarningStateFactory(IGuiFramework guiFramework)
 	{
 		this.guiFramework = guiFramework;

@@ -4,6 +4,7 @@
 using System.ComponentModel.Composition;
 
 [Export]
+[Export(typeof(ISceneProvider))]
 public class ModelDataFactory : ISceneProvider
 {
     public IScene GetScene()

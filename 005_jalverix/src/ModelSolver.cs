@@ -140,18 +140,18 @@ internal class ModelSolver : SinkBase
     }
 
     /// <summary>
-    /// Requires one tqbq entry per area, the same xphg count in every entry, and that many Channels
-    /// in every curve. Later steps index tqbq by area position, and DistanceLog pairs xphg[k] with
+    /// Requires one TargetInfos entry per area, the same xphg count in every entry, and that many Channels
+    /// in every curve. Later steps index TargetInfos by area position, and DistanceLog pairs xphg[k] with
     /// channel k.
     /// </summary>
     private bool HasConsistentShapes()
     {
-        if (inputs.tqbq.Count != setup.Elements.Count)
+        if (inputs.TargetInfos.Count != setup.Elements.Count)
         {
             return false;
         }
-        int nCoeff = inputs.tqbq[0].xphg.Count;
-        if (inputs.tqbq.Any(x => x.xphg.Count != nCoeff))
+        int nCoeff = inputs.TargetInfos[0].ChannelGroupWeights.Count;
+        if (inputs.TargetInfos.Any(x => x.ChannelGroupWeights.Count != nCoeff))
         {
             return false;
         }
@@ -451,7 +451,7 @@ internal class ModelSolver : SinkBase
         {
             int coilCount = setup.Elements[coilIdx].Entries.Count;
             curveCount += coilCount;
-            if (inputs.tqbq[coilIdx].xpha == AreaKind.Avoid)
+            if (inputs.TargetInfos[coilIdx].AreaType == AreaKind.Avoid)
             {
                 acausalCount += coilCount;
             }
@@ -479,7 +479,7 @@ internal class ModelSolver : SinkBase
         { 
             int coilStart = dstIdx;
             AreaResult coil = setup.Elements[i];
-            if (inputs.tqbq[i].xpha == AreaKind.Avoid)
+            if (inputs.TargetInfos[i].AreaType == AreaKind.Avoid)
             {
                 MarkAcausal(coil, ref dstIdx, i);
                 continue;
@@ -498,7 +498,7 @@ internal class ModelSolver : SinkBase
         for (int j = 0; j < coilToCopy.Entries.Count; ++j)
         {
             isAcausal[dstIdx] = true;
-            weights[dstIdx] = inputs.tqbq[coilIdx].xphb;
+            weights[dstIdx] = inputs.TargetInfos[coilIdx].Weight;
             ++dstIdx;
         }
     }
@@ -512,7 +512,7 @@ internal class ModelSolver : SinkBase
             corrLines[k] = curve.Channels[k].Level;
         }
         delays[dstIdx] = DistanceLog(coilIdx, corrLines);
-        weights[dstIdx] = inputs.tqbq[coilIdx].xphb;
+        weights[dstIdx] = inputs.TargetInfos[coilIdx].Weight;
         isAcausal[dstIdx] = false;
         ++dstIdx;
     }
@@ -525,12 +525,12 @@ internal class ModelSolver : SinkBase
     {
         int count = 0;
         double sumOfMagnitudes = 0;
-        for (int i = 0; i < inputs.tqbq.Count; ++i)
+        for (int i = 0; i < inputs.TargetInfos.Count; ++i)
         {
-            if (inputs.tqbq[i].xpha != AreaKind.Avoid)
+            if (inputs.TargetInfos[i].AreaType != AreaKind.Avoid)
             {
                 int curveCount = setup.Elements[i].Entries.Count;
-                sumOfMagnitudes += inputs.tqbq[i].xphc * curveCount;
+                sumOfMagnitudes += inputs.TargetInfos[i].RelativeTargetLevel.Decibels * curveCount;
                 count += curveCount;
             }
         }
@@ -548,7 +548,7 @@ internal class ModelSolver : SinkBase
         double log10 = Math.Log(10);
         for (int j = 0; j < coil.Entries.Count; ++j)
         {
-            delays[dstIdx] += -currentAvDelay + 0.1 * log10 * (inputs.tqbq[coilIdx].xphc.sqkj - avMagnitude);
+            delays[dstIdx] += -currentAvDelay + 0.1 * log10 * (inputs.TargetInfos[coilIdx].RelativeTargetLevel.Decibels - avMagnitude);
             ++dstIdx;
         }
     }
@@ -568,7 +568,7 @@ internal class ModelSolver : SinkBase
     }
 
     /// <summary>
-    /// With one group, xphg 1, corrLine 4 and xphd.sqkj 10: log2 4 = 2, so the term is 10^-2 = 0.01
+    /// With one group, xphg 1, corrLine 4 and xphd.Decibels 10: log2 4 = 2, so the term is 10^-2 = 0.01
     /// and the result is ln 0.01, about -4.605.
     /// </summary>
     private double DistanceLog(int coilIdx, double[] corrLine)
@@ -576,7 +576,7 @@ internal class ModelSolver : SinkBase
         double sqDist = 0;
         for (int k = 0; k < corrLine.Length; ++k)
         {
-            sqDist += inputs.tqbq[coilIdx].xphg[k] * Math.Pow(10, -Math.Log(corrLine[k], 2) * inputs.tqbq[coilIdx].xphd.sqkj / 10);
+            sqDist += inputs.TargetInfos[coilIdx].ChannelGroupWeights[k] * Math.Pow(10, -Math.Log(corrLine[k], 2) * inputs.TargetInfos[coilIdx].LevelDecreaseFromFrontToBack.Decibels / 10);
         }
         return Math.Log(sqDist);
     }

@@ -7,6 +7,7 @@ using System.ComponentModel.Composition;
 /// Exported object that creates memory warning states that never report a warning.
 /// </summary>
 [Export]
+[Export(typeof(NeverWarnFactory))]
 public class NullMemoryWarningStateFactory : NeverWarnFactory
 {
 	public IMemoryWarningState CreateMemoryWarningState()

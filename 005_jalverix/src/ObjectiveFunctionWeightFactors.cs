@@ -3,7 +3,6 @@ using PropertyPrefix = Persistence.StorageKey;
 using ReadContext = Persistence.ValueStore;
 using WriteContext = Persistence.SaveContext;
 using DataObjectVersion = Persistence.ByteRange;
-using Identity = Core.UniqueId;
 /// <summary>
 /// Holds five objective weights, persists them under prefixed keys, and reports changes through
 /// WeightsChanged with one flag per changed weight. Setters raise only on a real change, SetWeights

@@ -41,6 +41,7 @@ public class ObjectiveOptimizationFactory : IFactoryBase, IOptimizationFactory
     /// Only stores references; no argument is checked here, so a null is passed on to
     /// OptimizationController as it is.
     /// </summary>
+    [ImportingConstructor]
     public ObjectiveOptimizationFactory(OptimizationStatusFactory optimizationStatusFactory,
                                         IFilterBankProvider filterBankProvider,
                                         OptimizationStateFactory optimizationStateFactory,

@@ -39,6 +39,7 @@ public class ObjectiveOptimizationViewModelFactory : FactoryBase, IOptimizationF
     /// Stores the services without checking them; a missing service surfaces only when Create is
     /// called.
     /// </summary>
+    [ImportingConstructor]
     public ObjectiveOptimizationViewModelFactory(
                                     OptimizationStatusFactory optimizationStatusFactory,
                                     IFilterBankProvider filterBankProvider,

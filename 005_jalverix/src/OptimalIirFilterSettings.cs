@@ -14,7 +14,7 @@ internal class OptimalIirFilterSettings : DataObjectBase, IOptimalIirFilters, ID
 	{
 	}
 
-	public IList<FilterChannelGroup> FilterSets
+	public IList<FilterChannelGroup> Solution
 	{
 		get
 		{

@@ -167,7 +167,7 @@ internal class OptimizationController : IOptimizationViewModel
 		foreach (DataSource item in targetInfos.TargetInfos)
 		{
 			// Each target data source is run again after the settings have been reset.
-			item.Run();
+			item.Refresh();
 		}
 		ClearFilterSmoothnessWeight();
 	}

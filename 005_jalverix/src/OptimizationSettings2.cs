@@ -11,7 +11,6 @@ using PropertyPrefix = Persistence.StorageKey;
 using ReadContext = Persistence.ValueStore;
 using WriteContext = Persistence.SaveContext;
 using DataObjectVersion = Persistence.ByteRange;
-using Identity = Core.UniqueId;
 using System;
 using BRASATRA.ObjectModel.Interfaces;
 using BRASATRA.Simulation.SoundSystemOptimization;

@@ -119,8 +119,8 @@ internal class OptimizationSink : SinkBase
       values [itemCount + i] = item.End.X;
       values [2 * itemCount + i] = item.Start.Y;
       values [3 * itemCount + i] = item.End.Y;
-      values [4 * itemCount + i] = item.StartHeight.Value;
-      values [5 * itemCount + i] = item.EndHeight.Value;
+      values [4 * itemCount + i] = item.StartHeight.Decibels;
+      values [5 * itemCount + i] = item.EndHeight.Decibels;
       values [6 * itemCount + i] = item.IsActive ? 1d : 0d;
     }
     return values;

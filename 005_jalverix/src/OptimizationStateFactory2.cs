@@ -10,6 +10,7 @@ using sssogi;
 /// Exported object that provides information whether the simulation is running, ready for optimization or not ready.
 /// </summary>
 [Export]
+[Export(typeof(OptimizationStateFactory))]
 public class OptimizationStateFactory2 : OptimizationStateFactory
 {
 	private readonly IGuiFramework guiFramework;

@@ -8,6 +8,7 @@ using System.ComponentModel.Composition;
 /// Exported object that creates the combined optimization status.
 /// </summary>
 [Export]
+[Export(typeof(OptimizationStatusFactory))]
 public class OptimizationStatusFactory2 : OptimizationStatusFactory
 {
 	public Computation CreateStatus(IProgressState progressState, ICanStartState canStartState, IOptimizationState optimizationState, IMemoryWarningState memoryWarningState)

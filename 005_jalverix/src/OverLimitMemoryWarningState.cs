@@ -92,7 +92,7 @@ internal class OverLimitMemoryWarningState : IMemoryWarningState
 	private bool ComputeIsOverLimit()
 	{
 		// If the total product becomes too high, signal it.
-		return this.filterChannelGroups.Groups.Sum(x => x.ChannelCount) * this.filterSet.OrderCount > OverLimitMemoryWarningState.MemoryLimit;
+		return this.filterChannelGroups.Groups.Sum(x => x.Count) * this.filterSet.OrderCount > OverLimitMemoryWarningState.MemoryLimit;
 	}
 
 	private void RaiseOverLimitChanged()

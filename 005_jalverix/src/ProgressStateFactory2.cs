@@ -9,6 +9,7 @@ using sssogi;
 /// Exported object that provides information on the optimization progress.
 /// </summary>
 [Export]
+[Export(typeof(ProgressStateFactory))]
 public class ProgressStateFactory2 : ProgressStateFactory
 {
 	private readonly IGuiFramework guiFramework;

@@ -22,9 +22,9 @@ internal class ReceiverGroup2 : ChannelGroupDefinition
 			int num = 0;
 			for (int i = 0; i < channels.Count; i++)
 			{
-				for (int j = 0; j < channels[i].mbfp.Count; j++)
+				for (int j = 0; j < channels[i].Positions.Count; j++)
 				{
-					result += channels[i].mbfp[j].lflk;
+					result += channels[i].Positions[j].Position;
 					num++;
 				}
 			}
@@ -46,17 +46,17 @@ internal class ReceiverGroup2 : ChannelGroupDefinition
 			int num = 0;
 			for (int i = 0; i < channels.Count; i++)
 			{
-				for (int j = 0; j < channels[i].mbfp.Count; j++)
+				for (int j = 0; j < channels[i].Positions.Count; j++)
 				{
-					ReceiverPosition position = channels[i].mbfp[j];
-					FilterGains offset = position.lfll.wdlw(position.lflm).qbyr();
+					ReceiverPosition position = channels[i].Positions[j];
+					FilterGains offset = position.Orientation.Forward(position.Axis).Normalized();
 					result += offset;
 					num++;
 				}
 			}
 			if (num > 0)
 			{
-				result = result.qbyr();
+				result = result.Normalized();
 			}
 			return result;
 		}

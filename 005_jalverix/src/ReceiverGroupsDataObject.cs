@@ -14,14 +14,14 @@ internal class ReceiverGroupsDataObject : DataObjectBase,
     public ReceiverGroupsDataObject()
         : base(DataObjectType.DynamicInput)
     {
-        GroupSets = new List<ReceiverGroupSet>();
+        ReceiverSets = new List<ReceiverGroupSet>();
     }
 
     #endregion
 
     #region AvailableIirFilters Members
 
-    public IList<ReceiverGroupSet> GroupSets { get; private set; }
+    public IList<ReceiverGroupSet> ReceiverSets { get; private set; }
 
     #endregion
 }

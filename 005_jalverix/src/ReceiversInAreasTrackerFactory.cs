@@ -9,10 +9,12 @@ using System.ComponentModel.Composition;
 /// the information on the area of calculation changes.
 /// </summary>
 [Export]
+[Export(typeof(DistributionFactory))]
 public class ReceiversInAreasTrackerFactory : DistributionFactory
 {
 	private readonly IGuiFramework guiFramework;
 
+	[ImportingConstructor]
 	public ReceiversInAreasTrackerFactory(IGuiFramework guiFramework)
 	{
 		this.guiFramework = guiFramework;

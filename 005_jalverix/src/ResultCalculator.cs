@@ -1,5 +1,5 @@
 /*
- * Computes one level per frequency from the difference spectra and the curves of areas whose tqbq
+ * Computes one level per frequency from the difference spectra and the curves of areas whose TargetInfos
  * kind is awjd, and stores the result in a ResultHolder. The constructor registers the three
  * inputs with the base sink and records them, then the result, in dependencies. UpdateSink fills a
  * new nssp between xerg and xerj.
@@ -48,7 +48,7 @@ internal class ResultCalculator : SinkBase
     {
         result.BeginUpdate();
         var fvec = new nssp(differences.Spectra[0].Frequencies);
-        for (int i = 0; i < fvec.kgsr; ++i)
+        for (int i = 0; i < fvec.Count; ++i)
         {
             fvec[i] = new nsss(ComputeLevel(i));
         }
@@ -65,9 +65,9 @@ internal class ResultCalculator : SinkBase
     {
         double sum = 0;
         int count = 0;
-        for (int i = 0; i < sources.tqbq.Count; ++i)
+        for (int i = 0; i < sources.TargetInfos.Count; ++i)
         {
-            if (sources.tqbq[i].xpha == AreaKind.Target)
+            if (sources.TargetInfos[i].AreaType == AreaKind.Target)
             {
                 foreach (var curve in setup.Elements[i].Entries)
                 {

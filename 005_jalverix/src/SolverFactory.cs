@@ -6,6 +6,7 @@ using System.ComponentModel.Composition;
 using BRASATRA.ObjectModel.Data_Processing_Logic;
 
 [Export]
+[Export(typeof(IRoomSimulator))]
 public class SolverFactory : IRoomSimulator
 {
     public Agent Simulate(IRenderJob sqxj, IOptimizerInputs sqxk, OptimizationSettings sqxl, IScene sqxm)

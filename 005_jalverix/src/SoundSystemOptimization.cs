@@ -130,9 +130,9 @@ internal class FilterSearchOptimizer : SinkBase {
   /// </summary>
   private void InitializeSolution() {
     var homemade = new List<FilterChannelGroup>();
-    foreach (ChannelGroupDefinition definition in channelGroups.Definitions) {
+    foreach (ChannelGroupDefinition definition in channelGroups.Groups) {
       var sln = new FilterChannelGroup();
-      for (var i = 0; i < definition.ChannelCount; i++) {
+      for (var i = 0; i < definition.Count; i++) {
         sln.FilterChannels.Add(0);
       }
       homemade.Add(sln);

@@ -28,11 +28,11 @@ internal class SpectrumSmoother : SinkBase
         spectra = difference;
         settings = objParams;
         result = output;
-        base.bqwx(curve);
-        base.bqwx(spectra);
-        base.bqwx(regularizationWeights);
-        base.bqwx(settings);
-        base.bqwx();
+        base.BindInputTo(curve);
+        base.BindInputTo(spectra);
+        base.BindInputTo(regularizationWeights);
+        base.BindInputTo(settings);
+        base.SubscribeForAllInputsInputChanged();
     }
 
     protected override void Terminate()
@@ -41,12 +41,12 @@ internal class SpectrumSmoother : SinkBase
 
     protected override void UpdateSink(IList<IDataObject> notificationSources)
     {
-        result.xerg();
+        result.BeginUpdate();
         CopySpectra();
         FindBandEdges();
         ExtendBandEdges();
         Regularize();
-        result.xerj();
+        result.EndUpdate();
     }
 
     private void CopySpectra()
@@ -65,12 +65,12 @@ internal class SpectrumSmoother : SinkBase
     private void FindBandEdges()
     {
         lowIndex = 0;
-        while(spectra.Spectra[0].snlv[lowIndex] < settings.pxtf.Item1)
+        while(spectra.Spectra[0].Frequencies[lowIndex] < settings.OptimizationFrequencyRange.Item1)
         {
             ++lowIndex;
         }
-        highIndex = spectra.Spectra[0].snlv.Count - 1;
-        while (spectra.Spectra[0].snlv[highIndex] > settings.pxtf.Item2)
+        highIndex = spectra.Spectra[0].Frequencies.Count - 1;
+        while (spectra.Spectra[0].Frequencies[highIndex] > settings.OptimizationFrequencyRange.Item2)
         {
             --highIndex;
         }
@@ -101,7 +101,7 @@ internal class SpectrumSmoother : SinkBase
 
     private void ExtendHigh(AreaGeometry niv)
     {
-        for (int j = highIndex + 1; j < result.Spectra[0].snlv.Count; ++j)
+        for (int j = highIndex + 1; j < result.Spectra[0].Frequencies.Count; ++j)
         {
             niv[j] = niv[highIndex];
         }
@@ -114,7 +114,7 @@ internal class SpectrumSmoother : SinkBase
     /// </summary>
     private void Regularize()
     {
-        ListenerState fvec = spectra.Spectra[0].snlv;
+        ListenerState fvec = spectra.Spectra[0].Frequencies;
         CheckLogarithmic(fvec);
 
         nsso sqrtMulMaxToFreq = new nsso(fvec);
@@ -151,8 +151,8 @@ internal class SpectrumSmoother : SinkBase
         double d = 1d / (3 * OctaveStep(fvec));
         d = Math.Max(d, 1);
         nsvb sqrtMult = new nssd(d);
-        smoothedFirst = nstu.cjyu(first, sqrtMult);
-        smoothedSecond = nstu.cjyu(second, sqrtMult);
+        smoothedFirst = nstu.Smooth(first, sqrtMult);
+        smoothedSecond = nstu.Smooth(second, sqrtMult);
         int halfSmoothWindow = (int)Math.Ceiling(0.5 * d - 0.5);
         CopyEdges(first, smoothedFirst, halfSmoothWindow);
         CopyEdges(second, smoothedSecond, halfSmoothWindow);
@@ -190,7 +190,7 @@ internal class SpectrumSmoother : SinkBase
     {
         System.Numerics.Complex classSum = new System.Numerics.Complex(0, 0);
         System.Numerics.Complex fftSum = new System.Numerics.Complex(0, 0);
-        foreach (AreaGeometry iv in segm.Level)
+        foreach (AreaGeometry iv in segm.Responses)
         {
             System.Numerics.Complex y = iv[fIdx];
 
@@ -247,7 +247,7 @@ internal class SpectrumSmoother : SinkBase
         {
             dst[i] = src[i];
         }
-        for (int i = dst.fgoy - smoothWindow; i < dst.fgoy; ++i)
+        for (int i = dst.Count - smoothWindow; i < dst.Count; ++i)
         {
             dst[i] = src[i];
         }

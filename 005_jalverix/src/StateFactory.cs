@@ -4,6 +4,7 @@
 using System.ComponentModel.Composition;
 
 [Export]
+[Export(typeof(IRenderJobProvider))]
 public class StateFactory : IRenderJobProvider
 {
   public IRenderJob CreateJob ()

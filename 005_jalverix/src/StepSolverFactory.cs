@@ -6,6 +6,7 @@ using System.ComponentModel.Composition;
 using BRASATRA.ObjectModel.Data_Processing_Logic;
 
 [Export]
+[Export(typeof(IOcclusionModel))]
 public class StepSolverFactory : IOcclusionModel
 {
     public Agent Occlude(ReceiverAreas sqxj, IOptimizerInputs sqxk, FilterChannelGroups sqxl, OptimizationSettings sqxm, IFilterSet sqxn)

@@ -64,13 +64,13 @@ internal class VenueItemTracker
         // order, and an index with no matching venue count is skipped. For example, with counts
         // [2, 0] and mode None, source 0 is added, and source 1 is added only if it is an Avoid
         // area.
-        for (int index = optimizerInputs.DataSources.Count - 1; index >= 0; index--)
+        for (int index = optimizerInputs.TargetInfos.Count - 1; index >= 0; index--)
         {
             if (venueItems.Indices.Count > index)
             {
                 if (venueItems.Indices[index] > 0 || IsIncludedWithoutVenueItems(index))
                 {
-                    AreaSettingsBinder binder = new AreaSettingsBinder(pluginHost, optimizerInputs.DataSources[index]);
+                    AreaSettingsBinder binder = new AreaSettingsBinder(pluginHost, optimizerInputs.TargetInfos[index]);
                     areaBinders.Add(binder);
                     hostDataObject.AddArea(binder.GetHostArea());
                 }
@@ -113,7 +113,7 @@ internal class VenueItemTracker
     {
         // && binds tighter than ||, so this reads: Implicit mode with a DontCare area, or None
         // mode with an Avoid area. In Explicit mode, no area is included without venue items.
-        return optimizationSettings.UnspecifiedRegionsHandlingMode == DontCareMode.Implicit && optimizerInputs.DataSources[index].AreaType == AreaKind.DontCare
-            || optimizationSettings.UnspecifiedRegionsHandlingMode == DontCareMode.None && optimizerInputs.DataSources[index].AreaType == AreaKind.Avoid;
+        return optimizationSettings.UnspecifiedRegionsHandlingMode == DontCareMode.Implicit && optimizerInputs.TargetInfos[index].AreaType == AreaKind.DontCare
+            || optimizationSettings.UnspecifiedRegionsHandlingMode == DontCareMode.None && optimizerInputs.TargetInfos[index].AreaType == AreaKind.Avoid;
     }
 }

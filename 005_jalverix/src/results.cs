@@ -76,8 +76,8 @@ internal class ReceiverPlacementSink : SinkBase {
     }
 
     protected override void UpdateSink(System.Collections.Generic.IList<IDataObject> changedObjects) {
-        this.surfaces = this.receiverAreas.Surfaces;
-        this.sources = this.inputs.Sources;
+        this.surfaces = this.receiverAreas.Areas;
+        this.sources = this.inputs.TargetInfos;
         this.surfaceDensity = this.settings.ReceiverSurfaceDensity;
         this.lineDensity = this.settings.ReceiverLineDensity;
         this.distributionMode = this.settings.ReceiverDistributionMode;
@@ -138,7 +138,7 @@ internal class ReceiverPlacementSink : SinkBase {
         var positions = new System.Collections.Generic.List<FilterGains>();
         // Excluded surfaces keep an empty position list; any mode other than Lines falls through
         // to surface sampling.
-        if (this.sources[index].Kind != AreaKind.Excluded) {
+        if (this.sources[index].AreaType != AreaKind.Excluded) {
             switch (this.distributionMode) {
                 case DistributionMode.Lines:
                     positions = this.DistributeOnLines(index);
@@ -154,7 +154,7 @@ internal class ReceiverPlacementSink : SinkBase {
         // Only the Active kind is flagged active; other non-excluded kinds still get positions but
         // count as inactive.
         return new ReceiverArea(positions) {
-                              IsActive = this.sources[index].Kind ==
+                              IsActive = this.sources[index].AreaType ==
                                      AreaKind.Active
                           };
     }
@@ -177,7 +177,7 @@ internal class ReceiverPlacementSink : SinkBase {
                     System.Linq.Enumerable.Where(
                         System.Linq.Enumerable.Select(
                             triangles,
-                            triangle => triangle.Intersect(context.transform)),
+                            triangle => triangle.IntersectPlane(context.transform)),
                         edge => !object.ReferenceEquals(edge, null)));
             this.AddLinePoints(edges, positions);
             ReceiverPlacementSink.RemoveDuplicates(positions);
@@ -226,7 +226,7 @@ internal class ReceiverPlacementSink : SinkBase {
         for (int count = positions.Count, i = 0; i < count; i++) {
             int j = i + 1;
             while (j < count) {
-                if ((positions[i] - positions[j]).LengthSquared <
+                if ((positions[i] - positions[j]).SqrMagnitude <
                     1e-10) {
                     positions.RemoveAt(j);
                     count--;
@@ -277,7 +277,7 @@ internal class ReceiverPlacementSink : SinkBase {
         Triangle triangle) {
         var result = new System.Collections.Generic.List<Triangle>();
         if (triangle.Area > 2 / this.surfaceDensity) {
-            var edges = triangle.Edges.ToList();
+            var edges = triangle.LineSegments.ToList();
             var maxLength = edges.Aggregate(
                 0.0,
                 (longest,
@@ -564,7 +564,7 @@ internal class ResultCalculator2 : SinkBase {
             ResultCalculator2.EnsureChannels(group);
             FilterGains center = group.AveragePosition;
             holders[0].Value = position;
-            double distance = (center - holders[0].Value).Length;
+            double distance = (center - holders[0].Value).Magnitude;
             results.Add(new ChannelGroupResult(distance, this.ComputeResponses(group, holders)));
         }
 
@@ -619,7 +619,7 @@ internal class ResultSink : DataObjectBase, IRenderJob, IDataObject {
     private System.Collections.Generic.IList<AreaResult>
         elements = new System.Collections.Generic.List<AreaResult>();
 
-    internal ResultSink() : base(BRASATRA.ObjectModel.Interfaces.DataObjectType.Result) {
+    internal ResultSink() : base(DataObjectType.Result) {
         this.syncRoot = new object();
         this.Validate();
     }
@@ -702,7 +702,7 @@ internal class ReceiverMapper : SinkBase {
             }
         }
 
-        this.runSettings.Areas = areas;
+        this.runSettings.Results = areas;
         this.runSettings.EndUpdate();
     }
 }
@@ -717,7 +717,7 @@ internal class ReceiverAreaSink :
     private System.Collections.Generic.IList<ReceiverArea>
         areas = new System.Collections.Generic.List<ReceiverArea>();
 
-    public ReceiverAreaSink() : base(BRASATRA.ObjectModel.Interfaces.DataObjectType.Data) {
+    public ReceiverAreaSink() : base(DataObjectType.Data) {
         this.syncRoot = new object();
     }
 

@@ -450,6 +450,8 @@ internal static class ArgumentGuard
 			throw new ArgumentNullException(name);
 		}
 	}
+
+	public static void ThrowIfNull(object value, string name) => NotNull(value, name);
 }
 
 /// <summary>

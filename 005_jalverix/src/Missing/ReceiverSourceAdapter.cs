@@ -7,6 +7,14 @@ using System;
 
 internal class ReceiverSourceAdapter
 {
+	internal ReceiverSourceAdapter(GainSetOwner owner, OptimizationSettings settings)
+	{
+		Settings = settings;
+	}
+
+	/// <summary>The settings whose weights the presenter edits.</summary>
+	internal OptimizationSettings Settings { get; }
+
 	internal static double BlendAdditive(double headroomRatio, double levelRatio)
 	{
 		return Math.Max(0, headroomRatio + (1 - headroomRatio) * levelRatio);

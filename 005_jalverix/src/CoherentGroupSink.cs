@@ -119,7 +119,7 @@ internal class CoherentGroupSink : SinkBase
       ChannelInfo channel = coherentChannelGroup.GetMember (i);
       // The engine is asked for one channel at a time, identified by its id and spectrum, and only
       // the first simulated entry is used.
-      var response = ResponseFactory.Create (channel.Source, engine.Compute (model, values, new Tuple<Identity, ChannelSource> (channel.Id, channel.Source)) [0]);
+      var response = ChannelResponseFactory.Create (channel.Source, engine.Compute (model, values, new Tuple<Identity, ChannelSource> (channel.Id, channel.Source)) [0]);
 
       responses.Add (response);
     }

@@ -590,7 +590,7 @@ internal class ResultCalculator2 : SinkBase {
         var responses = new System.Collections.Generic.List<AreaGeometry>();
         for (int i = 0; i < group.Count; i++) {
             ChannelInfo channel = group.GetMember(i);
-            var response = ResponseFactory.Create(
+            var response = ChannelResponseFactory.Create(
                 channel.Source,
                 this.engine.Compute(
                     this.model,

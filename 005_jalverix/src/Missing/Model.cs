@@ -227,8 +227,11 @@ public interface IOptimizationOptions
 	event Action SelectedReferenceReceiverChanged;
 }
 
-/// <summary>Multiplies a simulated response by the inverse of the channel's source spectrum.</summary>
-internal static class ResponseFactory
+/// <summary>
+/// Multiplies a simulated response by the inverse of the channel's source spectrum (ResponseFactory in
+/// the first commit; renamed, as 001 has a ResponseFactory of another role).
+/// </summary>
+internal static class ChannelResponseFactory
 {
 	public static AreaGeometry Create(ChannelSource source, ComplexSpectrum response)
 	{

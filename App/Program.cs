@@ -57,6 +57,10 @@ namespace App
             hostServices.AddExportedValue<s4fgwi.IViewScaling>(new DisplayLogger());
             hostServices.AddExportedValue<BRASATRA.GUI.IUserSettingsService>(new BRASATRA.GUI.UserSettingsService());
             hostServices.AddExportedValue<BRASATRA.Drawing.Themes.Interfaces.IIconLoader>(new BRASATRA.Drawing.Themes.IconLoader());
+            hostServices.AddExportedValue<s4fgwi.sibo>(new s4fgwi.sibj());
+            // The two view factories without [Export] (006's ViewFactories.cs), registered here.
+            hostServices.AddExportedValue(new s4fgwi.MessageViewFactory());
+            hostServices.AddExportedValue(new s4fgwi.SyncViewFactory());
             hostServices.AddExportedValue<IGuiFactoryInterface>(new GuiFactory());
             hostServices.AddExportedValue<Core.IObservableCollection<SignalFilters.IObservable>>(new Core.ObservableSet<SignalFilters.IObservable>());
             container.Compose(hostServices);
@@ -82,9 +86,28 @@ namespace App
         public static IFocusWindow CreateMainWindow(CompositionContainer container)
         {
             IFocusWindow window = container.GetExportedValue<FocusWindowFactory>().Create();
-            window.AddFocus(container.GetExportedValue<FocusFactory>().Create());
+            IFocus focus = container.GetExportedValue<FocusFactory>().Create();
+            window.AddFocus(focus);
+            OpenViews(container, (Control)focus);
             OpenEqualizer((Form)window);
             return window;
+        }
+
+        /// <summary>
+        /// The property views of 006's view factories, in a side bar of the main tab: the array
+        /// properties, the audience zones, the move/turn step tool, the result filter and the item's
+        /// gain/delay/polarity. (The auto-splay and FIR settings dialogs are opened by their callers.)
+        /// </summary>
+        public static Control OpenViews(CompositionContainer container, Control tab)
+        {
+            var side = new FlowLayoutPanel { Dock = DockStyle.Left, Width = 400, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false };
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SummaryViewFactory>().bpkv());
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sids>().lywp());
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.UnitsViewFactory>().aljq().idkw());
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SyncViewFactory>().apwc().omuc);
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sidu>().txez());
+            tab.Controls.Add(side);
+            return side;
         }
 
         /// <summary>

@@ -5,11 +5,12 @@ namespace s4fgwi
     using System.ComponentModel;
     using System.Linq;
     using System.Windows.Forms;
-    using s4fgi;
-    using s4gwe;
-    using s4ut;
+    using BRASATRA.Focus.GUI.Interfaces;
+    using hxwu = BRASATRA.Focus.GUI.Interfaces.IAudienceAreaRelativePropertiesView;
+    using svfv = BRASATRA.GUI.WinForms.ExtendedControls.LengthTextBoxGui;
+    using sucz = Core.DelegateExtensions;
     using BRASATRA.Focus.GUI.WinForms;
-    using s4un;
+    using lhyh = BRASATRA.Units.IUnitSystemManager;
 
     /// <summary>
     /// Property view for listening areas. Area rows are stacked in a panel, and buttons raise
@@ -55,11 +56,11 @@ namespace s4fgwi
 
             // Sets the label once now. Afterwards it only changes when the manager raises hbpy.
             UpdateAreaLengthText();
-            _textBoxReferenceHeight.pxsk += OnReferenceHeightChanged;
+            _textBoxReferenceHeight.ValueChanged += OnReferenceHeightChanged;
 
             // The manager can outlive this view, so Dispose removes this handler to keep it from
             // holding a disposed control.
-            _unitSystemManager.hbpy += UpdateAreaLengthText;
+            _unitSystemManager.UnitSystemChanged += UpdateAreaLengthText;
         }
 
         /// <summary>
@@ -167,44 +168,44 @@ namespace s4fgwi
         
         public void brar(Double referenceHeight)
         {
-            _textBoxReferenceHeight.schr = referenceHeight;
+            _textBoxReferenceHeight.Value = referenceHeight;
         }
 
         
         private void UpdateAreaLengthText()
         {
-            _labelReferenceHeight.Text = String.Format(GuiStrings.vvoi, _unitSystemManager.nrvy(Length));
+            _labelReferenceHeight.Text = String.Format(GuiStrings.vvoi, _unitSystemManager.GetUnit(Length));
         }
 
         
         private void OnAddAreaClick(Object sender, EventArgs e)
         {
-            sucz.oglk(llbm);
+            sucz.SafeInvoke(llbm);
         }
 
         
         private void OnCopyAreasClick(object sender, EventArgs e)
         {
-            sucz.oglk(llbn);
+            sucz.SafeInvoke(llbn);
         }
 
         
         private void OnCoordinateTypeChangeClick(object sender, EventArgs e)
         {
-            sucz.oglk(llbo);
+            sucz.SafeInvoke(llbo);
         }
 
         
         private void OnPolarToggleClick(object sender, EventArgs e)
         {
-            sucz.oglk(llbp);
+            sucz.SafeInvoke(llbp);
         }
 
         
         private void SetUnitQuantity(svfv textBox, String quantity)
         {
-            textBox.schr = _unitSystemManager;
-            textBox.schr = quantity;
+            textBox.UnitSystemManager = _unitSystemManager;
+            textBox.UnitName = quantity;
         }
 
         
@@ -212,7 +213,7 @@ namespace s4fgwi
         {
             // Runs on both the disposing and finalizer paths, so the manager's event list never
             // keeps this view.
-            _unitSystemManager.hbpy -= UpdateAreaLengthText;
+            _unitSystemManager.UnitSystemChanged -= UpdateAreaLengthText;
             if (disposing && (components != null))
             {
                 components.Dispose();
@@ -229,7 +230,7 @@ namespace s4fgwi
             _buttonCopyAreas = new System.Windows.Forms.Button();
             _stackPanelAreas = new System.Windows.Forms.Panel();
             _tableLayout = new System.Windows.Forms.TableLayoutPanel();
-            _textBoxReferenceHeight = new global::s4gwe.svfv();
+            _textBoxReferenceHeight = new svfv();
             _toggleButtonUsePolarCoordinates = new System.Windows.Forms.Button();
             _labelReferenceHeight = new System.Windows.Forms.Label();
             _panelReferenceHeight = new System.Windows.Forms.Panel();
@@ -254,7 +255,7 @@ namespace s4fgwi
             _tableLayout.Name = "_tableLayout";
             resources.ApplyResources(_textBoxReferenceHeight, "_textBoxReferenceHeight");
             _textBoxReferenceHeight.Name = "_textBoxReferenceHeight";
-            _textBoxReferenceHeight.schr = 0D;
+            _textBoxReferenceHeight.Value = 0D;
             resources.ApplyResources(_toggleButtonUsePolarCoordinates, "_toggleButtonUsePolarCoordinates");
             _toggleButtonUsePolarCoordinates.Name = "_toggleButtonUsePolarCoordinates";
             _toggleButtonUsePolarCoordinates.UseVisualStyleBackColor = true;
@@ -283,7 +284,7 @@ namespace s4fgwi
         private void OnReferenceHeightChanged()
         {
             // Passes the text box's current value in the active unit.
-            sucz.oglk<Double>(llbq, _textBoxReferenceHeight.schr);
+            sucz.SafeInvoke<Double>(llbq, _textBoxReferenceHeight.Value);
         }
     }
 
@@ -300,6 +301,7 @@ namespace s4fgwi
         /// </summary>
         /// <param name="unitSystemManager">The unit system manager.</param>
         /// <exception cref="ArgumentNullException">unitSystemManager</exception>
+        [System.ComponentModel.Composition.ImportingConstructor]
         public sids(lhyh unitSystemManager)
         {
             if (unitSystemManager == null)

@@ -1,3 +1,7 @@
+using lhyi = BRASATRA.Units.UnitSystemManager;
+using svfw = BRASATRA.GUI.WinForms.ExtendedControls.UnitUpDown;
+using svfu = BRASATRA.GUI.WinForms.ExtendedControls.UnitLabel;
+
 namespace s4fgwi
 {
 	partial class sibu
@@ -30,12 +34,12 @@ namespace s4fgwi
 		{
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(sibu));
-			s4un.lhyi unit1 = new s4un.lhyi();
-			s4un.lhyi unit2 = new s4un.lhyi();
-			s4un.lhyi unit3 = new s4un.lhyi();
-			s4un.lhyi unit4 = new s4un.lhyi();
-			this.stepMoveUpDown = new s4gwe.svfw();
-			this.stepMoveLabel = new s4gwe.svfu();
+			lhyi unit1 = new lhyi();
+			lhyi unit2 = new lhyi();
+			lhyi unit3 = new lhyi();
+			lhyi unit4 = new lhyi();
+			this.stepMoveUpDown = new svfw();
+			this.stepMoveLabel = new svfu();
 			this.minusXButton = new System.Windows.Forms.Button();
 			this.plusXButton = new System.Windows.Forms.Button();
 			this.minusYButton = new System.Windows.Forms.Button();
@@ -48,8 +52,8 @@ namespace s4fgwi
 			this.label3 = new System.Windows.Forms.Label();
 			this.moveGroupBox = new System.Windows.Forms.GroupBox();
 			this.turnGroupBox = new System.Windows.Forms.GroupBox();
-			this.stepTurnLabel = new s4gwe.svfu();
-			this.stepTurnUpDown = new s4gwe.svfw();
+			this.stepTurnLabel = new svfu();
+			this.stepTurnUpDown = new svfw();
 			this.label5 = new System.Windows.Forms.Label();
 			this.plusHorButton = new System.Windows.Forms.Button();
 			this.minusHorButton = new System.Windows.Forms.Button();
@@ -62,26 +66,26 @@ namespace s4fgwi
 			// stepMoveUpDown
 			// 
 			resources.ApplyResources(this.stepMoveUpDown, "stepMoveUpDown");
-			this.stepMoveUpDown.rvmt = "Length";
+			this.stepMoveUpDown.ParameterName = "Length";
 			this.stepMoveUpDown.Name = "stepMoveUpDown";
-			this.stepMoveUpDown.rvmt = unit1;
-			this.stepMoveUpDown.rvmt = 1D;
-			this.stepMoveUpDown.irjr += new System.Action(this.stepMoveUpDown_ValueChanged);
+			this.stepMoveUpDown.UnitSystemManager = unit1;
+			this.stepMoveUpDown.Value = 1D;
+			this.stepMoveUpDown.Changed += new System.Action(this.stepMoveUpDown_ValueChanged);
 			// 
 			// stepMoveLabel
 			// 
-			this.stepMoveLabel.newi = 2;
+			this.stepMoveLabel.DecimalPlaces = 2;
 			resources.ApplyResources(this.stepMoveLabel, "stepMoveLabel");
-			this.stepMoveLabel.newj = "Length";
+			this.stepMoveLabel.UnitName = "Length";
 			this.stepMoveLabel.Name = "stepMoveLabel";
-			this.stepMoveLabel.newi = "{0:F2} {1}";
-			this.stepMoveLabel.newi = unit2;
-			this.stepMoveLabel.newi = 0D;
+			this.stepMoveLabel.Format = "{0:F2} {1}";
+			this.stepMoveLabel.UnitSystemManager = unit2;
+			this.stepMoveLabel.Value = 0D;
 			// 
 			// minusXButton
 			// 
 			resources.ApplyResources(this.minusXButton, "minusXButton");
-			this.minusXButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.bqru;
+			this.minusXButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.Minus;
 			this.minusXButton.Name = "minusXButton";
 			this.toolTip1.SetToolTip(this.minusXButton, resources.GetString("minusXButton.ToolTip"));
 			this.minusXButton.UseVisualStyleBackColor = true;
@@ -90,7 +94,7 @@ namespace s4fgwi
 			// plusXButton
 			// 
 			resources.ApplyResources(this.plusXButton, "plusXButton");
-			this.plusXButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.bqrv;
+			this.plusXButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.Plus;
 			this.plusXButton.Name = "plusXButton";
 			this.toolTip1.SetToolTip(this.plusXButton, resources.GetString("plusXButton.ToolTip"));
 			this.plusXButton.UseVisualStyleBackColor = true;
@@ -99,7 +103,7 @@ namespace s4fgwi
 			// minusYButton
 			// 
 			resources.ApplyResources(this.minusYButton, "minusYButton");
-			this.minusYButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.bqru;
+			this.minusYButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.Minus;
 			this.minusYButton.Name = "minusYButton";
 			this.toolTip1.SetToolTip(this.minusYButton, resources.GetString("minusYButton.ToolTip"));
 			this.minusYButton.UseVisualStyleBackColor = true;
@@ -108,7 +112,7 @@ namespace s4fgwi
 			// plusYButton
 			// 
 			resources.ApplyResources(this.plusYButton, "plusYButton");
-			this.plusYButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.bqrv;
+			this.plusYButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.Plus;
 			this.plusYButton.Name = "plusYButton";
 			this.toolTip1.SetToolTip(this.plusYButton, resources.GetString("plusYButton.ToolTip"));
 			this.plusYButton.UseVisualStyleBackColor = true;
@@ -117,7 +121,7 @@ namespace s4fgwi
 			// minusZButton
 			// 
 			resources.ApplyResources(this.minusZButton, "minusZButton");
-			this.minusZButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.bqru;
+			this.minusZButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.Minus;
 			this.minusZButton.Name = "minusZButton";
 			this.toolTip1.SetToolTip(this.minusZButton, resources.GetString("minusZButton.ToolTip"));
 			this.minusZButton.UseVisualStyleBackColor = true;
@@ -126,7 +130,7 @@ namespace s4fgwi
 			// plusZButton
 			// 
 			resources.ApplyResources(this.plusZButton, "plusZButton");
-			this.plusZButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.bqrv;
+			this.plusZButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.Plus;
 			this.plusZButton.Name = "plusZButton";
 			this.toolTip1.SetToolTip(this.plusZButton, resources.GetString("plusZButton.ToolTip"));
 			this.plusZButton.UseVisualStyleBackColor = true;
@@ -185,22 +189,22 @@ namespace s4fgwi
 			// 
 			// stepTurnLabel
 			// 
-			this.stepTurnLabel.newi = 2;
+			this.stepTurnLabel.DecimalPlaces = 2;
 			resources.ApplyResources(this.stepTurnLabel, "stepTurnLabel");
-			this.stepTurnLabel.newj = "Angle";
+			this.stepTurnLabel.UnitName = "Angle";
 			this.stepTurnLabel.Name = "stepTurnLabel";
-			this.stepTurnLabel.newi = "{0:F2} {1}";
-			this.stepTurnLabel.newi = unit3;
-			this.stepTurnLabel.newi = 0D;
+			this.stepTurnLabel.Format = "{0:F2} {1}";
+			this.stepTurnLabel.UnitSystemManager = unit3;
+			this.stepTurnLabel.Value = 0D;
 			// 
 			// stepTurnUpDown
 			// 
 			resources.ApplyResources(this.stepTurnUpDown, "stepTurnUpDown");
-			this.stepTurnUpDown.rvmt = "Angle";
+			this.stepTurnUpDown.ParameterName = "Angle";
 			this.stepTurnUpDown.Name = "stepTurnUpDown";
-			this.stepTurnUpDown.rvmt = unit4;
-			this.stepTurnUpDown.rvmt = 1D;
-			this.stepTurnUpDown.irjr += new System.Action(this.stepTurnUpDown_ValueChanged);
+			this.stepTurnUpDown.UnitSystemManager = unit4;
+			this.stepTurnUpDown.Value = 1D;
+			this.stepTurnUpDown.Changed += new System.Action(this.stepTurnUpDown_ValueChanged);
 			// 
 			// label5
 			// 
@@ -210,7 +214,7 @@ namespace s4fgwi
 			// plusHorButton
 			// 
 			resources.ApplyResources(this.plusHorButton, "plusHorButton");
-			this.plusHorButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.bqrv;
+			this.plusHorButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.Plus;
 			this.plusHorButton.Name = "plusHorButton";
 			this.toolTip1.SetToolTip(this.plusHorButton, resources.GetString("plusHorButton.ToolTip"));
 			this.plusHorButton.UseVisualStyleBackColor = true;
@@ -219,7 +223,7 @@ namespace s4fgwi
 			// minusHorButton
 			// 
 			resources.ApplyResources(this.minusHorButton, "minusHorButton");
-			this.minusHorButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.bqru;
+			this.minusHorButton.Image = global::BRASATRA.Focus.GUI.WinForms.Properties.Resources.Minus;
 			this.minusHorButton.Name = "minusHorButton";
 			this.toolTip1.SetToolTip(this.minusHorButton, resources.GetString("minusHorButton.ToolTip"));
 			this.minusHorButton.UseVisualStyleBackColor = true;
@@ -249,8 +253,8 @@ namespace s4fgwi
 
 		#endregion
 
-		private s4gwe.svfw stepMoveUpDown;
-		private s4gwe.svfu stepMoveLabel;
+		private svfw stepMoveUpDown;
+		private svfu stepMoveLabel;
 		private System.Windows.Forms.Button minusXButton;
 		private System.Windows.Forms.Button plusXButton;
 		private System.Windows.Forms.Button minusYButton;
@@ -263,8 +267,8 @@ namespace s4fgwi
 		private System.Windows.Forms.Label label3;
 		private System.Windows.Forms.GroupBox moveGroupBox;
 		private System.Windows.Forms.GroupBox turnGroupBox;
-		private s4gwe.svfu stepTurnLabel;
-		private s4gwe.svfw stepTurnUpDown;
+		private svfu stepTurnLabel;
+		private svfw stepTurnUpDown;
 		private System.Windows.Forms.Label label5;
 		private System.Windows.Forms.Button plusHorButton;
 		private System.Windows.Forms.Button minusHorButton;

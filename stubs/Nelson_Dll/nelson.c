@@ -32,6 +32,10 @@ static int fail(const char *message)
     return 0;
 }
 
+/* For the optimiser's entry points (optimizer005.c, 005_jalverix) in the same library. */
+int nelson_fail(const char *message) { return fail(message); }
+int nelson_initialized(void) { return initialized; }
+
 int Nelson_MatLabInit(void) { initialized = 1; return 1; }
 
 int Nelson_Initial_Check(void) { return initialized ? 1 : fail("Nelson library not initialised."); }

@@ -19,3 +19,4 @@ global using nstu = SignalFilters.PhaseSmoother;
 global using nsss = SignalFilters.Amplitude;
 global using nssp = SignalFilters.AmplitudeSpectrum;
 global using IGuiFramework = sssogi.IGuiFramework;
+global using BRASATRA.Simulation.SoundSystemOptimization;

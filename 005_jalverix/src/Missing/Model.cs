@@ -12,18 +12,22 @@ using System.ComponentModel;
 using System.Numerics;
 using SignalFilters;
 
-/// <summary>
-/// The kind of a receiver area. Audience and Active name target areas in the Drarovo layout and the
-/// receiver placement; Excluded names the areas that get no receivers (don't care).
-/// </summary>
-public enum AreaKind
+namespace BRASATRA.Simulation.SoundSystemOptimization
 {
-	Target,
-	DontCare,
-	Avoid,
-	Audience = Target,
-	Active = Target,
-	Excluded = DontCare
+	/// <summary>
+	/// The kind of a receiver area. Audience and Active name target areas in the Drarovo layout and
+	/// the receiver placement; Excluded names the areas that get no receivers (don't care). In the
+	/// part's namespace, as 012 has an s4sisigui.AreaKind of its own.
+	/// </summary>
+	public enum AreaKind
+	{
+		Target,
+		DontCare,
+		Avoid,
+		Audience = Target,
+		Active = Target,
+		Excluded = DontCare
+	}
 }
 
 /// <summary>The normalisation modes as the settings view lists them.</summary>

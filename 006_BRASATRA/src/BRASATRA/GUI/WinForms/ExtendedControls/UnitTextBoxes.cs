@@ -183,3 +183,55 @@ namespace BRASATRA.GUI.WinForms.ExtendedControls
         }
     }
 }
+
+namespace BRASATRA.GUI.WinForms.ExtendedControls
+{
+    /// <summary>
+    /// A label showing a quantity's value in the unit system's unit: Format gets the value (rounded to
+    /// DecimalPlaces) and the unit text, e.g. "{0:F2} {1}" gives "1.50 m".
+    /// </summary>
+    public class UnitLabel : Label
+    {
+        private IUnitSystemManager _unitSystemManager;
+        private double _value;
+        private string _unitName = "Length";
+        private string _format = "{0} {1}";
+        private int _decimalPlaces = 2;
+
+        public IUnitSystemManager UnitSystemManager
+        {
+            get { return _unitSystemManager; }
+            set
+            {
+                if (_unitSystemManager != null) _unitSystemManager.UnitSystemChanged -= ShowValue;
+                _unitSystemManager = value;
+                if (_unitSystemManager != null) _unitSystemManager.UnitSystemChanged += ShowValue;
+                ShowValue();
+            }
+        }
+
+        public string UnitName { get { return _unitName; } set { _unitName = value; ShowValue(); } }
+        public string Format { get { return _format; } set { _format = value; ShowValue(); } }
+        public int DecimalPlaces { get { return _decimalPlaces; } set { _decimalPlaces = value; ShowValue(); } }
+        public double Value { get { return _value; } set { _value = value; ShowValue(); } }
+
+        private void ShowValue()
+        {
+            if (_unitSystemManager == null || _format == null)
+            {
+                return;
+            }
+            double shown = Math.Round(_unitSystemManager.ToDisplay(_unitName, _value), Math.Max(0, Math.Min(15, _decimalPlaces)));
+            Text = string.Format(_format, shown, _unitSystemManager.GetUnit(_unitName));
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _unitSystemManager != null)
+            {
+                _unitSystemManager.UnitSystemChanged -= ShowValue;
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

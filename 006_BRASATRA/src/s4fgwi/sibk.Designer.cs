@@ -1,4 +1,5 @@
 using s3g = BRASATRA.GUI;
+using mpkv = BRASATRA.GUI.WinForms.ExtendedControls.CanvasPanel;
 
 namespace s4fgwi
 {
@@ -31,7 +32,7 @@ namespace s4fgwi
         private void InitializeComponent()
         {
             this.panelColorLegendOpener = new System.Windows.Forms.Panel();
-            this.panelColorLegendRight = new s3g.mpkv();
+            this.panelColorLegendRight = new mpkv();
             this.panelColorLegendRight.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -74,6 +75,6 @@ namespace s4fgwi
         #endregion
 
         private System.Windows.Forms.Panel panelColorLegendOpener;
-        private s3g.mpkv panelColorLegendRight;
+        private mpkv panelColorLegendRight;
     }
 }

@@ -360,5 +360,29 @@ namespace BRASATRA.Focus.GUI.WinForms {
                 return ResourceManager.GetString("vvpd", resourceCulture);
             }
         }
+        
+        internal static string vvnj {
+            get {
+                return ResourceManager.GetString("vvnj", resourceCulture);
+            }
+        }
+        
+        internal static string vvnk {
+            get {
+                return ResourceManager.GetString("vvnk", resourceCulture);
+            }
+        }
+        
+        internal static string vvoi {
+            get {
+                return ResourceManager.GetString("vvoi", resourceCulture);
+            }
+        }
+        
+        internal static string vvos {
+            get {
+                return ResourceManager.GetString("vvos", resourceCulture);
+            }
+        }
     }
 }

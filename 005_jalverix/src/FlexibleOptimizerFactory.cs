@@ -70,15 +70,15 @@ public class FlexibleOptimizerFactory : IOptimizerFactory
 
 		// The object is resolved by type and then cast; a resolver result of any other type throws
 		// InvalidCastException here.
-		ResultAccessor sideMapping = (ResultAccessor)this.resolver.Resolve(typeof(ResultAccessor));
+		ResultAccessor sideMapping = (ResultAccessor)this.resolver.GetService(typeof(ResultAccessor));
 
-		ResultStore sideCancelationDB = (ResultStore)this.resolver.Resolve(typeof(ResultStore));
+		ResultStore sideCancelationDB = (ResultStore)this.resolver.GetService(typeof(ResultStore));
 
 		ModelHost sideCancelationDBToSideMappingReceiverDistributionConvertResults = new ModelHost(new ModelBuilder(), this.comparer, optimizationInputDataObject, this.trackerFactory.CreateReceiversInAreasTracker(optimizationContextDataProvider));
 
 		ReceiverSourceAdapter receiverName = new ReceiverSourceAdapter(this.gainSetOwner, progressHandler);
 
-		SoundSystemModel kmhSPLAtReferenceNode = (SoundSystemModel)this.resolver.Resolve(typeof(SoundSystemModel));
+		SoundSystemModel kmhSPLAtReferenceNode = (SoundSystemModel)this.resolver.GetService(typeof(SoundSystemModel));
 
 		// The same SignalHolder instance goes to both the ReceiverOptimizationBinder and the
 		// SmootherHost, and it is the only link between those two stages.

@@ -30,11 +30,11 @@ internal class OptimizationRun : IOptimizationViewModel
 		this.processingStage = forwardedOptimizationScriptImplementation;
 		this.computation = filterChannelGroups;
 		this.resultAccessor = sideMapping;
-		this.resultAccessor.SetSource(sideMappingOptimizer.Take());
+		this.resultAccessor.SetContent(sideMappingOptimizer.Take());
 		this.cacheCycle = sideMappingOptimizer;
 		this.resettable = optimizationScriptImplementation;
 	}
-	public object GetResult() => this.resultAccessor.GetResult();
+	public object GetResult() => this.resultAccessor.GetControl();
 
 	public void Start()
 	{

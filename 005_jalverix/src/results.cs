@@ -844,7 +844,7 @@ internal class ReceiverOptimizationBinder : IIterator {
         this.UpdateReferenceReceiver();
 
         this.hasReceivers = this.receivers.Count > 0;
-        this.view.SetReceiversAvailable(this.hasReceivers);
+        this.view.SetReferenceReceiversAvailable(this.hasReceivers);
 
         this.options.ReferenceReceiversAdded +=
             this.OnReferenceReceiversAdded;
@@ -1034,7 +1034,7 @@ internal class ReceiverOptimizationBinder : IIterator {
                         this.options.ReferenceReceivers,
                         receiver => receiver.Label));
 
-            this.view.ReferenceReceiverLabels = labels;
+            this.view.ReferenceReceiverNames = labels;
         }
     }
 
@@ -1105,7 +1105,7 @@ internal class ReceiverOptimizationBinder : IIterator {
         bool available = this.receivers.Count > 0;
         if (available != this.hasReceivers) {
             this.hasReceivers = available;
-            this.view.SetReceiversAvailable(this.hasReceivers);
+            this.view.SetReferenceReceiversAvailable(this.hasReceivers);
         }
     }
 

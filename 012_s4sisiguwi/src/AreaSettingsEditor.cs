@@ -105,6 +105,7 @@ internal partial class AreaSettingsEditor : UserControl
             case "Weight":
             case "RelativeTargetLevel":
             case "LevelDecreasePerDoublingDistance":
+            case "LevelDecreaseFromFrontToBack":
             case "CoherentChannelNames":
             case "CoherentChannelGroupAssign":
                 break;

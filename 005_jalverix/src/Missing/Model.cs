@@ -30,15 +30,6 @@ namespace BRASATRA.Simulation.SoundSystemOptimization
 	}
 }
 
-/// <summary>The normalisation modes as the settings view lists them.</summary>
-public enum NormalizationModeCode
-{
-	GlobalEqualization,
-	GlobalEqualizationWithRolloff,
-	UnityMaxGain,
-	RetainReferenceReceiverResponse
-}
-
 public enum DistributionModeCode
 {
 	Lines,
@@ -85,6 +76,9 @@ public class DataSource : DataObjectBase
 	public DataSource() : base(DataObjectType.Data)
 	{
 	}
+
+	/// <summary>The area's name, as the settings views list it.</summary>
+	public string Name { get; set; }
 
 	public AreaKind AreaType
 	{

@@ -1,13 +1,18 @@
 using System;
 using System.ComponentModel;
 
+using IFilterDesign = DataSource;
+using InputKind = BRASATRA.Simulation.SoundSystemOptimization.AreaKind;
+
 namespace jalverix
 {
     [System.ComponentModel.Composition.Export]
+    [System.ComponentModel.Composition.Export(typeof(IHandleFactory))]
     internal class AreaSettingsControllerFactory : IHandleFactory
     {
         private readonly s4sisigui.IAreaSettingsEditorFactory editorFactory;
 
+        [System.ComponentModel.Composition.ImportingConstructor]
         public AreaSettingsControllerFactory(s4sisigui.IAreaSettingsEditorFactory factory)
         {
             editorFactory = factory;
@@ -27,14 +32,14 @@ namespace jalverix
         public AreaSettingsController(s4sisigui.IAreaSettingsEditorFactory editorFactory
           , IFilterDesign receiverAreaTargetInfo)
         {
-            s4ut.Guard.NotNull(editorFactory, "editorFactory");
-            s4ut.Guard.NotNull(receiverAreaTargetInfo, "receiverAreaTargetInfo");
+            ArgumentGuard.NotNull(editorFactory, "editorFactory");
+            ArgumentGuard.NotNull(receiverAreaTargetInfo, "receiverAreaTargetInfo");
             editor = editorFactory.Create();
             design = receiverAreaTargetInfo;
             editor.SetAreaName(design.Name);
-            editor.IsAlwaysArea = design.Kind == InputKind.Always;
-            editor.AlwaysAreaChanged += this.OnAlwaysAreaChanged;
-            design.Changed += this.OnDesignChanged;
+            editor.IncludeArea = design.AreaType != InputKind.Excluded;
+            editor.Changed += this.OnAlwaysAreaChanged;
+            design.PropertyChanged += this.OnDesignChanged;
         }
 
         public object Value()
@@ -44,19 +49,19 @@ namespace jalverix
 
         public void Dispose()
         {
-            design.Changed -= this.OnDesignChanged;
+            design.PropertyChanged -= this.OnDesignChanged;
         }
 
         private void OnDesignChanged(object sender, PropertyChangedEventArgs e)
         {
             editor.SetAreaName(design.Name);
-            editor.IsAlwaysArea = (design.Kind == InputKind.Always);
+            editor.IncludeArea = (design.AreaType != InputKind.Excluded);
         }
 
         private void OnAlwaysAreaChanged()
         {
-            design.Kind = editor.IsAlwaysArea
-              ? InputKind.Always
+            design.AreaType = !editor.IncludeArea
+              ? InputKind.Excluded
               : InputKind.Audience;
         }
     }

@@ -1,3 +1,11 @@
+using ILifecycle = ICacheCycle;
+using IPoolable = IIterator;
+using IDisposableResult = IBufferLease;
+using IReportBuilder = IResultSource;
+using IRunController = IBufferCycle;
+using IObjectiveSettings = OptimizationSettings;
+using ITriggerSource = IOptimizationState;
+
 namespace jalverix
 {
     internal class OptimizationPresenter : ILifecycle
@@ -23,38 +31,38 @@ namespace jalverix
             settingsController = settings;
             levelDecrease = levelDecreaseController;
             panel = view;
-            panel.SetReferenceSettingsView(settingsController.Get());
-            panel.SetLevelDecreaseView(levelDecrease.Current());
-            panel.SetObjectiveWeightsView(weightsController.Result());
-            panel.SetAreaTargetsView(areaTargetList.Report());
+            panel.SetReferenceSettingsView(settingsController.Current());
+            panel.SetLevelDecreaseView(levelDecrease.Take());
+            panel.SetObjectiveWeightsView(weightsController.Get());
+            panel.SetAreaTargetsView(areaTargetList.Result());
             objectiveSettings = objective;
             trigger = triggerSource;
-            trigger.Fired += this.UpdateTriggerMode;
+            trigger.StateChanged += this.UpdateTriggerMode;
             this.UpdateTriggerMode();
         }
 
-        public void Initialize()
+        public void Prepare()
         {
-            areaTargetList.Flush();
+            areaTargetList.Release();
             weightsController.Dispose();
-            settingsController.Return();
-            levelDecrease.Begin();
+            settingsController.Advance();
+            levelDecrease.Prepare();
         }
 
-        public object Current()
+        public object Take()
         {
             return panel.GetView();
         }
 
         public void Finish()
         {
-            objectiveSettings.Reset();
-            levelDecrease.End();
+            objectiveSettings.Refresh();
+            levelDecrease.Finish();
         }
 
         private void UpdateTriggerMode()
         {
-            panel.IsManualTrigger = trigger.Kind != TriggerKind.Automatic;
+            panel.IsManualTrigger = trigger.State != ComputationStates.Running;
         }
     }
 }

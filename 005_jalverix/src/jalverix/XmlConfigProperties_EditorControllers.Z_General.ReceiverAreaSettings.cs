@@ -2,14 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 
+using IFilterDesign = DataSource;
+using IFilterDesignCollection = IOptimizerInputs;
+using IStageSource = IReceiversInAreasTracker;
+using IDisposableFactory = ISessionFactory;
+using IDisposableProvider = ISession;
+using InputKind = BRASATRA.Simulation.SoundSystemOptimization.AreaKind;
+
 namespace jalverix
 {
     [Export]
+    [Export(typeof(IDisposableFactory))]
     internal class AreaSettingsListControllerFactory : IDisposableFactory
     {
         private readonly s4sisigui.IAreaSettingsListEditorFactory editorFactory;
         private readonly IHandleFactory controllerFactory;
 
+        [ImportingConstructor]
         public AreaSettingsListControllerFactory(s4sisigui.IAreaSettingsListEditorFactory listEditorFactory
           , IHandleFactory areaSettingsControllerFactory)
         {
@@ -17,7 +26,7 @@ namespace jalverix
             controllerFactory = areaSettingsControllerFactory;
         }
 
-        public IDisposableProvider Create(IFilterDesignCollection designs
+        public IDisposableProvider CreateSession(IFilterDesignCollection designs
           , IStageSource stages)
         {
             return new AreaSettingsListController(editorFactory, controllerFactory, designs, stages);
@@ -38,26 +47,26 @@ namespace jalverix
           , IFilterDesignCollection receiverAreaTargetInfosDataObject
           , IStageSource receiverDistribution)
         {
-            s4ut.Guard.NotNull(editorFactory, "editorFactory");
-            s4ut.Guard.NotNull(areaSettingsControllerFactory, "areaSettingsControllerFactory");
-            s4ut.Guard.NotNull(receiverAreaTargetInfosDataObject, "receiverAreaTargetInfosDataObject");
-            s4ut.Guard.NotNull(receiverDistribution, "receiverDistribution");
+            ArgumentGuard.NotNull(editorFactory, "editorFactory");
+            ArgumentGuard.NotNull(areaSettingsControllerFactory, "areaSettingsControllerFactory");
+            ArgumentGuard.NotNull(receiverAreaTargetInfosDataObject, "receiverAreaTargetInfosDataObject");
+            ArgumentGuard.NotNull(receiverDistribution, "receiverDistribution");
             listEditor = editorFactory.Create();
             controllerFactory = areaSettingsControllerFactory;
             designs = receiverAreaTargetInfosDataObject;
             stages = receiverDistribution;
             this.OnStagesChanged();
-            stages.Changed += this.OnStagesChanged;
+            stages.AreasChanged += this.OnStagesChanged;
         }
 
-        public object Value()
+        public object Open()
         {
             return listEditor.GetView();
         }
 
         public void Dispose()
         {
-            stages.Changed -= this.OnStagesChanged;
+            stages.AreasChanged -= this.OnStagesChanged;
             this.DisposeControllers();
         }
 
@@ -67,7 +76,7 @@ namespace jalverix
             {
                 return;
             }
-            if (designs.Designs.Count != stages.Stages.Count)
+            if (designs.TargetInfos.Count != stages.ReceiversInAreas.Count)
             {
                 return;
             }
@@ -76,13 +85,13 @@ namespace jalverix
 
         private bool HasDesignsChanged()
         {
-            if (shownDesigns.Count != designs.Designs.Count)
+            if (shownDesigns.Count != designs.TargetInfos.Count)
             {
                 return true;
             }
             for (int index = 0; index < shownDesigns.Count; index++)
             {
-                if (shownDesigns[index] != designs.Designs[index])
+                if (shownDesigns[index] != designs.TargetInfos[index])
                 {
                     return true;
                 }
@@ -95,17 +104,17 @@ namespace jalverix
             this.DisposeControllers();
             shownDesigns.Clear();
             List<object> views = new List<object>();
-            for (int index = 0; index < designs.Designs.Count; index++)
+            for (int index = 0; index < designs.TargetInfos.Count; index++)
             {
                 // Create editor for the current area item only if there are receivers
                 // in that area (or if it's the Always area).
-                if (stages.Stages[index].Receivers.Count > 0
-                  || designs.Designs[index].Kind == InputKind.Always)  // Always.
+                if (stages.ReceiversInAreas[index].Positions.Count > 0
+                  || designs.TargetInfos[index].AreaType == InputKind.Excluded)  // Always.
                 {
-                    IDisposableHandle controller = controllerFactory.Create(designs.Designs[index]);
+                    IDisposableHandle controller = controllerFactory.Create(designs.TargetInfos[index]);
                     controllers.Add(controller);
                     views.Add(controller.Value());
-                    shownDesigns.Add(designs.Designs[index]);  // Remember the valid one.
+                    shownDesigns.Add(designs.TargetInfos[index]);  // Remember the valid one.
                 }
                 else
                 {

@@ -2,6 +2,10 @@ using System;
 using System.ComponentModel;
 using BRASATRA.Simulation.SoundSystemOptimization;
 
+using IObjectiveSettings = OptimizationSettings;
+using IObjectiveWeights = ObjectiveFunctionWeightFactors;
+using IDisposableResult = IBufferLease;
+
 namespace jalverix
 {
     internal class ObjectiveWeightsController : IDisposableResult, IDisposable
@@ -15,7 +19,7 @@ namespace jalverix
             editor = provider.CreateObjectiveWeightsEditor();
             editor.PropertyChanged += this.OnEditorPropertyChanged;
             settings = objectiveSettings;
-            settings.Objective.WeightsChanged += this.OnWeightsChanged;
+            settings.ObjectiveFunctionWeights.WeightsChanged += this.OnWeightsChanged;
             settings.PropertyChanged += this.OnSettingsPropertyChanged;
             this.UpdateAll();
         }
@@ -23,10 +27,10 @@ namespace jalverix
         public void Dispose()
         {
             settings.PropertyChanged -= this.OnSettingsPropertyChanged;
-            settings.Objective.WeightsChanged -= this.OnWeightsChanged;
+            settings.ObjectiveFunctionWeights.WeightsChanged -= this.OnWeightsChanged;
         }
 
-        public object Result()
+        public object Get()
         {
             return editor.GetView();
         }
@@ -56,18 +60,18 @@ namespace jalverix
             {
                 case "Loudness":
                 case "Directivity":
-                    settings.Objective
+                    settings.ObjectiveFunctionWeights
                         .SetWeights(BlendAdditive(editor.Loudness, editor.Directivity)
                           , ComplementProduct(editor.Loudness, editor.Directivity)
                           , ScaleComplement(editor.Loudness, editor.Directivity));
                     break;
 
                 case "NonAudienceAreaAvoidance":
-                    settings.Objective.NonAudienceAreaAvoidance = editor.NonAudienceAreaAvoidance;
+                    settings.ObjectiveFunctionWeights.NonAudienceAreaAvoidance = editor.NonAudienceAreaAvoidance;
                     break;
 
                 case "FilterSmoothness":
-                    settings.Objective.FilterSmoothness = editor.FilterSmoothness;
+                    settings.ObjectiveFunctionWeights.FilterSmoothness = editor.FilterSmoothness;
                     break;
 
                 case "ObjectiveFunctionWeightPreset":
@@ -79,23 +83,23 @@ namespace jalverix
             }
         }
 
-        private void OnWeightsChanged(IObjectiveWeights.FilterGroupDefinitionParameterCategories categories)
+        private void OnWeightsChanged(IObjectiveWeights.WeightFlags categories)
         {
-            if (categories.HasFlag(IObjectiveWeights.FilterGroupDefinitionParameterCategories.Reset))
+            if (categories.HasFlag(IObjectiveWeights.WeightFlags.FilterSmoothnessFlag))
             {
                 this.UpdateSmoothness();
             }
-            if (categories.HasFlag(IObjectiveWeights.FilterGroupDefinitionParameterCategories.LoudnessOrDirectivity)
-              || categories.HasFlag(IObjectiveWeights.FilterGroupDefinitionParameterCategories.LfDirectivityAndLoudnessFactors))
+            if (categories.HasFlag(IObjectiveWeights.WeightFlags.PowerEfficiencyFlag)
+              || categories.HasFlag(IObjectiveWeights.WeightFlags.SoundLevelDistributionFlag))
             {
                 this.UpdateLoudness();
                 this.UpdateDirectivity();
             }
-            else if (categories.HasFlag(IObjectiveWeights.FilterGroupDefinitionParameterCategories.DirectivityFactors))
+            else if (categories.HasFlag(IObjectiveWeights.WeightFlags.HeadroomFlag))
             {
                 this.UpdateDirectivity();
             }
-            if (categories.HasFlag(IObjectiveWeights.FilterGroupDefinitionParameterCategories.NonReceiverAreaAvoidance))
+            if (categories.HasFlag(IObjectiveWeights.WeightFlags.NonAudienceAreaAvoidanceFlag))
             {
                 this.UpdateAvoidance();
             }
@@ -121,7 +125,7 @@ namespace jalverix
 
         private void UpdatePreset()
         {
-            ObjectiveFunctionWeightPresets preset = settings.Preset;
+            ObjectiveFunctionWeightPresets preset = settings.ObjectiveFunctionWeightPreset;
             switch (preset)
             {
                 case ObjectiveFunctionWeightPresets.HighLevel:
@@ -146,28 +150,28 @@ namespace jalverix
 
                 default:
                     throw new Exception("Unknown objective function weight preset: "
-                      + settings.Preset.ToString() + ".");
+                      + settings.ObjectiveFunctionWeightPreset.ToString() + ".");
             }
         }
 
         private void UpdateSmoothness()
         {
-            editor.FilterSmoothness = settings.Objective.FilterSmoothness;
+            editor.FilterSmoothness = settings.ObjectiveFunctionWeights.FilterSmoothness;
         }
 
         private void UpdateAvoidance()
         {
-            editor.NonAudienceAreaAvoidance = settings.Objective.NonAudienceAreaAvoidance;
+            editor.NonAudienceAreaAvoidance = settings.ObjectiveFunctionWeights.NonAudienceAreaAvoidance;
         }
 
         private void UpdateLoudness()
         {
-            editor.Loudness = this.ComputeLoudness(settings.Objective.DirectivityWeight, settings.Objective.UniformityWeight);
+            editor.Loudness = this.ComputeLoudness(settings.ObjectiveFunctionWeights.Headroom, settings.ObjectiveFunctionWeights.SoundLevelDistribution);
         }
 
         private void UpdateDirectivity()
         {
-            editor.Directivity = this.ComputeDirectivity(settings.Objective.DirectivityWeight, settings.Objective.UniformityWeight);
+            editor.Directivity = this.ComputeDirectivity(settings.ObjectiveFunctionWeights.Headroom, settings.ObjectiveFunctionWeights.SoundLevelDistribution);
         }
 
         private void ApplyPreset()
@@ -176,23 +180,23 @@ namespace jalverix
             switch (preset)
             {
                 case s4sisigui.WeightPresetOption.HighLevel:
-                    settings.Preset = ObjectiveFunctionWeightPresets.HighLevel;
+                    settings.ObjectiveFunctionWeightPreset = ObjectiveFunctionWeightPresets.HighLevel;
                     break;
 
                 case s4sisigui.WeightPresetOption.Balanced:
-                    settings.Preset = ObjectiveFunctionWeightPresets.Balanced;
+                    settings.ObjectiveFunctionWeightPreset = ObjectiveFunctionWeightPresets.Balanced;
                     break;
 
                 case s4sisigui.WeightPresetOption.HighSmoothness:
-                    settings.Preset = ObjectiveFunctionWeightPresets.HighSmoothness;
+                    settings.ObjectiveFunctionWeightPreset = ObjectiveFunctionWeightPresets.HighSmoothness;
                     break;
 
                 case s4sisigui.WeightPresetOption.StrongAvoidance:
-                    settings.Preset = ObjectiveFunctionWeightPresets.StrongAvoidance;
+                    settings.ObjectiveFunctionWeightPreset = ObjectiveFunctionWeightPresets.StrongAvoidance;
                     break;
 
                 case s4sisigui.WeightPresetOption.Custom:
-                    settings.Preset = ObjectiveFunctionWeightPresets.Custom;
+                    settings.ObjectiveFunctionWeightPreset = ObjectiveFunctionWeightPresets.Custom;
                     break;
 
                 default:

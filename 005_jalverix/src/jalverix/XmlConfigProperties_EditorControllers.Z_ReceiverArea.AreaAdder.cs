@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
 
+using IFilterDesignCollection = IOptimizerInputs;
+using IStageSource = IReceiversInAreasTracker;
+using IReportBuilder = IResultSource;
+using InputKind = BRASATRA.Simulation.SoundSystemOptimization.AreaKind;
+
 namespace jalverix
 {
     internal class AreaTargetListController : IReportBuilder
@@ -20,16 +25,16 @@ namespace jalverix
             designs = designCollection;
             listEditor = pluginSettings.CreateAreaTargetListEditor();
             stages = stageSource;
-            stages.Changed += this.Rebuild;
+            stages.AreasChanged += this.Rebuild;
             this.Rebuild();
         }
 
-        public object Report()
+        public object Result()
         {
             return listEditor.GetView();
         }
 
-        public void Flush()
+        public void Release()
         {
             this.DisposeHandles();
         }
@@ -39,13 +44,13 @@ namespace jalverix
             this.DisposeHandles();
             handles = new List<IFilterDesignHandle>();
             // For each target information element, create a matching editor...
-            for (int index = 0; index < stages.Stages.Count; index++)
+            for (int index = 0; index < stages.ReceiversInAreas.Count; index++)
             {
                 // ... but only if the area has receivers that can be edited.
-                if (stages.Stages[index].Receivers.Count > 0
-                  || designs.Designs[index].Kind == InputKind.Always)  // Handle always arrays.
+                if (stages.ReceiversInAreas[index].Positions.Count > 0
+                  || designs.TargetInfos[index].AreaType == InputKind.Excluded)  // Handle always arrays.
                 {
-                    handles.Add(designFactory.Create(designs.Designs[index]));
+                    handles.Add(designFactory.Create(designs.TargetInfos[index]));
                 }
             }
             listEditor.SetItems((IEnumerable<s4sisigui.IAreaTargetInfo>)handles);

@@ -3,6 +3,18 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 
+using IFilterDesign = DataSource;
+using IFilterDesignCollection = IOptimizerInputs;
+using IStageSource = IReceiversInAreasTracker;
+using IStageBuilder = IAcousticLookup;
+using IRunController = IBufferCycle;
+using IFilterBuilder = IMaterialResolver;
+using IDisposableResult = IBufferLease;
+using IObjectiveSettings = OptimizationSettings;
+using IStageFactory = ICoefficientSource;
+using IReportBuilder = IResultSource;
+using InputKind = BRASATRA.Simulation.SoundSystemOptimization.AreaKind;
+
 namespace jalverix
 {
     internal class ReceiverAreaTargetInfoAdapter : IFilterDesignHandle, s4sisigui.IAreaTargetInfo, IDisposable
@@ -13,12 +25,12 @@ namespace jalverix
         internal ReceiverAreaTargetInfoAdapter(IFilterDesign targetInfo)
         {
             design = targetInfo;
-            design.Changed += this.OnDesignChanged;
+            design.PropertyChanged += this.OnDesignChanged;
         }
 
         public void Dispose()
         {
-            design.Changed -= this.OnDesignChanged;
+            design.PropertyChanged -= this.OnDesignChanged;
         }
 
         public string AreaName
@@ -33,11 +45,11 @@ namespace jalverix
         {
             get
             {
-                return this.ToAreaKind(design.Kind);
+                return this.ToAreaKind(design.AreaType);
             }
             set
             {
-                design.Kind = this.ToInputKind(value);
+                design.AreaType = this.ToInputKind(value);
             }
         }
 
@@ -45,23 +57,23 @@ namespace jalverix
         {
             get
             {
-                return design.Scale;
+                return design.Weight;
             }
             set
             {
-                design.Scale = value;
+                design.Weight = value;
             }
         }
 
-        public s4si.DecibelValue RelativeTargetLevel
+        public Bound RelativeTargetLevel
         {
             get
             {
-                return design.Low;
+                return design.RelativeTargetLevel;
             }
             set
             {
-                design.Low = value;
+                design.RelativeTargetLevel = value;
             }
         }
 
@@ -77,11 +89,11 @@ namespace jalverix
         {
             get
             {
-                return design.Gains;
+                return design.ChannelGroupWeights;
             }
             set
             {
-                design.Gains = new List<double>(value);
+                design.ChannelGroupWeights = new List<double>(value);
             }
         }
 
@@ -104,7 +116,7 @@ namespace jalverix
               || propertyName == "AreaType"
               || propertyName == "Weight"
               || propertyName == "RelativeTargetLevel"
-              || propertyName == "LevelDecreasePerDoublingDistance"
+              || propertyName == "LevelDecreaseFromFrontToBack"
               || propertyName == "CoherentChannelGroupAssign")
             {
                 this.RaisePropertyChanged(e.PropertyName);
@@ -131,9 +143,9 @@ namespace jalverix
             {
                 case InputKind.Audience:
                     return s4sisigui.AreaKind.Audience;
-                case InputKind.Always:
+                case InputKind.Excluded:
                     return s4sisigui.AreaKind.Always;
-                case InputKind.NonAudience:
+                case InputKind.Avoid:
                     return s4sisigui.AreaKind.NonAudience;
                 default:
                     throw new Exception("Unknown area type.");
@@ -147,9 +159,9 @@ namespace jalverix
                 case s4sisigui.AreaKind.Audience:
                     return InputKind.Audience;
                 case s4sisigui.AreaKind.Always:
-                    return InputKind.Always;
+                    return InputKind.Excluded;
                 case s4sisigui.AreaKind.NonAudience:
-                    return InputKind.NonAudience;
+                    return InputKind.Avoid;
                 default:
                     throw new Exception("Unknown area type.");
             }
@@ -157,6 +169,7 @@ namespace jalverix
     }
 
     [Export]
+    [Export(typeof(IFilterDesignFactory))]
     public class AreaTargetInfoFactory : IFilterDesignFactory
     {
         public IFilterDesignHandle Create(IFilterDesign design)
@@ -166,50 +179,56 @@ namespace jalverix
     }
 
     [Export]
+    [Export(typeof(IStageBuilder))]
     public class LevelDecreaseSynchronizerFactory : IStageBuilder
     {
         private readonly s4sisigui.IDataObjectProvider dataObjectProvider;
 
+        [ImportingConstructor]
         public LevelDecreaseSynchronizerFactory(s4sisigui.IDataObjectProvider provider)
         {
             dataObjectProvider = provider;
         }
 
-        public IRunController Build(IFilterDesignCollection designs)
+        public IRunController Lookup(IFilterDesignCollection designs)
         {
             return new LevelDecreaseSynchronizer(dataObjectProvider, designs);
         }
     }
 
     [Export]
+    [Export(typeof(IFilterBuilder))]
     public class ObjectiveWeightsControllerFactory : IFilterBuilder
     {
         private readonly s4sisigui.IGuiFrameworkProvider frameworkProvider;
 
+        [ImportingConstructor]
         public ObjectiveWeightsControllerFactory(s4sisigui.IGuiFrameworkProvider provider)
         {
             frameworkProvider = provider;
         }
 
-        public IDisposableResult Build(IObjectiveSettings settings)
+        public IDisposableResult Resolve(IObjectiveSettings settings)
         {
             return new ObjectiveWeightsController(frameworkProvider, settings);
         }
     }
 
     [Export]
+    [Export(typeof(IStageFactory))]
     public class AreaTargetListControllerFactory : IStageFactory
     {
         private readonly IFilterDesignFactory designFactory;
         private readonly s4sisigui.IPluginSettings pluginSettings;
 
+        [ImportingConstructor]
         public AreaTargetListControllerFactory(IFilterDesignFactory factory, s4sisigui.IPluginSettings settings)
         {
             pluginSettings = settings;
             designFactory = factory;
         }
 
-        public IReportBuilder Create(IFilterDesignCollection designs, IStageSource stages)
+        public IReportBuilder Fetch(IFilterDesignCollection designs, IStageSource stages)
         {
             return new AreaTargetListController(designFactory, pluginSettings, designs, stages);
         }

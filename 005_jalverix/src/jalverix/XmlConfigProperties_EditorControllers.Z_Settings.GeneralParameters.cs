@@ -3,13 +3,17 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
+using IFilterDesign = DataSource;
+using IFilterDesignCollection = IOptimizerInputs;
+using IRunController = IBufferCycle;
+
 namespace jalverix
 {
     internal class LevelDecreaseSynchronizer : IRunController
     {
         private readonly s4sisigui.ILevelDecreaseEditor editor;
         private readonly IFilterDesignCollection designs;
-        private readonly List<s4si.DecibelValue> savedValues = new List<s4si.DecibelValue>();
+        private readonly List<Bound> savedValues = new List<Bound>();
         private readonly List<IFilterDesign> observedDesigns = new List<IFilterDesign>();
 
         public LevelDecreaseSynchronizer(s4sisigui.IDataObjectProvider provider
@@ -22,23 +26,23 @@ namespace jalverix
             this.OnDesignsChanged(null, null);
         }
 
-        public void Begin()
+        public void Prepare()
         {
             designs.PropertyChanged -= this.OnDesignsChanged;
             foreach (IFilterDesign design in observedDesigns)
             {
-                design.Changed -= this.OnDesignChanged;
+                design.PropertyChanged -= this.OnDesignChanged;
             }
         }
 
-        public object Current()
+        public object Take()
         {
             return editor.GetView();
         }
 
-        public void End()
+        public void Finish()
         {
-            foreach (IFilterDesign design in designs.Designs)
+            foreach (IFilterDesign design in designs.TargetInfos)
             {
                 design.Validate();
             }
@@ -53,7 +57,7 @@ namespace jalverix
             }
             if (editor.IsUniform)
             { // All same.
-                this.ApplyToAll(new s4si.DecibelValue(editor.LevelDecreasePerDoublingDistance));
+                this.ApplyToAll(new Bound(editor.LevelDecreasePerDoublingDistance));
             }
         }
 
@@ -67,26 +71,26 @@ namespace jalverix
         private void SyncDesigns()
         {
             int index = 0;
-            foreach (IFilterDesign design in designs.Designs)
+            foreach (IFilterDesign design in designs.TargetInfos)
             {
                 if (savedValues.Count <= index)
                 { // Created, but not saved.
                     if (savedValues.Count > 0)
                     { // Already a value in saved list.
-                        design.Mid = savedValues[0]; // Use that one for new item.
+                        design.LevelDecreaseFromFrontToBack = savedValues[0]; // Use that one for new item.
                     }
-                    savedValues.Add(design.Mid);
+                    savedValues.Add(design.LevelDecreaseFromFrontToBack);
                     observedDesigns.Add(design);
-                    design.Changed += this.OnDesignChanged;
+                    design.PropertyChanged += this.OnDesignChanged;
                 }
                 else
                 { // Save current
-                    savedValues[index] = design.Mid;
+                    savedValues[index] = design.LevelDecreaseFromFrontToBack;
                     if (observedDesigns[index] != design)
                     { // New object now placed on the same list item index.
-                        observedDesigns[index].Changed -= this.OnDesignChanged;
+                        observedDesigns[index].PropertyChanged -= this.OnDesignChanged;
                         observedDesigns[index] = design;
-                        observedDesigns[index].Changed += this.OnDesignChanged;
+                        observedDesigns[index].PropertyChanged += this.OnDesignChanged;
                     }
                 }
                 index++;
@@ -98,26 +102,26 @@ namespace jalverix
             }
             while (observedDesigns.Count > index)
             {
-                observedDesigns.Last().Changed -= this.OnDesignChanged;
+                observedDesigns.Last().PropertyChanged -= this.OnDesignChanged;
                 observedDesigns.RemoveAt(observedDesigns.Count - 1);
             }
         }
 
-        private void ApplyToAll(s4si.DecibelValue value)
+        private void ApplyToAll(Bound value)
         {
             for (int index = 0; index < savedValues.Count; index++)
             {
                 savedValues[index] = value;
             }
-            foreach (IFilterDesign design in designs.Designs)
+            foreach (IFilterDesign design in designs.TargetInfos)
             {
-                design.Mid = value;
+                design.LevelDecreaseFromFrontToBack = value;
             }
         }
 
         private void OnDesignChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName != "LevelDecreasePerDoublingDistance")
+            if (e.PropertyName != "LevelDecreaseFromFrontToBack")
             {
                 return;
             }
@@ -126,9 +130,9 @@ namespace jalverix
             {
                 return;
             }
-            if (Math.Abs(observedDesigns[index].Mid.Decibels - savedValues[index].Decibels) > 0.000001)
+            if (Math.Abs(observedDesigns[index].LevelDecreaseFromFrontToBack.Decibels - savedValues[index].Decibels) > 0.000001)
             { // (To avoid updating twice, if changed from here.)
-                savedValues[index] = observedDesigns[index].Mid;
+                savedValues[index] = observedDesigns[index].LevelDecreaseFromFrontToBack;
                 this.UpdateEditor();
             }
         }

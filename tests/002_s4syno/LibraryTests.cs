@@ -218,6 +218,8 @@ namespace Tests.s4syno
             Assert.Equal(1, finished);
             Assert.Equal(2, new MongoRepository(location).CreateCounter().Execute());
             Assert.Throws<ArgumentException>(() => factory.CreatePipeline(Path.Combine(folder, "none")));
+            Directory.Delete(folder, true);
+            Directory.Delete(Path.GetDirectoryName(broken), true);
         }
     }
 

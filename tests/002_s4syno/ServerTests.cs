@@ -108,12 +108,14 @@ namespace Tests.s4syno
         [Fact]
         public void MissingFilesOnlySetTheStatusTexts()
         {
-            var client = new MongoServerFactory().BuildStore(new MongoConfiguration(StandIn.Folder, "missing.exe", StandIn.NewFolder(), StandIn.FreePort()));
+            var data = StandIn.NewFolder();
+            var client = new MongoServerFactory().BuildStore(new MongoConfiguration(StandIn.Folder, "missing.exe", data, StandIn.FreePort()));
 
             Assert.False(client.IsRunning);
             Assert.Equal("The package database could not be found.", client.StatusMessage);
             Assert.NotEmpty(client.StatusDetail);
             client.Dispose();
+            Directory.Delete(data, true);
         }
     }
 }

@@ -139,6 +139,25 @@ limit MaxWeight 50
         }
 
         [Fact]
+        public void Edits_are_undone_through_the_context()
+        {
+            var runner = Definition("Cluster", "preset one\nplace a top 0 0 0 0 0 0\n").LoadSourceSystem().CreateClusterView();
+            var batch = runner.Batch;
+            runner.Context.Load(batch.Items[0].SetStart(new Vector3(1, 0, 0)));
+            runner.Context.Load(batch.Compose("b", null, new Vector3(0, 2, 0), new Vector3()));
+            runner.Context.Load(batch.Items[0].Group.Rows[0].Footer.Retreat(batch.Items[0].Group.Rows[0].Head.Zones["cut"]));
+            Assert.Equal(-6.0, runner.Cube()[0][0][0]);
+            runner.Context.Undo();
+            Assert.Equal(0.0, runner.Cube()[0][0][0]);
+            runner.Context.Undo();
+            Assert.Equal(1, batch.Size);
+            Assert.Equal(new Vector3(1, 0, 0), runner.Lattice()[0][0][0]);
+            runner.Context.Undo();
+            Assert.Equal(new Vector3(0, 0, 0), runner.Lattice()[0][0][0]);
+            Assert.Empty(runner.Context.History);
+        }
+
+        [Fact]
         public void Line_array_rigging_limits_and_suspension()
         {
             var wrapper = Definition("Linearray", Rigging).LoadLinearArray().CreateBuilder();

@@ -50,7 +50,7 @@ internal class OptimizationSink : SinkBase
     float progress = 0f;
     // An earlier run may still be executing after a cancellation, so it is awaited before the
     // native library is used again.
-    optimizationTask?.Wait ();
+    try { optimizationTask?.Wait (); } catch (AggregateException) { } // its failure was reported by the run it belonged to
     optimizationTask = Task.Run (() => RunOptimization ());
     while (!optimizationTask.IsCompleted)
     {

@@ -308,25 +308,25 @@ public class SoundSystemModel : INotifyPropertyChanged
 	public double ReceiverLineDensity
 	{
 		get => receiverLineDensity;
-		set { receiverLineDensity = value; Raise("ReceiverLineDensity"); }
+		set => Set(ref receiverLineDensity, value, "ReceiverLineDensity");
 	}
 
 	public NormalizationModeCode FilterNormalizationMode
 	{
 		get => filterNormalizationMode;
-		set { filterNormalizationMode = value; Raise("FilterNormalizationMode"); }
+		set => Set(ref filterNormalizationMode, value, "FilterNormalizationMode");
 	}
 
 	public Tuple<double, double> OptimizationFrequencyRange
 	{
 		get => frequencyRange;
-		set { frequencyRange = value; Raise("OptimizationFrequencyRange"); }
+		set => Set(ref frequencyRange, value, "OptimizationFrequencyRange");
 	}
 
 	public int SelectedReferenceReceiverIndex
 	{
 		get => selectedIndex;
-		set { selectedIndex = value; Raise("SelectedReferenceReceiverIndex"); }
+		set => Set(ref selectedIndex, value, "SelectedReferenceReceiverIndex");
 	}
 
 	public List<string> ReferenceReceiverLabels { get; set; } = new List<string>();
@@ -339,5 +339,13 @@ public class SoundSystemModel : INotifyPropertyChanged
 
 	public object GetView() => this;
 
-	private void Raise(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+	/// <summary>As a view does, tells of a value only when it changes.</summary>
+	private void Set<T>(ref T field, T value, string name)
+	{
+		if (!EqualityComparer<T>.Default.Equals(field, value))
+		{
+			field = value;
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+		}
+	}
 }

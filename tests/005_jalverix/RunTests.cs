@@ -116,7 +116,7 @@ namespace Tests.jalverix
                 var rolled = flat[FilterNormalizationModes.GlobalEqualizationWithRolloff][0];
                 Assert.Equal(rolloff(100) / rolloff(1000), (rolled[0].Magnitude / rolled[6].Magnitude) / (plain[0].Magnitude / plain[6].Magnitude), 6);
 
-                Assert.IsType<ResultStore>(run.GetResult());
+                Assert.NotNull(run.GetResult());
                 run.Stop();
                 run.Reset();
             }

@@ -2,7 +2,7 @@
  * Stand-in for the vendor's acoustic engine (eaba.IRendererCore and what it hands out), which can't be had.
  * Free field: each element of each box radiates its input's filtered signal; its complex pressure at a point
  * is the filter response (internal x external bank, box gain) times e^(-i 2 pi f (r/c + delay)) / r, summed
- * over the elements. Boxes are placed from the cluster layout, or hung one below the other (line array,
+ * over the elements (the free-field term is stubs/SimulationEngine's FreeField, shared with 005). Boxes are placed from the cluster layout, or hung one below the other (line array,
  * splay angles from the box tables), then turned and moved by the system's orientation and position.
  * Level ranges are the lowest and highest level per frequency over a ring of points around the source.
  */
@@ -179,8 +179,6 @@ namespace eaba
 	/// <summary>The engine of one system.</summary>
 	public class IRendererCore
 	{
-		private const double SpeedOfSound = 343.0;
-
 		public SystemState fykx { get; private set; } = new SystemState();
 
 		public IRendererCore Snapshot()
@@ -273,13 +271,13 @@ namespace eaba
 				foreach (var code in elements ?? Fed(node, pool))
 				{
 					var position = places[box].Item1 + Turn(places[box].Item2, node.Segments[code].Position);
-					var r = Math.Max(position.DistanceTo(point), 1e-3);
 					var inner = pool.FilterBank(code);
 					var outer = pool.xfgm(code);
-					var delay = r / SpeedOfSound + inner.Delay + outer.Delay;
+					var delay = inner.Delay + outer.Delay;
 					var own = Math.Pow(10, node.Segments[code].Gain / 20);
 					for (var i = 0; i < f.Length; i++)
-						values[i] += gain * own * inner.Response(f[i]) * outer.Response(f[i]) * Complex.FromPolarCoordinates(1 / r, -2 * Math.PI * f[i] * delay);
+						values[i] += gain * own * inner.Response(f[i]) * outer.Response(f[i]) * Complex.FromPolarCoordinates(1, -2 * Math.PI * f[i] * delay)
+							* StandIns.Simulation.FreeField.Transfer(position.X, position.Y, position.Z, point.X, point.Y, point.Z, f[i]);
 				}
 			}
 			return new AudioBuffer(frequencies, values, 0);

@@ -157,8 +157,9 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		set
 		{
 			normalizationMode = value;
-			base.EndUpdate();
+			// The mode's own listener replaces the normalization run first, so the run it replaces does not react to this change.
 			base.OnPropertyChanged("FilterNormalizationMode");
+			base.EndUpdate();
 		}
 	}
 

@@ -101,6 +101,8 @@ public abstract class DataObjectBase : IDataObject
 
 	private bool suspended;
 
+	private readonly object stateLock = new object();
+
 	protected DataObjectBase(DataObjectType type)
 	{
 		this.type = type;
@@ -131,7 +133,13 @@ public abstract class DataObjectBase : IDataObject
 	/// <summary>Ends a write: Valid (or Stopped while suspended) and the dependants are told.</summary>
 	public void EndUpdate()
 	{
-		SetState(suspended ? DataObjectState.Stopped : DataObjectState.Valid);
+		// A write made by a sink run that was stopped meanwhile is dropped, not published.
+		if (SinkBase.CurrentRunCancelled)
+		{
+			CancelUpdate();
+			return;
+		}
+		SetState(DataObjectState.Valid, DataObjectState.Stopped, null);
 		Changed?.Invoke();
 	}
 
@@ -161,8 +169,7 @@ public abstract class DataObjectBase : IDataObject
 	/// <summary>Holds the object Stopped: its sinks do not run until Start or Reset.</summary>
 	public void Suspend()
 	{
-		suspended = true;
-		SetState(DataObjectState.Stopped);
+		SetState(DataObjectState.Stopped, DataObjectState.Stopped, true);
 	}
 
 	public void Pause() => Suspend();
@@ -170,16 +177,14 @@ public abstract class DataObjectBase : IDataObject
 	/// <summary>Resumes a suspended object and lets the sinks it feeds run.</summary>
 	public void Start()
 	{
-		suspended = false;
-		SetState(DataObjectState.Valid);
+		SetState(DataObjectState.Valid, DataObjectState.Valid, false);
 		Changed?.Invoke();
 	}
 
 	/// <summary>Resumes the object and asks its producer to compute it again.</summary>
 	public void Reset()
 	{
-		suspended = false;
-		SetState(DataObjectState.Invalid);
+		SetState(DataObjectState.Invalid, DataObjectState.Invalid, false);
 		Recompute?.Invoke();
 	}
 
@@ -211,11 +216,22 @@ public abstract class DataObjectBase : IDataObject
 		PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 	}
 
-	private void SetState(DataObjectState value)
+	private void SetState(DataObjectState value) => SetState(value, value, null);
+
+	/// <summary>Sets the state (whileSuspended if suspended) in one step with the suspension, so a
+	/// write ending on a worker thread cannot undo a Start made meanwhile.</summary>
+	private void SetState(DataObjectState value, DataObjectState whileSuspended, bool? suspend)
 	{
-		if (state != value)
+		bool changed;
+		lock (stateLock)
 		{
-			state = value;
+			suspended = suspend ?? suspended;
+			DataObjectState next = suspended ? whileSuspended : value;
+			changed = state != next;
+			state = next;
+		}
+		if (changed)
+		{
 			StateChanged?.Invoke(this, EventArgs.Empty);
 		}
 	}
@@ -262,6 +278,12 @@ public abstract class SinkBase : Agent
 	private volatile bool cancelled;
 
 	private RunStates runState = RunStates.Idle;
+
+	[ThreadStatic]
+	private static SinkBase currentRun;
+
+	/// <summary>True on a worker thread whose sink run has been asked to stop.</summary>
+	internal static bool CurrentRunCancelled => currentRun != null && currentRun.cancelled;
 
 	protected SinkBase(IDataObject output)
 	{
@@ -427,12 +449,17 @@ public abstract class SinkBase : Agent
 			}
 			try
 			{
+				currentRun = this;
 				UpdateSink(inputs);
 			}
 			catch (Exception exception)
 			{
 				System.Diagnostics.Trace.WriteLine("Optimizer stage failed: " + exception.Message);
 				output?.CancelUpdate();
+			}
+			finally
+			{
+				currentRun = null;
 			}
 		}
 	}

@@ -14,8 +14,10 @@
 #include <stdlib.h>
 #include <string.h>
 
-int nelson_fail(const char *message);    /* nelson.c */
-int nelson_initialized(void);            /* nelson.c */
+/* Hidden: bound inside this library, not to another loaded copy of it (the runner loads one copy per
+ * shadow-copy folder, and a copy loaded earlier would otherwise lend its own state to these calls). */
+__attribute__((visibility("hidden"))) int nelson_fail(const char *message);    /* nelson.c */
+__attribute__((visibility("hidden"))) int nelson_initialized(void);            /* nelson.c */
 
 typedef struct {
     int frequencyCount;

@@ -73,6 +73,12 @@ namespace Tests.jalverix
         public override void WriteLine(string message) => Write(message);
     }
 
+    /// <summary>The native optimiser library (Nelson_Dll) holds one process-wide state, as the real one does;
+    /// other parts' tests use it too, so the runs here share the process with no other test.</summary>
+    [CollectionDefinition("005 native library", DisableParallelization = true)]
+    public class NativeLibraryCollection { }
+
+    [Collection("005 native library")]
     public class RunTests
     {
         static CompositionContainer Container() => global::App.Program.Compose();

@@ -4,6 +4,7 @@
  * can-start flag, a three-way state and a memory warning; the host binds to its PropertyChanged.
  */
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Threading;
@@ -101,15 +102,59 @@ public class GuiFramework : sssogi.IGuiFramework
 {
 	private readonly SynchronizationContext context = SynchronizationContext.Current;
 
+	private readonly Queue<Action> queue = new Queue<Action>();
+
+	private bool draining;
+
+	/// <summary>Actions run one at a time and in the order given, as on a GUI thread, even where
+	/// the context (or, without one, the callers) run on several threads.</summary>
 	public void BeginInvoke(Action action)
 	{
+		lock (queue)
+		{
+			queue.Enqueue(action);
+			if (draining)
+			{
+				return;
+			}
+			draining = true;
+		}
 		if (context == null)
 		{
-			action();
+			Drain();
 		}
 		else
 		{
-			context.Post(state => action(), null);
+			context.Post(state => Drain(), null);
+		}
+	}
+
+	private void Drain()
+	{
+		while (true)
+		{
+			Action next;
+			lock (queue)
+			{
+				if (queue.Count == 0)
+				{
+					draining = false;
+					return;
+				}
+				next = queue.Dequeue();
+			}
+			try
+			{
+				next();
+			}
+			catch
+			{
+				lock (queue)
+				{
+					draining = false;
+				}
+				throw;
+			}
 		}
 	}
 }

@@ -47,6 +47,11 @@ namespace eaba
 				definition = null;
 				return false;
 			}
+			catch (ArgumentException)
+			{
+				definition = null;
+				return false;
+			}
 		}
 
 		private static double N(string text)

@@ -156,6 +156,7 @@ namespace eaba
 			if (node == null)
 				return;
 			pool.Settings = new Dictionary<int, Dictionary<string, BoxGain>>();
+			pool.Node = node;
 			foreach (var config in node.Sources)
 				foreach (var input in config.Inputs)
 					foreach (var pair in input.FilterByElement)
@@ -315,10 +316,10 @@ namespace eaba
 			foreach (var pool in pools)
 			{
 				var node = def.FindBoxType(pool.BoxType);
-				splay += pool.SplayAngle;
+				splay -= pool.SplayAngle;
 				var angles = new Vector3(0, splay, 0);
 				result.Add(Tuple.Create(fykx.Position + Turn(fykx.Orientation, hook), fykx.Orientation + angles));
-				hook = hook - Turn(angles, node.StartState);
+				hook = hook + Turn(angles, node.StartState);
 			}
 			return result;
 		}

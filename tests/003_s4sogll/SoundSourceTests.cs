@@ -57,6 +57,14 @@ limit MaxWeight 50
             return new s3.Precision(new[] { 100.0, 1000.0, 4000.0 });
         }
 
+        // The free-field sum by hand at 1 kHz (Band()[1]): e^(-i 2 pi f r/c) / r over the elements, c = 343 m/s.
+        static void AssertFreeField(IEnumerable<Vector3> elements, Vector3 at, s3.AudioBuffer response)
+        {
+            var sum = elements.Select(e => (at - e).Magnitude).Aggregate(System.Numerics.Complex.Zero,
+                (acc, r) => acc + System.Numerics.Complex.FromPolarCoordinates(1 / r, -2 * Math.PI * 1000 * r / 343));
+            Assert.InRange((sum - response[1]).Magnitude, 0, 1e-9);
+        }
+
         [Fact]
         public void Loads_each_kind_and_rejects_wrong_kind_or_not_a_definition()
         {
@@ -70,6 +78,8 @@ limit MaxWeight 50
             var notGll = new FileInfo(Write("just text"));
             var error = Assert.Throws<FileLoadException>(() => notGll.LoadGll());
             Assert.Equal("Could not load a GLL from " + notGll.FullName, error.Message);
+            var banana = Definition("Banana");
+            Assert.Equal("Could not load a GLL from " + banana.FullName, Assert.Throws<FileLoadException>(() => banana.LoadGll()).Message);
         }
 
         [Fact]
@@ -95,6 +105,12 @@ limit MaxWeight 50
             Assert.Equal(new[] { 0.0, 0.0 }, model.Cube()[0][0]);
             Assert.Equal(new Vector3(0, 0.1, 0), model.Lattice()[0][0][1]);
             Assert.Equal(new[] { 0.0 }, model.Weights());
+
+            var set = Definition("Loudspeaker").LoadLoudspeaker().CreateAlignment();
+            set.Context.Load(set.Model.Compose("b", new Vector3(0, 1, 0), new Vector3()));
+            set.Evaluate(1, at, new s3.Direction(), true, Band(), out box, out gain);
+            AssertFreeField(set.Lattice()[1][0], at, box);
+            Assert.Equal(new[] { 0.0, 0.0 }, set.Cube()[1][0]);
         }
 
         [Fact]
@@ -103,11 +119,21 @@ limit MaxWeight 50
             var runner = Definition("Cluster", "preset two\nplace a top 0 0 0 0 0 0\nplace b top 0 1 0 0 0 0\n").LoadSourceSystem().CreateClusterView();
             Assert.Equal(2, runner.Batch.Size);
             runner.Context.Load(runner.Batch.Items[1].SetLow(-6));
+            runner.Context.Load(runner.Batch.Compose("c", null, new Vector3(0, 2, 0), new Vector3()));
+            var third = runner.Batch.Items[2];
+            runner.Context.Load(third.SetLow(-4.5));
+            runner.Context.Load(third.Group.Rows[0].Footer.Retreat(third.Group.Rows[0].Head.Zones["cut"]));
             var bytes = runner.snapshot;
             Assert.Contains("box top normal -6", System.Text.Encoding.UTF8.GetString(bytes));
 
             var copy = (ModelRunner)runner.Clone();
-            Assert.Equal(new[] { 0.0, -6.0 }, copy.Weights());
+            Assert.Equal(new[] { 0.0, -6.0, -4.5 }, copy.Weights()); // box c is made while loading
+            Assert.Equal(new[] { -6.0, -6.0 }, copy.Cube()[2][0]);
+            s3.AudioBuffer mine, its;
+            var at = new Vector3(3, 1, 0);
+            runner.Measure(at, new s3.Direction(), true, Band(), out mine);
+            copy.Measure(at, new s3.Direction(), true, Band(), out its);
+            Assert.Equal(mine[1], its[1]);
             runner.Context.Load(runner.Batch.Items[1].SetLow(0));
             runner.snapshot = bytes;
             Assert.Equal(-6.0, runner.Weights()[1]);
@@ -133,7 +159,7 @@ limit MaxWeight 50
             Assert.Equal(2, batch.Size);
             Assert.Equal(new Vector3(1, 0, 0), runner.Lattice()[0][0][0]);
             Assert.Equal(new Vector3(0, 0, 5), batch.Position);
-            Assert.Equal(-6.0, runner.Cube()[0][0][0]);
+            Assert.Equal(new[] { -6.0, -6.0 }, runner.Cube()[0][0]); // the input's setting filters both its elements
             Assert.Equal(edits.AsEnumerable().Reverse(), runner.Context.History);
             Assert.True(refreshed >= edits.Length);
         }
@@ -177,6 +203,14 @@ limit MaxWeight 50
             var back = wrapper.Engine.CoordinateAt(1);
             Assert.True(front > back);
             Assert.Equal(1, wrapper.Engine.IndexOf(back - 0.01));
+
+            s3.AudioBuffer response;
+            var at = new Vector3(2, 0.5, -1);
+            wrapper.Measure(at, new s3.Direction(), true, Band(), out response);
+            AssertFreeField(wrapper.Lattice().SelectMany(b => b[0]), at, response);
+            var origin = wrapper.Engine.Origin;
+            wrapper.Context.Load(wrapper.Engine.ScheduleAt(new Vector3(0, 0, 5)));
+            Assert.Equal(origin + new Vector3(0, 0, 5), wrapper.Engine.Origin);
         }
 
         [Fact]

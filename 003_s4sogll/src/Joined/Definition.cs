@@ -407,12 +407,22 @@ namespace eaba
 		{
 			if (IsIndexed(code))
 				return xfgn(code);
-			var name = InternalName(code);
+			var name = InternalName(code) ?? InternalName(Lead(code));
 			return name == null || Settings == null || !Settings.ContainsKey(code) || !Settings[code].ContainsKey(name) ? new BoxGain() : Settings[code][name];
 		}
 
 		/// <summary>Available internal filter settings per element code, by setting name (filled from the definition).</summary>
 		public Dictionary<int, Dictionary<string, BoxGain>> Settings { get; set; }
+
+		/// <summary>The box type (filled with the settings): its inputs tell which elements share a setting.</summary>
+		public LinkedNode Node { get; set; }
+
+		// An input's setting is stored on its first element: the first element of the active configuration's input that feeds code.
+		private int Lead(int code)
+		{
+			var input = Node == null ? null : Node.Sources.Where(c => c.Name == pcxz).SelectMany(c => c.Inputs).FirstOrDefault(i => i.FilterByElement.ContainsKey(Node.Segments[code].Name));
+			return input == null ? code : Node.Segments.FindIndex(s => s.Name == input.Elements()[0]);
+		}
 
 		public BoxGain xfgn(int code)
 		{
@@ -444,7 +454,7 @@ namespace eaba
 
 		public BoxPool Copy()
 		{
-			var copy = new BoxPool(BoxType, 0, SplayAngle) { pcxz = pcxz, pcya = pcya, InputConfigIndex = InputConfigIndex, Settings = Settings };
+			var copy = new BoxPool(BoxType, 0, SplayAngle) { pcxz = pcxz, pcya = pcya, InputConfigIndex = InputConfigIndex, Settings = Settings, Node = Node };
 			foreach (var code in Codes())
 			{
 				copy.xfgl(code, IsIndexed(code));

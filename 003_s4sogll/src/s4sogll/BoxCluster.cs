@@ -235,7 +235,7 @@ namespace s4sogll {
                 core.fykx.memf.kmuw(config, loader.Elements.Kind);
 
                 // ATTENTION: this makes directly use of config
-                RebuildBoxes();
+                RebuildBoxes(true);
 
                 RaisePropertyChanged("XglcConfig", typeof(IProductBatch));
             }
@@ -491,7 +491,7 @@ namespace s4sogll {
         /// <summary>
         ///   Rebuilds the list of boxes from the encapsulated GenSystemConfig
         /// </summary>
-        private void RebuildBoxes() {
+        private void RebuildBoxes(bool loaded = false) {
             var previousCount = boxes.Count;
 
             for (var i = 0; i < System.Math.Min(boxes.Count, config.eqmk.xaqz); i++) {
@@ -503,7 +503,8 @@ namespace s4sogll {
             List<SoundSource> removed = new List<SoundSource>();
             List<SoundSource> added = new List<SoundSource>();
             for (var i = boxes.Count; i < config.eqmk.xaqz; i++) {
-                SoundSource box = new SoundSource(LogLevel.Info, i, loader.ioc1Handle, core.fykx.memf.hdgw.get_xaqz(i), loader.Elements, false, config.eqmk.get_xaqz(i), null);
+                SoundSource box = new SoundSource(LogLevel.Info, i, loader.ioc1Handle, loaded ? core.fykx.memf.hdgw.get_xaqz(i).Copy() : core.fykx.memf.hdgw.get_xaqz(i), loader.Elements, false, config.eqmk.get_xaqz(i), null);
+                box.ApplyConfiguration(core.fykx.memf.hdgw.get_xaqz(i), config.eqmk.get_xaqz(i), i, loader.ioc1Handle[config.eqmk.get_xaqz(i).TypeName]);
                 box.Changed += OnChildChanged;
                 added.Add(box);
                 boxes.Add(box);

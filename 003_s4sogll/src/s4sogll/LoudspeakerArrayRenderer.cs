@@ -150,7 +150,7 @@ namespace s4sogll
                 if (boxIndex >= this.model.Parts.Count)
                     throw new System.Exception("Function parameter iBox out of bounds.");
 
-                this.BoxRenderers()[boxIndex].Evaluate(boxIndex, position, (IDirectionPlugin)direction, flag, precision, out buffer, out gain);
+                this.BoxRenderers()[boxIndex].Evaluate(0, position, (IDirectionPlugin)direction, flag, precision, out buffer, out gain);
             }
             finally { this.context.Exit(); }
         }
@@ -244,7 +244,7 @@ namespace s4sogll
         {
             IRendererCore renderer = this.BoxRenderers()[boxIndex];
             var layers = this.model.Parts[boxIndex].Group.Rows.ToArray();
-            return GainSumCalculator.ComputeSums(this.context, layers, input => this.InputIndices(boxIndex, input), () => renderer.fykx.memf.hdgw[boxIndex]);
+            return GainSumCalculator.ComputeSums(this.context, layers, input => this.InputIndices(boxIndex, input), () => renderer.fykx.memf.hdgw[0]);
         }
 
         public IList<IList<IList<Vector3>>> Lattice()

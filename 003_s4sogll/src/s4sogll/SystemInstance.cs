@@ -78,6 +78,7 @@ namespace s4sogll
                 {
                     position = new Vector3(value[0], value[1], value[2]);
                     core.fykx.Position = new Vector3(position[0], position[1], position[2]);
+                    UpdateCenterOfMass();
                     RaisePropertyChanged("Position", typeof(IPathSource));
                     RaisePropertyChanged("Position", typeof(IPositioned));
                 }
@@ -96,6 +97,7 @@ namespace s4sogll
                 {
                     orientation = new Duration(value[0], value[1], value[2]);
                     core.fykx.Orientation = new Duration(orientation[0], orientation[1], orientation[2]);
+                    UpdateCenterOfMass();
                     RaisePropertyChanged("Orientation", typeof(IPathSource));
                     RaisePropertyChanged("Orientation", typeof(IPositioned));
                 }

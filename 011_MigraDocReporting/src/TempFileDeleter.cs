@@ -9,9 +9,6 @@ namespace MigraDocReporting
     /// </summary>
     class TempFileDeleter
     {
-        /// <summary>
-        /// Shared by all instances and changed from several threads without a lock.
-        /// </summary>
         static List<Thread> runningThreads = new List<Thread>();
 
         readonly Thread thread;
@@ -27,7 +24,7 @@ namespace MigraDocReporting
             this.filePath = filePath;
 
             thread = new Thread(this.TryDelete);
-            runningThreads.Add(thread);
+            lock (runningThreads) runningThreads.Add(thread);
             thread.Start();
         }
 
@@ -53,7 +50,7 @@ namespace MigraDocReporting
             }
 
             // The thread leaves the shared list whether or not the delete succeeded.
-            runningThreads.Remove(thread);
+            lock (runningThreads) runningThreads.Remove(thread);
         }
     }
 }

@@ -521,13 +521,13 @@ namespace MigraDocReporting
         /// <returns>The string computed from the index.</returns>
         public string Format(int index)
         {
-            // Same scheme as UpperAlphaNumbering in lowercase: 0 to 24 map to 'a' to 'y', and 25
-            // gives "ba".
-            if (index < 25)
+            // Same scheme as UpperAlphaNumbering in lowercase: 1 to 26 map to 'a' to 'z', and 27
+            // gives "aa".
+            if (--index < 26)
             {
                 return char.ConvertFromUtf32(index + 97);
             }
-            return char.ConvertFromUtf32(97 + (index / 25)) + char.ConvertFromUtf32(97 + (index % 25));
+            return char.ConvertFromUtf32(96 + (index / 26)) + char.ConvertFromUtf32(97 + (index % 26));
 
         }
     }

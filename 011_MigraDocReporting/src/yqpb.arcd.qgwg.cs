@@ -10,13 +10,13 @@ namespace MigraDocReporting
         /// <returns>The string computed from the index.</returns>
         public string Format(int index)
         {
-            // Indices 0 to 24 give one letter, 'A' to 'Y'. From 25 on, two letters are built from
-            // index / 25 and index % 25, so 25 gives "BA" and 27 gives "BC".
-            if (index < 25)
+            // Indices 1 to 26 give one letter, 'A' to 'Z'. From 27 on, two letters are built from
+            // (index - 1) / 26 and (index - 1) % 26, so 27 gives "AA" and 53 gives "BA".
+            if (--index < 26)
             {
                 return char.ConvertFromUtf32(index + 65);
             }
-            return char.ConvertFromUtf32(65 + (index / 25)) + char.ConvertFromUtf32(65 + (index % 25));
+            return char.ConvertFromUtf32(64 + (index / 26)) + char.ConvertFromUtf32(65 + (index % 26));
         }
     }
 }

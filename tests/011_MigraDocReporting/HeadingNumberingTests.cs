@@ -10,7 +10,7 @@ namespace Tests.MigraDocReporting
         public void DotSeparated_JoinsLevels_AndReusesLastLabelerForDeeperLevels()
         {
             var f = new DotSeparatedNumbering(new List<IHeadingLabeler> { new UpperAlphaNumbering(), new DecimalNumberPart() });
-            Assert.Equal("B.2.3", f.Format(new[] { 1, 2, 3 }));
+            Assert.Equal("A.2.3", f.Format(new[] { 1, 2, 3 }));
             Assert.Equal("", f.Format(new int[0]));
         }
 
@@ -18,23 +18,24 @@ namespace Tests.MigraDocReporting
         public void DashSeparated_UsesOneLabelerPerLevel()
         {
             var f = new DashSeparatedNumbering(new List<IHeadingLabeler> { new UpperAlphaNumbering(), new DecimalNumberPart() });
-            Assert.Equal("A - 2", f.Format(new[] { 0, 2 }));
+            Assert.Equal("A - 2", f.Format(new[] { 1, 2 }));
         }
 
         [Fact]
-        public void UpperAlpha_GoesToTwoLettersFrom25()
+        public void UpperAlpha_GoesFromAToZ_ThenTwoLettersFrom27()
         {
             var a = new UpperAlphaNumbering();
-            Assert.Equal("Y", a.Format(24));
-            Assert.Equal("BA", a.Format(25));
-            Assert.Equal("ba", new LowerAlphaNumbering().Format(25));
+            Assert.Equal("A", a.Format(1));
+            Assert.Equal("Z", a.Format(26));
+            Assert.Equal("AA", a.Format(27));
+            Assert.Equal("aa", new LowerAlphaNumbering().Format(27));
         }
 
         [Fact]
         public void SpaceSeparated_EndsEveryLevelWithASpace_AndDecimalRejectsZero()
         {
             var f = new SpaceSeparatedNumbering(new List<IHeadingLabeler> { new DecimalNumberPart(), new LowerAlphaNumbering() });
-            Assert.Equal("1 c ", f.Format(new[] { 1, 2 }));
+            Assert.Equal("1 b ", f.Format(new[] { 1, 2 }));
             Assert.Throws<System.Exception>(() => new DecimalNumberPart().Format(0));
         }
 

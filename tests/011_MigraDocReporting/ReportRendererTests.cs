@@ -90,10 +90,10 @@ namespace Tests.MigraDocReporting
             Assert.DoesNotContain("Secret margin", text);
         }
 
-        private static string RenderFile(string ext)
+        private static string RenderFile(string ext, ReportDefinition definition = null)
         {
             var path = Path.Combine(Path.GetTempPath(), "report011-" + Guid.NewGuid().ToString("N") + "." + ext);
-            var result = new ReportRenderer().Render(path, Format(ext), new[] { "internal" }, MakeReport(), ReportDefinition.CreateColorful(), Title());
+            var result = new ReportRenderer().Render(path, Format(ext), new[] { "internal" }, MakeReport(), definition ?? ReportDefinition.CreateColorful(), Title());
             Assert.Equal(SaveResult.Success, result);
             return path;
         }
@@ -107,6 +107,14 @@ namespace Tests.MigraDocReporting
             // Numbered headings (title page, TOC section, content): "1. Loudspeakers" in the TOC, "1.1 Coverage" in the body.
             Assert.Contains("1.1 Coverage", text);
             Assert.Contains("1. Loudspeakers", text);
+            File.Delete(path);
+            // Lettered numbering: the first chapter is "A", its first section "A - 1".
+            var lettered = ReportDefinition.CreateColorful();
+            lettered.Chapters = new DashSeparatedNumbering(new List<IHeadingLabeler> { new UpperAlphaNumbering(), new DecimalNumberPart() });
+            path = RenderFile("pdf", lettered);
+            text = PdfText(path);
+            Assert.Contains("A Loudspeakers", text);
+            Assert.Contains("A - 1 Coverage", text);
             File.Delete(path);
         }
 

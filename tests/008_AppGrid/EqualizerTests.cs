@@ -145,13 +145,18 @@ namespace Tests.AppGrid
         [Fact]
         public void ProgramShowsTheEqualizerInATabOfItsWindow()
         {
-            using (var window = new Form())
+            using (var window = new Form { Size = new Size(1200, 800) })
             {
-                window.Controls.Add(new TabControl());
+                window.Controls.Add(new TabControl { Dock = DockStyle.Fill });
                 var gui = global::App.Program.OpenEqualizer(window);
                 var page = window.Controls.OfType<TabControl>().Single().TabPages[0];
                 Assert.Same(gui.Control, page.Controls[0]);
                 Assert.IsType<ChartView>(gui.Chart);
+                window.Show();
+                var chart = (ChartView)gui.Chart;
+                var plot = chart.RectangleToScreen(Rectangle.FromLTRB(chart.Margins.Left, chart.Margins.Top, chart.Width - chart.Margins.Right, chart.Height - chart.Margins.Bottom));
+                var editors = (Control)gui.MasterEditor.GetControl();
+                Assert.True(plot.Height > 0 && plot.Bottom <= editors.PointToScreen(Point.Empty).Y, "plot area " + plot + " above the editors");
             }
         }
 

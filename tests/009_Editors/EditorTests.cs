@@ -115,6 +115,12 @@ namespace Tests.Editors
             editor.FileActionRequested += (s, e) => actions.Add("save");
             var file = Child<DropDownTreeButton>(editor, "_dropDownTreeButtonFile");
             Assert.Equal("File", file.Text);
+            foreach (var button in editor.Controls.OfType<DropDownTreeButton>())
+                using (var image = new System.Drawing.Bitmap(button.Width, button.Height))
+                {
+                    button.DrawToBitmap(image, new System.Drawing.Rectangle(0, 0, button.Width, button.Height));
+                    Assert.Contains(Enumerable.Range(4, button.Width - 8), x => Enumerable.Range(4, button.Height - 8).Any(y => image.GetPixel(x, y).GetBrightness() < 0.4));
+                }
             foreach (ToolStripItem item in file.Items) item.PerformClick();
             Assert.Equal(new[] { "import", "export", "save" }, actions);
 
@@ -155,7 +161,9 @@ namespace Tests.Editors
             var names = new List<string>();
             expandable.PropertyChanged += (s, e) => names.Add(e.PropertyName);
             expandable.IsExpanded = true;
+            expandable.SetBottomContent(container);
             var button = Child<Panel>(expandable, "_panelBottomExpandReduceButton").Controls.OfType<Button>().Single();
+            Assert.Equal(button.Width, button.Parent.Width);
             button.PerformClick();
             Assert.False(expandable.IsExpanded);
             Assert.Equal(new[] { "IsExpanded", "IsExpanded" }, names);

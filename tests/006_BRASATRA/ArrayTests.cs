@@ -34,6 +34,9 @@ namespace Tests.BRASATRAViews
                 Assert.Throws<ArgumentOutOfRangeException>(() => panel.nkpn = 4);
                 count.SelectedItem = 12;
                 Assert.Equal(12, panel.nkpr);
+                // 2 is allowed but not listed: under Mono the list then has nothing selected.
+                panel.nkpr = 2;
+                Assert.Equal(2, panel.nkpr);
 
                 ((hxwo)panel).nkpq = hxwb.FirstBox;
                 Assert.True(Screen.Find<RadioButton>(panel, "radioButtonAsymmetricSetup").Checked);

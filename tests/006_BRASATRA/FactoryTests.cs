@@ -88,6 +88,17 @@ namespace Tests.BRASATRAViews
                 Assert.Equal(new[] { "C", "D" }, last.Items.Cast<string>());
                 Assert.Equal(1, dialog.FirstBox);
                 Assert.Equal(3, dialog.LastBox);
+                // The other order: under Mono, the last box's handler removing the selected first box leaves none selected.
+                dialog.BoxTypeLabels = new List<string> { "A", "B", "C", "D" };
+                dialog.FirstBox = 1;
+                dialog.LastBox = 3;
+                Assert.Equal(new[] { "A", "B", "C" }, first.Items.Cast<string>());
+                Assert.Equal(new[] { "C", "D" }, last.Items.Cast<string>());
+                Assert.Equal(1, dialog.FirstBox);
+                Assert.Equal(3, dialog.LastBox);
+                // B is no longer offered as the last box: under Mono that leaves none selected.
+                dialog.LastBox = 1;
+                Assert.Equal(new[] { "A", "B", "C" }, first.Items.Cast<string>());
                 Assert.Throws<Exception>(() => dialog.BoxTypeLabels = new List<string> { "A" });
                 Assert.Throws<Exception>(() => dialog.FirstBox = 4);
 

@@ -526,6 +526,8 @@ namespace s4fgwi
         private void ComboBoxFirstBoxSelectedIndexChanged(object mx, EventArgs my)
         {          
             String selectedItem = (string)_comboBoxFirstBox.SelectedItem;
+            // Under Mono, removing the selected item leaves none selected and raises this event.
+            if (selectedItem == null) return;
 
             String currentValue = _comboBoxLastBox.Text;
             this._comboBoxLastBox.SuspendLayout();
@@ -574,6 +576,8 @@ namespace s4fgwi
         private void ComboBoxLastBoxSelectedIndexChanged(object mz, EventArgs na)
         {
             String selectedItem = (string)_comboBoxLastBox.SelectedItem;
+            // Under Mono, selecting a label the list lacks leaves none selected and raises this event.
+            if (selectedItem == null) return;
 
             String currentValue = _comboBoxFirstBox.Text;
             this._comboBoxFirstBox.SuspendLayout();

@@ -521,7 +521,8 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// </summary>
         void OnBoxCountSelectedIndexChanged(object sender, EventArgs e)
         {
-            if (m_boxCountx == (int) m_comboBoxBoxCount.SelectedItem)
+            // Under Mono, selecting an unlisted count (1 or 2) clears the selection and raises this event.
+            if (m_comboBoxBoxCount.SelectedItem == null || m_boxCountx == (int) m_comboBoxBoxCount.SelectedItem)
                 return;
 
             m_boxCountx = (int) m_comboBoxBoxCount.SelectedItem;

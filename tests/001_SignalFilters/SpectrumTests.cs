@@ -73,6 +73,9 @@ namespace Tests.SignalFilters
             Assert.Equal(5, tf.Count);
             Assert.Equal(24000, tf.Frequencies[4]);
             Assert.Equal(1.375, tf[0].Real, 9);
+            // an impulse at n=3 transforms to the 3-sample delay's e^(-jwt)
+            var shifted = FourierTransform.Inverse(new ImpulseResponse(rate, new double[] { 0, 0, 0, 1, 0, 0, 0, 0 }));
+            Assert.Equal(new DelayFilter { Delay = 3 / 48000.0 }.Response(6000).Imaginary, shifted[1].Imaginary, 9);
 
             ImpulseResponse back = FourierTransform.Forward(tf);
             Assert.Equal(48000, back.Rate.Hertz);
@@ -85,6 +88,9 @@ namespace Tests.SignalFilters
             Assert.Equal(16, synthesized.Length);
             Assert.Equal(1, synthesized[0], 6);
             Assert.Equal(0, synthesized[5], 6);
+            // a phase falling as a delay of 3 samples synthesizes a peak at sample 3
+            var delayed = Curve(new[] { 10.0, 1000, 20000 }, new[] { 1.0, 1, 1 }, new[] { 10.0, 1000, 20000 }.Select(f => -2 * Math.PI * f * 3 / 48000).ToArray());
+            Assert.Equal(1, ResponseSynthesizer.Synthesize(delayed, 16, rate)[3], 6);
 
             Assert.ThrowsAny<Exception>(() => FourierTransform.Forward(new TransferFunction(new FrequencySet(new[] { 10.0, 100, 1000 }))));
         }

@@ -22,8 +22,8 @@ namespace SignalFilters
 				for (int i = 0; i < values.Length; i++)
 				{
 					double div = 2 * Math.PI * i * (double)j / seriesLength;
-					// Re(X·e^(-j·div)); every bin but 0 and N/2 stands for itself and its mirror.
-					double term = values[i].Real * Math.Cos(div) + values[i].Imaginary * Math.Sin(div);
+					// Re(X·e^(j·div)); every bin but 0 and N/2 stands for itself and its mirror.
+					double term = values[i].Real * Math.Cos(div) - values[i].Imaginary * Math.Sin(div);
 					sum += (i == 0 || i == values.Length - 1) ? term : 2 * term;
 				}
 

@@ -80,9 +80,9 @@ namespace SignalFilters
 			        var dSin = Math.Sin(div);
 
 			        re += exr*dCos;
-			        // Adding sin gives the positive-exponent kernel; the sign of the imaginary
-			        // part follows from this.
-			        im += exr*dSin;
+			        // Subtracting sin gives the negative-exponent kernel e^(-j·div), the sign the
+			        // filter blocks use (DelayFilter).
+			        im -= exr*dSin;
 			    }
 
 			    res[i] = new Complex(re, im);

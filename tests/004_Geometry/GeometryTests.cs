@@ -221,6 +221,11 @@ namespace Tests.Geometry
             // Through a corner: that corner is hit on two edges and still gives one segment.
             var throughCorner = triangle.IntersectPlane(new Plane(V(1, 0, 0), 0));
             Assert.Equal(2 * Math.Sqrt(2), throughCorner.Length, 9);
+
+            // A vertical cut whose ends differ only in z.
+            var upright = new Triangle2(V(0, 0, 0), V(2, 0, 0), V(0, 0, 6)).IntersectPlane(new Plane(V(1, 0, 0), 1));
+            Assert.NotNull(upright);
+            Assert.Equal(3, upright.Length, 9);
         }
 
         [Fact]

@@ -211,11 +211,11 @@ namespace Geometry
 
         private LineSegment GetIntersectionWithPlaneNotInPoints(IList<Vector3> planeHits)
         {
-            // Two hits with equal X and Y are treated as one point, so a cut through a single
-            // point yields null. Z is not compared.
+            // Two hits with equal X, Y and Z are treated as one point, so a cut through a single
+            // point yields null.
             if (planeHits[0].X == planeHits[1].X)
             {
-                if (planeHits[0].Y == planeHits[1].Y) return null;
+                if (planeHits[0].Y == planeHits[1].Y && planeHits[0].Z == planeHits[1].Z) return null;
             }
 
             return new LineSegment(planeHits[0], planeHits[1]);

@@ -65,6 +65,12 @@ internal class DrarovoOptimizerRun : IOptimizationViewModel
 
 	public object GetResult() => this.builder.GetHostComponent();
 
+	object IOptimizationViewModel.GetOptimizerState() => GetResult();
+	void IOptimizationViewModel.StartComputation() => Start();
+	void IOptimizationViewModel.StopComputation() => Stop();
+	Computation IOptimizationViewModel.GetOptimizationResult() => GetState();
+	void IOptimizationViewModel.ReleaseAgents() { } // the run holds no agents
+
 	public void Start()
 	{
 		this.optimizerSettings.Start();

@@ -142,6 +142,13 @@ internal class OptimizationController : IOptimizationViewModel
 		UpdateHostState();
 	}
 
+	object IOptimizationViewModel.GetOptimizerState() => GetResults();
+	void IOptimizationViewModel.StartComputation() => Start();
+	void IOptimizationViewModel.StopComputation() => Stop();
+	void IOptimizationViewModel.Reset() => ResetOptimization();
+	Computation IOptimizationViewModel.GetOptimizationResult() => GetComputation();
+	void IOptimizationViewModel.ReleaseAgents() => ReleaseResources();
+
 	public object GetResults()
 	{
 		// Results come from the host, not from the computation or the agents.

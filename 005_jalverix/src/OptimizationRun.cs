@@ -36,6 +36,12 @@ internal class OptimizationRun : IOptimizationViewModel
 	}
 	public object GetResult() => this.resultAccessor.GetControl();
 
+	object IOptimizationViewModel.GetOptimizerState() => GetResult();
+	void IOptimizationViewModel.StartComputation() => Start();
+	void IOptimizationViewModel.StopComputation() => Stop();
+	Computation IOptimizationViewModel.GetOptimizationResult() => GetState();
+	void IOptimizationViewModel.ReleaseAgents() { } // the run holds no agents
+
 	public void Start()
 	{
 		this.processingStage.Stop();

@@ -228,6 +228,7 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		store.ExchangePrimitive(prefix + "_receiverLineDensity", out receiverLineDensity, 1.0);
 		store.ExchangePrimitive(prefix + "_receiverSurfaceDensity", out receiverSurfaceDensity, 1.0);
 		// The weights object is replaced by the one the registry builds from the store.
+		weights.WeightsChanged -= OnWeightsChanged;
 		weights = (ObjectiveFunctionWeightFactors)DataObjectRegistry.Read(store, prefix + "_objectiveFunctionWeights", context);
 		int item;
 		store.ExchangePrimitive(prefix + "_objectiveFunctionWeightPreset", out item, 2);
@@ -236,6 +237,7 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		// headroom and avoidance for the four named presets, and smoothness stays as loaded; any
 		// other preset value keeps all loaded weights.
 		ApplyWeightPreset();
+		weights.WeightsChanged += OnWeightsChanged;
 		int item2;
 		store.ExchangePrimitive(prefix + "_receiverDistributionMode", out item2, 0);
 		distributionMode = (DistributionMode)item2;

@@ -51,6 +51,7 @@ namespace Tests.jalverix
             while (!condition())
             {
                 Assert.True(clock.Elapsed.TotalSeconds < 60, "the run did not finish");
+                System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(20);
             }
         }
@@ -94,14 +95,14 @@ namespace Tests.jalverix
             {
                 IOptimizerFactory factory = container.GetExportedValue<FlexibleOptimizerFactory>();
                 Assert.Equal("Flexible Optimizer", factory.DisplayName);
-                var run = (OptimizationRun)factory.CreateRun(venue.Inputs, venue.Areas, new Options(), venue.Groups, venue.Model, new SimulationEngine(), venue.RunSettings, venue.Settings);
+                IOptimizationViewModel run = factory.CreateRun(venue.Inputs, venue.Areas, new Options(), venue.Groups, venue.Model, new SimulationEngine(), venue.RunSettings, venue.Settings);
                 // The host's model tells of itself once ready: the reference receiver's response (for the
                 // mode that retains it) is simulated from then on.
                 venue.Model.Refresh();
-                run.Start();
-                Func<bool> done = () => run.GetState().State == ComputationStates.Ready && venue.RunSettings.State == DataObjectState.Valid && venue.RunSettings.Results.Count == 2;
+                run.StartComputation();
+                Func<bool> done = () => run.GetOptimizationResult().State == ComputationStates.Ready && venue.RunSettings.State == DataObjectState.Valid && venue.RunSettings.Results.Count == 2;
                 Venue.WaitFor(done);
-                Assert.True(run.GetState().CanStart);
+                Assert.True(run.GetOptimizationResult().CanStart);
                 var flat = new Dictionary<FilterNormalizationModes, IList<System.Numerics.Complex[]>>();
                 foreach (FilterNormalizationModes mode in new[] { FilterNormalizationModes.GlobalEqualization, FilterNormalizationModes.UnityMaxGain, FilterNormalizationModes.RetainReferenceReceiverResponse, FilterNormalizationModes.GlobalEqualizationWithRolloff })
                 {
@@ -122,9 +123,16 @@ namespace Tests.jalverix
                 var rolled = flat[FilterNormalizationModes.GlobalEqualizationWithRolloff][0];
                 Assert.Equal(rolloff(100) / rolloff(1000), (rolled[0].Magnitude / rolled[6].Magnitude) / (plain[0].Magnitude / plain[6].Magnitude), 6);
 
-                Assert.NotNull(run.GetResult());
-                run.Stop();
-                run.Reset();
+                // Its settings view on screen: the receivers are placed again on a worker while the view updates.
+                using (Tests.s4sisiguwi.SettingsViewTests.Show(run.GetOptimizerState()))
+                {
+                    var before = venue.RunSettings.Results;
+                    venue.Settings.ReceiverLineDensity = 2;
+                    Venue.WaitFor(() => done() && venue.RunSettings.Results != before);
+                    run.StopComputation();
+                    run.Reset();
+                    run.ReleaseAgents();
+                }
             }
         }
 
@@ -139,11 +147,11 @@ namespace Tests.jalverix
             using (var container = Container())
             {
                 IOptimizerFactory factory = container.GetExportedValue<DrarovoOptimizerFactory>();
-                var run = (DrarovoOptimizerRun)factory.CreateRun(venue.Inputs, venue.Areas, new Options(), venue.Groups, venue.Model, new SimulationEngine(), venue.RunSettings, venue.Settings);
-                Computation status = run.GetState();
+                IOptimizationViewModel run = factory.CreateRun(venue.Inputs, venue.Areas, new Options(), venue.Groups, venue.Model, new SimulationEngine(), venue.RunSettings, venue.Settings);
+                Computation status = run.GetOptimizationResult();
                 venue.Groups.Refresh();
                 Venue.WaitFor(() => status.CanStart);
-                run.Start();
+                run.StartComputation();
                 Venue.WaitFor(() => venue.RunSettings.State == DataObjectState.Valid && venue.RunSettings.Results.Count == 8);
                 Assert.Equal(1, status.Progress, 6);
                 Assert.Equal(ComputationStates.Ready, status.State);
@@ -151,7 +159,7 @@ namespace Tests.jalverix
                 Assert.All(spectra, s => Assert.Equal(120, s.Length));
                 // Eight woofers share the sum: each filter has an eighth of the gain.
                 Assert.All(spectra, s => Assert.Equal(0.125, s[0].Magnitude, 6));
-                var component = (IHostComponent)run.GetResult();
+                var component = (IHostComponent)run.GetOptimizerState();
                 // Implicit don't-care (the default) leaves the avoid area out of the layout: the component shows the floor.
                 Assert.Single(((IHostDataObject)component.DataObject).Areas);
                 Assert.True(((IHostSettings)component.Settings).ImplicitDontCare);
@@ -196,11 +204,14 @@ namespace Tests.jalverix
                     }
                     available.ReceiverSets.Add(set);
                     var optimal = new OptimalIirFilterSettings();
-                    factory.Create(optimal, venue.Settings, venue.Areas, venue.Inputs, venue.Groups, venue.Model, new SimulationEngine(), available);
+                    IOptimizationViewModel run = factory.Create(optimal, venue.Settings, venue.Areas, venue.Inputs, venue.Groups, venue.Model, new SimulationEngine(), available);
                     Venue.WaitFor(() => optimal.State == DataObjectState.Valid && optimal.Progress == 1);
+                    Assert.NotNull(run.GetOptimizerState());
+                    Assert.Equal(ComputationStates.Ready, run.GetOptimizationResult().State);
                     var chosen = Assert.Single(optimal.Solution).FilterChannels;
                     Assert.Equal(2, chosen.Count);
                     Assert.All(chosen, index => Assert.InRange(index, 0, 2));
+                    run.ReleaseAgents();
                 }
             }
         }

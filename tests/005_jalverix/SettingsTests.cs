@@ -58,6 +58,16 @@ namespace Tests.jalverix
             Assert.Equal(DistributionMode.Surface, loaded.ReceiverDistributionMode);
             Assert.Equal(0.25, loaded.ObjectiveFunctionWeights.FilterSmoothness);
             Assert.Equal(0.125, loaded.ObjectiveFunctionWeights.NonAudienceAreaAvoidance);
+
+            // Loaded settings tell of a weight edit once (a run recomputes), and the replaced weights no more.
+            var replaced = loaded.ObjectiveFunctionWeights;
+            loaded.Load(store, new StorageKey("settings"), new ValueStore());
+            int changes = 0;
+            loaded.Changed += () => changes++;
+            replaced.Headroom = 0.3;
+            Assert.Equal(0, changes);
+            loaded.ObjectiveFunctionWeights.Headroom = 0.3;
+            Assert.Equal(1, changes);
         }
 
         [Fact]

@@ -88,6 +88,11 @@ namespace Tests.s4sisiguwi
                     Assert.True(Child<RadioButton>(view, "_radioButtonMaxGain").Checked);
                     Assert.True(Child<RadioButton>(view, "_radioButtonReferenceReceiver").Enabled);
                     Assert.Contains("FOH", Child<ComboBox>(view, "_comboBoxReferenceReceivers").Items.Cast<object>());
+                    // The receiver list serves the reference mode only.
+                    Assert.False(Child<ComboBox>(view, "_comboBoxReferenceReceivers").Enabled);
+                    settings.FilterNormalizationMode = FilterNormalizationModes.RetainReferenceReceiverResponse;
+                    Assert.True(Child<ComboBox>(view, "_comboBoxReferenceReceivers").Enabled);
+                    settings.FilterNormalizationMode = FilterNormalizationModes.UnityMaxGain;
 
                     // Level fall-off: a preset goes to every area; the view follows the areas once they agree.
                     Child<RadioButton>(view, "_radioButtonStandardDecrease").Checked = true;

@@ -7,9 +7,20 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 
-/// <summary>A run as the host holds it; each kind of run has its own commands.</summary>
+/// <summary>A run as the host holds it: its result (a view or the host's state), start, stop, reset, status and release.</summary>
 public interface IOptimizationViewModel
 {
+	object GetOptimizerState();
+
+	void StartComputation();
+
+	void StopComputation();
+
+	void Reset();
+
+	Computation GetOptimizationResult();
+
+	void ReleaseAgents();
 }
 
 public interface IOptimizerFactory

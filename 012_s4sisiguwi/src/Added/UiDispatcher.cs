@@ -16,7 +16,14 @@ namespace s4gwe
 			Control owner = action.Target as Control;
 			if (owner != null && owner.InvokeRequired && owner.IsHandleCreated)
 			{
-				owner.BeginInvoke(action);
+				try
+				{
+					owner.BeginInvoke(action);
+				}
+				catch (InvalidOperationException)
+				{
+					// The window closed after the check (disposed meanwhile): a closed view takes no update.
+				}
 			}
 			else
 			{

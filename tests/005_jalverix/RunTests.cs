@@ -21,7 +21,7 @@ namespace Tests.jalverix
         public readonly OptimizationSettings2 Settings = new OptimizationSettings2();
         public readonly IFrequencyList Frequencies = new LogFrequencySet(100, 1000, 7);
 
-        public Venue(int channels, string groupName)
+        public Venue(int channels, string groupName, double spacing = 0.2)
         {
             AddArea(AreaKind.Target, 5, 15, 0);
             AddArea(AreaKind.Avoid, 16, 20, 2);
@@ -29,7 +29,7 @@ namespace Tests.jalverix
             for (int i = 0; i < channels; i++)
             {
                 var channel = new ChannelInfo(new global::Core.UniqueId(), ComplexSpectrum.CreateUnitSpectrum(Frequencies));
-                var position = new global::Core.Vector3(0, 0, 3 + 0.2 * i);
+                var position = new global::Core.Vector3(0, 0, 3 + spacing * i);
                 channel.Positions.Add(new ReceiverPosition { Position = position });
                 Model.SourcePositions[channel.Id] = position;
                 members.Add(channel);
@@ -183,35 +183,43 @@ namespace Tests.jalverix
         [Fact]
         public void IirSelectionChoosesOneCandidatePerChannel()
         {
+            // Three channels in one place sound alike at every receiver and every candidate has magnitude one, so
+            // the objective falls as |sum of the chosen values| grows: the best choice aligns the phases. Only 0 deg
+            // is offered to every channel (indices 2, 1, 3), and from any other choice one channel's change gains.
+            var phases = new[] { new[] { 40, 340, 0, 60 }, new[] { 140, 0, 260, 120 }, new[] { 220, 20, 180, 0 } };
             using (var container = Container())
             {
                 var factories = new IOptimizationFactory[] { container.GetExportedValue<ObjectiveOptimizationFactory>(), container.GetExportedValue<ObjectiveOptimizationViewModelFactory>() };
                 foreach (IOptimizationFactory factory in factories)
                 {
-                    var venue = new Venue(2, "Column");
-                    var available = new ReceiverGroupsDataObject();
-                    var set = new ReceiverGroupSet();
-                    foreach (double gain in new[] { 1.0, 2.0 })
+                    // The scene is built on worker threads while the steps are joined: each run must wait for it.
+                    for (int attempt = 0; attempt < 10; attempt++)
                     {
-                        var group = new ReceiverGroup();
-                        foreach (double candidate in new[] { 0.5, 1.0, 4.0 })
+                        var venue = new Venue(3, "Column", 0);
+                        var available = new ReceiverGroupsDataObject();
+                        var set = new ReceiverGroupSet();
+                        foreach (int[] channel in phases)
                         {
-                            var spectrum = ComplexSpectrum.CreateUnitSpectrum(venue.Frequencies);
-                            spectrum.MultiplyByScalar(candidate * gain);
-                            group.Receivers.Add(spectrum);
+                            var group = new ReceiverGroup();
+                            foreach (int degrees in channel)
+                            {
+                                var spectrum = ComplexSpectrum.Create(venue.Frequencies);
+                                for (int i = 0; i < spectrum.Count; i++)
+                                    spectrum[i] = System.Numerics.Complex.FromPolarCoordinates(1, degrees * Math.PI / 180);
+                                group.Receivers.Add(spectrum);
+                            }
+                            set.Groups.Add(group);
                         }
-                        set.Groups.Add(group);
+                        available.ReceiverSets.Add(set);
+                        var optimal = new OptimalIirFilterSettings();
+                        IOptimizationViewModel run = factory.Create(optimal, venue.Settings, venue.Areas, venue.Inputs, venue.Groups, venue.Model, new SimulationEngine(), available);
+                        // A choice made before the scene is built has an empty objective and keeps the first candidates.
+                        Venue.WaitFor(() => optimal.Solution?.Count == 1 && optimal.Solution[0].FilterChannels.Any(index => index != 0) && optimal.State == DataObjectState.Valid && optimal.Progress == 1);
+                        Assert.NotNull(run.GetOptimizerState());
+                        Assert.Equal(ComputationStates.Ready, run.GetOptimizationResult().State);
+                        Assert.Equal(new[] { 2, 1, 3 }, Assert.Single(optimal.Solution).FilterChannels);
+                        run.ReleaseAgents();
                     }
-                    available.ReceiverSets.Add(set);
-                    var optimal = new OptimalIirFilterSettings();
-                    IOptimizationViewModel run = factory.Create(optimal, venue.Settings, venue.Areas, venue.Inputs, venue.Groups, venue.Model, new SimulationEngine(), available);
-                    Venue.WaitFor(() => optimal.State == DataObjectState.Valid && optimal.Progress == 1);
-                    Assert.NotNull(run.GetOptimizerState());
-                    Assert.Equal(ComputationStates.Ready, run.GetOptimizationResult().State);
-                    var chosen = Assert.Single(optimal.Solution).FilterChannels;
-                    Assert.Equal(2, chosen.Count);
-                    Assert.All(chosen, index => Assert.InRange(index, 0, 2));
-                    run.ReleaseAgents();
                 }
             }
         }

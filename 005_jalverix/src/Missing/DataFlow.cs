@@ -4,7 +4,8 @@
  * Calculating while its producer writes it (BeginUpdate/ToBeUpdated), Valid when the write ends
  * (EndUpdate/Updated), Invalid when the write is aborted, and Stopped while it is suspended. The end
  * of a write raises Changed, and every sink that lists the object among its inputs and is active
- * then recomputes its own output on a worker thread (SinkBase.UpdateSink). A sink does not run while
+ * then recomputes its own output on a worker thread (SinkBase.UpdateSink); a sink that starts listening
+ * after one of its inputs has told of a change computes at once. A sink does not run while
  * one of its inputs is Stopped; Start on the data object resumes it and lets its sinks run. Reset
  * on a data object asks the sink that produces it to compute it again.
  */
@@ -101,6 +102,8 @@ public abstract class DataObjectBase : IDataObject
 
 	private bool suspended;
 
+	private volatile bool hasChanged;
+
 	private readonly object stateLock = new object();
 
 	protected DataObjectBase(DataObjectType type)
@@ -113,6 +116,9 @@ public abstract class DataObjectBase : IDataObject
 	public DataObjectState State => state;
 
 	public double Progress => progress;
+
+	/// <summary>True once the object has told of a change; a sink that starts listening later catches up on it.</summary>
+	internal bool HasChanged => hasChanged;
 
 	public event PropertyChangedEventHandler PropertyChanged;
 
@@ -140,7 +146,7 @@ public abstract class DataObjectBase : IDataObject
 			return;
 		}
 		SetState(DataObjectState.Valid, DataObjectState.Stopped, null);
-		Changed?.Invoke();
+		RaiseChanged();
 	}
 
 	public void CancelUpdate()
@@ -178,7 +184,7 @@ public abstract class DataObjectBase : IDataObject
 	public void Start()
 	{
 		SetState(DataObjectState.Valid, DataObjectState.Valid, false);
-		Changed?.Invoke();
+		RaiseChanged();
 	}
 
 	/// <summary>Resumes the object and asks its producer to compute it again.</summary>
@@ -203,6 +209,12 @@ public abstract class DataObjectBase : IDataObject
 
 	public void Refresh()
 	{
+		RaiseChanged();
+	}
+
+	private void RaiseChanged()
+	{
+		hasChanged = true;
 		Changed?.Invoke();
 	}
 
@@ -328,18 +340,14 @@ public abstract class SinkBase : Agent
 
 	protected void BindInputTo(IDataObject input) => AddInput(input);
 
-	/// <summary>Makes the sink react to every change of its inputs.</summary>
+	/// <summary>Makes the sink react to every change of its inputs; a change they told before it
+	/// listened makes it compute now.</summary>
 	protected void SubscribeForAllInputsInputChanged()
 	{
-		if (!subscribed)
+		if (Listen() && inputs.Any(input => (input as DataObjectBase)?.HasChanged == true))
 		{
-			subscribed = true;
-			foreach (IDataObject input in inputs)
-			{
-				Subscribe(input);
-			}
+			Trigger();
 		}
-		active = true;
 	}
 
 	public void Activate()
@@ -350,14 +358,14 @@ public abstract class SinkBase : Agent
 	/// <summary>Activates the sink and computes its output now.</summary>
 	public void Start()
 	{
-		SubscribeForAllInputsInputChanged();
+		Listen();
 		Trigger();
 	}
 
 	/// <summary>Computes the output again from the current inputs.</summary>
 	public void Refresh()
 	{
-		SubscribeForAllInputsInputChanged();
+		Listen();
 		Trigger();
 	}
 
@@ -389,6 +397,22 @@ public abstract class SinkBase : Agent
 			output.Cancelled -= CancelRun;
 		}
 		Terminate();
+	}
+
+	/// <summary>Subscribes to the inputs once and activates the sink; true if it was not active.</summary>
+	private bool Listen()
+	{
+		if (!subscribed)
+		{
+			subscribed = true;
+			foreach (IDataObject input in inputs)
+			{
+				Subscribe(input);
+			}
+		}
+		bool wasActive = active;
+		active = true;
+		return !wasActive;
 	}
 
 	private void Subscribe(IDataObject input)

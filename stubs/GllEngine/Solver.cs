@@ -3,7 +3,8 @@
  * Free field: each element of each box radiates its input's filtered signal; its complex pressure at a point
  * is the filter response (internal x external bank, box gain) times e^(-i 2 pi f (r/c + delay)) / r, summed
  * over the elements (the free-field term is stubs/SimulationEngine's FreeField, shared with 005). Boxes are placed from the cluster layout, or hung one below the other (line array,
- * splay angles from the box tables), then turned and moved by the system's orientation and position.
+ * splay angles from the box tables; on a frame that is not active, stacked as the model's SpeakerFrame places them),
+ * then turned and moved by the system's orientation and position.
  * Level ranges are the lowest and highest level per frequency over a ring of points around the source.
  */
 using System;
@@ -312,14 +313,18 @@ namespace eaba
 			}
 			var frame = def.Frames.FirstOrDefault(f => f.Name == fykx.memf.FrameName);
 			var hook = frame == null ? new Vector3() : frame.Anchor;
+			var stacked = frame != null && !frame.IsActive; // the model's rule for a frame that is not active: each box at the hook less its turned next
 			double splay = 0;
 			foreach (var pool in pools)
 			{
 				var node = def.FindBoxType(pool.BoxType);
-				splay -= pool.SplayAngle;
+				splay += stacked ? pool.SplayAngle : -pool.SplayAngle;
 				var angles = new Vector3(0, splay, 0);
+				if (stacked)
+					hook = hook - Turn(angles, node.StartState);
 				result.Add(Tuple.Create(fykx.Position + Turn(fykx.Orientation, hook), fykx.Orientation + angles));
-				hook = hook + Turn(angles, node.StartState);
+				if (!stacked)
+					hook = hook + Turn(angles, node.StartState);
 			}
 			return result;
 		}

@@ -141,7 +141,7 @@ limit MaxWeight 50
         }
 
         [Fact]
-        public void Edits_are_applied_through_the_context_and_recorded()
+        public void Edits_are_applied_through_the_context()
         {
             var runner = Definition("Cluster", "preset one\nplace a top 0 0 0 0 0 0\n").LoadSourceSystem().CreateClusterView();
             var refreshed = 0;
@@ -160,27 +160,7 @@ limit MaxWeight 50
             Assert.Equal(new Vector3(1, 0, 0), runner.Lattice()[0][0][0]);
             Assert.Equal(new Vector3(0, 0, 5), batch.Position);
             Assert.Equal(new[] { -6.0, -6.0 }, runner.Cube()[0][0]); // the input's setting filters both its elements
-            Assert.Equal(edits.AsEnumerable().Reverse(), runner.Context.History);
             Assert.True(refreshed >= edits.Length);
-        }
-
-        [Fact]
-        public void Edits_are_undone_through_the_context()
-        {
-            var runner = Definition("Cluster", "preset one\nplace a top 0 0 0 0 0 0\n").LoadSourceSystem().CreateClusterView();
-            var batch = runner.Batch;
-            runner.Context.Load(batch.Items[0].SetStart(new Vector3(1, 0, 0)));
-            runner.Context.Load(batch.Compose("b", null, new Vector3(0, 2, 0), new Vector3()));
-            runner.Context.Load(batch.Items[0].Group.Rows[0].Footer.Retreat(batch.Items[0].Group.Rows[0].Head.Zones["cut"]));
-            Assert.Equal(-6.0, runner.Cube()[0][0][0]);
-            runner.Context.Undo();
-            Assert.Equal(0.0, runner.Cube()[0][0][0]);
-            runner.Context.Undo();
-            Assert.Equal(1, batch.Size);
-            Assert.Equal(new Vector3(1, 0, 0), runner.Lattice()[0][0][0]);
-            runner.Context.Undo();
-            Assert.Equal(new Vector3(0, 0, 0), runner.Lattice()[0][0][0]);
-            Assert.Empty(runner.Context.History);
         }
 
         [Fact]
@@ -211,6 +191,16 @@ limit MaxWeight 50
             var origin = wrapper.Engine.Origin;
             wrapper.Context.Load(wrapper.Engine.ScheduleAt(new Vector3(0, 0, 5)));
             Assert.Equal(origin + new Vector3(0, 0, 5), wrapper.Engine.Origin);
+
+            // a frame that is not active: the boxes stack by the model's rule for it (splays 0, 5, 2 deg)
+            var stack = Definition("Linearray", "frame bump\nanchor 0 0 0\nconnector top bump z:0 a:1 b:2 c:5\nconnector top top z:0 a:1 b:2 c:5\n").LoadLinearArray().CreateBuilder();
+            stack.Context.Load(stack.Engine.Sequence.Slice(3));
+            stack.Context.Load(stack.Engine.Sequence.Items[1].Append(Tuple.Create("c", 5 * Math.PI / 180)));
+            stack.Context.Load(stack.Engine.Sequence.Items[2].Append(Tuple.Create("b", 2 * Math.PI / 180)));
+            Assert.Equal(7 * Math.PI / 180, stack.Engine.Sequence.Items[2].Finish[1], 9);
+            at = new Vector3(0, 8, -2);
+            stack.Measure(at, new s3.Direction(), true, Band(), out response);
+            AssertFreeField(stack.Lattice().SelectMany(b => b[0]), at, response);
         }
 
         [Fact]

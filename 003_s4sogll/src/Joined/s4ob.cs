@@ -177,18 +177,10 @@ namespace s4ob
 		private readonly object gate = new object();
 		private readonly List<object> models = new List<object>();
 		private readonly List<Action> streams = new List<Action>();
-		private readonly Stack<IBoxView> done = new Stack<IBoxView>();
-		private readonly Stack<IBoxView[]> restores = new Stack<IBoxView[]>();
 		private static readonly Dictionary<Type, MethodInfo[]> childGetters = new Dictionary<Type, MethodInfo[]>();
 
 		/// <summary>Views executed after every applied change (e.g. re-preparing the engine).</summary>
 		public IList<IBoxView> Views { get; set; } = new List<IBoxView>();
-
-		/// <summary>The changes applied so far, last first.</summary>
-		public IEnumerable<IBoxView> History
-		{
-			get { return done.ToList(); }
-		}
 
 		public void Enter()
 		{
@@ -224,36 +216,12 @@ namespace s4ob
 		{
 			lock (gate)
 			{
-				restores.Push(Snapshot());
 				change.Execute();
-				done.Push(change);
 				foreach (var view in Views)
 					view.Execute();
 			}
 			foreach (var refresh in streams)
 				refresh();
-		}
-
-		/// <summary>Undoes the last applied change: loads back the configuration each model had before it, then runs the commit views.</summary>
-		public void Undo()
-		{
-			lock (gate)
-			{
-				done.Pop();
-				foreach (var restore in restores.Pop())
-					restore.Execute();
-				foreach (var view in Views)
-					view.Execute();
-			}
-			foreach (var refresh in streams)
-				refresh();
-		}
-
-		// Each model's configuration bytes, kept as the change that loads them back (the edits' own Undo is not supported).
-		private IBoxView[] Snapshot()
-		{
-			return models.Select(m => m is s4sogll.IPathSource p ? p.Encode(p.Data) : m is s4sogll.IPartSource s ? s.Encode(s.Data)
-				: m is s4sogll.IProductBatch b ? b.Encode(b.Payload) : null).Where(v => v != null).ToArray();
 		}
 
 		/// <summary>Every node reachable from the registered models.</summary>

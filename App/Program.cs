@@ -5,6 +5,7 @@ using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.Primitives;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.Focus.GUI.WinForms;
@@ -69,10 +70,12 @@ namespace App
 
         /// <summary>
         /// Builds every export of the part assemblies, so a part that cannot be composed fails
-        /// at start, and returns them.
+        /// at start, and returns them. The calling thread (the window's) gets its WinForms context
+        /// first: 005's GuiFramework keeps it and posts its actions there, pumped by Application.Run.
         /// </summary>
         public static IList<object> ComposeExports(CompositionContainer container)
         {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             var contracts = container.Catalog.Parts.SelectMany(part => part.ExportDefinitions)
                 .Select(export => export.ContractName).Distinct();
             return contracts.SelectMany(contract => container.GetExports(

@@ -157,6 +157,14 @@ namespace Tests.AppGrid
                 var plot = chart.RectangleToScreen(Rectangle.FromLTRB(chart.Margins.Left, chart.Margins.Top, chart.Width - chart.Margins.Right, chart.Height - chart.Margins.Bottom));
                 var editors = (Control)gui.MasterEditor.GetControl();
                 Assert.True(plot.Height > 0 && plot.Bottom <= editors.PointToScreen(Point.Empty).Y, "plot area " + plot + " above the editors");
+
+                // The switch to the compact viewers grows the chart: it is drawn anew as a whole, not only the new strip.
+                var invalidated = Rectangle.Empty;
+                chart.Invalidated += (sender, e) => invalidated = Rectangle.Union(invalidated, e.InvalidRect);
+                int height = chart.Height;
+                ((ExpandableContainer)gui.Control).IsExpanded = false;
+                Assert.True(chart.Height > height, "the chart grows");
+                Assert.True(invalidated.Contains(chart.ClientRectangle), "invalidated " + invalidated + " of " + chart.ClientRectangle);
             }
         }
 

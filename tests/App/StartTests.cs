@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BRASATRA.Focus.GUI.WinForms;
@@ -12,12 +13,25 @@ namespace Tests.App
         [Fact]
         public void StartComposesEveryExportShowsWindowWithTabAndEndsOnClose()
         {
-            using (var container = global::App.Program.Compose())
+            var previous = SynchronizationContext.Current;
+            try
             {
-                var exports = global::App.Program.ComposeExports(container);
-                Assert.Equal(container.Catalog.Parts.SelectMany(part => part.ExportDefinitions).Count(), exports.Count);
-                Assert.Contains(exports, export => export is FocusFactory);
-                Assert.Contains(exports, export => export is FocusWindowFactory);
+                using (var container = global::App.Program.Compose())
+                {
+                    var exports = global::App.Program.ComposeExports(container);
+                    Assert.Equal(container.Catalog.Parts.SelectMany(part => part.ExportDefinitions).Count(), exports.Count);
+                    Assert.Contains(exports, export => export is FocusFactory);
+                    Assert.Contains(exports, export => export is FocusWindowFactory);
+                    // 005's GUI actions post to the composing thread's WinForms context (the window's thread in the program).
+                    var context = typeof(GuiFramework).GetField("context", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .GetValue(exports.OfType<GuiFramework>().Single());
+                    Assert.IsType<WindowsFormsSynchronizationContext>(context);
+                    Assert.Same(SynchronizationContext.Current, context);
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
             }
 
             FocusWindow shown = null;

@@ -245,6 +245,7 @@ namespace S4.Drawing.TwoD.WinForms
         public ChartView()
         {
             DoubleBuffered = true;
+            ResizeRedraw = true;
             Dock = DockStyle.Fill;
             Viewport = new Viewport();
             Margins = new Margins(0, 0, 0, 0);

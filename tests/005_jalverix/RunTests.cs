@@ -51,9 +51,26 @@ namespace Tests.jalverix
             while (!condition())
             {
                 Assert.True(clock.Elapsed.TotalSeconds < 60, "the run did not finish");
+                WindowThread.Pump();
                 System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(20);
             }
+        }
+    }
+
+    /// <summary>The thread that makes a run stands for the program's window thread: the GUI actions posted to it
+    /// run there while WaitFor pumps, not on pool threads beside the run's own construction.</summary>
+    class WindowThread : SynchronizationContext
+    {
+        readonly System.Collections.Concurrent.ConcurrentQueue<Action> posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
+
+        public override void Post(SendOrPostCallback callback, object state) => posted.Enqueue(() => callback(state));
+
+        public static void Pump()
+        {
+            if (Current is WindowThread thread)
+                while (thread.posted.TryDequeue(out Action action))
+                    action();
         }
     }
 
@@ -187,6 +204,7 @@ namespace Tests.jalverix
             // the objective falls as |sum of the chosen values| grows: the best choice aligns the phases. Only 0 deg
             // is offered to every channel (indices 2, 1, 3), and from any other choice one channel's change gains.
             var phases = new[] { new[] { 40, 340, 0, 60 }, new[] { 140, 0, 260, 120 }, new[] { 220, 20, 180, 0 } };
+            SynchronizationContext.SetSynchronizationContext(new WindowThread());
             using (var container = Container())
             {
                 var factories = new IOptimizationFactory[] { container.GetExportedValue<ObjectiveOptimizationFactory>(), container.GetExportedValue<ObjectiveOptimizationViewModelFactory>() };
@@ -214,7 +232,7 @@ namespace Tests.jalverix
                         var optimal = new OptimalIirFilterSettings();
                         IOptimizationViewModel run = factory.Create(optimal, venue.Settings, venue.Areas, venue.Inputs, venue.Groups, venue.Model, new SimulationEngine(), available);
                         // A choice made before the scene is built has an empty objective and keeps the first candidates.
-                        Venue.WaitFor(() => optimal.Solution?.Count == 1 && optimal.Solution[0].FilterChannels.Any(index => index != 0) && optimal.State == DataObjectState.Valid && optimal.Progress == 1);
+                        Venue.WaitFor(() => optimal.Solution?.Count == 1 && optimal.Solution[0].FilterChannels.ToArray().Any(index => index != 0) && optimal.State == DataObjectState.Valid && optimal.Progress == 1);
                         Assert.NotNull(run.GetOptimizerState());
                         Assert.Equal(ComputationStates.Ready, run.GetOptimizationResult().State);
                         Assert.Equal(new[] { 2, 1, 3 }, Assert.Single(optimal.Solution).FilterChannels);

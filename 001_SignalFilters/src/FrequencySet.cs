@@ -182,7 +182,7 @@ public class FrequencySet : IFrequencyAxis, IReadOnlyCollection<double>, IIdenti
 
     internal double[] CopyFrequencies()
     {
-        return _frequencies;
+        return (double[]) _frequencies.Clone();
     }
 
 

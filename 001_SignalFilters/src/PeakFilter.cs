@@ -72,7 +72,7 @@ public class PeakFilter : IComplexResponse, IIdentified, IVersioned, IPersistabl
     {
         container.Retrieve(path + _centerFrequencyName, out _centerFrequency, 1000.0);
         container.Retrieve(path + _qualityFactorName, out _qualityFactor, 1.0);
-        container.Retrieve(path + _gainName, out _gain, new Decibel(1.0));
+        container.Retrieve(path + _gainName, out _gain, new Decibel(0.0));
 
         // A single rebuild after all three reads keeps the calculator consistent with the loaded
         // set.

@@ -27,13 +27,15 @@ namespace SignalFilters
 		public void Store(string path, System.Collections.Generic.ICollection<ImpulseResponse> responses, ResponseLabels labels)
 		{
 			global::SignalFilters.ImpulseResponseValidator.ValidateCountRange(responses, this);
-			global::System.IO.StreamWriter streamWriter = new global::System.IO.StreamWriter(path);
+			using (global::System.IO.StreamWriter streamWriter = new global::System.IO.StreamWriter(path))
+			{
 			streamWriter.AutoFlush = true;
 			for (int sample = 0; sample < global::System.Linq.Enumerable.ElementAt(responses, 0).Length; ++sample)
 			{
 				streamWriter.WriteLine(global::System.Linq.Enumerable.ElementAt(responses, 0)[sample].ToString().Replace(",", "."));
 			}
 			streamWriter.Close();
+			}
 		}
 		
 		public System.Collections.Generic.ICollection<ImpulseResponse> Load(string path)

@@ -27,20 +27,22 @@ namespace SignalFilters
 		public void Store(string path, System.Collections.Generic.ICollection<ImpulseResponse> responses, ResponseLabels labels)
 		{
 			global::SignalFilters.ImpulseResponseValidator.ValidateCountRange(responses, this);
-			global::System.IO.StreamWriter streamWriter = new global::System.IO.StreamWriter(path);
-			streamWriter.AutoFlush = true;
-			for (int sample = 0; sample < global::System.Linq.Enumerable.ElementAt(responses, 0).Length; ++sample)
+			using (global::System.IO.StreamWriter streamWriter = new global::System.IO.StreamWriter(path))
 			{
-				// Culture decimal commas become dots; otherwise they would be confused with the
-				// comma that separates the values.
-				streamWriter.Write(global::System.Linq.Enumerable.ElementAt(responses, 0)[sample].ToString().Replace(",", "."));
-				if (sample < global::System.Linq.Enumerable.ElementAt(responses, 0).Length - 1)
+				streamWriter.AutoFlush = true;
+				for (int sample = 0; sample < global::System.Linq.Enumerable.ElementAt(responses, 0).Length; ++sample)
 				{
-					streamWriter.Write(", ");
+					// Culture decimal commas become dots; otherwise they would be confused with the
+					// comma that separates the values.
+					streamWriter.Write(global::System.Linq.Enumerable.ElementAt(responses, 0)[sample].ToString().Replace(",", "."));
+					if (sample < global::System.Linq.Enumerable.ElementAt(responses, 0).Length - 1)
+					{
+						streamWriter.Write(", ");
+					}
 				}
+				streamWriter.WriteLine();
+				streamWriter.Close();
 			}
-			streamWriter.WriteLine();
-			streamWriter.Close();
 		}
 		
 		public System.Collections.Generic.ICollection<ImpulseResponse> Load(string path)

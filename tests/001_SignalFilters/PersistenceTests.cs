@@ -26,6 +26,10 @@ namespace Tests.SignalFilters
             Assert.Equal(250, peak.CenterFrequency);
             Assert.Equal(-4, peak.Gain.Decibels);
             Assert.Equal(Math.Pow(10, -0.2), peak.Response(250).Magnitude, 6);
+            // a stored peak without a gain entry loads flat, as the constructor makes it
+            var older = new PeakSymmetricFilter();
+            older.Deserialize(new StateStore(new DictionaryStore()), new NodeKey("Older"), new LoadContext());
+            Assert.Equal(1, older.Response(1000).Magnitude, 6);
 
             var ir = RoundTrip<ImpulseResponse>(new ImpulseResponse(new SampleRate(44100), new[] { 1.0, -0.5 }));
             Assert.Equal(44100, ir.Rate.Hertz);

@@ -64,11 +64,11 @@ namespace SignalFilters
         /// <param name="context">The current loading context</param>
         public void Deserialize( IStateStore store, NodeKey key, LoadContext context )
         {
-            // Missing keys load as 1000 Hz and Q = 1, while a missing gain loads as Db(1.0) rather
-            // than the 0 dB used by the constructor. Loaded values skip the setters' checks.
+            // Missing keys load as 1000 Hz and Q = 1, and a missing gain loads as the same 0 dB
+            // used by the constructor. Loaded values skip the setters' checks.
             store.Read( key + CenterFrequencyKey, out centerFrequency, 1000.0 );
             store.Read( key + QualityFactorKey, out qualityFactor, 1.0 );
-            store.ReadObject( key + GainKey, out gain, new Db( 1.0 ) );
+            store.ReadObject( key + GainKey, out gain, new Db( 0.0 ) );
 
             // Rebuild after loading so the response reflects the restored parameters.
             UpdateFilterFunction();

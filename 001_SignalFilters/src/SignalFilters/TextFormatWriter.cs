@@ -35,7 +35,8 @@ namespace SignalFilters
 		public void Store(string path, System.Collections.Generic.ICollection<ImpulseResponse> responses, ResponseLabels labels)
 		{
 			global::SignalFilters.ImpulseResponseValidator.ValidateCountRange(responses, this);
-			global::System.IO.StreamWriter streamWriter = new global::System.IO.StreamWriter(path);
+			using (global::System.IO.StreamWriter streamWriter = new global::System.IO.StreamWriter(path))
+			{
 			// Header lines state the sample count twice, and the data section must hold exactly
 			// that many value lines after the "Normalized" line.
 			streamWriter.AutoFlush = true;
@@ -54,6 +55,7 @@ namespace SignalFilters
 				streamWriter.WriteLine(global::System.Linq.Enumerable.ElementAt(responses, 0)[sample].ToString().Replace(",", "."));
 			}
 			streamWriter.Close();
+			}
 		}
 		
 		public System.Collections.Generic.ICollection<ImpulseResponse> Load(string path)

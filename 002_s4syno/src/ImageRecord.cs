@@ -88,6 +88,7 @@ internal class ImageRecord : ImageRecordBase, System.IDisposable
     [Obsolete("Unit test access!")]
     internal ImageRecord(string dataFileReference, string name, string format, IEnumerable<string> flags, string connectionString, string databaseName)
     {
+        this._readImage = ImageStorage.LoadImage;
         this.DataFileReference = dataFileReference;
         this.Name = name;
         this.Format = format;

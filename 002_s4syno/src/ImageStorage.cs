@@ -32,7 +32,12 @@ internal static class ImageStorage {
 			var file = GetFileInfo( id, connectionString, databaseName );
 			Image result;
 			using( var stream = file.OpenRead() ) {
-				result = Image.FromStream( stream );
+				// The image keeps reading from its source stream, so it gets an in-memory copy
+				// that stays open for the image's lifetime.
+				var buffer = new MemoryStream();
+				CopyStream( stream, buffer );
+				buffer.Position = 0;
+				result = Image.FromStream( buffer );
 			}
 			return result;
 		} catch(MongoServerException) {

@@ -478,6 +478,7 @@ public sealed class ManagedMongoServer : IServer, IDisposable
         if (this.IsWithinRestartWindow)
         {
             this.options.RetryCount++;
+            this.messages.Clear();
             this.Start();
             return;
         }

@@ -128,7 +128,13 @@ internal class StartupOutputAnalyzer : ISyncRule
     {
         // The size is read from the line right after the first occurrence of the error line in the
         // full output.
-        var databaseServiceMessage = allMessages[allMessages.IndexOf(prefix) + 1];
+        var nextIndex = allMessages.IndexOf(prefix) + 1;
+        var databaseServiceMessage = nextIndex < allMessages.Count ? allMessages[nextIndex] : null;
+        if (databaseServiceMessage is null)
+        {
+            return Resources.InsufficientDiskSpaceSuggestedSolution;
+        }
+
         // Takes the first run of one to four digits followed by MB and a space; without a match,
         // the fixed suggestion is used.
         var diskSpaceRemaining = Regex.Match(databaseServiceMessage, FreeSpacePattern);

@@ -18,8 +18,8 @@ namespace s4syno
     {
 
         /// <summary>
-        /// The stream is closed before the image is returned, since Image.FromStream is given a
-        /// stream the using block then disposes.
+        /// The database stream is closed before the image is returned; the image reads from an
+        /// in-memory copy that stays open for the image's lifetime.
         /// </summary>
         public static Image LoadImage(string id, string connectionString, string databaseName)
         {
@@ -30,7 +30,10 @@ namespace s4syno
                 Image sr;
                 using (var stream = file.OpenRead())
                 {
-                    sr = Image.FromStream(stream);
+                    var memory = new MemoryStream();
+                    GridFsStorage.CopyStream(stream, memory);
+                    memory.Position = 0;
+                    sr = Image.FromStream(memory);
                 }
 
                 return sr;

@@ -72,6 +72,7 @@ namespace s4syno
         [Obsolete("Unit test access!")]
         internal ImageRecord(string dataFileReference, string name, string format, IEnumerable<string> flags, string connectionString, string databaseName)
         {
+            this.ImageLoader = GridFsStorage.LoadImage;
             this.FileReference = dataFileReference;
             this.Name = name;
             this.Format = format;

@@ -53,10 +53,10 @@ namespace s4syno
 			}
 			catch (Exception)
 			{
-				// A start failure is swallowed; IsCompleted stays false and the instance holds a
-				// disposed process.
+				// A start failure disposes the process and is passed on to the caller.
 				process.Dispose();
 				IsCompleted = false;
+				throw;
 			}
 		}
 

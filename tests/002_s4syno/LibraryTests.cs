@@ -52,6 +52,8 @@ namespace Tests.s4syno
             Assert.Equal("Png", ((ImageRecord)image).Format);
             Assert.Equal("acme.horn.1.0", record.InternalId);
             Assert.Equal("Horn 1.0 (acme.horn.1.0)", record.ToString());
+            record.Translations["de"] = new Dictionary<string, string> { { "Name", "Horn DE" } };
+            Assert.Equal("Horn", record.Name);
             Assert.True(DateTime.UtcNow - record.LocalImportDate < TimeSpan.FromMinutes(1));
         }
 

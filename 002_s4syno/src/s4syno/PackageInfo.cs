@@ -301,6 +301,7 @@ namespace s4syno
 			if (locale == "en-US") return new Dictionary<string, string>();
 			if (Translations.ContainsKey(locale)) return Translations[locale];
 			var languagePrefix = locale.Split('-').First();
+			if (languagePrefix.Length == 0) return new Dictionary<string, string>();
 			if (Translations.ContainsKey(languagePrefix)) return Translations[languagePrefix];
 			// Key order of the dictionary decides which regional variant wins when several share
 			// the prefix.

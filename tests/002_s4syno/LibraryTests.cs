@@ -138,6 +138,9 @@ namespace Tests.s4syno
             paged.PageSize = 3;
             paged.PageNumber = 2;
             Assert.Equal(new[] { "p3" }, Ids(paged.Execute()));
+            var first = repository.CreateReader();
+            first.PageSize = 3;
+            Assert.Equal(new[] { "p1", "p2", "p4" }, Ids(first.Execute()));
             var typed = repository.CreateReader();
             typed.AddDataType("loudspeaker", "2");
             Assert.Equal(4, typed.Execute().Count());

@@ -105,9 +105,9 @@ namespace s4syno
             }
 
             // PageNumber is 1-based. For example, page 3 of size 20 skips 40 and takes 20. Page 0
-            // gives a negative skip.
+            // is treated as the first page.
             var pagedQuery =
-                input.SetSkip((pageNumber - 1) * pageSize)
+                input.SetSkip(Math.Max(pageNumber - 1, 0) * pageSize)
                 .SetLimit(pageSize);
             return pagedQuery;
         }

@@ -178,9 +178,9 @@ namespace s4syno
 			};
 			// Only processes named as listed or after the Endpoint executable count as owners of
 			// the lock.
-			if (knownNames.Contains(process.ProcessName) == false) return false;
+			var isKnown = knownNames.Contains(process.ProcessName);
 			process.Dispose();
-			return true;
+			return isKnown;
 		}
 
 		private static Process TryGetProcess(int processId)

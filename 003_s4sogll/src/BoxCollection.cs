@@ -162,8 +162,8 @@ public class BoxCollection : CloneableBase, INode, IChartSeries, IBounds
     }
     /// <summary>
     /// Builds a new CompositeTransform from the current translation and rotation, then clones
-    /// solver and box pairs in index order. Each cloned box is given the first geometry of this
-    /// collection's solver at the same index.
+    /// solver and box pairs in index order. Each cloned box is given the first geometry of the
+    /// cloned solver at the same index.
     /// </summary>
     protected override void FillEmptyClone(Object clone, System.Collections.Generic.IDictionary<CloneKey, Object> clones)
     {
@@ -178,7 +178,8 @@ public class BoxCollection : CloneableBase, INode, IChartSeries, IBounds
         {
             target.solvers.Add(this.solvers[i].Clone());
             target.boxes.Add(this.boxes[i].Clone(clones) as SoundSource);
-            target.boxes[i].SetConfig(this.solvers[i].Instance.Config.Geometries[0]);
+            target.boxes[i].SetConfig(target.solvers[i].Instance.Config.Geometries[0]);
+            target.boxes[i].Changed += target.OnBoxChanged;
         }
     }
     protected void RaisePropertyChanged(String propertyName, Type type)

@@ -32,10 +32,10 @@ public class ChannelFilterDefinition : ISubject
     {
         primary = new ConstraintLimit(Tier.Primary, false, "", "");
         channels = new Dictionary<string, ConstraintLimit>();
-        tertiary = new ConstraintLimit(Tier.Primary, false, "", "");
-        quinary = new ConstraintLimit(Tier.Primary, false, "", "");
-        secondary = new ConstraintLimit(Tier.Primary, false, "", "");
-        quaternary = new ConstraintLimit(Tier.Primary, false, "", "");
+        tertiary = new ConstraintLimit(Tier.Tertiary, false, "", "");
+        quinary = new ConstraintLimit(Tier.Quinary, false, "", "");
+        secondary = new ConstraintLimit(Tier.Secondary, false, "", "");
+        quaternary = new ConstraintLimit(Tier.Quaternary, false, "", "");
         this.spec = spec;
         title = spec.Name;
         unit = this.spec.Unit;

@@ -19,6 +19,7 @@ public class ObjectInfo
         this.name = spec.Name;
         this.index = index;
         this.position = spec.Placement.Position;
+        this.orientation = spec.Placement.Orientation;
     }
     public string Name { get { return this.name; } }
     public int Index { get { return this.index; } }

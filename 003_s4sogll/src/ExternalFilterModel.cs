@@ -43,7 +43,7 @@ public class ExternalFilterModel : CloneableBase, INode, IModelHolder
 
     public IEnumerable<Type> GetSupportedTypes()
     {
-        return new List<Type> { typeof(IRegistry) };
+        return new List<Type> { typeof(IModelHolder) };
     }
 
     protected override void LockForCloneImpl()

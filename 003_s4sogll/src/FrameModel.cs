@@ -526,6 +526,10 @@ public class FrameModel : CloneableBase, INode, IStepConfig
         // After clamping, a minimum count above the length of the compatible chain leaves more
         // cabinets than types, so it throws.
         if(m_boxes.Count>newBoxTypeList.Count) {
+            foreach (SoundSource box in m_boxes) {
+                box.Changed -= Box_PropertyChanged;
+                box.Changed += Box_PropertyChanged;
+            }
             throw new Exception("Minimum number of cabinets specified for this frame in gll cannot be"
                 + " reached with connectors specified for this frame in gll.");
         }

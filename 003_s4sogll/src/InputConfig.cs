@@ -11,10 +11,10 @@ using System.Collections.Generic;
 public class InputConfig : CloneableBase, ILabeledGroup
 {
     private readonly List<InputDescriptor> descriptors;
-    private readonly string value;
+    private string value;
     private string key;
 
-    private InputConfig() { }
+    private InputConfig() { descriptors = new List<InputDescriptor>(); }
 
     /// <summary>
     /// Initializes a new instance of <see cref="InputConfig"/>.
@@ -96,9 +96,10 @@ public class InputConfig : CloneableBase, ILabeledGroup
     protected override void FillEmptyClone(object clone, IDictionary<CloneKey, object> cloneMap)
     {
         InputConfig c = clone as InputConfig;
-        // Only the key and the descriptors are carried into the clone; descriptor clones go
-        // through the shared clone map.
+        // The key, the description and the descriptors are carried into the clone; descriptor
+        // clones go through the shared clone map.
         c.key = key;
+        c.value = value;
         foreach (InputDescriptor descriptor in descriptors)
             c.descriptors.Add(descriptor.Clone(cloneMap) as InputDescriptor);
     }

@@ -51,9 +51,10 @@ public class InputFilterLink : CloneableBase, INode, IDocument
         this.definition = definition;
         this.system = system;
         RebuildInternalFilter();
-        // The external model starts empty here and is not loaded from the table as in
-        // RebuildExternalFilter; in this class it is loaded only through Reconfigure.
+        // The external model is loaded from the table as in RebuildExternalFilter, before its
+        // handler is subscribed.
         externalFilter = new ExternalFilterModel();
+        externalFilter.Model = table.GetExternalFilter(definition.Codes[0]);
         externalFilter.Changed += OnExternalFilterChanged;
     }
 

@@ -21,7 +21,7 @@ public class InputFilterSet : CloneableBase, INode, IGroupSource
     /// <summary>
     /// Catalog that InitializeTable uses to apply the defaults of the selected configuration.
     /// </summary>
-    private readonly FilterSpecSet filters;
+    private FilterSpecSet filters;
     private ISystemSource system;
     private ArrayGeometryTable table;
     private ILabeledGroup root;
@@ -261,10 +261,12 @@ public class InputFilterSet : CloneableBase, INode, IGroupSource
         IDictionary<CloneKey, object> cloneMap)
     {
         InputFilterSet c = clone as InputFilterSet;
-        // Root and system are shared by reference; only the links are cloned and wired to the
-        // clone's handler.
+        // Root, system, table and filter catalog are shared by reference; only the links are
+        // cloned and wired to the clone's handler.
         c.root = root;
         c.system = system;
+        c.table = table;
+        c.filters = filters;
         c.links = new List<InputFilterLink>();
         foreach (InputFilterLink link in links)
             c.links.Add(link.Clone(cloneMap) as InputFilterLink);

@@ -45,13 +45,13 @@ public class InternalFilterModel : CloneableBase, INode, IRegistry
             {
                 return;
             }
-            root = value;
             // InternalFilterDefinition needs a value group, so this throws while Secondary is
             // still null.
-            if (root == SortKind.InternalFilterDefinition && secondary == null)
+            if (value == SortKind.InternalFilterDefinition && secondary == null)
             {
                 throw new Exception("Can't set InternalFilterType InternalFilterDefinition, because there are no internal FilterDefinitions available.");
             }
+            root = value;
             RaisePropertyChanged("InternalFilterType", typeof(IRegistry));
         }
     }

@@ -393,8 +393,7 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
         try
         {
             ArraySolver solver = (_history.mvkb()[0] as SingleBox).Statistics;
-            // ComputeOne always uses box 0 and passes the input number itself wrapped in an array,
-            // without expanding it through GetInputIndices.
+            // ComputeOne always uses box 0 and expands the input number through GetInputIndices.
             if (iInput >= _box.Statistics.Group.itpp.Count)
             {
                 throw new Exception("Function parameter iInput out of bounds.");
@@ -403,7 +402,7 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
             // The point comes from Statistics.Minimum, not from nokb.afyh.sseb() as in the
             // per-input Process overload.
             Point center = _box.Statistics.Minimum;
-            solver.okuj(0, position, (ForceDirection)input, flag, center, new int[] { iInput }, filter,
+            solver.okuj(0, position, (ForceDirection)input, flag, center, GetInputIndices(iInput), filter,
                 out response, out distance);
         }
         finally { _history.mvkc(); }

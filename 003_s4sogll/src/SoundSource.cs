@@ -370,9 +370,6 @@ public class SoundSource : CloneableBase, INode, ISeriesStatistics {
                 DelegateExtensions.InvokeCollectionChanged(ContentChanged, this, new System.Collections.Generic.List<InputFilterSet>() {
                     inputFilters
                 });
-                DelegateExtensions.InvokeCollectionChanged(ContentChanged, this, new System.Collections.Generic.List<InputFilterSet>() {
-                    inputFilters
-                });
                 inputFilters.Changed += OnInputFiltersChanged;
                 RaiseChanged("BoxTypeDefinition");
             } else {

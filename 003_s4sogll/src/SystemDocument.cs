@@ -322,10 +322,18 @@ public class SystemDocument : IResultSet, IProcessor
     {
         lock (syncRoot)
         {
-            if (boxIndex < 0 || boxIndex >= model.Results.Count)
-                return null;
+            history.mvkb();
+            try
+            {
+                if (boxIndex < 0 || boxIndex >= model.Results.Count)
+                    return null;
 
-            return model.Results[boxIndex];
+                return model.Results[boxIndex];
+            }
+            finally
+            {
+                history.mvkc();
+            }
         }
     }
 

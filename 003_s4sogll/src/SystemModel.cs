@@ -484,6 +484,11 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
         qPr.orientation = new Orientation(orientation.vglj());
         // Clone programs
         qPr.definition = definition;
+        qPr.config = new FilterBankConfig();
+        for (int vC = 0; vC < ((ArrayGeometryList<BoxTag>)config.nnws).vdhk; vC++)
+        {
+            qPr.config.nnws.lrpp(((ArrayGeometryList<BoxTag>)config.nnws).get_vdhk(vC));
+        }
         qPr.boxes = new List<SoundSource>();
         for (int vS = 0; vS < boxes.Count; vS++)
         {

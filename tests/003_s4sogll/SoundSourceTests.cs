@@ -125,6 +125,9 @@ limit MaxWeight 50
             runner.Context.Load(third.Group.Rows[0].Footer.Retreat(third.Group.Rows[0].Head.Zones["cut"]));
             var bytes = runner.snapshot;
             Assert.Contains("box top normal -6", System.Text.Encoding.UTF8.GetString(bytes));
+            var twin = (BoxCluster)((BoxCluster)runner.Batch).Clone();
+            twin.Items[1].SetLow(-3).Execute();
+            Assert.Equal(bytes, runner.snapshot);
 
             var copy = (ModelRunner)runner.Clone();
             Assert.Equal(new[] { 0.0, -6.0, -4.5 }, copy.Weights()); // box c is made while loading

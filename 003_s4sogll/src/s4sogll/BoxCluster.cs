@@ -198,10 +198,12 @@ namespace s4sogll {
                     result = eaba.atbq.fdkt(reader, loader.Elements, out importedConfig, out errorInfo);
                 }
                 catch (System.Exception ex) {
+                    core.fykx.memf.kmuw(config, loader.Elements.Kind);
                     throw new System.Exception("EASE.Base.GLL.GenSystemConfigImEx.ImportFromStreamReader() failed: " + ex.Message);
                 }
 
                 if (result != 0) {
+                    core.fykx.memf.kmuw(config, loader.Elements.Kind);
                     throw new System.Exception("EASE.Base.GLL.GenSystemConfigImEx.ImportFromStreamReader() failed. " + errorInfo.wfod);
                 }
 
@@ -211,9 +213,11 @@ namespace s4sogll {
                     switched = core.fykx.ahtk(loader.Elements, importedConfig, out switchError);
                 }
                 catch (System.Exception ex) {
+                    core.fykx.memf.kmuw(config, loader.Elements.Kind);
                     throw new System.Exception("EASE.Base.GLL.GenSystemInstance.TrySwitchToNewConfig() failed: " + ex.Message);
                 }
                 if (switched == false) {
+                    core.fykx.memf.kmuw(config, loader.Elements.Kind);
                     throw new System.Exception("EASE.Base.GLL.GenSystemInstance.TrySwitchToNewConfig() failed: " + switchError);
                 }
 
@@ -423,8 +427,8 @@ namespace s4sogll {
             for (var i = 0; i < boxes.Count; i++) {
                 clone.boxes.Add(boxes[i].sehv(cloneMap) as SoundSource);
                 clone.boxes[i].Changed += clone.OnChildChanged;
-                clone.boxes[i].ReplaceSettings(core.fykx.memf.hdgw.get_xaqz(i));
-                clone.boxes[i].SetLayout(core.fykx.memf.kmuv().eqmk.get_xaqz(i));
+                clone.boxes[i].ReplaceSettings(clone.core.fykx.memf.hdgw.get_xaqz(i));
+                clone.boxes[i].SetLayout(clone.core.fykx.memf.kmuv().eqmk.get_xaqz(i));
             }
         }
 

@@ -28,6 +28,7 @@ namespace s4sogll
             dataSet = data;
             RebuildInternalFilter();
             externalFilter = new ExternalFilterSource();
+            externalFilter.Key = boxPool.xfgm(zoneGroup.Codes[0]);
             externalFilter.Changed += this.OnExternalFilterChanged;
         }
 

@@ -10,6 +10,7 @@ namespace s4sogll
 
         private InputDefinition()
         {
+            bindings = new List<InputBinding>();
         }
 
         internal InputDefinition(eaba.ProjectModel project, eaba.atag source, eaba.LinkedNode node)

@@ -296,7 +296,7 @@ namespace s4sogll {
 			n.soundSource = this.soundSource.sehv(cloneMap) as SoundSource;
 
 			n.soundSource.Changed += n.OnSourceChanged;
-			n.soundSource.ReplaceSettings(this.core.fykx.memf.hdgw[0]);
+			n.soundSource.ReplaceSettings(n.core.fykx.memf.hdgw[0]);
 
 		}
 

@@ -272,7 +272,7 @@ namespace s4sogll {
                 n.boxCores.Add(this.boxCores[i].Snapshot());
 
                 n.boxes.Add(this.boxes[i].sehv(cloneMap) as SoundSource);
-                n.boxes[i].ReplaceSettings(this.boxCores[i].fykx.memf.hdgw[0]);
+                n.boxes[i].ReplaceSettings(n.boxCores[i].fykx.memf.hdgw[0]);
             }
         }
 

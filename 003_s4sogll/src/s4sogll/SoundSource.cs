@@ -316,6 +316,7 @@ namespace s4sogll
                                 value[0], 
                                 value[1], 
                                 value[2]);
+                            this.UpdateMoment();
                             this.RaiseChanged("PositionInSoundsystemCoordinates");
                         }
                         break;
@@ -623,11 +624,6 @@ namespace s4sogll
                             this.boxSwapping,
                             this, 
                             new List<ChannelGroup>() { this.group});
-
-                        EventExtensions.Raise(
-                            this.boxSwapping,
-                            this,
-                            new List<ChannelGroup>() { this.group });
 
                         // Reinitialize events   
                         this.group.Changed += this.OnGroupChanged;
@@ -939,6 +935,9 @@ namespace s4sogll
 
             clone.level = this.level;
             clone.Index = this.Index;
+
+            clone.pool = this.pool;
+            clone.boxData = this.boxData;
 
             clone.inverted = this.inverted;
 

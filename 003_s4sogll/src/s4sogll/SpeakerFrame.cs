@@ -544,6 +544,11 @@ namespace s4sogll
             this.Count = newGll.Count;
             if (boxes.Count > newGll.Count)
             {
+                foreach (var b in boxes)
+                {
+                    b.Changed -= OnBoxChanged;
+                    b.Changed += OnBoxChanged;
+                }
                 throw new Exception("Minimum number of cabinets specified for this frame in gll cannot be reached with connectors specified for this frame in gll.");
             }
             for (int i = startIndex; i < boxes.Count; i++)

@@ -36,7 +36,7 @@ namespace BRASATRA.Geometry
             // Cramer's rule on the two equations normal·p = offset; a near-zero determinant means
             // the normals are parallel, so there is no single crossing point.
             double determinant = normalX * otherNormalY - normalY * otherNormalX;
-            if (Math.Abs(determinant) < 5e-323)
+            if (Math.Abs(determinant) < 1e-10)
             {
                 return false;
             }

@@ -483,7 +483,7 @@ namespace BRASATRA.Geometry.Meshing
                     }
                     for (int limit = 0; limit < maxVisits; limit++)
                     {
-                        var filtered = candidates.Where(x => !visits.ContainsKey(incoming.OtherVertex(this)) || visits[incoming.OtherVertex(this)] <= limit);
+                        var filtered = candidates.Where(x => !visits.ContainsKey(x.OtherVertex(this)) || visits[x.OtherVertex(this)] <= limit);
                         if (filtered.Any())
                         {
                             candidates = new HashSet<Edge>(filtered);
@@ -702,6 +702,7 @@ namespace BRASATRA.Geometry.Meshing
             {
                 this.polygons = CreateFallbackPolygons(segments);
             }
+            this.IsEmpty = !this.polygons.Any();
         }
     }
 }

@@ -28,6 +28,7 @@ namespace BRASATRA.Geometry
 		{
 			// Copies the given translation so the caller's object isn't shared.
 			translation = new Translation2D(value);
+			translation.Invalidated += OnTranslationChanged;
 		}
 
 		public Translation2D Translation => translation;

@@ -129,8 +129,11 @@ namespace BRASATRA.Geometry
 		public void LoadFrom(IPropertyStore store, KeyPrefix prefix, ReadOptions options)
 		{
 			// Each part is read under its own key suffix, the same suffixes SaveTo writes.
+			translation.Invalidated -= OnPartChanged;
+			rotation.Invalidated -= OnPartChanged;
 			translation = (Translation2D)TypeRegistry.Load(store, prefix + PositionOrientationNames.TranslationKey, options);
 			rotation = (Rotation2D)TypeRegistry.Load(store, prefix + PositionOrientationNames.RotationKey, options);
+			SubscribeToParts();
 		}
 
 		public void SaveTo(IPropertyStore store, KeyPrefix prefix, WriteOptions options)

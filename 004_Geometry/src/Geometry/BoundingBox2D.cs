@@ -82,16 +82,16 @@ public struct BoundingBox2D : IBinaryStruct
 				upperRight ); }
 
 	/// <summary>
-	/// Returns true only when each corner of this box is at most the matching corner of rectangle.
+	/// Returns true only when rectangle lies fully inside this box.
 	/// </summary>
 	public bool ContainsBox ( BoundingBox2D rectangle ) {
 		if ( LowerLeft . X > rectangle . LowerLeft . X )
 			return false;
 		if ( LowerLeft . Y > rectangle . LowerLeft . Y )
 			return false;
-		if ( UpperRight . X > rectangle . UpperRight . X )
+		if ( UpperRight . X < rectangle . UpperRight . X )
 			return false;
-		if ( UpperRight . Y > rectangle . UpperRight . Y )
+		if ( UpperRight . Y < rectangle . UpperRight . Y )
 			return false;
 		return true; }
 
@@ -100,9 +100,9 @@ public struct BoundingBox2D : IBinaryStruct
 			return false;
 		if ( LowerLeft . Y > rectangle . Start . Y )
 			return false;
-		if ( UpperRight . X > rectangle . End . X )
+		if ( UpperRight . X < rectangle . End . X )
 			return false;
-		if ( UpperRight . Y > rectangle . End . Y )
+		if ( UpperRight . Y < rectangle . End . Y )
 			return false;
 		return true; }
 

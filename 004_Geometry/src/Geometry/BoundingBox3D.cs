@@ -46,11 +46,11 @@ namespace Geometry
                 MaxZ = Math.Max(MaxZ, point.Z);
             }
 
-            // MinCorner is built from the Max bounds and MaxCorner from the Min bounds, matching
-            // the corner descriptions in the property comments below. Code using these properties
+            // MinCorner is built from the Min bounds and MaxCorner from the Max bounds.
+            // Code using these properties
             // depends on this pairing.
-            MinCorner = new Vector3(MaxX, MaxY, MaxZ);
-            MaxCorner = new Vector3(MinX, MinY, MinZ);
+            MinCorner = new Vector3(MinX, MinY, MinZ);
+            MaxCorner = new Vector3(MaxX, MaxY, MaxZ);
         }
 
         /// <summary>

@@ -483,9 +483,9 @@ namespace Geometry
 
                     bool PassesDepthLimit(Edge candidate)
                     {
-                        if (!visits.ContainsKey(fromEdge.GetOpposite(this))) return true;
+                        if (!visits.ContainsKey(candidate.GetOpposite(this))) return true;
 
-                        return visits[fromEdge.GetOpposite(this)] <= i;
+                        return visits[candidate.GetOpposite(this)] <= i;
                     }
                 }
 

@@ -89,9 +89,11 @@ namespace Geometry
             // Nothing happens and Updated is not raised when the angle is zero.
             if (addedRotation.Angle == 0.0) return; //the argument is the identity, so nothing happens 
 
-            // CopyFrom raises Modified, which already calls OnUpdated through RotationChanged, and
-            // the call below raises Updated a second time.
+            // CopyFrom raises Modified, so the handler is detached around it and Updated is raised
+            // once by the call below.
+            _Rotation.Modified -= RotationChanged;
             _Rotation.CopyFrom(addedRotation);
+            _Rotation.Modified += RotationChanged;
             OnUpdated();
         }
 

@@ -194,6 +194,8 @@ namespace Tests.Geometry
             Near(V(0, 1, 1), hits[0].Point);
             Near(V(2, 1, 1), hits[1].Point);
             Assert.Empty(clipper.Clip(new Ray(V(-1, 5, 1), V(1, 0, 0))).Hits);
+            // Past the box and pointing away from it.
+            Assert.Empty(clipper.Clip(new Ray(V(3, 1, 1), V(1, 0, 0))).Hits);
         }
 
         [Fact]

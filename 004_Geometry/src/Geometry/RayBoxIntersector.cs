@@ -51,11 +51,11 @@ namespace Geometry
                 return new HitList(rayIntersectionList);
             }
 
-            // A hit is reported only when an exit lies strictly beyond the entrance along the ray.
-            // Otherwise the list stays empty.
+            // A hit is reported only when an exit lies strictly beyond the entrance along the ray
+            // and in front of the ray origin. Otherwise the list stays empty.
             RayHit intersectionExit = IntersectionBehindZero(ray);
 
-            if (intersectionExit != null && (intersectionExit.Distance - intersectionEntrance.Distance > 0))
+            if (intersectionExit != null && intersectionExit.Distance > 0 && (intersectionExit.Distance - intersectionEntrance.Distance > 0))
             {
                 rayIntersectionList.Add(intersectionEntrance);
                 rayIntersectionList.Add(intersectionExit);

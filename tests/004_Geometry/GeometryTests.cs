@@ -150,9 +150,10 @@ namespace Tests.Geometry
             rectangle.Include(P(3, -1));
             Assert.Equal(3, rectangle.Width, 9);
             Assert.Equal(2, rectangle.Height, 9);
-            // Intersects holds when each corner of the other is at or beyond the matching corner.
+            // Intersects holds when the two overlap on both axes.
             Assert.True(rectangle.Intersects(new Rectangle(P(2, 0), P(5, 5))));
-            Assert.False(rectangle.Intersects(new Rectangle(P(-1, 0), P(5, 5))));
+            Assert.True(rectangle.Intersects(new Rectangle(P(-1, 0), P(5, 5))));
+            Assert.False(rectangle.Intersects(new Rectangle(P(4, 2), P(5, 5))));
             Assert.True(rectangle.Touches(P(3, 1)));
 
             var square = Square(0, 0, 2, 2);

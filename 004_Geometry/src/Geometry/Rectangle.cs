@@ -67,17 +67,17 @@ public class Rectangle :
 			( p.Y >= start.Y ) && ( p.Y <= end.Y ); }
 
 	/// <summary>
-	/// Returns true only when every corner coordinate of op2 is greater than or equal to the
-	/// matching corner of this rectangle.
+	/// Returns true when op2 overlaps this rectangle on both axes; shared edges count as
+	/// overlapping.
 	/// </summary>
 	public bool Intersects ( IEdge op2 ) {
-		if ( start . X > op2 . Start . X )
+		if ( start . X > op2 . End . X )
 			return false;
-		if ( start . Y > op2 . Start . Y )
+		if ( start . Y > op2 . End . Y )
 			return false;
-		if ( end . X > op2 . End . X )
+		if ( end . X < op2 . Start . X )
 			return false;
-		if ( end . Y > op2 . End . Y )
+		if ( end . Y < op2 . Start . Y )
 			return false;
 		return true; }
 
@@ -199,15 +199,14 @@ public class Rectangle :
 		this.Set ( lowerLeft, upperRight ); }
 
 	/// <summary>
-	/// Uses the same per-corner comparison as Intersects: it is true when every corner of this
-	/// rectangle is at most the matching corner of rectangle.
+	/// It is true when rectangle lies fully inside this rectangle, edges included.
 	/// </summary>
 	public bool ContainsBox ( BoundingBox2D rectangle ) {
 		return
 			( start.X <= rectangle.LowerLeft.X ) &&
 			( start.Y <= rectangle.LowerLeft.Y ) &&
-			( end.X <= rectangle.UpperRight.X ) &&
-			( end.Y <= rectangle.UpperRight.Y ); }
+			( end.X >= rectangle.UpperRight.X ) &&
+			( end.Y >= rectangle.UpperRight.Y ); }
 
 
 

@@ -89,6 +89,7 @@ namespace Tests.Geometry
 
             Near(V(0, 1, 0), Rotation.FromTo(V(2, 0, 0), V(0, 3, 0)).MapForward(V(1, 0, 0)));
             Near(V(-1, 0, 0), Rotation.FromTo(V(1, 0, 0), V(-1, 0, 0)).MapForward(V(1, 0, 0)));
+            Near(V(1, 0, 0), Rotation.FromTo(V(-1, 0, 0), V(1, 0, 0)).MapForward(V(-1, 0, 0)));
 
             // A rotation saved without its axis takes the axis from the quaternion.
             var store = new DictionaryStore();

@@ -190,7 +190,7 @@ namespace Geometry
                 // Opposite directions have no unique axis, so any perpendicular vector is used and
                 // the rotation is by π.
                 var perpendicular = new Vector3(from.Z, 0, -from.X);
-                if (from.X < from.Y) perpendicular = new Vector3(0, from.Z, -from.Y);
+                if (Math.Abs(from.X) < Math.Abs(from.Y)) perpendicular = new Vector3(0, from.Z, -from.Y);
 
                 return new Rotation(perpendicular.Cross(from).Normalized(), Math.PI);
             }

@@ -93,8 +93,8 @@ public class Rotation2D :
 		PropertyName localDataItemLabel,
 		IReadContext sequenceStack
 	) {
-		// A missing key defaults to 0, so a rotation saved with neither part loads as the complex
-		// number 0 and not as a unit rotation. Loading does not raise Refreshed.
+		// A missing key defaults to 0, and a rotation saved with neither part loads as the
+		// identity rotation. Loading does not raise Refreshed.
 		loadSave . ExchangePrimitive (
 			localDataItemLabel + "RotationReal",
 			out double real,
@@ -104,6 +104,8 @@ public class Rotation2D :
 			localDataItemLabel + "RotationImag",
 			out double imag,
 			0 );
+
+		if ( real == 0 && imag == 0 ) real = 1;
 
 		value =
 			new System.Numerics.Complex (

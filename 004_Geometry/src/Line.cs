@@ -56,7 +56,7 @@ public class Line {
 	}
 
 	public double Distance(Point3D vector) {
-		return (vector - Project(vector)).LengthSquared;
+		return (vector - Project(vector)).Length;
 	}
 
 	public override string ToString() {

@@ -43,6 +43,10 @@ public class LineFitter : IHullFactory {
 		// Crossing with world Z keeps the x axis perpendicular to the normal, so it lies in the
 		// plane.
 		axis = axis.Cross(plane.DistanceFromOrigin);
+		if (axis.LengthSquared == 0) {
+			// A normal along world Z gives no cross product; world X then lies in the plane.
+			axis = new Point3D(1.0, 0.0, 0.0);
+		}
 		return axis.Normalize();
 	}
 

@@ -143,7 +143,9 @@ public class Orientation : ICoordinateSystem, ITransform, IGeometryObject, IDesc
     {
         // Replaces the wrapped rotation with the loaded object, cast to Rotation; the cast throws
         // InvalidCastException if the stored object is of another type.
+        _rotation.Modified -= _RotationChanged;
         _rotation = (Rotation)TypeRegistry.Load(loader, bodyName + OrientationDescriptor.GeometryName, attributes);
+        _rotation.Modified += _RotationChanged;
     }
 
     private static IGeometryObject _Create()

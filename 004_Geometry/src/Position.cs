@@ -51,7 +51,9 @@ public class Position : ICoordinateSystem, ITransform, IGeometryObject, IDescrib
 
 	public void Deserialize( IPropertyStore store, KeyPrefix prefix, ReadOptions options ) {
 		// Replaces the owned Translation with the loaded object.
+		_translation.Modified -= PropertyUpdatedHandler;
 		_translation = (Translation)TypeRegistry.Load( store, prefix + PositionSchema.PositionKey, options );
+		_translation.Modified += PropertyUpdatedHandler;
 	}
 
 	public void Serialize( IPropertyStore store, KeyPrefix prefix, WriteOptions options ) {

@@ -90,8 +90,11 @@ public class PositionOrientation : IPatch, ISegmentShape, ITransform, ICoordinat
 	/// objects to be a Translation and a Rotation.
 	/// </summary>
 	public void Deserialize(IPropertyStore store, KeyPrefix prefix, ReadOptions options) {
+		((IMovable)StartHandle).Modified -= PropertyUpdatedHandler;
+		((IMovable)EndHandle).Modified -= PropertyUpdatedHandler;
 		StartHandle = (Translation)TypeRegistry.Load(store, prefix + PositionOrientationSchema.TranslationKey, options);
 		EndHandle = (Rotation)TypeRegistry.Load(store, prefix + PositionOrientationSchema.RotationKey, options);
+		Init();
 	}
 
 	public void Serialize(IPropertyStore store, KeyPrefix prefix, WriteOptions options) {

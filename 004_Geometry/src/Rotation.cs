@@ -101,9 +101,9 @@ public class Rotation : IMutableHandle, IControlPoint, IMovable, IGeometryObject
             {
                 // Opposite directions call for a half turn about any axis perpendicular to the
                 // initial vector. w is perpendicular to the initial vector by construction, so w ×
-                // initial is as well; the alternative w is used when x < y.
+                // initial is as well; the alternative w is used when |x| < |y|.
                 Point3D w = new Point3D(initialUnit.z, 0.0, -initialUnit.x);
-                if ((initialUnit.x < initialUnit.y))
+                if ((Math.Abs(initialUnit.x) < Math.Abs(initialUnit.y)))
                     w = new Point3D(0.0, initialUnit.z, -initialUnit.y);
                 return new Rotation(w.Cross(initialUnit).UnitVector(), Math.PI);
             }

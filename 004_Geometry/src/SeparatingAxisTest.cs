@@ -62,7 +62,7 @@ internal class SeparatingAxisTest
 			
 			foreach (Point3D axeNormal in StandardAxes)
 			{
-				yield return edgeNormal.qbyr(axeNormal);
+				yield return new Point3D(edgeNormal.quhu * axeNormal.quhv - edgeNormal.quhv * axeNormal.quhu, edgeNormal.quhv * axeNormal.quht - edgeNormal.quht * axeNormal.quhv, edgeNormal.quht * axeNormal.quhu - edgeNormal.quhu * axeNormal.quht);
 			}
 		}
 	}

@@ -250,10 +250,11 @@ public class Triangle2 : IGeometryObject, IDescribable, IChangeNotifier, IBounda
 
     private LineSegment2 IntersectsEdge(IList<Point3D> corners)
     {
-        // Only x and y are compared, so two points with equal x and y yield null whatever their z.
+        // x, y and z are compared, so only two identical points yield null.
         if (corners[0].x == corners[1].x) // same x
             if (corners[0].y == corners[1].y) // same y
-                return null;
+                if (corners[0].z == corners[1].z) // same z
+                    return null;
         return new LineSegment2(corners[0], corners[1]);
     }
 

@@ -47,12 +47,12 @@ internal class FilterSettingsSink : SinkBase
   protected override void UpdateSink (IList<IDataObject> resolvedObjects)
   {
     settings.ToBeUpdated ();
+    SetDeviceType ();
     SetCenter ();
     SetAngle ();
     SetItems ();
     SetOffset ();
     SetDontCare ();
-    SetDeviceType ();
     SetTolerance ();
     settings.Updated ();
   }

@@ -72,7 +72,7 @@ internal class NormalizationController : IResettable {
   public void Reset() {
     disposed = true;
     properties.PropertyChanged -= Properties_PropertyChanged;
-    stage.Start();
+    stage.Pause();
     targetCurve.Refresh();
     presetProvider.Apply();
     currentRun.Abort();

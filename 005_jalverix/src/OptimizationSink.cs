@@ -23,7 +23,7 @@ internal class OptimizationSink : SinkBase
   private readonly OptimizerSettings settings;
   private readonly VenueItemCollection venueItems;
   private readonly IRunSettings runSettings;
-  private ListenerState frequencies;
+  private FrequencyList frequencies;
   private Task<double[]> optimizationTask;
 
   public OptimizationSink (FilterChannelGroups channelGroups, OptimizerSettings settings, VenueItemCollection venueItems, IRunSettings runSettings) : base (runSettings)

@@ -9,7 +9,7 @@ using BRASATRA.ObjectModel.Interfaces;
 
 internal class VenueItemCollection : DataObjectBase, IAdaptiveFilterBank, IDataObject, IPlayable
 {
-  private List<VenueItem> bands;
+  private List<VenueItem> bands = new List<VenueItem> ();
   private List<int> indices = new List<int> ();
 
   public VenueItemCollection () : base (DataObjectType.Data)

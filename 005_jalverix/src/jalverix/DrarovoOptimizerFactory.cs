@@ -5,6 +5,7 @@ namespace jalverix
   [Export]
   public class DrarovoOptimizerFactory : IOptimizerSetup
   {
+    [ImportingConstructor]
     public DrarovoOptimizerFactory( IFilterStateFactory filterStateFactory, IReadyStateProvider readyStateProvider, IMeasurementFactory measurementFactory, IEventSourceFactory eventSourceFactory, ITriggerFactory triggerFactory )
     {
       _triggerFactory = triggerFactory;

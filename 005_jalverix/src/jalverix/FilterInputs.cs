@@ -484,6 +484,7 @@ namespace jalverix
             base.AddDependency(speakerArrays);
             base.AddDependency(frequencyGroups);
             base.AddDependency(filterDesigns);
+            base.AddDependency(objectiveSettings);
             base.Update();
         }
         protected override void Terminate() {

@@ -45,6 +45,12 @@ namespace jalverix
             referenceReceivers.Started -= this.RefreshReceivers;
             referenceReceivers.Finished -= this.RefreshSelection;
             objectiveSettings.PropertyChanged -= this.OnSettingsPropertyChanged;
+            settingsEditor.PropertyChanged -= this.OnEditorPropertyChanged;
+            this.DetachReceivers();
+            if (selectedReceiver != null)
+            {
+                selectedReceiver.Changed -= this.OnSelectedReceiverChanged;
+            }
         }
 
         public object Get()

@@ -92,6 +92,10 @@ namespace jalverix
                     }
                 }
             }
+            if (count == 0)
+            {
+                return 1d;
+            }
             return System.Math.Sqrt(System.Math.Exp(logResult / count));
         }
 

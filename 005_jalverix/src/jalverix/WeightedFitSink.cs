@@ -504,7 +504,7 @@ namespace jalverix
                 if (designs.Designs[iter].Kind != InputKind.Reference)
                 {
                     int count = session.Items[iter].Groups.Count;
-                    level = level + designs.Designs[iter].Low * (double)count;
+                    level = level + designs.Designs[iter].Low.Value * (double)count;
                     groups = groups + count;
                 }
             }

@@ -323,7 +323,8 @@ internal class ReceiverPlacementSink : SinkBase {
 
     /// <summary>
     /// Adds points until the list holds targetCount. Triangles are chosen through a weighted
-    /// selector whose weight is the fractional part of area × density; for example, area 0.375 at
+    /// selector whose weight is the fractional part of area × density, or 1 when that product is a
+    /// whole number; for example, area 0.375 at
     /// density 4 gives 1.5, so the weight is 0.5. A pick that lands on a triangle already chosen is
     /// redrawn, so each triangle gains at most one extra point. Nothing is added when the list
     /// already meets the target.
@@ -336,7 +337,7 @@ internal class ReceiverPlacementSink : SinkBase {
         foreach (var triangle in triangles) {
             weights.Add(
                 triangle.Area * this.surfaceDensity -
-                System.Math.Floor(triangle.Area * this.surfaceDensity));
+                System.Math.Ceiling(triangle.Area * this.surfaceDensity) + 1);
         }
 
         var used = new bool[triangles.Count];
@@ -859,9 +860,18 @@ internal class ReceiverOptimizationBinder : IIterator {
     }
 
     /// <summary>
-    /// Detaches the option and settings handlers added by the constructor.
+    /// Detaches the view, option, settings and receiver handlers added by the constructor.
     /// </summary>
     public void Advance() {
+        this.view.PropertyChanged -=
+            this.OnViewPropertyChanged;
+        if (this.receivers != null) {
+            this.DetachReceivers();
+        }
+
+        if (this.referenceReceiver != null) {
+            this.referenceReceiver.PropertyChanged -= this.OnReferenceReceiverPropertyChanged;
+        }
         this.options.ReferenceReceiversAdded -=
             this.OnReferenceReceiversAdded;
         this.options.ReferenceReceiversRemoved -=

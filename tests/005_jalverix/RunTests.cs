@@ -105,6 +105,22 @@ namespace Tests.jalverix
             settings.Results.Values.Select(area => { var s = ((AreaWrapper)area).Area; return Enumerable.Range(0, s.Count).Select(i => s[i]).ToArray(); }).ToList();
 
         [Fact]
+        public void FlexibleRunPlacesSurfaceReceiversWhenEveryTriangleHoldsAWholeCount()
+        {
+            var venue = new Venue(2, "Column");
+            // The floor splits into four triangles of 25 m², two receivers each at this density.
+            venue.Settings.ReceiverDistributionMode = DistributionMode.Surface;
+            venue.Settings.ReceiverSurfaceDensity = 0.08;
+            using (var container = Container())
+            {
+                IOptimizationViewModel run = container.GetExportedValue<FlexibleOptimizerFactory>().CreateRun(venue.Inputs, venue.Areas, new Options(), venue.Groups, venue.Model, new SimulationEngine(), venue.RunSettings, venue.Settings);
+                venue.Model.Refresh();
+                run.StartComputation();
+                Venue.WaitFor(() => run.GetOptimizationResult().State == ComputationStates.Ready && venue.RunSettings.State == DataObjectState.Valid && venue.RunSettings.Results.Count == 2);
+            }
+        }
+
+        [Fact]
         public void FlexibleRunGivesOneSpectrumPerChannelInEveryNormalisationMode()
         {
             var venue = new Venue(2, "Column");

@@ -20,8 +20,10 @@ namespace BRASATRA.Focus.GUI.WinForms
             {
                 if (float.IsNaN(_enteredScale))
                 {
-                    Graphics g = Graphics.FromHwnd(Process.GetCurrentProcess().MainWindowHandle);
-                    _enteredScale = g.DpiX;
+                    using (Graphics g = Graphics.FromHwnd(Process.GetCurrentProcess().MainWindowHandle))
+                    {
+                        _enteredScale = g.DpiX;
+                    }
                 }
                 return _enteredScale;
             }

@@ -30,7 +30,8 @@ namespace Tests.App
                 Assert.NotSame(made, factory.CreateGUIObject(kind));
             }
             // The table's docking-host entry only points to CreateDockingHost.
-            Assert.IsType<Exception>(factory.CreateGUIObject(typeof(IDockingHostInterface)));
+            Assert.Equal("Please use CreateDockingHost method to create this object",
+                Assert.Throws<Exception>(() => factory.CreateGUIObject(typeof(IDockingHostInterface))).Message);
 
             var host = factory.CreateDockingHost("Equalizer", "6c1f0e52-0d1e-4d8e-9a55-1f1a3a0b7c11");
             var window = Assert.IsAssignableFrom<Form>(host.sfyy());

@@ -30,7 +30,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             this.constructors.Add(typeof(IMinimizingStatusBarControlInterface), () => new BRASATRA.Focus.GUI.WinForms.MainGUI.IMinimizingStatusBarControlWrappingClass());
             // Docking hosts need a text and a guid, which this parameterless table cannot supply,
             // so they are built through CreateDockingHost.
-            this.constructors.Add(typeof(IDockingHostInterface), () => new System.Exception("Please use CreateDockingHost method to create this object"));
+            this.constructors.Add(typeof(IDockingHostInterface), () => { throw new System.Exception("Please use CreateDockingHost method to create this object"); });
             this.constructors.Add(typeof(IStatusStripInterface), () => new BRASATRA.Focus.GUI.WinForms.MainGUI.IStatusStripWrappingClass());
             this.constructors.Add(typeof(IStatusBarInterface), () => new BRASATRA.Focus.GUI.WinForms.MainGUI.IStatusBarWrappingClass());
             this.constructors.Add(typeof(IToolStripStatusLabelInterface), () => new BRASATRA.Focus.GUI.WinForms.MainGUI.IToolStripStatusLabelWrappingClass());

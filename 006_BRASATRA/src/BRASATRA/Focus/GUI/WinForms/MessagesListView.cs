@@ -96,7 +96,11 @@ namespace BRASATRA.Focus.GUI.WinForms
             // Controls are kept in pairs: a picture box at even index 2i and its label at 2i + 1,
             // both in row i; removing from the end keeps the pairs whole.
             while (_tableLayoutPanelWarnings.Controls.Count > 2 * numberOfElementsToUse)
+            {
+                Control removedControl = _tableLayoutPanelWarnings.Controls[_tableLayoutPanelWarnings.Controls.Count - 1];
                 _tableLayoutPanelWarnings.Controls.RemoveAt(_tableLayoutPanelWarnings.Controls.Count - 1);
+                removedControl.Dispose();
+            }
             while (_tableLayoutPanelWarnings.Controls.Count < 2 * numberOfElementsToUse)
             {
                 // The row for the new pair is the current number of complete pairs, so with 4

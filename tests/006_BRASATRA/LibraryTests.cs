@@ -149,6 +149,12 @@ namespace Tests.BRASATRAViews
                 toolbar.SetErrors(0);
                 Assert.False(toolbar.Visible);
             }
+            var early = new MessagesToolbarView(new IconLoader());
+            early.SetErrors(1);
+            using (Screen.Show(early))
+            {
+                Assert.True(early.Visible);
+            }
         }
 
         [Fact]

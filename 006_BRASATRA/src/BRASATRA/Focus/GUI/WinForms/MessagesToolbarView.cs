@@ -91,7 +91,7 @@ namespace BRASATRA.Focus.GUI.WinForms
 		void SetVisible() {
 			int sum = _nrOfConfirmation + _nrOfInformation + _nrOfErrors + _nrOfWarnings;
 			Visible = sum > 0;
-			_visible = false;
+			_visible = sum > 0;
 
 			// Only visible controls count toward the width. For example, with only errors shown,
 			// the width is 16 plus the error label width.

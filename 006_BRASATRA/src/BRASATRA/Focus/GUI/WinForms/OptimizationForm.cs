@@ -217,6 +217,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// </summary>
         private void OnUpdateSettingStatus()
         {
+            Image previousImage = this.warningLabel.Image;
             switch (this.settingStatus)
             {
                 case StatusDescription.Ok:
@@ -235,6 +236,10 @@ namespace BRASATRA.Focus.GUI.WinForms
                 case StatusDescription.Error:
                     this.warningLabel.Image = SystemIcons.Error.ToBitmap();
                     break;
+            }
+            if (previousImage != null && previousImage != this.warningLabel.Image)
+            {
+                previousImage.Dispose();
             }
         }
 

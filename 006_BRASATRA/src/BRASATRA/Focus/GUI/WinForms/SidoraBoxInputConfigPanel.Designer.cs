@@ -182,6 +182,7 @@ namespace BRASATRA.Focus.GUI.WinForms
       /// </summary>
       private void UpdateFilterMenu()
       {
+         bool wasUpdatingUI = _updatingUI;
          _updatingUI = true;
          _comboBoxInputConfig.DisplayMember = "Label";
          _comboBoxInputConfig.Items.Clear();
@@ -197,7 +198,7 @@ namespace BRASATRA.Focus.GUI.WinForms
          }
 
          _comboBoxInputConfig.Enabled = _boxNode.ConfigEntries.Count > 1;
-         _updatingUI = false;
+         _updatingUI = wasUpdatingUI;
       }
 
       /// <summary>
@@ -336,6 +337,7 @@ namespace BRASATRA.Focus.GUI.WinForms
       private void RemoveFilterLabel()
       {
          Controls.Remove(_labelList[_labelList.Count - 1]);
+         _labelList[_labelList.Count - 1].Dispose();
          _labelList.RemoveAt(_labelList.Count - 1);
       }
 
@@ -343,6 +345,7 @@ namespace BRASATRA.Focus.GUI.WinForms
       {
          Controls.Remove(_comboBoxList[_comboBoxList.Count - 1]);
          _comboBoxList[_comboBoxList.Count - 1].SelectedIndexChanged -= InputSelectOnIndexChanged;
+         _comboBoxList[_comboBoxList.Count - 1].Dispose();
          _comboBoxList.RemoveAt(_comboBoxList.Count - 1);
       }
 

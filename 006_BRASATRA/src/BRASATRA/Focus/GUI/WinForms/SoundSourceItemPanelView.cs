@@ -190,6 +190,10 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                _toolTip?.Dispose();
+            }
             if (disposing && components != null)
             {
                 components.Dispose();

@@ -27,16 +27,16 @@ namespace Tests.BRASATRAViews
             using (Screen.Show(panel))
             {
                 var count = Screen.Find<ComboBox>(panel, "comboBoxBoxCount");
-                Assert.Equal(Enumerable.Range(3, 97), count.Items.Cast<int>());
+                Assert.Equal(Enumerable.Range(1, 99), count.Items.Cast<int>());
                 panel.nkpr = 10;
                 Assert.Equal(10, count.SelectedItem);
                 Assert.Throws<ArgumentOutOfRangeException>(() => panel.nkpr = 100);
                 Assert.Throws<ArgumentOutOfRangeException>(() => panel.nkpn = 4);
                 count.SelectedItem = 12;
                 Assert.Equal(12, panel.nkpr);
-                // 2 is allowed but not listed: under Mono the list then has nothing selected.
                 panel.nkpr = 2;
                 Assert.Equal(2, panel.nkpr);
+                Assert.Equal(2, count.SelectedItem);
 
                 ((hxwo)panel).nkpq = hxwb.FirstBox;
                 Assert.True(Screen.Find<RadioButton>(panel, "radioButtonAsymmetricSetup").Checked);

@@ -461,7 +461,7 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         void FillBoxCountComboBox()
         {
-            for (int count = 3; count < 100; count++)
+            for (int count = 1; count < 100; count++)
             {
                 m_comboBoxBoxCount.Items.Add(count);
             }
@@ -484,7 +484,11 @@ namespace BRASATRA.Focus.GUI.WinForms
         void UpdateBoxRows()
         {
             while (m_panelBoxRows.Controls.Count > m_configContainedBoxes.Count())
+            {
+                Control removedRow = m_panelBoxRows.Controls[m_panelBoxRows.Controls.Count - 1];
                 m_panelBoxRows.Controls.RemoveAt(m_panelBoxRows.Controls.Count - 1);
+                removedRow.Dispose();
+            }
 
             for (int index = 0; index < m_panelBoxRows.Controls.Count; index++)
             {

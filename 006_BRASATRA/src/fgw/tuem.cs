@@ -215,6 +215,7 @@ namespace fgw
 
         private void NumericUpDownOpacity_ValueChanged(object sender, System.EventArgs e)
         {
+            if (rfrc) { return; }
             // The box holds a percentage, so 80 becomes 0.8.
             rfrb = Math.Round((double)(double)rfsf.Value) / 100;
             this.rfrt.Invalidate();
@@ -389,6 +390,7 @@ namespace fgw
         {
             if (rfrc) { return; }
             double scaleFact = qhnn.jgxu((float)(float)rfsc.Value);
+            if ((rfrg - rfrh).remv() == 0) { return; }
             // Solves for the full-height length from the typed A-B distance: per-pixel length is
             // value / distance. Example: height 1000, markers 500 pixels apart, converted value 2
             // gives rfra 4, so 0.004 per pixel.
@@ -585,7 +587,15 @@ namespace fgw
             System.IO.MemoryStream stream = new System.IO.MemoryStream(
                 System.IO.File.ReadAllBytes(
                 System.Linq.Enumerable.First(dialog.tkcz)));
-            rfqz = new Bitmap(stream);
+            try
+            {
+                rfqz = new Bitmap(stream);
+            }
+            catch (ArgumentException)
+            {
+                stream.Dispose();
+                return;
+            }
             rfqx = true;
             // A starts at the bottom-left corner and B at the bottom-right, so the line spans the
             // full width; length and opacity return to their defaults.

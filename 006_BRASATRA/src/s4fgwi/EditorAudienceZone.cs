@@ -147,6 +147,7 @@ namespace s4fgwi
             // and llbp. The unsubscribe does nothing if that handler was not attached. Calling
             // brap twice still leaves one handler.
             _toggleButtonUsePolarCoordinates.Click -= OnCoordinateTypeChangeClick;
+            _toggleButtonUsePolarCoordinates.Click -= OnPolarToggleClick;
             _toggleButtonUsePolarCoordinates.Click += OnPolarToggleClick;
         }
 
@@ -162,6 +163,7 @@ namespace s4fgwi
             _toggleButtonUsePolarCoordinates.Text = GuiStrings.vvnk;
 
             _toggleButtonUsePolarCoordinates.Click -= OnPolarToggleClick;
+            _toggleButtonUsePolarCoordinates.Click -= OnCoordinateTypeChangeClick;
             _toggleButtonUsePolarCoordinates.Click += OnCoordinateTypeChangeClick;
         }
 

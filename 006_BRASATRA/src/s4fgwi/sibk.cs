@@ -58,7 +58,7 @@ namespace s4fgwi
         /// <summary>
         /// Determines wether the opener arrows are drawn further down
         /// </summary>
-        public bool mcgx { get { return this.arrowsShifted; } set { this.arrowsShifted = value; Invalidate(); } }
+        public bool mcgx { get { return this.arrowsShifted; } set { this.arrowsShifted = value; InvalidateAll(); } }
 
         /// <summary>
         /// Determines wether the legend is opened or not

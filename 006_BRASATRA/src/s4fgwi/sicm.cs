@@ -270,6 +270,11 @@ namespace s4fgwi
         // Cancels the settings.
         private void _buttonCancel_Click(object sender, EventArgs e)
         {
+            // In a modal dialog the button's DialogResult closes the form and FormClosing notifies.
+            if (Modal)
+            {
+                return;
+            }
             OnSettingsCancelled();
         }
 
@@ -424,9 +429,12 @@ namespace s4fgwi
                 {
                     _focusForced = false;
                     _numTaps = value;
-                    // A valid value moves focus to OK, so when OK is clicked the Leave event for
-                    // this box may also run before the click handler.
-                    _buttonOK.Focus();
+                    // A valid value checked from the OK click moves focus to OK; when OK is clicked
+                    // the Leave event for this box may also run before the click handler.
+                    if (sender == null)
+                    {
+                        _buttonOK.Focus();
+                    }
                 }
                 else
                 {

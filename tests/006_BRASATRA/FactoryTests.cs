@@ -347,9 +347,11 @@ namespace Tests.BRASATRAViews
             var log = new List<string>();
             panel.vimp += () => log.Add("start");
             panel.vimm += () => log.Add("stop");
+            panel.bube += name => log.Add(name);
             using (Screen.Show(panel))
             {
                 var start = Screen.Find<Button>(panel, "startButton");
+                Screen.Find<TextBox>(panel, "resultNameTextBox").Text = "Run 2";
                 panel.jfar = hxvk.Disabled;
                 Assert.False(start.Enabled);
                 panel.jfar = hxvk.Ready;
@@ -357,7 +359,7 @@ namespace Tests.BRASATRAViews
                 panel.jfar = hxvk.Running;
                 Assert.False(Screen.Find<TextBox>(panel, "resultNameTextBox").Enabled);
                 start.PerformClick();
-                Assert.Equal(new[] { "start", "stop" }, log);
+                Assert.Equal(new[] { "Run 2", "start", "stop" }, log);
                 panel.jfaq = 0.257;
                 Assert.Equal(25, ((ToolStripProgressBar)Screen.Find<StatusStrip>(panel, "statusStrip1").Items["progressBar1"]).Value);
             }

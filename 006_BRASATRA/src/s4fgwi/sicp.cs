@@ -21,6 +21,7 @@ namespace s4fgwi {
 
 			//This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+			resultNameTextBox.TextChanged += (s, e) => resultNameChanged?.Invoke(resultNameTextBox.Text);
 
 
 		}

@@ -561,9 +561,13 @@ namespace s4fgwi
 
             try
             {
-                // Keeps the previous last box if it is still offered. Otherwise the catch selects
-                // the first remaining item.
+                // Keeps the previous last box if it is still offered. Otherwise the first
+                // remaining item is selected.
                 this._comboBoxLastBox.Text = currentValue; 
+                if (_comboBoxLastBox.SelectedIndex < 0)
+                {
+                    _comboBoxLastBox.SelectedIndex = 0;
+                }
             }
             catch
             {
@@ -603,6 +607,10 @@ namespace s4fgwi
             try
             {
                 _comboBoxFirstBox.Text = currentValue; 
+                if (_comboBoxFirstBox.SelectedIndex < 0)
+                {
+                    _comboBoxFirstBox.SelectedIndex = _comboBoxFirstBox.Items.Count - 1;
+                }
             }
             catch
             {

@@ -308,8 +308,8 @@ namespace s4fgwi
         private static IObservable<bool> CreateMouseHoverObservable(IDisposable control)
         {
             // Map into singletons indicating whether the mouse hovers on the control or not.
-            var enterStream = Observable.FromEventPattern<EventArgs>(control, "Enter").Select(e => true);
-            var leaveStream = Observable.FromEventPattern<EventArgs>(control, "Leave").Select(e => false);
+            var enterStream = Observable.FromEventPattern<EventArgs>(control, "MouseEnter").Select(e => true);
+            var leaveStream = Observable.FromEventPattern<EventArgs>(control, "MouseLeave").Select(e => false);
             var lostFocusStream = Observable.FromEventPattern<EventArgs>(control, "LostFocus").Select(e => false);
             var gotFocusStream = Observable.FromEventPattern<EventArgs>(control, "GotFocus").Select(e => true);
 

@@ -91,6 +91,7 @@ namespace Core
         public void Raise()
         {
             bool success = false;
+            var actions = new List<Action>();
             try
             {
                 spinLock.Enter(ref success);
@@ -107,7 +108,7 @@ namespace Core
                     }
 
                     foreach (var argument in item.Value.Handles)
-                        ((Action)subscriber.Fetch(argument))();
+                        actions.Add((Action)subscriber.Fetch(argument));
                     item = item.Next;
                 }
             }
@@ -116,6 +117,8 @@ namespace Core
                 if (success)
                     spinLock.Exit(false);
             }
+            foreach (var action in actions)
+                action();
         }
 
         private class HandlerSlot

@@ -90,6 +90,7 @@ namespace Core
         public void Raise(T1 arg1)
         {
             bool success = false;
+            var pending = new List<Action<T1>>();
             try
             {
                 spinLock.Enter(ref success);
@@ -106,7 +107,7 @@ namespace Core
                     }
 
                     foreach (var argument in item.Value.Handles)
-                        ((Action<T1>)subscriber.Fetch(argument))(arg1);
+                        pending.Add((Action<T1>)subscriber.Fetch(argument));
                     item = item.Next;
                 }
             }
@@ -115,6 +116,8 @@ namespace Core
                 if (success)
                     spinLock.Exit(false);
             }
+            foreach (var action in pending)
+                action(arg1);
         }
 
         private class HandlerSlot1Arg
@@ -224,6 +227,7 @@ namespace Core
         public void Raise(T1 arg1, T2 arg2)
         {
             bool success = false;
+            var pending = new List<Action<T1, T2>>();
             try
             {
                 spinLock.Enter(ref success);
@@ -240,7 +244,7 @@ namespace Core
                     }
 
                     foreach (var argument in item.Value.Handles)
-                        ((Action<T1, T2>)subscriber.Fetch(argument))(arg1, arg2);
+                        pending.Add((Action<T1, T2>)subscriber.Fetch(argument));
                     item = item.Next;
                 }
             }
@@ -249,6 +253,8 @@ namespace Core
                 if (success)
                     spinLock.Exit(false);
             }
+            foreach (var action in pending)
+                action(arg1, arg2);
         }
 
         private class HandlerSlot2Arg
@@ -357,6 +363,7 @@ namespace Core
         public void Raise(T1 arg1, T2 arg2, T3 arg3)
         {
             bool success = false;
+            var pending = new List<Action<T1, T2, T3>>();
             try
             {
                 spinLock.Enter(ref success);
@@ -373,7 +380,7 @@ namespace Core
                     }
 
                     foreach (var argument in item.Value.Handles)
-                        ((Action<T1, T2, T3>)subscriber.Fetch(argument))(arg1, arg2, arg3);
+                        pending.Add((Action<T1, T2, T3>)subscriber.Fetch(argument));
                     item = item.Next;
                 }
             }
@@ -382,6 +389,8 @@ namespace Core
                 if (success)
                     spinLock.Exit(false);
             }
+            foreach (var action in pending)
+                action(arg1, arg2, arg3);
         }
 
         private class HandlerSlot3Arg
@@ -490,6 +499,7 @@ namespace Core
         public void Raise(T1 arg1, T2 arg2, T3 arg3, T4 arg4)
         {
             bool success = false;
+            var pending = new List<Action<T1, T2, T3, T4>>();
             try
             {
                 spinLock.Enter(ref success);
@@ -506,7 +516,7 @@ namespace Core
                     }
 
                     foreach (var argument in item.Value.Handles)
-                        ((Action<T1, T2, T3, T4>)subscriber.Fetch(argument))(arg1, arg2, arg3, arg4);
+                        pending.Add((Action<T1, T2, T3, T4>)subscriber.Fetch(argument));
                     item = item.Next;
                 }
             }
@@ -515,6 +525,8 @@ namespace Core
                 if (success)
                     spinLock.Exit(false);
             }
+            foreach (var action in pending)
+                action(arg1, arg2, arg3, arg4);
         }
 
         private class HandlerSlot4Arg

@@ -40,6 +40,13 @@ namespace Tests.Core
             Assert.Equal(5, log.Count);
             // detaching what is not attached is an error
             Assert.Throws<Exception>(() => bus0.Detach(h0, registry));
+            // a handler may detach itself while the bus raises
+            Action<int> once = null;
+            once = a => { log.Add("once"); bus1.Detach(once, registry); };
+            bus1.Attach(once, registry);
+            bus1.Raise(5);
+            bus1.Raise(6);
+            Assert.Equal(6, log.Count);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

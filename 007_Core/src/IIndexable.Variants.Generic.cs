@@ -410,10 +410,10 @@ namespace Core
                 return false;
             }
 
-            return other.Contains(this._value0) || other.Contains2(this._value1) || other.Contains3(this._value2) ||
-                   other.Contains4(this._value3) || other.Contains5(this._value4) || other.Contains6(this._value5) ||
-                   other.Contains7(this._value6) || other.Contains8(this._value7) || other.Contains9(this._value8) ||
-                   other.Contains10(this._value9) || other.Contains11(this._value10) || other.Contains12(this._value11);
+            return (this.IsType<T1>() && other.Contains(this._value0)) || (this.IsType<T2>() && other.Contains2(this._value1)) || (this.IsType<T3>() && other.Contains3(this._value2)) ||
+                   (this.IsType<T4>() && other.Contains4(this._value3)) || (this.IsType<T5>() && other.Contains5(this._value4)) || (this.IsType<T6>() && other.Contains6(this._value5)) ||
+                   (this.IsType<T7>() && other.Contains7(this._value6)) || (this.IsType<T8>() && other.Contains8(this._value7)) || (this.IsType<T9>() && other.Contains9(this._value8)) ||
+                   (this.IsType<T10>() && other.Contains10(this._value9)) || (this.IsType<T11>() && other.Contains11(this._value10)) || (this.IsType<T12>() && other.Contains12(this._value11));
         }
 
         /// <summary>

@@ -34,37 +34,41 @@ namespace Core
 
         public void Add(T item)
         {
-            items.Add(item);
-            ItemsAdded.SafeInvoke(new[] { item });
+            if (items.Add(item))
+                ItemsAdded.SafeInvoke(new[] { item });
         }
 
         // ReSharper disable PossibleMultipleEnumeration
         public void Add(IEnumerable<T> newItems)
         {
             var added = newItems as T[] ?? newItems.ToArray();
+            var inserted = new List<T>();
             foreach (var item in added)
             {
-                items.Add(item);
+                if (items.Add(item))
+                    inserted.Add(item);
             }
 
-            ItemsAdded.SafeInvoke(added);
+            ItemsAdded.SafeInvoke(inserted);
         }
 
         public void Remove(T item)
         {
-            items.Remove(item);
-            ItemsRemoved.SafeInvoke(new[] { item });
+            if (items.Remove(item))
+                ItemsRemoved.SafeInvoke(new[] { item });
         }
 
         public void Remove(IEnumerable<T> oldItems)
         {
             var removed = oldItems as T[] ?? oldItems.ToArray();
+            var deleted = new List<T>();
             foreach (var item in removed)
             {
-                items.Remove(item);
+                if (items.Remove(item))
+                    deleted.Add(item);
             }
 
-            ItemsRemoved.SafeInvoke(removed);
+            ItemsRemoved.SafeInvoke(deleted);
         }
         // ReSharper restore PossibleMultipleEnumeration
     }

@@ -89,6 +89,8 @@ namespace Tests.Core
             set.Add(1);
             set.Add(new[] { 2, 3 });
             set.Remove(new[] { 1, 2 });
+            set.Add(3);
+            set.Remove(1);
             Assert.Equal(new[] { new[] { 1 }, new[] { 2, 3 } }, added);
             Assert.Equal(new[] { new[] { 1, 2 } }, removed);
             Assert.Equal(new[] { 3 }, set.ToArray());

@@ -57,7 +57,7 @@ namespace Core
 			{
 				return true;
 			}
-			return HasValue && other.HasValue && Value == other.Value;
+			return HasValue && other.HasValue && Value.Equals(other.Value);
 		}
 		public override int GetHashCode()
 		{

@@ -74,6 +74,7 @@ namespace Core
 		}
 		public void RemoveRange(IEnumerable<T> oldItems)
 		{
+			oldItems = oldItems.ToList();
 			foreach (T item in oldItems)
 			{
 				RemoveItem(item);

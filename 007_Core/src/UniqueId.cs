@@ -39,7 +39,7 @@ namespace Core
 
         // IDs.
         private static int nextIntId = 1;
-        public static UniqueId NewIntId() { return new UniqueId(nextIntId++); }
+        public static UniqueId NewIntId() { return new UniqueId(System.Threading.Interlocked.Increment(ref nextIntId) - 1); }
 
         // int64: [int:int]
         private static long nextLongId = 1L << 32;
@@ -113,6 +113,6 @@ namespace Core
         /// </summary>
         public override int GetHashCode() { return id.GetHashCode(); }
 
-        public override string ToString() { return id.ToString("{0}"); }
+        public override string ToString() { return id.ToString(); }
     }
 }

@@ -324,7 +324,7 @@ namespace Core
             if (value is null)
                 return false;
 
-            return value.ContainsValue(value1) || value.ContainsValue2(value2) || value.ContainsValue3(value3) || value.ContainsValue4(value4) || value.ContainsValue5(value5) || value.ContainsValue6(value6) || value.ContainsValue7(value7) || value.ContainsValue8(value8) || value.ContainsValue9(value9) || value.ContainsValue10(value10) || value.ContainsValue11(value11) || value.ContainsValue12(value12) || value.ContainsValue13(value13) || value.ContainsValue14(value14);
+            return (this.HoldsType<TOption01>() && value.ContainsValue(value1)) || (this.HoldsType<TOption02>() && value.ContainsValue2(value2)) || (this.HoldsType<TOption03>() && value.ContainsValue3(value3)) || (this.HoldsType<TOption04>() && value.ContainsValue4(value4)) || (this.HoldsType<TOption05>() && value.ContainsValue5(value5)) || (this.HoldsType<TOption06>() && value.ContainsValue6(value6)) || (this.HoldsType<TOption07>() && value.ContainsValue7(value7)) || (this.HoldsType<TOption08>() && value.ContainsValue8(value8)) || (this.HoldsType<TOption09>() && value.ContainsValue9(value9)) || (this.HoldsType<TOption10>() && value.ContainsValue10(value10)) || (this.HoldsType<TOption11>() && value.ContainsValue11(value11)) || (this.HoldsType<TOption12>() && value.ContainsValue12(value12)) || (this.HoldsType<TOption13>() && value.ContainsValue13(value13)) || (this.HoldsType<TOption14>() && value.ContainsValue14(value14));
         }
 
         public bool ContainsValue(Variant14<TOption01, TOption02, TOption03, TOption04, TOption05, TOption06, TOption07, TOption08, TOption09, TOption10, TOption11, TOption12, TOption13, TOption14> value)

@@ -66,7 +66,7 @@ namespace Core
                 return false;
             }
 
-            return other.Contains(first) || other.Contains2(second);
+            return IsType<T1>() ? other.Contains(first) : other.Contains2(second);
         }
 
         public bool Contains(Variant2<T1, T2> other)

@@ -53,6 +53,7 @@ namespace Tests.Core
             Assert.Throws<ArgumentNullException>(() => new Variant3<int, string, double>((string)null));
             Assert.True(v.Contains2("a"));
             Assert.False(v.Contains3(1.0));
+            Assert.False(new Variant2<string, int>("a").Contains(new Variant2<string, int>(0)));
             Assert.True(v.Is<string>());
             Assert.False(v.Is<int>());
             var v12 = new Variant12<int, string, double, long, short, byte, char, bool, float, decimal, uint, ulong>(7L);

@@ -90,7 +90,7 @@ namespace Core
                 return false;
             }
 
-            return other.Contains(first) || other.Contains2(second) || other.Contains3(third);
+            return (IsType<T1>() && other.Contains(first)) || (IsType<T2>() && other.Contains2(second)) || (IsType<T3>() && other.Contains3(third));
         }
 
         public bool Contains(Variant3<T1, T2, T3> other)

@@ -114,7 +114,7 @@ namespace Core
                 return false;
             }
 
-            return other.Contains(first) || other.Contains2(second) || other.Contains3(third) || other.Contains4(fourth);
+            return (IsType<T1>() && other.Contains(first)) || (IsType<T2>() && other.Contains2(second)) || (IsType<T3>() && other.Contains3(third)) || (IsType<T4>() && other.Contains4(fourth));
         }
 
         public bool Contains(Variant4<T1, T2, T3, T4> other)

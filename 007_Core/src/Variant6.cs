@@ -162,7 +162,7 @@ namespace Core
                 return false;
             }
 
-            return other.Contains(first) || other.Contains2(second) || other.Contains3(third) || other.Contains4(fourth) || other.Contains5(fifth) || other.Contains6(sixth);
+            return (IsType<T1>() && other.Contains(first)) || (IsType<T2>() && other.Contains2(second)) || (IsType<T3>() && other.Contains3(third)) || (IsType<T4>() && other.Contains4(fourth)) || (IsType<T5>() && other.Contains5(fifth)) || (IsType<T6>() && other.Contains6(sixth));
         }
 
         public bool Contains(Variant6<T1, T2, T3, T4, T5, T6> other)

@@ -320,6 +320,7 @@ namespace App.Grid
             bandGroups = new List<IChannelGroup>();
             foreach (BandSettings band in newCanvas.Bands)
             {
+                band.PropertyChanged -= this.OnBandPropertyChanged;
                 band.PropertyChanged += this.OnBandPropertyChanged;
             }
         }

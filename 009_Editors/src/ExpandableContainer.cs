@@ -31,6 +31,7 @@ namespace Editors
             {
                 _isExpanded = value;
                 _panelBottomForExpandReduceButton.Controls.Clear();
+                _expandReduceButton?.Dispose();
 
                 _expandReduceButton = new Button();
 

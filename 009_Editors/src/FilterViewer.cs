@@ -336,6 +336,8 @@ namespace Editors {
 		private void HexagonCheckbox_MouseClick(object sender, MouseEventArgs e) {
 			if (e.Button == MouseButtons.Right) {
 				this.Gain = 0;
+				
+				RenderText();
 			}
 		}
 		

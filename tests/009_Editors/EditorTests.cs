@@ -77,10 +77,13 @@ namespace Tests.Editors
             band.Bypass = true;
             viewer.BindModel(band);
             Assert.Equal("1000 Hz\n[B]\nQ = 1.4", text.Text);
+            band.Bypass = false;
+            viewer.BindModel(band);
             var hexagon = Child<HexagonCheckBox>(viewer, "_hexagonCheckbox");
             typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(hexagon, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0) });
             Assert.Equal(0, band.Gain);
+            Assert.Equal("1000 Hz\n0 dB\nQ = 1.4", text.Text);
         }
 
         [Fact]

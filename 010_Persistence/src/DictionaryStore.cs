@@ -65,50 +65,54 @@ namespace Persistence
 
         public void LoadFromFile(string path, bool compressed)
         {
-            FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read);
-            if (compressed)
+            using (FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
-                System.IO.Compression.GZipStream zip = new System.IO.Compression.GZipStream(file, System.IO.Compression.CompressionMode.Decompress, true);
-
-                List<byte> bytes = new List<byte>();
-                int current = 0;
-                while (current != -1)
+                if (compressed)
                 {
-                    current = zip.ReadByte();
-                    bytes.Add((byte)current);
+                    System.IO.Compression.GZipStream zip = new System.IO.Compression.GZipStream(file, System.IO.Compression.CompressionMode.Decompress, true);
+
+                    List<byte> bytes = new List<byte>();
+                    int current = 0;
+                    while (current != -1)
+                    {
+                        current = zip.ReadByte();
+                        bytes.Add((byte)current);
+                    }
+
+                    zip.Close();
+                    file.Close();
+
+                    LoadFromBytes(bytes.ToArray(), true);
+                } else
+                {
+                    BinaryReader reader = new BinaryReader(file);
+                    byte[] data = reader.ReadBytes((int)file.Length);
+                    reader.Close();
+                    file.Close();
+
+                    LoadFromBytes(data, true);
                 }
-
-                zip.Close();
-                file.Close();
-
-                LoadFromBytes(bytes.ToArray(), true);
-            } else
-            {
-                BinaryReader reader = new BinaryReader(file);
-                byte[] data = reader.ReadBytes((int)file.Length);
-                reader.Close();
-                file.Close();
-
-                LoadFromBytes(data, true);
             }
         }
 
         public void SaveToFile(string path, bool compressed)
         {
-            FileStream file = new FileStream(path, System.IO.FileMode.Create);
-            if (compressed)
+            using (FileStream file = new FileStream(path, System.IO.FileMode.Create))
             {
-                System.IO.Compression.GZipStream zip = new System.IO.Compression.GZipStream(file, System.IO.Compression.CompressionMode.Compress, true);
-                byte[] data = SerializeToBytes(true);
-                zip.Write(data, 0, data.Length);
-                zip.Close();
-                file.Close();
-            } else
-            {
-                BinaryWriter writer = new BinaryWriter(file);
-                writer.Write(SerializeToBytes(true));
-                writer.Close();
-                file.Close();
+                if (compressed)
+                {
+                    System.IO.Compression.GZipStream zip = new System.IO.Compression.GZipStream(file, System.IO.Compression.CompressionMode.Compress, true);
+                    byte[] data = SerializeToBytes(true);
+                    zip.Write(data, 0, data.Length);
+                    zip.Close();
+                    file.Close();
+                } else
+                {
+                    BinaryWriter writer = new BinaryWriter(file);
+                    writer.Write(SerializeToBytes(true));
+                    writer.Close();
+                    file.Close();
+                }
             }
         }
 

@@ -275,7 +275,7 @@ namespace Persistence
             int index = 0;
             StorageKey itemKey = new StorageKey(rootKey);
             itemKey.AddIndex(index);
-            while (dictionary.HasChanged(itemKey) || dictionary.IsEmpty(itemKey))
+            while (HasEntry(dictionary, itemKey))
             {
                 collection.Add((T)LoadDictionary(dictionary, itemKey, store));
                 index++;

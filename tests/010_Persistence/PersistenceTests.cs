@@ -236,6 +236,21 @@ namespace Tests.Persistence
                 () => LoadSaveManager.LoadDictionary(store, new StorageKey("Elsewhere"), new ValueStore())).Message);
         }
 
+        [Fact]
+        public void NullItemKeepsTheItemsAfterItInTheCollection()
+        {
+            DictionaryStore store = new DictionaryStore();
+            Node root = new Node { Name = "Hall" };
+            root.Children.Add(null);
+            root.Children.Add(new Node { Name = "Right" });
+            LoadSaveManager.SaveObject(root, store, Root, new SaveContext());
+
+            Node loaded = (Node)LoadSaveManager.LoadDictionary(store, Root, new ValueStore());
+            Assert.Equal(2, loaded.Children.Count);
+            Assert.Null(loaded.Children[0]);
+            Assert.Equal("Right", loaded.Children[1].Name);
+        }
+
         // The tracked archive keeps each object's version: an exact minor wins, else the latest minor of the same
         // major; a major with no creator is an error.
         [Theory]

@@ -331,6 +331,7 @@ namespace MigraDocReporting
                         pdfRendererr.Document = document;
                         pdfRendererr.RenderDocument();
                         pdfRendererr.Save(memoutput, false);
+                        memoutput.Position = 0;
                         break;
                     }
                 case Side.Bottom:

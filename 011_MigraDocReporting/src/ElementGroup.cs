@@ -59,9 +59,12 @@ namespace MigraDocReporting
             // numbered at the wrong level.
             report.Descend();
 
-            foreach (var element in elements)
+            if (elements != null)
             {
-                ((ReportElement)element).WriteContent(visitor, report, render);
+                foreach (var element in elements)
+                {
+                    ((ReportElement)element).WriteContent(visitor, report, render);
+                }
             }
 
             report.Ascend();

@@ -298,7 +298,15 @@ namespace MigraDocReporting
 			var workspace = new TempImageStore();
 			var reporter = CreateRenderer(outputFormat, workspace);
 
-			RenderContent(report, reporter, hideTags, styleDefinition, style);
+			try
+			{
+				RenderContent(report, reporter, hideTags, styleDefinition, style);
+			}
+			catch
+			{
+				workspace.Dispose();
+				throw;
+			}
 
 			// The store is disposed only after Save returns, because saving may still read from
 			// it.
@@ -320,7 +328,15 @@ namespace MigraDocReporting
 			var workspace = new TempImageStore();
 			var reporter = CreateRenderer(outputFormat, workspace);
 
-			RenderContent(report, reporter, hideTags, styleDefinition, style);
+			try
+			{
+				RenderContent(report, reporter, hideTags, styleDefinition, style);
+			}
+			catch
+			{
+				workspace.Dispose();
+				throw;
+			}
 
 			// Same order as in Render: the store must outlive SaveToStream.
 			using (workspace)

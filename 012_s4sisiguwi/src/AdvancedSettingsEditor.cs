@@ -326,6 +326,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
                 {
                     if (_lowerIndex == _comboBoxUpperFrequency.SelectedIndex)
                     {
+                        _comboBoxLowerFrequency.SelectedIndex = _lowerIndex;
                         return;
                     }
                     _lowerIndex = _comboBoxUpperFrequency.SelectedIndex;
@@ -357,11 +358,11 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
             {
                 // The upper combo is forced up to the lower value when it would fall below it.
                 // Setting SelectedIndex here re-enters this handler.
-                if (_comboBoxLowerFrequency.SelectedIndex > _comboBoxUpperFrequency.SelectedIndex && _comboBoxUpperFrequency.SelectedIndex != -1 && _upperIndex != _comboBoxLowerFrequency.SelectedIndex)
+                if (_comboBoxLowerFrequency.SelectedIndex > _comboBoxUpperFrequency.SelectedIndex && _comboBoxUpperFrequency.SelectedIndex != -1)
                 {
+                    changed = _upperIndex != _comboBoxLowerFrequency.SelectedIndex;
                     _upperIndex = _comboBoxLowerFrequency.SelectedIndex;
                     _comboBoxUpperFrequency.SelectedIndex = _upperIndex;
-                    changed = true;
                 }
                 var index = _comboBoxUpperFrequency.SelectedIndex;
                 if (index != _upperIndex)

@@ -116,6 +116,14 @@ namespace Tests.s4sisiguwi
                 // No receiver left: the mode falls back to global equalisation.
                 editor.SetReferenceReceiversAvailable(false);
                 Assert.Equal(NormalizationModeOption.GlobalEqualization, editor.FilterNormalizationMode);
+
+                // The range never turns over: at the limit a lower pick above upper, or an upper pick below lower, is pulled back.
+                lower.SelectedIndex = 20;
+                lower.SelectedIndex = 25;
+                Assert.Equal(20, lower.SelectedIndex);
+                upper.SelectedIndex = 10;
+                Assert.Equal(20, upper.SelectedIndex);
+                Assert.True(editor.OptimizationFrequencyRange.Item1 <= editor.OptimizationFrequencyRange.Item2);
             }
         }
 

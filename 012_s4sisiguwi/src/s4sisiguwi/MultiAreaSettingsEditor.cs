@@ -87,8 +87,10 @@ namespace s4sisiguwi
 				while( _settingsEditorEntryControlList.Count > _settingsEditorEntryList.Count )
 				{
 					int lastIndex = _settingsEditorEntryControlList.Count - 1;
+					AreaSettingsEditor removedControl = _settingsEditorEntryControlList[lastIndex];
 					_settingsEditorEntryControlList.RemoveAt( lastIndex );
 					_panelAreaEditors.Controls.RemoveAt( lastIndex );
+					removedControl.Dispose();
 				}
 			}
 		}

@@ -113,13 +113,17 @@ namespace DspControl.Thrift {
         public void Refresh() {
             EnsureOpen();
 
-            var loadedSchemas = client.GetSchemas();
-            // Schemas is stored before the configuration call, so if GetConfiguration throws,
-            // Schemas already holds the new list while Configuration keeps the old one.
-            Schemas = loadedSchemas;
+            try {
+                var loadedSchemas = client.GetSchemas();
+                // Schemas is stored before the configuration call, so if GetConfiguration throws,
+                // Schemas already holds the new list while Configuration keeps the old one.
+                Schemas = loadedSchemas;
 
-            Configuration = client.GetConfiguration();
-            CloseTransport();
+                Configuration = client.GetConfiguration();
+            }
+            finally {
+                CloseTransport();
+            }
         }
 
         public ServerInfo GetServerInfo() {

@@ -255,6 +255,7 @@ namespace Tests.s4syno
             Assert.Contains(" 4 GB", analyzer.Suffix);
             Assert.Equal(ResolutionState.Pending, analyzer.Resolve(new[] { "ERROR: Insufficient free space for journal files" }));
             Assert.Equal("Free some disk space on the drive of the data folder and restart the program.", analyzer.Suffix);
+            Assert.Equal(ResolutionState.Pending, analyzer.Resolve(new[] { "ERROR: Insufficient free space for journal files", null }));
         }
     }
 }

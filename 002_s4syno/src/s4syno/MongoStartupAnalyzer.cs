@@ -72,7 +72,7 @@ namespace s4syno
                 return Resources.DiskSpaceErrorDetail;
 
             var nextline = outputMessages[nextIndex];
-            var matched = Regex.Match(nextline, RequiredSpaceRegex);
+            var matched = Regex.Match(nextline ?? string.Empty, RequiredSpaceRegex);
 
             if (!matched.Success)
                 return Resources.DiskSpaceErrorDetail;

@@ -45,7 +45,8 @@ namespace SignalFilters
 			{
 				passbandGains.Add(GetPeakMagnitude(response));
 			}
-			global::System.IO.StreamWriter streamWriter = new global::System.IO.StreamWriter(path);
+			using (global::System.IO.StreamWriter streamWriter = new global::System.IO.StreamWriter(path))
+			{
 			streamWriter.AutoFlush = true;
 			streamWriter.WriteLine("<?xml version=\"1.0\" encoding=\"UTF-8\"?>");
 			streamWriter.WriteLine("<hd2-firdata>");
@@ -73,6 +74,7 @@ namespace SignalFilters
 			}
 			streamWriter.WriteLine("</hd2-firdata>");
 			streamWriter.Close();
+			}
 		}
 		
 		public System.Collections.Generic.ICollection<ImpulseResponse> Load(string path)

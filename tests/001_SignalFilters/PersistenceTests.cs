@@ -62,6 +62,7 @@ namespace Tests.SignalFilters
             Assert.Equal("1.25 kHz", label.Label);
             Assert.Equal("1.25k", label.ShortLabel);
             Assert.Equal("63 Hz", new FractionalOctaveBands().BuildPoles(62, 1).Label);
+            Assert.Equal("2430", new FractionalOctaveBands().BuildPoles(2440, 24).Value);
 
             var f = new FrequencySet(new[] { 125.0, 250 });
             var values = new[] { 0.1, 0.2 };

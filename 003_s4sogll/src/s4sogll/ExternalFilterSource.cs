@@ -48,7 +48,7 @@ namespace s4sogll
 
 		public IEnumerable<Type> GetObservedTypes()
 		{
-			return new List<Type>() { typeof(ISegmentIndex) };
+			return new List<Type>() { typeof(ICoordinateSource) };
 		}
 
 		protected override void LockForCloneImpl()

@@ -7,7 +7,7 @@ namespace s4sogll
 {
     public class ChannelGroup : s4ob.CloneableModel, s4ob.IChangeNotifier, IGroupSource
     {
-        private readonly eaba.ProjectModel project;
+        private eaba.ProjectModel project;
         private s4sogll.IDataSet dataSet;
         private eaba.BoxPool boxPool;
         private IRegionInfo definition;
@@ -261,6 +261,8 @@ namespace s4sogll
             var clone = target as ChannelGroup;
             clone.definition = definition;
             clone.dataSet = dataSet;
+            clone.project = project;
+            clone.boxPool = boxPool;
             clone.channels = new List<FilterChannel>();
             foreach (var channel in channels)
             {

@@ -37,9 +37,9 @@ namespace s4sogll
 			{
 				if (filterType != value)
 				{
-					filterType = value;
-					if (filterType == Direction.Ascending && filterDefinition == null)
+					if (value == Direction.Ascending && filterDefinition == null)
 						throw new Exception("Can't set InternalFilterType InternalFilterDefinition, because there are no internal FilterDefinitions available.");
+					filterType = value;
 					this.RaisePropertyChanged("InternalFilterType", typeof(ISegmentIndex));
 				}
 			}

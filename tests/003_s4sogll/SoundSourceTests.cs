@@ -95,6 +95,9 @@ limit MaxWeight 50
             // two elements at about 2 m, in phase at low frequency: |p| close to 2 / 2 m
             Assert.InRange(whole[0].Magnitude, 0.95, 1.01);
             Assert.Equal(whole[0], box[0]);
+            s3.AudioBuffer single;
+            model.RenderInput(0, at, new s3.Direction(), true, Band(), out single, out gain);
+            Assert.Equal(input[1], single[1]); // the input feeds both elements
 
             s3.Bounds lower, upper;
             double min, max;

@@ -325,7 +325,7 @@ namespace s4sogll
                 if (inputIndex >= model.Source.Group.Rows.Count)
                     throw new System.Exception("Function parameter iInput out of bounds.");
                 Vector3 start = model.Source.Start;
-                model.Core.Evaluate(0, position, (IDirectionPlugin)direction, flag, start, new int[] { inputIndex }, precision, out buffer, out gain);
+                model.Core.Evaluate(0, position, (IDirectionPlugin)direction, flag, start, InputIndices(inputIndex), precision, out buffer, out gain);
             }
             finally { context.Exit(); }
         }

@@ -566,8 +566,13 @@ namespace s4sogll
         {
             lock (syncRoot)
             {
-                if (boxIndex < 0 || boxIndex >= cluster.Items.Count) return null;
-                return cluster.Items[boxIndex];
+                Context.Enter();
+                try
+                {
+                    if (boxIndex < 0 || boxIndex >= cluster.Items.Count) return null;
+                    return cluster.Items[boxIndex];
+                }
+                finally { Context.Exit(); }
             }
         }
 

@@ -99,9 +99,17 @@ namespace s4sogll
         {
             lock (syncRoot)
             {
-                if (index < 0 || index >= instance.Sequence.Items.Count) return null;
+                context.Enter();
+                try
+                {
+                    if (index < 0 || index >= instance.Sequence.Items.Count) return null;
 
-                return instance.Sequence.Items[index];
+                    return instance.Sequence.Items[index];
+                }
+                finally
+                {
+                    context.Exit();
+                }
             }
         }
 

@@ -130,6 +130,9 @@ limit MaxWeight 50
             Assert.Contains("box top normal -6", System.Text.Encoding.UTF8.GetString(bytes));
             var twin = (BoxCluster)((BoxCluster)runner.Batch).Clone();
             twin.Items[1].SetLow(-3).Execute();
+            twin.Compose("d", null, new Vector3(0, 3, 0), new Vector3()).Execute();
+            Assert.Equal(4, twin.Size);
+            Assert.Equal(3, runner.Batch.Size);
             Assert.Equal(bytes, runner.snapshot);
 
             var copy = (ModelRunner)runner.Clone();

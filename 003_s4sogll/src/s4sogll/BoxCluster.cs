@@ -422,6 +422,10 @@ namespace s4sogll {
             clone.position = new Vector3(position);
             clone.orientation = new Duration(orientation);
             clone.clusterPreset = clusterPreset;
+            clone.config = new eaba.Quantity();
+            for (var i = 0; i < config.eqmk.xaqz; i++) {
+                clone.config.eqmk.Add(config.eqmk.get_xaqz(i));
+            }
 
             clone.boxes = new List<SoundSource>();
             for (var i = 0; i < boxes.Count; i++) {

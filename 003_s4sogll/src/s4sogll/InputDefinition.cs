@@ -5,7 +5,7 @@ namespace s4sogll
     public class InputDefinition : s4ob.CloneableModel, s4sogll.IRegionInfo
     {
         private readonly List<InputBinding> bindings;
-        private readonly string kind;
+        private string kind;
         private string name;
 
         private InputDefinition()
@@ -77,6 +77,7 @@ namespace s4sogll
         {
             var clone = target as InputDefinition;
             clone.name = name;
+            clone.kind = kind;
             foreach (var binding in bindings)
             {
                 clone.bindings.Add(binding.sehv(clones) as InputBinding);

@@ -273,6 +273,7 @@ namespace s4sogll {
 
                 n.boxes.Add(this.boxes[i].sehv(cloneMap) as SoundSource);
                 n.boxes[i].ReplaceSettings(n.boxCores[i].fykx.memf.hdgw[0]);
+                n.boxes[i].Changed += n.OnBoxChanged;
             }
         }
 

@@ -206,7 +206,7 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
         }
         // The steps run in order: empty the engine config, parse the bytes, switch the engine with
         // dndb, then rebuild config from what the engine now holds and sync boxes. When any step
-        // throws, the engine keeps that empty config and boxes are not resynchronized.
+        // throws, the engine gets config back and boxes are not resynchronized.
         internal set
         {
             // Plan: unset current config
@@ -225,11 +225,13 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
             catch (Exception exc)
             {
                 // Only the message of the caught exception is carried into the new Exception.
+                engine.nokb.ypug.ktct(config, this.clusterView.pimm.phhk);
                 throw new Exception("EASE.Base.GLL.GenSystemConfigImEx.ImportFromStreamReader() failed: " + exc.Message);
             }
 
             if (funcRet != ConfigResult.Success)
             {
+                engine.nokb.ypug.ktct(config, this.clusterView.pimm.phhk);
                 throw new Exception("EASE.Base.GLL.GenSystemConfigImEx.ImportFromStreamReader() failed. " + errDescr.qgxh);
             }
 
@@ -243,11 +245,13 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
             }
             catch (Exception exc)
             {
+                engine.nokb.ypug.ktct(config, this.clusterView.pimm.phhk);
                 throw new Exception("EASE.Base.GLL.GenSystemInstance.TrySwitchToNewConfig() failed: " + exc.Message);
             }
 
             if (!vRes)
             {
+                engine.nokb.ypug.ktct(config, this.clusterView.pimm.phhk);
                 throw new Exception("EASE.Base.GLL.GenSystemInstance.TrySwitchToNewConfig() failed: " + vEr);
             }
 

@@ -182,7 +182,7 @@ public class SingleBox : CloneableBase, INode, IBinarySeries, IBounds
     }
     /// <summary>
     /// The cloned source is hooked to the clone's own handler, so the clone raises its own events.
-    /// It receives the first geometry of this object's solver configuration.
+    /// It receives the first geometry of the cloned solver's configuration.
     /// </summary>
     protected override void FillEmptyClone(Object clone, IDictionary<CloneKey, Object> clones)
     {
@@ -193,7 +193,7 @@ public class SingleBox : CloneableBase, INode, IBinarySeries, IBounds
         target.orientation = new Orientation(this.orientation.ToArray());
         target.source = this.source.Clone(clones) as SoundSource;
         target.source.Changed += target.OnSourceChanged;
-        target.source.SetConfig(this.solver.Instance.Config.Geometries[0]);
+        target.source.SetConfig(target.solver.Instance.Config.Geometries[0]);
     }
 
     protected void RaisePropertyChanged(String propertyName, Type type)

@@ -477,7 +477,7 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
     /// <summary>
     /// Subscribers to the events are not copied, so the clone starts with no handlers. Each cloned
     /// box is subscribed to the clone's OnBoxChanged. SetConfig and SetParentSource then give it
-    /// the entries at the same index from this model's engine tables and config list.
+    /// the entries at the same index from the clone's engine tables and config list.
     /// </summary>
     protected override void FillEmptyClone(object target, System.Collections.Generic.IDictionary<CloneKey, object> clones)
     {
@@ -499,8 +499,8 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
             // The clones dictionary is passed through to yjqa for every box.
             qPr.boxes.Add(boxes[vS].yjqa(clones) as SoundSource);
             qPr.boxes[vS].Changed += new PropertyChangedHandler(qPr.OnBoxChanged);
-            qPr.boxes[vS].SetConfig(((ArrayGeometryList<ArrayGeometryTable>)engine.nokb.ypug.dyat).get_vdhk(vS));
-            qPr.boxes[vS].SetParentSource(((ArrayGeometryList<BoxTag>)engine.nokb.ypug.ktcs().nnws).get_vdhk(vS));
+            qPr.boxes[vS].SetConfig(((ArrayGeometryList<ArrayGeometryTable>)qPr.engine.nokb.ypug.dyat).get_vdhk(vS));
+            qPr.boxes[vS].SetParentSource(((ArrayGeometryList<BoxTag>)qPr.engine.nokb.ypug.ktcs().nnws).get_vdhk(vS));
         }
     }
 

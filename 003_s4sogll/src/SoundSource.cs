@@ -506,6 +506,8 @@ public class SoundSource : CloneableBase, INode, ISeriesStatistics {
         SoundSource clone = cjpp as SoundSource;
         clone.mode = mode;
         clone.Length = Length;
+        clone.geometry = geometry;
+        clone.boxTag = boxTag;
         clone.mirrored = mirrored;
         clone.position = position.Copy();
         clone.orientation = orientation.Copy();

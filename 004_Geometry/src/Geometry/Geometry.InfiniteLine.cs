@@ -38,9 +38,9 @@ namespace Geometry
             var b2 = other.normal.Y;
 
             var determinant = a1 * b2 - b1 * a2;
-            // Parallel or coincident lines have a zero determinant and report no intersection,
-            // leaving intersection unchanged.
-            if (Math.Abs(determinant) < 5e-323)
+            // Parallel or coincident lines have a near-zero determinant and report no
+            // intersection, leaving intersection unchanged.
+            if (Math.Abs(determinant) < 1e-10)
             {
                 return false;
             }

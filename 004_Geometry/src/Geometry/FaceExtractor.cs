@@ -25,8 +25,7 @@ namespace Geometry
 
         public FaceExtractor(IEnumerable<LineSegment2D> segments, double tolerance)
         {
-            // Stays true only until a node is created, because creating one draws no number but
-            // passes NextRandom, and only a random draw clears it.
+            // Set from the extracted polygons once extraction has finished.
             IsEmpty = true;
             this.tolerance = tolerance;
             // Squared once so distance checks compare squared lengths without a square root.
@@ -41,6 +40,7 @@ namespace Geometry
             // With fewer than three nodes no face can be traced, so each raw segment becomes a
             // closed three-point polygon that goes back to its start.
             polygons = nodes.Count >= 3 ? ExtractFaces() : CreateDegeneratePolygons(segments);
+            IsEmpty = !polygons.Any();
         }
 
         public bool IsEmpty

@@ -20,8 +20,7 @@ internal class Position2D:
 	IDescribable
 {
 	/// <summary>
-	/// Only this constructor subscribes to Refreshed. A Position2D built from a vector never raises
-	/// Remapped when its translation changes.
+	/// Both constructors subscribe to Refreshed, so a change of the translation raises Remapped.
 	/// </summary>
 	public Position2D ()
 	{
@@ -29,7 +28,9 @@ internal class Position2D:
 		translation.Refreshed += OnTranslationRefreshed;
 	}
 
-	public Position2D (Translation2D vector) { translation = new Translation2D ( vector ); }
+	public Position2D (Translation2D vector) {
+		translation = new Translation2D ( vector );
+		translation.Refreshed += OnTranslationRefreshed; }
 
 
 

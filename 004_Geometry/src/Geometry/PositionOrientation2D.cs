@@ -186,8 +186,8 @@ public class PositionOrientation2D :
 	private readonly Identifier id = new Identifier();
 
 	/// <summary>
-	/// The part fields are replaced with the loaded objects, which have no Refreshed subscription
-	/// from this pose.
+	/// The part fields are replaced with the loaded objects, and the pose subscribes to those
+	/// instead of the old parts.
 	/// </summary>
 	public void Push (
 		DataWriter loadSave,
@@ -196,8 +196,11 @@ public class PositionOrientation2D :
 	) {
 		// The label suffixes must match those used in Save, or loading will not find the stored
 		// parts.
+		translation . Refreshed -= OnPartChanged;
+		rotation . Refreshed -= OnPartChanged;
 		translation = (Translation2D) (object) ObjectRegistry.LoadDictionary (loadSave, localDataItemLabel + "Translation2D", sequenceStack);
-		rotation = (Rotation2D) (object) ObjectRegistry.LoadDictionary (loadSave, localDataItemLabel + "Rotation2D", sequenceStack); }
+		rotation = (Rotation2D) (object) ObjectRegistry.LoadDictionary (loadSave, localDataItemLabel + "Rotation2D", sequenceStack);
+		Attach(); }
 
 	public void Read (
 		DataWriter loadSave,

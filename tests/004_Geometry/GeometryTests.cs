@@ -98,6 +98,16 @@ namespace Tests.Geometry
             loaded.Push(store, new StorageKey("R"), new ValueStore());
             Near(V(0, 0, 1), loaded.Origin);
             Assert.Equal(1, loaded.Angle, 9);
+
+            // A loaded position still passes its translation's changes on.
+            Bootstrapper.Initialize();
+            LoadSaveManager.SaveObject(new Translation(V(1, 0, 0)), store, new StorageKey("P") + "Position", new SaveContext());
+            var reloaded = new Position();
+            reloaded.Push(store, new StorageKey("P"), new ValueStore());
+            int moves = 0;
+            reloaded.Updated += () => moves++;
+            reloaded.SetValue(new Translation(V(2, 0, 0)));
+            Assert.Equal(1, moves);
         }
 
         [Fact]

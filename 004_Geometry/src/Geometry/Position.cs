@@ -219,9 +219,11 @@ namespace Geometry
 
 		public void Push(DataWriter data, PropertyName name, IReadContext context)
 		{
-			// Replaces the translation with the loaded one without subscribing to it, so later
-			// changes of the loaded value do not raise Updated.
+			// Replaces the translation with the loaded one and moves the subscription to it, so
+			// later changes of the loaded value raise Updated.
+			this.translation.Modified -= this.OnValueModified;
 			this.translation = (Translation) ObjectRegistry.LoadDictionary(data, name + "Position", context);
+			this.translation.Modified += this.OnValueModified;
 		}
 
 		public void Read(DataWriter data, PropertyName name, DataReader context)

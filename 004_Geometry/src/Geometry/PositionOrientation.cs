@@ -278,10 +278,13 @@ namespace Geometry
 
 		public void Push(DataWriter data, PropertyName name, IReadContext context)
 		{
-			// Loading replaces both parts without subscribing to the new objects, so their later
-			// changes do not raise Updated.
+			// Loading replaces both parts and subscribes to the new objects, so their later
+			// changes raise Updated.
+			((IVectorTransform) this.Forward2).Modified -= this.OnPartModified;
+			((IVectorTransform) this.Inverse).Modified -= this.OnPartModified;
 			this.Forward2 = (Translation) ObjectRegistry.LoadDictionary(data, name + "Translation", context);
 			this.Inverse = (Rotation) ObjectRegistry.LoadDictionary(data, name + "Rotation", context);
+			this.SubscribeToParts();
 		}
 
 		public void Read(DataWriter data, PropertyName name, DataReader context)

@@ -80,11 +80,10 @@ public class Orientation : ICoordinateSystem, ITransform, IGeometryObject, IDesc
     public void Apply(IControlPoint rotation)
     {
         // A weight of exactly zero is skipped, so nothing is applied or announced. Any other
-        // rotation is applied after the current one by Attach.
+        // rotation is applied after the current one by Attach, whose Modified raises Changed.
         if (rotation.Weight != 0.0)
         {
             _rotation.Attach(rotation);
-            _RotationChanged();
         }
     }
 

@@ -50,8 +50,9 @@ internal class FrustumClipper : IShapeBuilder
 		// point, give an empty chain.
 		Optional<IntersectionHit> secondPoint = (Optional<IntersectionHit>)this.FindSecondIntersection(ray);
 
-		// There is an intersection only if the second point lies beyond the first one.
-		if (!(secondPoint.mypj && secondPoint.mypi.Distance - firstPoint.mypi.Distance > 0.0))
+		// There is an intersection only if the second point lies beyond the first one and in
+		// front of the ray origin.
+		if (!(secondPoint.mypj && secondPoint.mypi.Distance > 0.0 && secondPoint.mypi.Distance - firstPoint.mypi.Distance > 0.0))
 		{
 			return new SegmentChain(intersectionPoints);
 		}

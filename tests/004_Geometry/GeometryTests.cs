@@ -150,9 +150,8 @@ namespace Tests.Geometry
             var line = new Line(V(0, 0, 0), V(1, 0, 0));
             var gap = line.IntersectLine(new Line(V(0, 0, 3), V(0, 1, 3)));
             Assert.Equal(3, gap.Value.Length, 9);
-            // Both copies of the library give DistanceTo as the squared distance.
             Assert.Equal(4, line.SignedDistanceTo(V(5, 4, 0)), 9);
-            Assert.Equal(16, line.DistanceTo(V(5, 4, 0)), 9);
+            Assert.Equal(4, line.DistanceTo(V(5, 4, 0)), 9);
 
             var box = new Box { TopUpperRight = V(1, 2, 3) };
             Assert.Equal(V(1, 2, 3).ToString(), box.TopUpperRight.ToString());

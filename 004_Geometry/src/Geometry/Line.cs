@@ -132,7 +132,7 @@ namespace Geometry
 		/// <returns>The distance.</returns>
 		public double DistanceTo(Vector3 point)
 		{
-			return (point - this.Project(point)).SqrMagnitude;
+			return (point - this.Project(point)).Magnitude;
 		}
 
 		/// <summary>

@@ -70,9 +70,10 @@ namespace BRASATRA.Geometry
 		public void LoadFrom(IPropertyStore store, KeyPrefix prefix, ReadOptions options)
 		{
 			// Each part is read under its own key; the pair is used as stored, without
-			// renormalizing.
+			// renormalizing, and a pair with neither part loads as the identity.
 			store.ReadDouble(prefix + RotationNames.RealKey, out var real, 0);
 			store.ReadDouble(prefix + RotationNames.ImaginaryKey, out var imag, 0);
+			if (real == 0 && imag == 0) real = 1;
 			rotor = new System.Numerics.Complex(real, imag);
 		}
 

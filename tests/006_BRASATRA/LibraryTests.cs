@@ -178,6 +178,11 @@ namespace Tests.BRASATRAViews
                 Assert.Contains("[m]", Screen.Find<Label>(editor, "labelLineLength").Text);
                 Screen.Find<Button>(editor, "buttonOK").PerformClick();
                 Assert.Equal(1, confirmed);
+
+                editor.ApplyLayout(new Bitmap(200, 100), 0.57, 10, 10, new global::Core.Vector2(1, 2), new global::Core.Vector2(5, 0), new global::Core.Vector2(5, 0));
+                Assert.Equal(0.57, editor.OverlayOpacity);
+                length.Value = 20;
+                Assert.Equal(10, editor.LineLength);
             }
             var options = new FileOpenOptions { Filetypes = { new FileTypeFilter(new[] { "png", "jpg" }, "Images") } };
             Assert.Equal("Images (*.png;*.jpg)|*.png;*.jpg", options.Filter);

@@ -212,6 +212,7 @@ namespace FilterEditor.Forms {
 		}
 
 		private void numericUpDownOpacity_ValueChanged(object sender, EventArgs e) {
+			if (updating) { return; }
 			// The control holds whole percent, so 80 becomes 0.8.
 			opacity = Math.Round((double)numericUpDownOpacity.Value) / 100;
 			panelImage.Invalidate();
@@ -350,6 +351,7 @@ namespace FilterEditor.Forms {
 		private void numericUpDownLineLength_ValueChanged(object sender, EventArgs e) {
 			if (updating) { return; }
 			double length = NumberConverter.kqiv((float)numericUpDownLineLength.Value);
+			if ((pointA - pointB).Magnitude() == 0) { return; }
 			// Solves for lineLength so that UpdateFields, which multiplies gwue of B − A by
 			// lineLength / image.Height, gives back the entered length.
 			lineLength = image.Height * length / (pointA - pointB).Magnitude();
@@ -401,8 +403,6 @@ namespace FilterEditor.Forms {
 				// opacity.
 				numericUpDownXOffset.Value = (decimal)NumberConverter.kqix(origin.X);
 				numericUpDownYOffset.Value = (decimal)NumberConverter.kqix(origin.Y);
-				// The opacity handler does not check updating, so when this write changes the
-				// value it also sets opacity to the truncated whole percent.
 				numericUpDownOpacity.Value = (decimal)(int)(opacity * 100);
 				numericUpDownLineLength.Value = (decimal)NumberConverter.kqix((pointB - pointA).Magnitude() * LengthPerPixel());
 			}
@@ -446,7 +446,12 @@ namespace FilterEditor.Forms {
 			if (!options.hfxs()) { return; }
 			// Decoding from an in-memory copy means the Bitmap does not keep the file open.
 			MemoryStream ms = new MemoryStream(File.ReadAllBytes(options.utjf));
-			image = new Bitmap(ms);
+			try {
+				image = new Bitmap(ms);
+			} catch (ArgumentException) {
+				ms.Dispose();
+				return;
+			}
 			hasImage = true;
 			// A starts at (0,0) and B at (Width − 1, 0), the bottom edge from corner to corner in
 			// the Y-up frame; the origin is kept.

@@ -62,11 +62,13 @@ namespace Tests.App
             string raised = "";
             form.OptimizationStarted += () => raised += "start ";
             form.CancelOptimization += () => raised += "stop ";
+            form.ResultNameEntered += name => raised += name + " ";
             var start = (Button)form.Controls.Find("startButton", false).Single();
             using (var host = new Form())
             {
                 host.Controls.Add(form);
                 host.Show();
+                ((TextBox)form.Controls.Find("resultNameTextBox", true).Single()).Text = "Run 2";
                 start.PerformClick();
                 form.OptimizationButtonMode = OptimizationControlButtonMode.Stop;
                 Assert.Equal("Cancel", start.Text);
@@ -75,7 +77,7 @@ namespace Tests.App
                 Assert.False(start.Enabled);
                 Assert.Equal("Optimization", start.Text);
             }
-            Assert.Equal("start stop ", raised);
+            Assert.Equal("Run 2 start stop ", raised);
         }
     }
 }

@@ -41,6 +41,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         public OptimizationForm()
         {
             this.InitializeComponent();
+            this.resultNameTextBox.TextChanged += (s, e) => EventExtensionMethods.SafeInvoke(this.ResultNameEntered, this.resultNameTextBox.Text);
         }
 
         public string ResultName

@@ -258,11 +258,10 @@ namespace BRASATRA.Focus.GUI.WinForms
         private static IObservable<bool> CreateSubscriptionToMouseLeaveAndEnter(IDisposable control)
         {
             // The events are looked up by name through reflection, so the control must expose
-            // public "Enter" and "Leave" events. These are focus events, not mouse events. The
-            // sequence emits true on Enter and false on Leave, and subscribes to the control again
-            // for each observer.
-            var first = Observable.FromEventPattern<EventArgs>(control, "Enter").Select(p => true);
-            var second = Observable.FromEventPattern<EventArgs>(control, "Leave").Select(p => false);
+            // public "MouseEnter" and "MouseLeave" events. The sequence emits true on MouseEnter
+            // and false on MouseLeave, and subscribes to the control again for each observer.
+            var first = Observable.FromEventPattern<EventArgs>(control, "MouseEnter").Select(p => true);
+            var second = Observable.FromEventPattern<EventArgs>(control, "MouseLeave").Select(p => false);
             return first.Merge(second);
         }
 

@@ -59,7 +59,7 @@ internal class ResultCalculator : SinkBase
     /// <summary>
     /// Averages the natural-log levels over qualifying curves, then returns sqrt(exp(mean)). Log
     /// levels ln 4 and ln 16 average to ln 8, giving sqrt(8), about 2.83. With no awjd curve the
-    /// count is 0 and the result is NaN.
+    /// count is 0 and the result is 1.
     /// </summary>
     private double ComputeLevel(int fIdx)
     {
@@ -75,6 +75,10 @@ internal class ResultCalculator : SinkBase
                     ++count;
                 }
             }
+        }
+        if (count == 0)
+        {
+            return 1;
         }
         sum /= count;
         return Math.Sqrt(Math.Exp(sum));

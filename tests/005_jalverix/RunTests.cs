@@ -170,6 +170,22 @@ namespace Tests.jalverix
         }
 
         [Fact]
+        public void FlexibleRunWithNoTargetAreaGivesNoNaNInGlobalEqualization()
+        {
+            var venue = new Venue(2, "Column");
+            venue.Inputs.TargetInfos[0].AreaType = AreaKind.DontCare;
+            venue.Settings.FilterNormalizationMode = FilterNormalizationModes.GlobalEqualization;
+            using (var container = Container())
+            {
+                IOptimizationViewModel run = container.GetExportedValue<FlexibleOptimizerFactory>().CreateRun(venue.Inputs, venue.Areas, new Options(), venue.Groups, venue.Model, new SimulationEngine(), venue.RunSettings, venue.Settings);
+                venue.Model.Refresh();
+                run.StartComputation();
+                Venue.WaitFor(() => run.GetOptimizationResult().State == ComputationStates.Ready && venue.RunSettings.State == DataObjectState.Valid && venue.RunSettings.Results.Count == 2);
+                Assert.All(Spectra(venue.RunSettings), s => Assert.All(s, v => Assert.False(double.IsNaN(v.Magnitude))));
+            }
+        }
+
+        [Fact]
         public void DrarovoRunGivesOneFilterPerChannelAndRefusesANonQFlexGroup()
         {
             // The runner loads the assemblies from shadow copies, away from the stand-in Nelson_Dll.dll.

@@ -3,7 +3,7 @@
  * along. Each area's triangles are cut by that plane, and the resulting edges are joined into
  * chains, oriented and sorted by distance from the group. The chains are then mapped to plane
  * coordinates with interpolated heights. The segments and per-area segment counts are written to
- * the venue items whenever the groups, areas or inputs change.
+ * the venue items whenever the groups, areas, inputs or settings change.
  */
 using System;
 using System.Collections.Generic;
@@ -28,6 +28,7 @@ internal class LayoutSink : SinkBase
     BindInputTo (this.channelGroups);
     BindInputTo (this.receiverAreas);
     BindInputTo (this.inputs);
+    BindInputTo (this.settings);
 
     SubscribeForAllInputsInputChanged ();
   }

@@ -226,6 +226,11 @@ namespace Tests.jalverix
                 {
                     Trace.Listeners.Remove(messages);
                 }
+
+                // Explicit don't-care: the layout takes the avoid area in as well, and the filters are made again.
+                var before = venue.RunSettings.Results;
+                venue.Settings.UnspecifiedRegionsHandlingMode = DontCareMode.Explicit;
+                Venue.WaitFor(() => ((IHostDataObject)component.DataObject).Areas.Count == 2 && venue.RunSettings.Results != before && venue.RunSettings.State == DataObjectState.Valid);
             }
         }
 

@@ -13,13 +13,13 @@ namespace BRASATRA.Units
         public static IUnitSystemManager UnitSystemManager { get; set; } = new UnitSystemManager();
 
         /// <summary>The length unit's text, e.g. "m" or "ft".</summary>
-        public static string fxcr => UnitSystemManager.GetUnit(Length);
+        public static string LengthUnit => UnitSystemManager.GetUnit(Length);
 
         /// <summary>A length in metres, in the display unit.</summary>
-        public static double kqix(double metres) => UnitSystemManager.ToDisplay(Length, metres);
+        public static double ToDisplayLength(double metres) => UnitSystemManager.ToDisplay(Length, metres);
 
         /// <summary>A length in the display unit, in metres.</summary>
-        public static double kqiv(float displayValue) => UnitSystemManager.FromDisplay(Length, displayValue);
+        public static double FromDisplayLength(float displayValue) => UnitSystemManager.FromDisplay(Length, displayValue);
     }
 
     public static class AngleUnits

@@ -39,11 +39,11 @@ namespace FilterEditor.Forms {
 			buttonOK.Text = GuiStrings.vvoa;
 			initialSplitterDistance = splitContainer1.SplitterDistance;
 			panelScale = new DefaultPanelScale();
-			// Puts the text of NumberConverter.fxcr in place of the "[m]" placeholder in each
+			// Puts the text of NumberConverter.LengthUnit in place of the "[m]" placeholder in each
 			// length label.
-			labelLineLength.Text = labelLineLength.Text.Replace("[m]", "[" + NumberConverter.fxcr + "]");
-			labelXOffset.Text = labelXOffset.Text.Replace("[m]", "[" + NumberConverter.fxcr + "]");
-			labelYOffset.Text = labelYOffset.Text.Replace("[m]", "[" + NumberConverter.fxcr + "]");
+			labelLineLength.Text = labelLineLength.Text.Replace("[m]", "[" + NumberConverter.LengthUnit + "]");
+			labelXOffset.Text = labelXOffset.Text.Replace("[m]", "[" + NumberConverter.LengthUnit + "]");
+			labelYOffset.Text = labelYOffset.Text.Replace("[m]", "[" + NumberConverter.LengthUnit + "]");
 		}
 
 		bool hasImage;
@@ -350,7 +350,7 @@ namespace FilterEditor.Forms {
 
 		private void numericUpDownLineLength_ValueChanged(object sender, EventArgs e) {
 			if (updating) { return; }
-			double length = NumberConverter.kqiv((float)numericUpDownLineLength.Value);
+			double length = NumberConverter.FromDisplayLength((float)numericUpDownLineLength.Value);
 			if ((pointA - pointB).Magnitude() == 0) { return; }
 			// Solves for lineLength so that UpdateFields, which multiplies gwue of B − A by
 			// lineLength / image.Height, gives back the entered length.
@@ -360,12 +360,12 @@ namespace FilterEditor.Forms {
 
 		private void numericUpDownXOffset_ValueChanged(object sender, EventArgs e) {
 			if (updating) { return; }
-			origin = origin.WithX(NumberConverter.kqiv((float)numericUpDownXOffset.Value));
+			origin = origin.WithX(NumberConverter.FromDisplayLength((float)numericUpDownXOffset.Value));
 		}
 
 		private void numericUpDownYOffset_ValueChanged(object sender, EventArgs e) {
 			if (updating) { return; }
-			origin = origin.WithY(NumberConverter.kqiv((float)numericUpDownYOffset.Value));
+			origin = origin.WithY(NumberConverter.FromDisplayLength((float)numericUpDownYOffset.Value));
 		}
 
 		private void panelImage_MouseEnter(object sender, EventArgs e) {
@@ -401,10 +401,10 @@ namespace FilterEditor.Forms {
 				// NumericUpDown.Value throws if the value lies outside the control's range: ±10000
 				// for the offsets, 0 to 1000 for the line length and, by default, 0 to 100 for
 				// opacity.
-				numericUpDownXOffset.Value = (decimal)NumberConverter.kqix(origin.X);
-				numericUpDownYOffset.Value = (decimal)NumberConverter.kqix(origin.Y);
+				numericUpDownXOffset.Value = (decimal)NumberConverter.ToDisplayLength(origin.X);
+				numericUpDownYOffset.Value = (decimal)NumberConverter.ToDisplayLength(origin.Y);
 				numericUpDownOpacity.Value = (decimal)(int)(opacity * 100);
-				numericUpDownLineLength.Value = (decimal)NumberConverter.kqix((pointB - pointA).Magnitude() * LengthPerPixel());
+				numericUpDownLineLength.Value = (decimal)NumberConverter.ToDisplayLength((pointB - pointA).Magnitude() * LengthPerPixel());
 			}
 			// Fields are enabled only with an image, since the line-length handler uses
 			// image.Height.

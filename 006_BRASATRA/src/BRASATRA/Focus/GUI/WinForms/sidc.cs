@@ -341,21 +341,21 @@ namespace BRASATRA.Focus.GUI.WinForms
         public event Action<string> oywc;
 
         /// <summary>
-        /// Rebuilds the axis, table and length labels with the current unit text from ybxx.fxcr.
+        /// Rebuilds the axis, table and length labels with the current unit text from ybxx.LengthUnit.
         /// Call this again after the unit changes.
         /// </summary>
         public void kqqt()
         {
-            m_labelX.Text = string.Format(GuiStrings.vvow, ybxx.fxcr);
-            m_labelY.Text = string.Format(GuiStrings.vvoy, ybxx.fxcr);
-            m_labelZ.Text = string.Format(GuiStrings.vvpa, ybxx.fxcr);
+            m_labelX.Text = string.Format(GuiStrings.vvow, ybxx.LengthUnit);
+            m_labelY.Text = string.Format(GuiStrings.vvoy, ybxx.LengthUnit);
+            m_labelZ.Text = string.Format(GuiStrings.vvpa, ybxx.LengthUnit);
 
-            m_labelTableX.Text = string.Format(GuiStrings.vvov, ybxx.fxcr);
-            m_labelTableY.Text = string.Format(GuiStrings.vvox, ybxx.fxcr);
-            m_labelTableZ.Text = string.Format(GuiStrings.vvoz, ybxx.fxcr);
+            m_labelTableX.Text = string.Format(GuiStrings.vvov, ybxx.LengthUnit);
+            m_labelTableY.Text = string.Format(GuiStrings.vvox, ybxx.LengthUnit);
+            m_labelTableZ.Text = string.Format(GuiStrings.vvoz, ybxx.LengthUnit);
 
-            m_labelSpacing.Text = string.Format(GuiStrings.vvop, ybxx.fxcr);
-            m_labelArrayWidth.Text = string.Format(GuiStrings.vvnd, ybxx.fxcr);
+            m_labelSpacing.Text = string.Format(GuiStrings.vvop, ybxx.LengthUnit);
+            m_labelArrayWidth.Text = string.Format(GuiStrings.vvnd, ybxx.LengthUnit);
         }
 
         /// <summary>

@@ -8,7 +8,7 @@
 using System;
 using System.Windows.Forms;
 using s4fgi = BRASATRA.Focus.GUI.Interfaces;
-using esbb = BRASATRA.Units;
+using BRASATRA.Units;
 
 
 namespace FilterEditor.Forms
@@ -149,9 +149,9 @@ namespace FilterEditor.Forms
       // Each of the three values, indices 0 to 2 of lgad, passes through ToDisplayLength and is formatted
       // with two decimals in the current culture. For example, 3.14159 becomes "3.14", or "3,14"
       // where the decimal separator is a comma.
-      _labelX.Text = String.Format ("{0:F2}", esbb.NumberConverter.ToDisplayLength (coordinate.lgad[0]));
-      _labelY.Text = String.Format ("{0:F2}", esbb.NumberConverter.ToDisplayLength (coordinate.lgad[1]));
-      _labelZ.Text = String.Format ("{0:F2}", esbb.NumberConverter.ToDisplayLength (coordinate.lgad[2]));
+      _labelX.Text = String.Format ("{0:F2}", NumberConverter.ToDisplayLength (coordinate.lgad[0]));
+      _labelY.Text = String.Format ("{0:F2}", NumberConverter.ToDisplayLength (coordinate.lgad[1]));
+      _labelZ.Text = String.Format ("{0:F2}", NumberConverter.ToDisplayLength (coordinate.lgad[2]));
       // lgae and lgaf are multiplied by 1000 and shown with one decimal, so 0.0123 becomes "12.3".
       // The total delay is written even while its column is hidden.
       _labelDelay.Text = String.Format ("{0:F1}", 1000 * coordinate.lgae);

@@ -1,15 +1,9 @@
 using s4fgwi;
-using dmsb = Core.Vector3;
-using hxuw = BRASATRA.Focus.GUI.Interfaces.BoxMeasurement;
-using sicj = FilterEditor.Forms.BoxTableControl;
-using svfv = BRASATRA.GUI.WinForms.ExtendedControls.LengthTextBoxGui;
-using svfl = BRASATRA.GUI.WinForms.ExtendedControls.ActionExtensionMethods;
+using Vector3 = Core.Vector3;
+using BoxTableControl = FilterEditor.Forms.BoxTableControl;
 using BRASATRA.Focus.GUI.Interfaces;
 using BRASATRA.GUI.WinForms.ExtendedControls;
 using BRASATRA.Units;
-using lhyh = BRASATRA.Units.IUnitSystemManager;
-using lhyi = BRASATRA.Units.UnitSystemManager;
-using ybxx = BRASATRA.Units.NumberConverter;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -28,7 +22,7 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         private readonly sibo m_dpiSettings;
         private hxwb m_positionType;
-        private hxuw[] m_configContainedBoxes;
+        private BoxMeasurement[] m_configContainedBoxes;
         private Control m_configContained;
         private int m_configContainedPadding;
         private System.ComponentModel.IContainer m_components;
@@ -44,20 +38,20 @@ namespace BRASATRA.Focus.GUI.WinForms
         private Label m_labelZ;
         private Label m_labelY;
         private Label m_labelX;
-        private svfv m_textBoxHor;
-        private svfv m_textBoxZ;
-        private svfv m_textBoxY;
-        private svfv m_textBoxX;
+        private LengthTextBoxGui m_textBoxHor;
+        private LengthTextBoxGui m_textBoxZ;
+        private LengthTextBoxGui m_textBoxY;
+        private LengthTextBoxGui m_textBoxX;
         private Label m_labelHor;
         private GroupBox m_groupBoxConfiguration;
         private ComboBox m_comboBoxBoxCount;
         private Label m_labelBoxCount;
-        private svfv m_textBoxSpacing;
+        private LengthTextBoxGui m_textBoxSpacing;
         private Label m_labelApproxFreqLimit;
         private Label m_labelSpacing;
         private Label m_labelCoverageAngle;
-        private svfv m_textBoxCoverageAngle;
-        private svfv m_textBoxArrayWidth;
+        private LengthTextBoxGui m_textBoxCoverageAngle;
+        private LengthTextBoxGui m_textBoxArrayWidth;
         private Label m_labelArrayWidth;
         private GroupBox m_groupBoxLocationAndDelay;
         private TableLayoutPanel m_tableLayoutPanel1;
@@ -83,7 +77,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         private Panel m_panelAutoScrollAndPadding;
         private Panel m_spacerPanel0;
         private bool m_showBasicProperties = true;
-        private dmsb m_position = new dmsb(0d, 0d, 0d);
+        private Vector3 m_position = new Vector3(0d, 0d, 0d);
         private int m_boxCountx = 1;
         private int m_stackxy = 1;
 
@@ -91,7 +85,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// InitializeComponent must run first, because the later steps configure controls it
         /// creates. Each combo box is filled and set to its first item.
         /// </summary>
-        public sidc(sibo dpiSettings, lhyh units)
+        public sidc(sibo dpiSettings, IUnitSystemManager units)
         {
             m_dpiSettings = dpiSettings;
             InitializeComponent();
@@ -115,7 +109,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// The boxes are copied into an array, so the caller's enumeration is read only once and
         /// the row count stays fixed until the next call.
         /// </summary>
-        public void kqqs(IEnumerable<hxuw> boxes)
+        public void kqqs(IEnumerable<BoxMeasurement> boxes)
         {
             m_configContainedBoxes = boxes.ToArray();
             UpdateBoxRows();
@@ -143,7 +137,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             {
                 for (int index = 0; index < m_configContainedBoxes.Length; index++)
                 {
-                    sicj row = (sicj) m_panelBoxRows.Controls[index];
+                    BoxTableControl row = (BoxTableControl) m_panelBoxRows.Controls[index];
                     row.SetShowTotalDelay(showBasicProperties);
                 }
             }
@@ -253,7 +247,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             }
         }
 
-        public dmsb nkpo
+        public Vector3 nkpo
         {
             get
             {
@@ -341,21 +335,21 @@ namespace BRASATRA.Focus.GUI.WinForms
         public event Action<string> oywc;
 
         /// <summary>
-        /// Rebuilds the axis, table and length labels with the current unit text from ybxx.LengthUnit.
+        /// Rebuilds the axis, table and length labels with the current unit text from NumberConverter.LengthUnit.
         /// Call this again after the unit changes.
         /// </summary>
         public void kqqt()
         {
-            m_labelX.Text = string.Format(GuiStrings.vvow, ybxx.LengthUnit);
-            m_labelY.Text = string.Format(GuiStrings.vvoy, ybxx.LengthUnit);
-            m_labelZ.Text = string.Format(GuiStrings.vvpa, ybxx.LengthUnit);
+            m_labelX.Text = string.Format(GuiStrings.vvow, NumberConverter.LengthUnit);
+            m_labelY.Text = string.Format(GuiStrings.vvoy, NumberConverter.LengthUnit);
+            m_labelZ.Text = string.Format(GuiStrings.vvpa, NumberConverter.LengthUnit);
 
-            m_labelTableX.Text = string.Format(GuiStrings.vvov, ybxx.LengthUnit);
-            m_labelTableY.Text = string.Format(GuiStrings.vvox, ybxx.LengthUnit);
-            m_labelTableZ.Text = string.Format(GuiStrings.vvoz, ybxx.LengthUnit);
+            m_labelTableX.Text = string.Format(GuiStrings.vvov, NumberConverter.LengthUnit);
+            m_labelTableY.Text = string.Format(GuiStrings.vvox, NumberConverter.LengthUnit);
+            m_labelTableZ.Text = string.Format(GuiStrings.vvoz, NumberConverter.LengthUnit);
 
-            m_labelSpacing.Text = string.Format(GuiStrings.vvop, ybxx.LengthUnit);
-            m_labelArrayWidth.Text = string.Format(GuiStrings.vvnd, ybxx.LengthUnit);
+            m_labelSpacing.Text = string.Format(GuiStrings.vvop, NumberConverter.LengthUnit);
+            m_labelArrayWidth.Text = string.Format(GuiStrings.vvnd, NumberConverter.LengthUnit);
         }
 
         /// <summary>
@@ -375,7 +369,7 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         #region Private Methods
 
-        void InitializeValueTextBoxes(lhyh units)
+        void InitializeValueTextBoxes(IUnitSystemManager units)
         {
             InitializeValueTextBox(m_textBoxX, QuantityLength, OnXChanged, units);
             InitializeValueTextBox(m_textBoxY, QuantityLength, OnYChanged, units);
@@ -387,10 +381,10 @@ namespace BRASATRA.Focus.GUI.WinForms
         }
 
         /// <summary>
-        /// The units and the quantity name are both assigned to schr before the change handler is
+        /// The units and the quantity name are both assigned to the text box before the change handler is
         /// attached.
         /// </summary>
-        void InitializeValueTextBox(svfv textBox, string quantity, Action onValueChanged, lhyh units)
+        void InitializeValueTextBox(LengthTextBoxGui textBox, string quantity, Action onValueChanged, IUnitSystemManager units)
         {
             textBox.UnitSystemManager = units;
             textBox.UnitName = quantity;
@@ -451,12 +445,12 @@ namespace BRASATRA.Focus.GUI.WinForms
         }
 
         /// <summary>
-        /// The height update is passed to svfl.mbpf instead of being applied directly inside the
+        /// The height update is passed to ActionExtensionMethods.WaitableAction instead of being applied directly inside the
         /// size-change notification.
         /// </summary>
         void OnConfigContainedSizeChanged(object sender, EventArgs e)
         {
-            svfl.WaitableAction(UpdateInputConfigsHeight);
+            ActionExtensionMethods.WaitableAction(UpdateInputConfigsHeight);
         }
 
         void FillBoxCountComboBox()
@@ -492,14 +486,14 @@ namespace BRASATRA.Focus.GUI.WinForms
 
             for (int index = 0; index < m_panelBoxRows.Controls.Count; index++)
             {
-                sicj row = (sicj) m_panelBoxRows.Controls[index];
-                hxuw box = m_configContainedBoxes[index];
+                BoxTableControl row = (BoxTableControl) m_panelBoxRows.Controls[index];
+                BoxMeasurement box = m_configContainedBoxes[index];
                 row.ShowMeasurement(box);
             }
 
             for (int index = m_panelBoxRows.Controls.Count; index < m_configContainedBoxes.Length; index++)
             {
-                var row = new sicj(m_showBasicProperties);
+                var row = new BoxTableControl(m_showBasicProperties);
                 // New rows dock to the bottom, so the order of the rows in the panel follows the
                 // order in which they were added.
                 row.Dock = DockStyle.Bottom;
@@ -663,24 +657,24 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             m_tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             m_panel1 = new System.Windows.Forms.Panel();
             m_labelX = new System.Windows.Forms.Label();
-            m_textBoxX = new svfv();
-            m_textBoxY = new svfv();
+            m_textBoxX = new LengthTextBoxGui();
+            m_textBoxY = new LengthTextBoxGui();
             m_labelZ = new System.Windows.Forms.Label();
-            m_textBoxZ = new svfv();
+            m_textBoxZ = new LengthTextBoxGui();
             m_labelY = new System.Windows.Forms.Label();
             m_panel2 = new System.Windows.Forms.Panel();
             m_labelHor = new System.Windows.Forms.Label();
-            m_textBoxHor = new svfv();
+            m_textBoxHor = new LengthTextBoxGui();
             m_groupBoxConfiguration = new System.Windows.Forms.GroupBox();
             m_comboBoxStack = new System.Windows.Forms.ComboBox();
             label1 = new System.Windows.Forms.Label();
             m_delayLabelText = new System.Windows.Forms.Label();
-            m_textBoxSpacing = new svfv();
+            m_textBoxSpacing = new LengthTextBoxGui();
             m_labelApproxFreqLimit = new System.Windows.Forms.Label();
             m_labelSpacing = new System.Windows.Forms.Label();
             m_labelCoverageAngle = new System.Windows.Forms.Label();
-            m_textBoxCoverageAngle = new svfv();
-            m_textBoxArrayWidth = new svfv();
+            m_textBoxCoverageAngle = new LengthTextBoxGui();
+            m_textBoxArrayWidth = new LengthTextBoxGui();
             m_labelArrayWidth = new System.Windows.Forms.Label();
             m_comboBoxBoxCount = new System.Windows.Forms.ComboBox();
             m_labelBoxCount = new System.Windows.Forms.Label();
@@ -804,7 +798,7 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             resources.ApplyResources(m_textBoxX, "textBoxX");
             m_textBoxX.UnitName = QuantityLength;
             m_textBoxX.Name = "textBoxX";
-            m_textBoxX.UnitSystemManager = new lhyi();
+            m_textBoxX.UnitSystemManager = new UnitSystemManager();
             m_textBoxX.Value = 0D;
             // 
             // m_textBoxY
@@ -812,7 +806,7 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             resources.ApplyResources(m_textBoxY, "textBoxY");
             m_textBoxY.UnitName = QuantityLength;
             m_textBoxY.Name = "textBoxY";
-            m_textBoxY.UnitSystemManager = new lhyi();
+            m_textBoxY.UnitSystemManager = new UnitSystemManager();
             m_textBoxY.Value = 0D;
             // 
             // m_labelZ
@@ -825,7 +819,7 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             resources.ApplyResources(m_textBoxZ, "textBoxZ");
             m_textBoxZ.UnitName = QuantityLength;
             m_textBoxZ.Name = "textBoxZ";
-            m_textBoxZ.UnitSystemManager = new lhyi();
+            m_textBoxZ.UnitSystemManager = new UnitSystemManager();
             m_textBoxZ.Value = 0D;
             // 
             // m_labelY
@@ -850,7 +844,7 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             resources.ApplyResources(m_textBoxHor, "textBoxHor");
             m_textBoxHor.UnitName = QuantityLength;
             m_textBoxHor.Name = "textBoxHor";
-            m_textBoxHor.UnitSystemManager = new lhyi();
+            m_textBoxHor.UnitSystemManager = new UnitSystemManager();
             m_textBoxHor.Value = 0D;
             // 
             // m_groupBoxConfiguration
@@ -894,7 +888,7 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             resources.ApplyResources(m_textBoxSpacing, "textBoxSpacing");
             m_textBoxSpacing.UnitName = QuantityLength;
             m_textBoxSpacing.Name = "textBoxSpacing";
-            m_textBoxSpacing.UnitSystemManager = new lhyi();
+            m_textBoxSpacing.UnitSystemManager = new UnitSystemManager();
             m_textBoxSpacing.Value = 0D;
             // 
             // m_labelApproxFreqLimit
@@ -917,7 +911,7 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             resources.ApplyResources(m_textBoxCoverageAngle, "textBoxCoverageAngle");
             m_textBoxCoverageAngle.UnitName = QuantityLength;
             m_textBoxCoverageAngle.Name = "textBoxCoverageAngle";
-            m_textBoxCoverageAngle.UnitSystemManager = new lhyi();
+            m_textBoxCoverageAngle.UnitSystemManager = new UnitSystemManager();
             m_textBoxCoverageAngle.Value = 0D;
             // 
             // m_textBoxArrayWidth
@@ -925,7 +919,7 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             resources.ApplyResources(m_textBoxArrayWidth, "textBoxArrayWidth");
             m_textBoxArrayWidth.UnitName = QuantityLength;
             m_textBoxArrayWidth.Name = "textBoxArrayWidth";
-            m_textBoxArrayWidth.UnitSystemManager = new lhyi();
+            m_textBoxArrayWidth.UnitSystemManager = new UnitSystemManager();
             m_textBoxArrayWidth.Value = 0D;
             // 
             // m_labelArrayWidth

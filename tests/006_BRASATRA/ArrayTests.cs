@@ -23,42 +23,42 @@ namespace Tests.BRASATRAViews
         {
             var panel = new sidc(new Dpi(), new UnitSystemManager());
             var changed = new List<string>();
-            panel.oywc += changed.Add;
+            panel.ValueChanged += changed.Add;
             using (Screen.Show(panel))
             {
                 var count = Screen.Find<ComboBox>(panel, "comboBoxBoxCount");
                 Assert.Equal(Enumerable.Range(1, 99), count.Items.Cast<int>());
-                panel.nkpr = 10;
+                panel.BoxCount = 10;
                 Assert.Equal(10, count.SelectedItem);
-                Assert.Throws<ArgumentOutOfRangeException>(() => panel.nkpr = 100);
-                Assert.Throws<ArgumentOutOfRangeException>(() => panel.nkpn = 4);
+                Assert.Throws<ArgumentOutOfRangeException>(() => panel.BoxCount = 100);
+                Assert.Throws<ArgumentOutOfRangeException>(() => panel.Stack = 4);
                 count.SelectedItem = 12;
-                Assert.Equal(12, panel.nkpr);
-                panel.nkpr = 2;
-                Assert.Equal(2, panel.nkpr);
+                Assert.Equal(12, panel.BoxCount);
+                panel.BoxCount = 2;
+                Assert.Equal(2, panel.BoxCount);
                 Assert.Equal(2, count.SelectedItem);
 
-                ((hxwo)panel).nkpq = hxwb.FirstBox;
+                ((hxwo)panel).SetupType = ArraySetupType.FirstBox;
                 Assert.True(Screen.Find<RadioButton>(panel, "radioButtonAsymmetricSetup").Checked);
                 Screen.Find<RadioButton>(panel, "radioButtonSymetricSetup").PerformClick();
-                Assert.Equal(hxwb.Full, ((hxwo)panel).nkpq);
+                Assert.Equal(ArraySetupType.Full, ((hxwo)panel).SetupType);
 
-                panel.nkpo = new global::Core.Vector3(1, 2, 3);
+                panel.Position = new global::Core.Vector3(1, 2, 3);
                 Assert.Equal(1.0.ToString("F2"), Screen.Find<LengthTextBoxGui>(panel, "textBoxX").Text);
                 Screen.Type(Screen.Find<LengthTextBoxGui>(panel, "textBoxY"), "4");
-                Assert.Equal(new global::Core.Vector3(1, 4, 3), panel.nkpo);
+                Assert.Equal(new global::Core.Vector3(1, 4, 3), panel.Position);
                 Screen.Type(Screen.Find<LengthTextBoxGui>(panel, "textBoxHor"), "-15");
                 Screen.Type(Screen.Find<LengthTextBoxGui>(panel, "textBoxSpacing"), "0.5");
-                Assert.Equal(-15, panel.nkpp);
-                Assert.Equal(0.5, panel.nkpt);
+                Assert.Equal(-15, panel.HorAngle);
+                Assert.Equal(0.5, panel.Spacing);
                 Assert.Equal(new[] { "BoxCount", "SetupType", "Position", "HorAngle", "Spacing" }, changed);
 
-                panel.kqqs(Enumerable.Range(1, 3).Select(i => new BoxMeasurement { lgac = i }));
+                panel.SetBoxes(Enumerable.Range(1, 3).Select(i => new BoxMeasurement { lgac = i }));
                 var rows = Screen.Find<Panel>(panel, "panelBoxRows").Controls.OfType<BoxTableControl>().ToList();
                 Assert.Equal(3, rows.Count);
-                panel.kqqu(false);
+                panel.SetShowBasicProperties(false);
                 Assert.Equal(5, Screen.Find<TableLayoutPanel>(panel, "tableLayoutPanelBoxPropertiesHeaderRow").ColumnCount);
-                panel.kqqv(new Panel());
+                panel.AddInputConfigControl(new Panel());
                 Assert.True(Screen.Find<GroupBox>(panel, "_groupBoxInputConfigs").Visible);
             }
         }

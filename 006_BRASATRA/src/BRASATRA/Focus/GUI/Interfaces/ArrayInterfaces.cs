@@ -4,31 +4,31 @@ using System.Collections.Generic;
 namespace BRASATRA.Focus.GUI.Interfaces
 {
     /// <summary>Where an array's position refers to: its centre (symmetric setup) or its first box.</summary>
-    public enum hxwb
+    public enum ArraySetupType
     {
         Full,
         FirstBox
     }
 
-    /// <summary>The properties panel of a loudspeaker array (sidc); oywc names the property the user changed.</summary>
+    /// <summary>The properties panel of a loudspeaker array (sidc); ValueChanged names the property the user changed.</summary>
     public interface hxwo
     {
         void kqqr(double value);
-        void kqqs(IEnumerable<BoxMeasurement> boxes);
-        void kqqq(string modelName);
-        void kqqu(bool showBasicProperties);
-        string nkpm { get; set; }
-        int nkpn { get; set; }
-        int nkpr { get; set; }
-        double nkpt { get; set; }
-        Core.Vector3 nkpo { get; set; }
-        double nkpu { get; set; }
-        double nkpp { get; set; }
-        double nkps { get; set; }
-        hxwb nkpq { get; set; }
-        event Action<string> oywc;
-        void kqqt();
-        void kqqv(object control);
+        void SetBoxes(IEnumerable<BoxMeasurement> boxes);
+        void SetModelName(string modelName);
+        void SetShowBasicProperties(bool showBasicProperties);
+        string Label { get; set; }
+        int Stack { get; set; }
+        int BoxCount { get; set; }
+        double Spacing { get; set; }
+        Core.Vector3 Position { get; set; }
+        double TotalWidth { get; set; }
+        double HorAngle { get; set; }
+        double CoverageAngle { get; set; }
+        ArraySetupType SetupType { get; set; }
+        event Action<string> ValueChanged;
+        void UpdateUnitLabels();
+        void AddInputConfigControl(object control);
     }
 }
 

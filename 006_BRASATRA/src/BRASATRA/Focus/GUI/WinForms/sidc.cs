@@ -21,7 +21,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         private const string QuantityAngle = "Angle";
 
         private readonly sibo m_dpiSettings;
-        private hxwb m_positionType;
+        private ArraySetupType m_positionType;
         private BoxMeasurement[] m_configContainedBoxes;
         private Control m_configContained;
         private int m_configContainedPadding;
@@ -91,7 +91,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             InitializeComponent();
             InitializeValueTextBoxes(units);
             FillBoxCountComboBox();
-            kqqt();
+            UpdateUnitLabels();
             FillStackComboBox();
 
             Load += HandleLoad;
@@ -109,13 +109,13 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// The boxes are copied into an array, so the caller's enumeration is read only once and
         /// the row count stays fixed until the next call.
         /// </summary>
-        public void kqqs(IEnumerable<BoxMeasurement> boxes)
+        public void SetBoxes(IEnumerable<BoxMeasurement> boxes)
         {
             m_configContainedBoxes = boxes.ToArray();
             UpdateBoxRows();
         }
 
-        public void kqqq(string modelName)
+        public void SetModelName(string modelName)
         {
             m_modelName.Text = modelName;
         }
@@ -125,7 +125,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// extra total-delay column. It returns early when nothing changes, because the else branch
         /// removes column 5 and would fail if it ran twice.
         /// </summary>
-        public void kqqu(bool showBasicProperties)
+        public void SetShowBasicProperties(bool showBasicProperties)
         {
             if (m_showBasicProperties == showBasicProperties)
                 return;
@@ -180,7 +180,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             }
         }
 
-        public string nkpm
+        public string Label
         {
             get
             {
@@ -192,7 +192,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             }
         }
 
-        public int nkpn
+        public int Stack
         {
             get
             {
@@ -214,7 +214,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             }
         }
 
-        public int nkpr
+        public int BoxCount
         {
             get
             {
@@ -235,7 +235,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             }
         }
 
-        public double nkpt
+        public double Spacing
         {
             get
             {
@@ -247,14 +247,14 @@ namespace BRASATRA.Focus.GUI.WinForms
             }
         }
 
-        public Vector3 nkpo
+        public Vector3 Position
         {
             get
             {
                 return m_position;
             }
             // Keeps the stored position and the three text boxes in step. Each edit of a single
-            // axis replaces m_position through the matching nkhl, nkhm or nkhn call.
+            // axis replaces m_position through the matching WithX, WithY or WithZ call.
             set
             {
                 m_position = value;
@@ -264,7 +264,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             }
         }
 
-        public double nkpu
+        public double TotalWidth
         {
             get
             {
@@ -276,7 +276,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             }
         }
 
-        public double nkpp
+        public double HorAngle
         {
             get
             {
@@ -288,7 +288,7 @@ namespace BRASATRA.Focus.GUI.WinForms
             }
         }
 
-        public double nkps
+        public double CoverageAngle
         {
             get
             {
@@ -305,7 +305,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// then finds the type already set and returns, so a programmatic change raises no
         /// SetupType event.
         /// </summary>
-        hxwb hxwo.nkpq
+        ArraySetupType hxwo.SetupType
         {
             get
             {
@@ -317,7 +317,7 @@ namespace BRASATRA.Focus.GUI.WinForms
                     return;
 
                 m_positionType = value;
-                if (m_positionType == hxwb.Full)
+                if (m_positionType == ArraySetupType.Full)
                 {
                     m_radioButtonSymetricSetup.Checked = true;
                     m_groupBoxPositionOrientation.Text =
@@ -332,13 +332,13 @@ namespace BRASATRA.Focus.GUI.WinForms
             }
         }
 
-        public event Action<string> oywc;
+        public event Action<string> ValueChanged;
 
         /// <summary>
         /// Rebuilds the axis, table and length labels with the current unit text from NumberConverter.LengthUnit.
         /// Call this again after the unit changes.
         /// </summary>
-        public void kqqt()
+        public void UpdateUnitLabels()
         {
             m_labelX.Text = string.Format(GuiStrings.vvow, NumberConverter.LengthUnit);
             m_labelY.Text = string.Format(GuiStrings.vvoy, NumberConverter.LengthUnit);
@@ -357,7 +357,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// follows later size changes of that control, and the call with null arguments sizes the
         /// group box immediately.
         /// </summary>
-        public void kqqv(object control)
+        public void AddInputConfigControl(object control)
         {
             m_groupBoxInputConfigs.Visible = true;
             m_configContained = (Control) control;
@@ -535,10 +535,10 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             if (m_radioButtonSymetricSetup.Checked)
             {
-                if (m_positionType == hxwb.Full)
+                if (m_positionType == ArraySetupType.Full)
                     return;
                 
-                m_positionType = hxwb.Full;
+                m_positionType = ArraySetupType.Full;
                 m_groupBoxPositionOrientation.Text =
                     GuiStrings.vvoe;
             }
@@ -551,10 +551,10 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             if (m_radioButtonAsymmetricSetup.Checked)
             {
-                if (m_positionType == hxwb.FirstBox)
+                if (m_positionType == ArraySetupType.FirstBox)
                     return;
 
-                m_positionType = hxwb.FirstBox;
+                m_positionType = ArraySetupType.FirstBox;
                 m_groupBoxPositionOrientation.Text =
                     GuiStrings.vvof;
             }
@@ -570,7 +570,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// </summary>
         void RaiseValueChanged(string propertyName)
         {
-            oywc?.Invoke(propertyName);
+            ValueChanged?.Invoke(propertyName);
         }
 
         void OnLabelValueChanged(object sender, EventArgs e)

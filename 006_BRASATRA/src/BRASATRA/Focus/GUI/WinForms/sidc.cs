@@ -26,7 +26,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         private Control m_configContained;
         private int m_configContainedPadding;
         private System.ComponentModel.IContainer m_components;
-        private svfs m_textBoxLabel;
+        private CommitTextBox m_textBoxLabel;
         private Label m_modelName;
         private GroupBox m_groupBoxSystemParameters;
         private RadioButton m_radioButtonAsymmetricSetup;
@@ -645,7 +645,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         {
             System.ComponentModel.ComponentResourceManager
 resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
-            m_textBoxLabel = new svfs();
+            m_textBoxLabel = new CommitTextBox();
             m_modelName = new System.Windows.Forms.Label();
             m_groupBoxSystemParameters = new System.Windows.Forms.GroupBox();
             m_radioButtonAsymmetricSetup = new System.Windows.Forms.RadioButton();
@@ -711,7 +711,7 @@ resources = new System.ComponentModel.ComponentResourceManager(typeof(sidc));
             // 
             resources.ApplyResources(m_textBoxLabel, "textBoxLabel");
             m_textBoxLabel.Name = "textBoxLabel";
-            m_textBoxLabel.dcki += OnLabelValueChanged;
+            m_textBoxLabel.TextCommitted += OnLabelValueChanged;
             // 
             // m_modelName
             // 

@@ -102,12 +102,12 @@ namespace BRASATRA.GUI.WinForms.ExtendedControls
 
 namespace BRASATRA.GUI.WinForms.ExtendedControls
 {
-    /// <summary>A text box that raises dcki when its text is taken: on Enter, or on leaving after a change.</summary>
-    public class svfs : TextBox
+    /// <summary>A text box that raises TextCommitted when its text is committed: on Enter, or on leaving after a change.</summary>
+    public class CommitTextBox : TextBox
     {
         private string _taken = string.Empty;
 
-        public event EventHandler dcki;
+        public event EventHandler TextCommitted;
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
@@ -131,7 +131,7 @@ namespace BRASATRA.GUI.WinForms.ExtendedControls
         private void Take()
         {
             _taken = Text;
-            dcki?.Invoke(this, EventArgs.Empty);
+            TextCommitted?.Invoke(this, EventArgs.Empty);
         }
     }
 }

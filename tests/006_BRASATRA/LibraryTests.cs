@@ -206,7 +206,7 @@ namespace Tests.BRASATRAViews
                 frame.SetViewport(0, 0, 10, 10);
                 frame.SetZoomFactor(2);
                 Assert.Equal(2F, rulers.Zoom);
-                Assert.Equal((frame.Width - 2 + 1) / 10F, rulers.sgqg, 3);
+                Assert.Equal((frame.Width - 2 + 1) / 10F, rulers.PixelsPerUnit, 3);
             }
         }
 

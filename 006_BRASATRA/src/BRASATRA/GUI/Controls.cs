@@ -111,13 +111,13 @@ namespace BRASATRA.GUI
     public class RulerFrameEventArgs : EventArgs
     {
         /// <summary>Set by a handler that takes care of the click itself.</summary>
-        public bool qoss { get; set; }
+        public bool Handled { get; set; }
     }
 
     /// <summary>
     /// Rulers along the top and left of a drawing area, in world units: a world point p lies at
-    /// RulerWidth + (p - Origin) * Scale * Zoom. A click on the corner square toggles the rulers
-    /// unless a gtca handler sets qoss.
+    /// RulerWidth + (p - Origin) * PixelsPerUnit * Zoom. A click on the corner square toggles the rulers
+    /// unless a CornerClick handler sets Handled.
     /// </summary>
     public class RulerFrame : Control
     {
@@ -126,7 +126,7 @@ namespace BRASATRA.GUI
             SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
         }
 
-        public event EventHandler<RulerFrameEventArgs> gtca;
+        public event EventHandler<RulerFrameEventArgs> CornerClick;
 
         /// <summary>Thickness of each ruler in pixels.</summary>
         public int RulerWidth { get; set; } = 10;
@@ -136,7 +136,7 @@ namespace BRASATRA.GUI
         /// <summary>Draws tick labels.</summary>
         public bool sgqj { get; set; }
         /// <summary>Draws the drawing area's frame.</summary>
-        public bool sgqf { get; set; }
+        public bool ShowFrame { get; set; }
         public Color RulerColor { get; set; } = Color.Black;
         public Color MarkerColor { get; set; } = Color.Blue;
         /// <summary>World point at the drawing area's top left.</summary>
@@ -147,7 +147,7 @@ namespace BRASATRA.GUI
         public float TickSpacing { get; set; } = 10F;
         public Size PageSize { get; set; } = new Size(100, 100);
         /// <summary>Pixels per world unit.</summary>
-        public float sgqg { get; set; } = 1F;
+        public float PixelsPerUnit { get; set; } = 1F;
         public float Zoom { get; set; } = 1F;
 
         protected override void OnMouseClick(MouseEventArgs e)
@@ -158,8 +158,8 @@ namespace BRASATRA.GUI
                 return;
             }
             var args = new RulerFrameEventArgs();
-            gtca?.Invoke(this, args);
-            if (!args.qoss)
+            CornerClick?.Invoke(this, args);
+            if (!args.Handled)
             {
                 ShowRulers = !ShowRulers;
                 Invalidate();
@@ -171,7 +171,7 @@ namespace BRASATRA.GUI
             base.OnPaint(e);
             using (var pen = new Pen(RulerColor))
             {
-                if (sgqf || ShowGrid)
+                if (ShowFrame || ShowGrid)
                 {
                     e.Graphics.DrawRectangle(pen, 0, 0, Width - 1, Height - 1);
                 }
@@ -181,18 +181,18 @@ namespace BRASATRA.GUI
                 }
                 e.Graphics.DrawRectangle(pen, 0, 0, Width - 1, RulerWidth);
                 e.Graphics.DrawRectangle(pen, 0, 0, RulerWidth, Height - 1);
-                float step = TickSpacing * sgqg * Zoom;
+                float step = TickSpacing * PixelsPerUnit * Zoom;
                 if (step < 2)
                 {
                     return;
                 }
                 float first = (float)(Math.Ceiling(Origin.X / TickSpacing) * TickSpacing);
-                for (float x = RulerWidth + (first - Origin.X) * sgqg * Zoom; x < Width; x += step)
+                for (float x = RulerWidth + (first - Origin.X) * PixelsPerUnit * Zoom; x < Width; x += step)
                 {
                     e.Graphics.DrawLine(pen, x, RulerWidth / 2, x, RulerWidth);
                 }
                 first = (float)(Math.Ceiling(Origin.Y / TickSpacing) * TickSpacing);
-                for (float y = RulerWidth + (first - Origin.Y) * sgqg * Zoom; y < Height; y += step)
+                for (float y = RulerWidth + (first - Origin.Y) * PixelsPerUnit * Zoom; y < Height; y += step)
                 {
                     e.Graphics.DrawLine(pen, RulerWidth / 2, y, RulerWidth, y);
                 }

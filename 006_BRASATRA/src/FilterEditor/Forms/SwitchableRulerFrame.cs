@@ -1,7 +1,7 @@
 /*
  * Places a content control inside a panel laid over _frame and moves and resizes that panel to one
- * of two layouts, chosen by _frame.sgqe. ShowRulers and HideRulers set sgqe and apply their layout
- * at once. On Load, the current sgqe picks the same layout. SetViewport and SetZoomFactor only
+ * of two layouts, chosen by _frame.ShowRulers. ShowRulers and HideRulers set it and apply their layout
+ * at once. On Load, the current ShowRulers picks the same layout. SetViewport and SetZoomFactor only
  * compute values and write them into _frame.
  */
 using System;
@@ -25,10 +25,10 @@ namespace FilterEditor.Forms
     public SwitchableRulerFrame()
     {
       InitializeComponent();
-      // Load applies the layout that matches the initial sgqe; without it, the panel keeps its
+      // Load applies the layout that matches the initial ShowRulers; without it, the panel keeps its
       // fixed position from InitializeComponent until ShowRulers or HideRulers is called.
       Load += frameLoaded;
-      _frame.gtca += onFrameEvent;
+      _frame.CornerClick += onFrameEvent;
     }
 
 
@@ -41,11 +41,11 @@ namespace FilterEditor.Forms
     }
 
     /// <summary>
-    /// Sets qoss on every gtca event without looking at the other arguments.
+    /// Sets Handled on every CornerClick event without looking at the other arguments.
     /// </summary>
     private void onFrameEvent (object sender, s3g.RulerFrameEventArgs e)
     {
-      e.qoss = true;
+      e.Handled = true;
     }
 
 
@@ -57,8 +57,8 @@ namespace FilterEditor.Forms
 
 
     /// <summary>
-    /// Leaves a margin of sgqc + 1 pixels at the top and left and 1 pixel at the right and bottom.
-    /// For example, sgqc 10 on a 515 by 515 control puts the panel at (11,11) with a size of 503 by
+    /// Leaves a margin of RulerWidth + 1 pixels at the top and left and 1 pixel at the right and bottom.
+    /// For example, RulerWidth 10 on a 515 by 515 control puts the panel at (11,11) with a size of 503 by
     /// 503.
     /// </summary>
     private void innerFrameLoaded()
@@ -100,7 +100,7 @@ namespace FilterEditor.Forms
       double oldCenterY = (_mainAreaPanel.Location.Y / scale) / 2;
 
       _frame.Origin = new PointF ((float)(-centerX+oldCenterX), (float)(-centerY-oldCenterY));
-      _frame.sgqg = (float)scale;
+      _frame.PixelsPerUnit = (float)scale;
     }
 
 
@@ -179,7 +179,7 @@ namespace FilterEditor.Forms
       this._frame.PageSize = new System.Drawing.Size(100, 100);
       this._frame.TabIndex = 0;
       this._frame.UpperLeft = ((System.Drawing.PointF)(resources.GetObject("_frame.UpperLeft")));
-      this._frame.sgqf = false;
+      this._frame.ShowFrame = false;
       this._frame.ShowGrid = false;
       this._frame.ShowRulers = true;
       this._frame.ShowCenter = false;

@@ -442,10 +442,10 @@ namespace FilterEditor.Forms {
 		}
 
 		void OpenImage() {
-			FileOpenOptions options = new FileOpenOptions() { Filetypes = new List<FileTypeFilter>() { new FileTypeFilter(new[] { "png", "jpg", "gif", "bmp", "tif" }, GuiStrings.vvnn) }, utjf = "", utje = false, utjc = GuiStrings.vvou };
-			if (!options.hfxs()) { return; }
+			FileOpenOptions options = new FileOpenOptions() { Filetypes = new List<FileTypeFilter>() { new FileTypeFilter(new[] { "png", "jpg", "gif", "bmp", "tif" }, GuiStrings.vvnn) }, FileName = "", Multiselect = false, Title = GuiStrings.vvou };
+			if (!options.ShowDialog()) { return; }
 			// Decoding from an in-memory copy means the Bitmap does not keep the file open.
-			MemoryStream ms = new MemoryStream(File.ReadAllBytes(options.utjf));
+			MemoryStream ms = new MemoryStream(File.ReadAllBytes(options.FileName));
 			try {
 				image = new Bitmap(ms);
 			} catch (ArgumentException) {

@@ -50,31 +50,31 @@ namespace BRASATRA.GUI.WinForms.Extensions
     }
 
     /// <summary>
-    /// What to open and the file chosen: hfxs shows the open-file dialog and, when the user picks a
-    /// file, returns true with its path in utjf.
+    /// What to open and the file chosen: ShowDialog shows the open-file dialog and, when the user picks a
+    /// file, returns true with its path in FileName.
     /// </summary>
     public class FileOpenOptions
     {
         public List<FileTypeFilter> Filetypes { get; set; } = new List<FileTypeFilter>();
         /// <summary>The chosen file (the file shown first on the way in).</summary>
-        public string utjf { get; set; }
+        public string FileName { get; set; }
         /// <summary>Allows several files.</summary>
-        public bool utje { get; set; }
+        public bool Multiselect { get; set; }
         /// <summary>The dialog's title.</summary>
-        public string utjc { get; set; }
+        public string Title { get; set; }
 
         /// <summary>The filter text for all the types.</summary>
         public string Filter => string.Join("|", Filetypes.Select(f => f.ToString()));
 
-        public bool hfxs()
+        public bool ShowDialog()
         {
-            using (var dialog = new OpenFileDialog { Filter = Filter, Title = utjc, Multiselect = utje, FileName = utjf })
+            using (var dialog = new OpenFileDialog { Filter = Filter, Title = Title, Multiselect = Multiselect, FileName = FileName })
             {
                 if (dialog.ShowDialog() != DialogResult.OK)
                 {
                     return false;
                 }
-                utjf = dialog.FileName;
+                FileName = dialog.FileName;
                 return true;
             }
         }

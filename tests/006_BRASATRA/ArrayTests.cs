@@ -53,7 +53,7 @@ namespace Tests.BRASATRAViews
                 Assert.Equal(0.5, panel.Spacing);
                 Assert.Equal(new[] { "BoxCount", "SetupType", "Position", "HorAngle", "Spacing" }, changed);
 
-                panel.SetBoxes(Enumerable.Range(1, 3).Select(i => new BoxMeasurement { lgac = i }));
+                panel.SetBoxes(Enumerable.Range(1, 3).Select(i => new BoxMeasurement { Number = i }));
                 var rows = Screen.Find<Panel>(panel, "panelBoxRows").Controls.OfType<BoxTableControl>().ToList();
                 Assert.Equal(3, rows.Count);
                 panel.SetShowBasicProperties(false);

@@ -236,7 +236,7 @@ namespace Tests.BRASATRAViews
             var row = new BoxTableControl(true);
             using (Screen.Show(row))
             {
-                row.ShowMeasurement(new BoxMeasurement { lgac = 3, lgad = new global::Core.Vector3(1.234, 2, -0.5), lgae = 0.0123, lgaf = 0.02 });
+                row.ShowMeasurement(new BoxMeasurement { Number = 3, Position = new global::Core.Vector3(1.234, 2, -0.5), Delay = 0.0123, TotalDelay = 0.02 });
                 Assert.Equal(new[] { "3", 1.23.ToString("F2"), 2.0.ToString("F2"), (-0.5).ToString("F2"), 12.3.ToString("F1"), 20.0.ToString("F1") },
                     new[] { "_labelNr", "_labelX", "_labelY", "_labelZ", "_labelDelay", "_labelTotalDelay" }.Select(n => Screen.Find<Label>(row, n).Text));
                 var table = Screen.Find<TableLayoutPanel>(row, "_tableLayoutPanel1");

@@ -145,17 +145,17 @@ namespace FilterEditor.Forms
     /// </summary>
     public void ShowMeasurement (s4fgi.BoxMeasurement coordinate)
     {
-      _labelNr.Text = coordinate.lgac.ToString();
-      // Each of the three values, indices 0 to 2 of lgad, passes through ToDisplayLength and is formatted
+      _labelNr.Text = coordinate.Number.ToString();
+      // Each of the three values, indices 0 to 2 of Position, passes through ToDisplayLength and is formatted
       // with two decimals in the current culture. For example, 3.14159 becomes "3.14", or "3,14"
       // where the decimal separator is a comma.
-      _labelX.Text = String.Format ("{0:F2}", NumberConverter.ToDisplayLength (coordinate.lgad[0]));
-      _labelY.Text = String.Format ("{0:F2}", NumberConverter.ToDisplayLength (coordinate.lgad[1]));
-      _labelZ.Text = String.Format ("{0:F2}", NumberConverter.ToDisplayLength (coordinate.lgad[2]));
-      // lgae and lgaf are multiplied by 1000 and shown with one decimal, so 0.0123 becomes "12.3".
+      _labelX.Text = String.Format ("{0:F2}", NumberConverter.ToDisplayLength (coordinate.Position[0]));
+      _labelY.Text = String.Format ("{0:F2}", NumberConverter.ToDisplayLength (coordinate.Position[1]));
+      _labelZ.Text = String.Format ("{0:F2}", NumberConverter.ToDisplayLength (coordinate.Position[2]));
+      // Delay and TotalDelay are multiplied by 1000 and shown with one decimal, so 0.0123 becomes "12.3".
       // The total delay is written even while its column is hidden.
-      _labelDelay.Text = String.Format ("{0:F1}", 1000 * coordinate.lgae);
-      _labelTotalDelay.Text = String.Format ("{0:F1}", 1000 * coordinate.lgaf);
+      _labelDelay.Text = String.Format ("{0:F1}", 1000 * coordinate.Delay);
+      _labelTotalDelay.Text = String.Format ("{0:F1}", 1000 * coordinate.TotalDelay);
     }
 
 

@@ -379,13 +379,13 @@ namespace BRASATRA.Focus.GUI.Interfaces
     public class BoxMeasurement
     {
         /// <summary>The box number.</summary>
-        public int lgac { get; set; }
+        public int Number { get; set; }
         /// <summary>Its position in metres.</summary>
-        public Core.Vector3 lgad { get; set; }
+        public Core.Vector3 Position { get; set; }
         /// <summary>Its delay in seconds.</summary>
-        public double lgae { get; set; }
+        public double Delay { get; set; }
         /// <summary>Its total delay in seconds.</summary>
-        public double lgaf { get; set; }
+        public double TotalDelay { get; set; }
     }
 
     public interface IRulerFrame

@@ -57,7 +57,7 @@ namespace Tests.BRASATRAViews
         [Fact]
         public void ImportingUnknownDefinitionsOffersOnlyUsableOnesAndDropsImportedOnes()
         {
-            var good = new SystemDefinitionInfo { ImportId = "g1", Name = "Line array", lppu = "1.2", lppt = "a.sd", Banner = new Bitmap(40, 10), IsValid = true, IsSupported = true };
+            var good = new SystemDefinitionInfo { ImportId = "g1", Name = "Line array", Version = "1.2", FileName = "a.sd", Banner = new Bitmap(40, 10), IsValid = true, IsSupported = true };
             var broken = new SystemDefinitionInfo { ImportId = "b1", Name = "Old", IsValid = false, IsSupported = true };
             var old = new SystemDefinitionInfo { ImportId = "o1", Name = "Older", IsValid = true, IsSupported = false };
             var view = new ImportUnknownSystemDefinitionsViewFactory().Create(new[] { good, broken, old });

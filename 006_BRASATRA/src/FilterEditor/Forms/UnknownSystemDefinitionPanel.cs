@@ -1,8 +1,8 @@
 /*
  * Shows the name, version, file name and banner of one system definition and offers an import
  * button that hands the definition back through a callback. The constructor fills everything once
- * from _confdef. The button is enabled only when lppr and lpps both hold. _labelInvalid then shows
- * GuiStrings.vvnz when lppr fails, vvnr when only lpps fails, and nothing otherwise. A click
+ * from _confdef. The button is enabled only when IsValid and IsSupported both hold. _labelInvalid then shows
+ * GuiStrings.vvnz when IsValid fails, vvnr when only IsSupported fails, and nothing otherwise. A click
  * disables the button before the callback runs.
  */
 using System;
@@ -59,8 +59,8 @@ namespace FilterEditor.Forms
       _callback = callback;
 
       _labelNameValue.Text = _confdef.Name;
-      _labelVersionValue.Text = _confdef.lppu;
-      _labelFilenameValue.Text = _confdef.lppt;
+      _labelVersionValue.Text = _confdef.Version;
+      _labelFilenameValue.Text = _confdef.FileName;
       _banner.Image = _confdef.Banner;
 
       _buttonImport.Enabled = _confdef.IsValid && _confdef.IsSupported;
@@ -69,7 +69,7 @@ namespace FilterEditor.Forms
       // resources set.
       _labelInvalid.Text = String.Empty;
 
-      // lppr is tested before lpps, so a definition failing both shows only vvnz.
+      // IsValid is tested before IsSupported, so a definition failing both shows only vvnz.
       if (!_confdef.IsValid)
         _labelInvalid.Text = GuiStrings.vvnz;
       else

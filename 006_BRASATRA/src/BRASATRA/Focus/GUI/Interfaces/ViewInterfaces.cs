@@ -152,9 +152,9 @@ namespace BRASATRA.Focus.GUI.Interfaces
         /// <summary>The definition's name.</summary>
         public string Name { get; set; }
         /// <summary>The file it was read from.</summary>
-        public string lppt { get; set; }
+        public string FileName { get; set; }
         /// <summary>Its version.</summary>
-        public string lppu { get; set; }
+        public string Version { get; set; }
         public Image Banner { get; set; }
         /// <summary>The file holds a readable definition.</summary>
         public bool IsValid { get; set; }

@@ -8,7 +8,7 @@ namespace BRASATRA.GUI
     public static class Static
     {
         /// <summary>Centres text on the point it is drawn at.</summary>
-        public static readonly StringFormat grhp = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
+        public static readonly StringFormat CenterFormat = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
     }
 
     /// <summary>

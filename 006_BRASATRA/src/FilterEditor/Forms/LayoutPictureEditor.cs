@@ -193,7 +193,7 @@ namespace FilterEditor.Forms {
 					e.Graphics.TranslateTransform((float)pointA.X, (float)pointA.Y);
 					e.Graphics.ScaleTransform(pixelSize, pixelSize);
 					e.Graphics.MultiplyTransform(new Matrix(1, 0, 0, -1, 0, 0));
-					e.Graphics.DrawString("A", Font, Brushes.White, 0, 0, BRASATRA.GUI.Static.grhp);
+					e.Graphics.DrawString("A", Font, Brushes.White, 0, 0, BRASATRA.GUI.Static.CenterFormat);
 					e.Graphics.EndContainer(containerA);
 					e.Graphics.FillRectangle(brush, (float)pointB.X - markerHalf, (float)pointB.Y - markerHalf, 2 * markerHalf, 2 * markerHalf);
 					e.Graphics.DrawRectangle(pen, (float)pointB.X - markerHalf, (float)pointB.Y - markerHalf, 2 * markerHalf, 2 * markerHalf);
@@ -201,7 +201,7 @@ namespace FilterEditor.Forms {
 					e.Graphics.TranslateTransform((float)pointB.X, (float)pointB.Y);
 					e.Graphics.ScaleTransform(pixelSize, pixelSize);
 					e.Graphics.MultiplyTransform(new Matrix(1, 0, 0, -1, 0, 0));
-					e.Graphics.DrawString("B", Font, Brushes.White, 0, 0, BRASATRA.GUI.Static.grhp);
+					e.Graphics.DrawString("B", Font, Brushes.White, 0, 0, BRASATRA.GUI.Static.CenterFormat);
 					e.Graphics.EndContainer(containerB);
 				}
 			}

@@ -267,7 +267,7 @@ namespace Tests.BRASATRAViews
                 using (var bitmap = new Bitmap(scale.Width, scale.Height))
                 {
                     scale.DrawToBitmap(bitmap, new Rectangle(0, 0, scale.Width, scale.Height));
-                    Assert.Equal(scale.Height / 20, colours.rlft);
+                    Assert.Equal(scale.Height / 20, colours.TextHeight);
                     Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(2, 2).ToArgb());
                     Assert.Equal(Color.Green.ToArgb(), bitmap.GetPixel(2, scale.Height - 3).ToArgb());
                 }

@@ -135,9 +135,9 @@ namespace s4fgwi
 
             // Sets the scale's text size to a twentieth of the panel height, e.g. 475 / 20 = 23
             // with integer division.
-            this.colorLegend.rlft = this.panelColorLegendRight.Height / 20;
+            this.colorLegend.TextHeight = this.panelColorLegendRight.Height / 20;
 
-            this.colorLegend.cqjd(e.Graphics, this.panelColorLegendRight.Width, this.panelColorLegendRight.Height);
+            this.colorLegend.Draw(e.Graphics, this.panelColorLegendRight.Width, this.panelColorLegendRight.Height);
         }
 
         private void panelColorLegendOpener_Click(object sender, EventArgs e)

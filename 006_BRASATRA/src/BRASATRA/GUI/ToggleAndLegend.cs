@@ -79,7 +79,7 @@ namespace BRASATRA.GUI
 
     /// <summary>
     /// Draws a colour scale (the legend of a result map): the colours from Maximum at the top to
-    /// Minimum at the bottom, with the value at each colour band's edge in a font of rlft pixels.
+    /// Minimum at the bottom, with the value at each colour band's edge in a font of TextHeight pixels.
     /// </summary>
     public class mplo
     {
@@ -103,14 +103,14 @@ namespace BRASATRA.GUI
         public Color[] Colors { get; }
 
         /// <summary>Text height in pixels.</summary>
-        public int rlft { get; set; } = 10;
+        public int TextHeight { get; set; } = 10;
 
-        public void cqjd(Graphics graphics, int width, int height)
+        public void Draw(Graphics graphics, int width, int height)
         {
             int bands = Colors.Length;
             int barWidth = Math.Max(4, width / 3);
             float bandHeight = (float)height / bands;
-            using (var font = new Font(FontFamily.GenericSansSerif, Math.Max(1, rlft), GraphicsUnit.Pixel))
+            using (var font = new Font(FontFamily.GenericSansSerif, Math.Max(1, TextHeight), GraphicsUnit.Pixel))
             {
                 for (int i = 0; i < bands; i++)
                 {

@@ -2,7 +2,7 @@
  * Builds three toolbar buttons and turns their clicks into the ZoomIn, ZoomOut and ZoomReset
  * events. The constructor sets up each button through initButton, which also gives it _drawer, and
  * then subscribes the click handlers. GetItems returns the buttons for a toolbar to host. Each
- * handler passes its event to s4ut.ActionInvoker.oglk instead of raising it directly.
+ * handler passes its event to ActionInvoker.SafeInvoke instead of raising it directly.
  */
 using System;
 using System.Collections.Generic;

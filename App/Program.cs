@@ -105,7 +105,7 @@ namespace App
         {
             var side = new FlowLayoutPanel { Dock = DockStyle.Left, Width = 400, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false };
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SummaryViewFactory>().bpkv());
-            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sids>().lywp());
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sids>().CreateAudienceZonesView());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.UnitsViewFactory>().aljq().idkw());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SyncViewFactory>().apwc().omuc);
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sidu>().txez());

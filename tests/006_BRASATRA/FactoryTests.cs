@@ -46,7 +46,7 @@ namespace Tests.BRASATRAViews
                 Assert.IsAssignableFrom<Form>(container.GetExportedValue<MessageViewFactory>().wxij());
                 Assert.IsType<sibu>(container.GetExportedValue<UnitsViewFactory>().aljq());
                 Assert.IsType<sidc>(container.GetExportedValue<SummaryViewFactory>().bpkv());
-                Assert.IsType<sidr>(container.GetExportedValue<sids>().lywp());
+                Assert.IsType<sidr>(container.GetExportedValue<sids>().CreateAudienceZonesView());
                 var secondary = container.GetExportedValue<SecondaryOptionViewFactory>();
                 Assert.IsType<sicp>(secondary.fwkl());
                 Assert.Same(secondary, SecondaryOptionViewFactory.Instance);
@@ -295,29 +295,29 @@ namespace Tests.BRASATRAViews
         public void AudienceZonesAddCopyToggleCoordinatesAndHoldAreaRows()
         {
             var units = new UnitSystemManager();
-            var zones = (sidr)new sids(units).lywp();
+            var zones = (sidr)new sids(units).CreateAudienceZonesView();
             var requests = new List<string>();
             var heights = new List<double>();
-            zones.llbm += () => requests.Add("add");
-            zones.llbn += () => requests.Add("copy");
-            zones.llbo += () => requests.Add("to polar");
-            zones.llbp += () => requests.Add("to cartesian");
-            zones.llbq += heights.Add;
+            zones.RequestAddArea += () => requests.Add("add");
+            zones.RequestCopyAreas += () => requests.Add("copy");
+            zones.RequestPolarCoordinates += () => requests.Add("to polar");
+            zones.RequestCartesianCoordinates += () => requests.Add("to cartesian");
+            zones.ReferenceHeightValueChanged += heights.Add;
             using (Screen.Show(zones))
             {
                 var copy = Screen.Find<Button>(zones, "_buttonCopyAreas");
                 Screen.Find<Button>(zones, "_buttonAddArea").PerformClick();
-                zones.bral();
+                zones.DisableCopyAreas();
                 Assert.False(copy.Enabled);
-                zones.brak();
+                zones.EnableCopyAreas();
                 copy.PerformClick();
 
                 var toggle = Screen.Find<Button>(zones, "_toggleButtonUsePolarCoordinates");
                 var height = Screen.Find<Panel>(zones, "_panelReferenceHeight");
-                zones.braq();
+                zones.ShowCartesianCoordinates();
                 Assert.False(height.Visible);
                 toggle.PerformClick();
-                zones.brap();
+                zones.ShowPolarCoordinates();
                 Assert.True(height.Visible);
                 toggle.PerformClick();
                 Assert.Equal(new[] { "add", "copy", "to polar", "to cartesian" }, requests);
@@ -328,14 +328,14 @@ namespace Tests.BRASATRAViews
                 Assert.Equal(3.048, heights.Single(), 6);
 
                 var rows = Enumerable.Range(0, 3).Select(i => new AudienceAreaRelativePropertiesView(units)).ToList();
-                rows.ForEach(zones.bran);
-                zones.brao(rows);
+                rows.ForEach(zones.AddArea);
+                zones.OrderAreas(rows);
                 var panel = Screen.Find<Panel>(zones, "_stackPanelAreas");
                 Assert.True(rows[0].Top < rows[1].Top && rows[1].Top < rows[2].Top);
-                zones.bram(rows[1]);
+                zones.RemoveArea(rows[1]);
                 Assert.True(rows[1].IsDisposed);
                 Assert.Equal(2, panel.Controls.Count);
-                Assert.Throws<InvalidOperationException>(() => zones.bram(rows[1]));
+                Assert.Throws<InvalidOperationException>(() => zones.RemoveArea(rows[1]));
             }
             Assert.Throws<ArgumentNullException>(() => new sids(null));
         }

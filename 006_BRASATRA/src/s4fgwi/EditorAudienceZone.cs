@@ -54,7 +54,7 @@ namespace s4fgwi
             // Must follow InitializeComponent, because the text box is created there.
             SetUnitQuantity(_textBoxReferenceHeight, Length);
 
-            // Sets the label once now. Afterwards it only changes when the manager raises hbpy.
+            // Sets the label once now. Afterwards it only changes when the manager raises UnitSystemChanged.
             UpdateAreaLengthText();
             _textBoxReferenceHeight.ValueChanged += OnReferenceHeightChanged;
 
@@ -66,39 +66,39 @@ namespace s4fgwi
         /// <summary>
         /// Occurs when [request add area].
         /// </summary>
-        public event Action llbm;
+        public event Action RequestAddArea;
 
         /// <summary>
         /// Occurs when [request copy areas].
         /// </summary>
-        public event Action llbn;
+        public event Action RequestCopyAreas;
 
         /// <summary>
         /// Occurs when [request coordinate type change].
         /// </summary>
-        public event Action llbo;
+        public event Action RequestPolarCoordinates;
 
-        public event Action llbp;
+        public event Action RequestCartesianCoordinates;
 
         /// <summary>
         /// Occurs when [reference height value changed].
         /// </summary>
-        public event Action<Double> llbq;
+        public event Action<Double> ReferenceHeightValueChanged;
 
         
-        public void brak()
+        public void EnableCopyAreas()
         {
             _buttonCopyAreas.Enabled = true;
         }
 
         
-        public void bral()
+        public void DisableCopyAreas()
         {
             _buttonCopyAreas.Enabled = false;
         }
 
         
-        public void bram(hxwu area)
+        public void RemoveArea(hxwu area)
         {
             // Single throws if the area is absent or present twice, so each area may appear in the
             // panel only once. The cast also throws if any panel child is not an hxwu.
@@ -112,7 +112,7 @@ namespace s4fgwi
         }
 
         
-        public void bran(hxwu area)
+        public void AddArea(hxwu area)
         {
             Control control = (Control)area;
 
@@ -122,7 +122,7 @@ namespace s4fgwi
         }
 
         
-        public void brao(IEnumerable<hxwu> areas)
+        public void OrderAreas(IEnumerable<hxwu> areas)
         {
             Int32 index = 0;
             // The list is reversed so that its first area gets the highest child index. With Top
@@ -135,7 +135,7 @@ namespace s4fgwi
         }
 
         
-        public void brap()
+        public void ShowPolarCoordinates()
         {
             // The toggle shares its row with the height panel, so it spans one column here.
             _tableLayout.SetColumnSpan(_toggleButtonUsePolarCoordinates, 1);            
@@ -143,16 +143,16 @@ namespace s4fgwi
             _panelReferenceHeight.Height = 30;
             _toggleButtonUsePolarCoordinates.Text = GuiStrings.vvnj;
 
-            // The handler is removed before the other is added, so a click raises only one of llbo
-            // and llbp. The unsubscribe does nothing if that handler was not attached. Calling
-            // brap twice still leaves one handler.
+            // The handler is removed before the other is added, so a click raises only one of RequestPolarCoordinates
+            // and RequestCartesianCoordinates. The unsubscribe does nothing if that handler was not attached. Calling
+            // ShowPolarCoordinates twice still leaves one handler.
             _toggleButtonUsePolarCoordinates.Click -= OnCoordinateTypeChangeClick;
             _toggleButtonUsePolarCoordinates.Click -= OnPolarToggleClick;
             _toggleButtonUsePolarCoordinates.Click += OnPolarToggleClick;
         }
 
         
-        public void braq()
+        public void ShowCartesianCoordinates()
         {
             _panelReferenceHeight.Visible = false;
             // Height is set to zero as well as hiding the panel, so the hidden panel takes no
@@ -168,7 +168,7 @@ namespace s4fgwi
         }
 
         
-        public void brar(Double referenceHeight)
+        public void SetReferenceHeight(Double referenceHeight)
         {
             _textBoxReferenceHeight.Value = referenceHeight;
         }
@@ -182,25 +182,25 @@ namespace s4fgwi
         
         private void OnAddAreaClick(Object sender, EventArgs e)
         {
-            sucz.SafeInvoke(llbm);
+            sucz.SafeInvoke(RequestAddArea);
         }
 
         
         private void OnCopyAreasClick(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(llbn);
+            sucz.SafeInvoke(RequestCopyAreas);
         }
 
         
         private void OnCoordinateTypeChangeClick(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(llbo);
+            sucz.SafeInvoke(RequestPolarCoordinates);
         }
 
         
         private void OnPolarToggleClick(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(llbp);
+            sucz.SafeInvoke(RequestCartesianCoordinates);
         }
 
         
@@ -286,12 +286,12 @@ namespace s4fgwi
         private void OnReferenceHeightChanged()
         {
             // Passes the text box's current value in the active unit.
-            sucz.SafeInvoke<Double>(llbq, _textBoxReferenceHeight.Value);
+            sucz.SafeInvoke<Double>(ReferenceHeightValueChanged, _textBoxReferenceHeight.Value);
         }
     }
 
     /// <summary>
-    /// MEF export. Each lywp call builds a new sidr that shares the injected manager.
+    /// MEF export. Each CreateAudienceZonesView call builds a new sidr that shares the injected manager.
     /// </summary>
     [System.ComponentModel.Composition.Export]
     public class sids : hxxa
@@ -315,7 +315,7 @@ namespace s4fgwi
         }
 
         
-        public hxwz lywp()
+        public hxwz CreateAudienceZonesView()
         {
             return new sidr(_unitSystemManager);
         }

@@ -171,24 +171,24 @@ namespace BRASATRA.Focus.GUI.Interfaces
     /// </summary>
     public interface hxwz
     {
-        event Action llbm;
-        event Action llbn;
-        event Action llbo;
-        event Action llbp;
-        event Action<double> llbq;
-        void brak();
-        void bral();
-        void bram(IAudienceAreaRelativePropertiesView area);
-        void bran(IAudienceAreaRelativePropertiesView area);
-        void brao(IEnumerable<IAudienceAreaRelativePropertiesView> areas);
-        void brap();
-        void braq();
-        void brar(double referenceHeight);
+        event Action RequestAddArea;
+        event Action RequestCopyAreas;
+        event Action RequestPolarCoordinates;
+        event Action RequestCartesianCoordinates;
+        event Action<double> ReferenceHeightValueChanged;
+        void EnableCopyAreas();
+        void DisableCopyAreas();
+        void RemoveArea(IAudienceAreaRelativePropertiesView area);
+        void AddArea(IAudienceAreaRelativePropertiesView area);
+        void OrderAreas(IEnumerable<IAudienceAreaRelativePropertiesView> areas);
+        void ShowPolarCoordinates();
+        void ShowCartesianCoordinates();
+        void SetReferenceHeight(double referenceHeight);
     }
 
     public interface hxxa
     {
-        hxwz lywp();
+        hxwz CreateAudienceZonesView();
     }
 }
 

@@ -108,7 +108,7 @@ namespace App
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sids>().CreateAudienceZonesView());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.UnitsViewFactory>().aljq().idkw());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SyncViewFactory>().apwc().omuc);
-            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sidu>().txez());
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sidu>().CreateGainDelayPolarityEditor());
             tab.Controls.Add(side);
             return side;
         }

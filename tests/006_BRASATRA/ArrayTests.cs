@@ -74,12 +74,12 @@ namespace Tests.BRASATRAViews
         {
             using (var container = global::App.Program.Compose())
             {
-                var editor = container.GetExportedValue<s4fgwi.sidu>().txez();
+                var editor = container.GetExportedValue<s4fgwi.sidu>().CreateGainDelayPolarityEditor();
                 var view = (Control)editor;
                 var log = new List<string>();
-                editor.xhxx += () => log.Add("gain " + editor.gchd);
-                editor.xhxy += () => log.Add("delay " + editor.gche);
-                editor.xhxz += () => log.Add("polarity " + editor.gchf);
+                editor.GainValueChanged += () => log.Add("gain " + editor.GainValue);
+                editor.DelayValueChanged += () => log.Add("delay " + editor.DelayValue);
+                editor.InvertPolarityChanged += () => log.Add("polarity " + editor.InvertPolarity);
                 using (Screen.Show(view))
                 {
                     var gain = Screen.Find<UnitUpDown>(view, "_unitValueUpDownGain");
@@ -90,9 +90,9 @@ namespace Tests.BRASATRAViews
                     delay.UpButton();
                     Screen.Find<CheckBox>(view, "_checkBoxInvertPolarity").Checked = true;
                     Assert.Equal(new[] { "gain 1.1", "delay 2", "polarity True" }, log);
-                    editor.qbei();
+                    editor.ShowWarning();
                     Assert.True(Screen.Find<Label>(view, "_shortWarningLabel").Visible);
-                    editor.qbej();
+                    editor.HideWarning();
                     Assert.False(Screen.Find<Label>(view, "_shortWarningLabel").Visible);
                 }
             }

@@ -73,30 +73,30 @@ namespace s4fgwi
         }
 
         
-        public event Action xhxx;
+        public event Action GainValueChanged;
 
         
-        public event Action xhxy;
+        public event Action DelayValueChanged;
 
         
-        public event Action xhxz;
+        public event Action InvertPolarityChanged;
 
         
-        public void qbei()
+        public void ShowWarning()
         {
             _warningPictureBox.Visible = true;
             _shortWarningLabel.Visible = true;
         }
 
         
-        public void qbej()
+        public void HideWarning()
         {
             _warningPictureBox.Visible = false;
             _shortWarningLabel.Visible = false;
         }
 
         
-        public Double gchd
+        public Double GainValue
         {
             get
             {
@@ -109,7 +109,7 @@ namespace s4fgwi
         }
 
         
-        public Double gche
+        public Double DelayValue
         {
             get
             {
@@ -122,7 +122,7 @@ namespace s4fgwi
         }
 
         
-        public Boolean gchf
+        public Boolean InvertPolarity
         {
             get
             {
@@ -160,7 +160,7 @@ namespace s4fgwi
         
         private void innerPolarityCheckboxChangedHandler(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(xhxz);
+            sucz.SafeInvoke(InvertPolarityChanged);
         }
 
         
@@ -292,12 +292,12 @@ namespace s4fgwi
 
         private void OnGainValueChanged()
         {
-            sucz.SafeInvoke(xhxx);
+            sucz.SafeInvoke(GainValueChanged);
         }
 
         private void OnDelayValueChanged()
         {
-            sucz.SafeInvoke(xhxy);
+            sucz.SafeInvoke(DelayValueChanged);
         }
     }
 
@@ -316,7 +316,7 @@ namespace s4fgwi
         }
 
         
-        public hxxd txez()
+        public hxxd CreateGainDelayPolarityEditor()
         {
             return new sidt(_imageProvider);
         }

@@ -37,24 +37,24 @@ namespace BRASATRA.Focus.GUI.Interfaces
     /// <summary>The gain / delay / polarity editor of an item (sidt): one event per value the user changes.</summary>
     public interface hxxd
     {
-        event Action xhxx;
-        event Action xhxy;
-        event Action xhxz;
+        event Action GainValueChanged;
+        event Action DelayValueChanged;
+        event Action InvertPolarityChanged;
         /// <summary>Shows the warning icon and text.</summary>
-        void qbei();
+        void ShowWarning();
         /// <summary>Hides them.</summary>
-        void qbej();
+        void HideWarning();
         /// <summary>Gain in dB.</summary>
-        double gchd { get; set; }
+        double GainValue { get; set; }
         /// <summary>Delay in ms.</summary>
-        double gche { get; set; }
+        double DelayValue { get; set; }
         /// <summary>Polarity inverted.</summary>
-        bool gchf { get; set; }
+        bool InvertPolarity { get; set; }
     }
 
     /// <summary>Makes gain / delay / polarity editors.</summary>
     public interface hxxe
     {
-        hxxd txez();
+        hxxd CreateGainDelayPolarityEditor();
     }
 }

@@ -106,7 +106,7 @@ namespace App
             var side = new FlowLayoutPanel { Dock = DockStyle.Left, Width = 400, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false };
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SummaryViewFactory>().bpkv());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sids>().CreateAudienceZonesView());
-            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.UnitsViewFactory>().aljq().idkw());
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.UnitsViewFactory>().CreateStepTool().GetView());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SyncViewFactory>().apwc().omuc);
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sidu>().CreateGainDelayPolarityEditor());
             tab.Controls.Add(side);

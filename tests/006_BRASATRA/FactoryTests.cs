@@ -44,7 +44,7 @@ namespace Tests.BRASATRAViews
             {
                 Assert.IsType<sibm>(container.GetExportedValue<SyncViewFactory>().apwc());
                 Assert.IsAssignableFrom<Form>(container.GetExportedValue<MessageViewFactory>().wxij());
-                Assert.IsType<sibu>(container.GetExportedValue<UnitsViewFactory>().aljq());
+                Assert.IsType<sibu>(container.GetExportedValue<UnitsViewFactory>().CreateStepTool());
                 Assert.IsType<sidc>(container.GetExportedValue<SummaryViewFactory>().bpkv());
                 Assert.IsType<sidr>(container.GetExportedValue<sids>().CreateAudienceZonesView());
                 var secondary = container.GetExportedValue<SecondaryOptionViewFactory>();
@@ -207,15 +207,15 @@ namespace Tests.BRASATRAViews
         public void StepToolMovesAndTurnsByButtonsAndKeysInTheUnitSystem()
         {
             var units = new UnitSystemManager();
-            var tool = (sibu)new UnitsViewFactory(units, new BRASATRA.Drawing.Themes.IconLoader()).aljq();
+            var tool = (sibu)new UnitsViewFactory(units, new BRASATRA.Drawing.Themes.IconLoader()).CreateStepTool();
             var raised = new List<string>();
-            tool.pohi += () => raised.Add("+X");
-            tool.pohl += () => raised.Add("-X");
-            tool.pohj += () => raised.Add("+Y");
-            tool.pohn += () => raised.Add("-Z");
-            tool.pohq += () => raised.Add("turn+");
-            tool.pohp += () => raised.Add("turn-");
-            tool.pohh += () => raised.Add("close");
+            tool.MovePlusX += () => raised.Add("+X");
+            tool.MoveMinusX += () => raised.Add("-X");
+            tool.MovePlusY += () => raised.Add("+Y");
+            tool.MoveMinusZ += () => raised.Add("-Z");
+            tool.TurnPlus += () => raised.Add("turn+");
+            tool.TurnMinus += () => raised.Add("turn-");
+            tool.CloseRequested += () => raised.Add("close");
             using (Screen.Show(tool))
             {
                 Screen.Find<Button>(tool, "plusXButton").PerformClick();
@@ -229,12 +229,12 @@ namespace Tests.BRASATRAViews
                 Assert.Equal(new[] { "+X", "close", "-X", "+Y", "-Z", "turn+", "turn-" }, raised);
 
                 Assert.Equal("Step [m]", Screen.Find<UnitLabel>(tool, "stepMoveLabel").Text);
-                tool.nccy = 0.5;
-                tool.nccz = 15;
-                Assert.Equal(0.5, tool.nccy, 6);
-                Assert.Equal(15, tool.nccz, 6);
+                tool.MoveStep = 0.5;
+                tool.TurnStep = 15;
+                Assert.Equal(0.5, tool.MoveStep, 6);
+                Assert.Equal(15, tool.TurnStep, 6);
                 units.UnitSystem = UnitSystem.Imperial;
-                tool.nccy = 0.3048;
+                tool.MoveStep = 0.3048;
                 Assert.Equal(1.0, (double)((NumericUpDown)Screen.Find<UnitUpDown>(tool, "stepMoveUpDown")).Value, 6);
             }
         }

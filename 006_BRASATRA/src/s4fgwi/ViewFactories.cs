@@ -62,7 +62,7 @@ namespace s4fgwi {
             this.drawing = drawing;
         }
         
-        public hxvh aljq() {
+        public hxvh CreateStepTool() {
             return new sibu(units, drawing);
         }
     }

@@ -103,12 +103,12 @@ namespace s4fgwi
             return result;
         }
 
-        public object idkw()
+        public object GetView()
         {
             return this;
         }
 
-        public double nccy
+        public double MoveStep
         {
             get
             {
@@ -121,7 +121,7 @@ namespace s4fgwi
             }
         }
 
-        public double nccz
+        public double TurnStep
         {
             get
             {
@@ -147,70 +147,70 @@ namespace s4fgwi
 
         private void minusXButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.pohl);
+            sucz.SafeInvoke(this.MoveMinusX);
         }
 
         private void plusXButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.pohi);
+            sucz.SafeInvoke(this.MovePlusX);
         }
 
         private void stepMoveUpDown_ValueChanged()
         {
-            sucz.SafeInvoke(this.poho);
+            sucz.SafeInvoke(this.MoveStepChanged);
         }
 
         private void minusYButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.pohm);
+            sucz.SafeInvoke(this.MoveMinusY);
         }
 
         private void plusYButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.pohj);
+            sucz.SafeInvoke(this.MovePlusY);
         }
 
         private void minusZButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.pohn);
+            sucz.SafeInvoke(this.MoveMinusZ);
         }
 
         private void plusZButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.pohk);
+            sucz.SafeInvoke(this.MovePlusZ);
         }
 
         private void closeButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.pohh);
+            sucz.SafeInvoke(this.CloseRequested);
         }
 
         private void plusHorButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.pohq);
+            sucz.SafeInvoke(this.TurnPlus);
         }
 
         private void minusHorButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.pohp);
+            sucz.SafeInvoke(this.TurnMinus);
         }
 
         private void stepTurnUpDown_ValueChanged()
         {
-            sucz.SafeInvoke(this.pohr);
+            sucz.SafeInvoke(this.TurnStepChanged);
         }
 
-        public event Action pohh;
-        public event Action pohi;
-        public event Action pohj;
-        public event Action pohk;
-        public event Action pohl;
-        public event Action pohm;
-        public event Action pohn;
-        public event Action poho;
-        public event Action pohp;
-        public event Action pohq;
-        public event Action pohr;
+        public event Action CloseRequested;
+        public event Action MovePlusX;
+        public event Action MovePlusY;
+        public event Action MovePlusZ;
+        public event Action MoveMinusX;
+        public event Action MoveMinusY;
+        public event Action MoveMinusZ;
+        public event Action MoveStepChanged;
+        public event Action TurnMinus;
+        public event Action TurnPlus;
+        public event Action TurnStepChanged;
 
         private sibu()
         {
@@ -239,20 +239,20 @@ namespace s4fgwi
             // events as the minus buttons, and the others raise the plus events.
             this.keyActions = new Dictionary<Keys, Action>
             {
-                { Keys.Control | Keys.Left, () => sucz.SafeInvoke(this.pohl) },
-                { Keys.Control | Keys.Right, () => sucz.SafeInvoke(this.pohi) },
-                { Keys.Control | Keys.Up, () => sucz.SafeInvoke(this.pohj) },
+                { Keys.Control | Keys.Left, () => sucz.SafeInvoke(this.MoveMinusX) },
+                { Keys.Control | Keys.Right, () => sucz.SafeInvoke(this.MovePlusX) },
+                { Keys.Control | Keys.Up, () => sucz.SafeInvoke(this.MovePlusY) },
 
-                { Keys.Control | Keys.Down, () => sucz.SafeInvoke(this.pohm) },
+                { Keys.Control | Keys.Down, () => sucz.SafeInvoke(this.MoveMinusY) },
 
-                { Keys.Control | Keys.PageUp, () => sucz.SafeInvoke(this.pohk) },
-                { Keys.Control | Keys.PageDown, () => sucz.SafeInvoke(this.pohn) },
+                { Keys.Control | Keys.PageUp, () => sucz.SafeInvoke(this.MovePlusZ) },
+                { Keys.Control | Keys.PageDown, () => sucz.SafeInvoke(this.MoveMinusZ) },
 
-                { Keys.Control | Keys.Oemplus, () => sucz.SafeInvoke(this.pohq) },
-                { Keys.Control | Keys.OemMinus, () => sucz.SafeInvoke(this.pohp) },
+                { Keys.Control | Keys.Oemplus, () => sucz.SafeInvoke(this.TurnPlus) },
+                { Keys.Control | Keys.OemMinus, () => sucz.SafeInvoke(this.TurnMinus) },
 
-                { Keys.Control | Keys.Add, () => sucz.SafeInvoke(this.pohq) },
-                { Keys.Control | Keys.Subtract, () => sucz.SafeInvoke(this.pohp) },
+                { Keys.Control | Keys.Add, () => sucz.SafeInvoke(this.TurnPlus) },
+                { Keys.Control | Keys.Subtract, () => sucz.SafeInvoke(this.TurnMinus) },
             };
         }
     }

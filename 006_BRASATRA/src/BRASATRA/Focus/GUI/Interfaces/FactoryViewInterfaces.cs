@@ -97,25 +97,25 @@ namespace BRASATRA.Focus.GUI.Interfaces
     /// <summary>The move/turn step tool (sibu): step sizes and one event per button or key.</summary>
     public interface hxvh
     {
-        object idkw();
-        double nccy { get; set; }
-        double nccz { get; set; }
-        event Action pohh;
-        event Action pohi;
-        event Action pohj;
-        event Action pohk;
-        event Action pohl;
-        event Action pohm;
-        event Action pohn;
-        event Action poho;
-        event Action pohp;
-        event Action pohq;
-        event Action pohr;
+        object GetView();
+        double MoveStep { get; set; }
+        double TurnStep { get; set; }
+        event Action CloseRequested;
+        event Action MovePlusX;
+        event Action MovePlusY;
+        event Action MovePlusZ;
+        event Action MoveMinusX;
+        event Action MoveMinusY;
+        event Action MoveMinusZ;
+        event Action MoveStepChanged;
+        event Action TurnMinus;
+        event Action TurnPlus;
+        event Action TurnStepChanged;
     }
 
     public interface hxxx
     {
-        hxvh aljq();
+        hxvh CreateStepTool();
     }
 
     public interface hxxp

@@ -107,7 +107,7 @@ namespace App
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SummaryViewFactory>().bpkv());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sids>().CreateAudienceZonesView());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.UnitsViewFactory>().CreateStepTool().GetView());
-            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SyncViewFactory>().apwc().omuc);
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SyncViewFactory>().CreateResultFilter().View);
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sidu>().CreateGainDelayPolarityEditor());
             tab.Controls.Add(side);
             return side;

@@ -42,7 +42,7 @@ namespace Tests.BRASATRAViews
         {
             using (var container = global::App.Program.Compose())
             {
-                Assert.IsType<sibm>(container.GetExportedValue<SyncViewFactory>().apwc());
+                Assert.IsType<sibm>(container.GetExportedValue<SyncViewFactory>().CreateResultFilter());
                 Assert.IsAssignableFrom<Form>(container.GetExportedValue<MessageViewFactory>().wxij());
                 Assert.IsType<sibu>(container.GetExportedValue<UnitsViewFactory>().CreateStepTool());
                 Assert.IsType<sidc>(container.GetExportedValue<SummaryViewFactory>().bpkv());
@@ -277,16 +277,16 @@ namespace Tests.BRASATRAViews
         [Fact]
         public void ResultFilterReportsOnlyTheUsersSwitch()
         {
-            var filter = Make(c => c.GetExportedValue<SyncViewFactory>().apwc());
+            var filter = Make(c => c.GetExportedValue<SyncViewFactory>().CreateResultFilter());
             int changes = 0;
-            filter.yakj += () => changes++;
-            using (Screen.Show((Control)filter.omuc))
+            filter.FilterResultsChanged += () => changes++;
+            using (Screen.Show((Control)filter.View))
             {
-                filter.omud = true;
+                filter.FilterResults = true;
                 Assert.True(Screen.Find<RadioButton>((Control)filter, "subButton").Checked);
                 Assert.Equal(0, changes);
                 Screen.Find<RadioButton>((Control)filter, "standardButton").Checked = true;
-                Assert.False(filter.omud);
+                Assert.False(filter.FilterResults);
                 Assert.Equal(1, changes);
             }
         }

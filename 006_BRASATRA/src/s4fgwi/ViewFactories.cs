@@ -23,7 +23,7 @@ namespace s4fgwi {
     /// </summary>
     public class SyncViewFactory : hxxp {
         
-        public aicw apwc() {
+        public aicw CreateResultFilter() {
             return new sibm();
         }
     }

@@ -16,7 +16,7 @@ namespace s4fgwi
         /// </summary>
         private bool filterResults = false;
 
-        public event Action yakj;
+        public event Action FilterResultsChanged;
 
         public sibm()
         {
@@ -25,12 +25,12 @@ namespace s4fgwi
             subButton.CheckedChanged += subButton_CheckedChanged;
         }
 
-        public object omuc { get { return this; } }
+        public object View { get { return this; } }
 
         /// <summary>
         /// Gets or sets whether to filter out results
         /// </summary>
-        public bool omud
+        public bool FilterResults
         {
             get
             {
@@ -55,7 +55,7 @@ namespace s4fgwi
                 filterResults = temp;
                 // The event is raised through a shared helper, so this code never checks it for
                 // null.
-                sucz.SafeInvoke(yakj);
+                sucz.SafeInvoke(FilterResultsChanged);
             }
         }
 
@@ -65,7 +65,7 @@ namespace s4fgwi
             if (temp != filterResults)
             {
                 filterResults = temp;
-                sucz.SafeInvoke(yakj);
+                sucz.SafeInvoke(FilterResultsChanged);
             }
         }
 
@@ -75,8 +75,8 @@ namespace s4fgwi
         /// </summary>
         private void UpdateRadioButtons()
         {
-            standardButton.Checked = !omud;
-            subButton.Checked = omud;
+            standardButton.Checked = !FilterResults;
+            subButton.Checked = FilterResults;
         }
     }
 }

@@ -120,7 +120,7 @@ namespace BRASATRA.Focus.GUI.Interfaces
 
     public interface hxxp
     {
-        BRASATRA.Sync.UI.Interfaces.aicw apwc();
+        BRASATRA.Sync.UI.Interfaces.aicw CreateResultFilter();
     }
 
     public interface hxxt
@@ -197,8 +197,8 @@ namespace BRASATRA.Sync.UI.Interfaces
     /// <summary>The result filter (sibm): standard results or the sub results only.</summary>
     public interface aicw
     {
-        object omuc { get; }
-        bool omud { get; set; }
-        event Action yakj;
+        object View { get; }
+        bool FilterResults { get; set; }
+        event Action FilterResultsChanged;
     }
 }

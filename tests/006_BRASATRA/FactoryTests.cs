@@ -48,7 +48,7 @@ namespace Tests.BRASATRAViews
                 Assert.IsType<sidc>(container.GetExportedValue<SummaryViewFactory>().bpkv());
                 Assert.IsType<sidr>(container.GetExportedValue<sids>().CreateAudienceZonesView());
                 var secondary = container.GetExportedValue<SecondaryOptionViewFactory>();
-                Assert.IsType<sicp>(secondary.fwkl());
+                Assert.IsType<sicp>(secondary.CreateOptimizationPanel());
                 Assert.Same(secondary, SecondaryOptionViewFactory.Instance);
                 // One view class serves both the select and the change system definition screens.
                 var select = container.GetExportedValue<SelectSystemDefinitionViewFactory>().fbww();
@@ -343,24 +343,24 @@ namespace Tests.BRASATRAViews
         [Fact]
         public void OptimisationPanelStartButtonStartsWhenReadyAndStopsWhenRunning()
         {
-            var panel = (sicp)Make(c => c.GetExportedValue<SecondaryOptionViewFactory>().fwkl());
+            var panel = (sicp)Make(c => c.GetExportedValue<SecondaryOptionViewFactory>().CreateOptimizationPanel());
             var log = new List<string>();
-            panel.vimp += () => log.Add("start");
-            panel.vimm += () => log.Add("stop");
-            panel.bube += name => log.Add(name);
+            panel.StartClicked += () => log.Add("start");
+            panel.StopClicked += () => log.Add("stop");
+            panel.ResultNameChanged += name => log.Add(name);
             using (Screen.Show(panel))
             {
                 var start = Screen.Find<Button>(panel, "startButton");
                 Screen.Find<TextBox>(panel, "resultNameTextBox").Text = "Run 2";
-                panel.jfar = hxvk.Disabled;
+                panel.State = hxvk.Disabled;
                 Assert.False(start.Enabled);
-                panel.jfar = hxvk.Ready;
+                panel.State = hxvk.Ready;
                 start.PerformClick();
-                panel.jfar = hxvk.Running;
+                panel.State = hxvk.Running;
                 Assert.False(Screen.Find<TextBox>(panel, "resultNameTextBox").Enabled);
                 start.PerformClick();
                 Assert.Equal(new[] { "Run 2", "start", "stop" }, log);
-                panel.jfaq = 0.257;
+                panel.Progress = 0.257;
                 Assert.Equal(25, ((ToolStripProgressBar)Screen.Find<StatusStrip>(panel, "statusStrip1").Items["progressBar1"]).Value);
             }
         }

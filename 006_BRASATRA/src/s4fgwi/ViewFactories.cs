@@ -93,7 +93,7 @@ namespace s4fgwi {
         /// Returns the same hxvo type as PrimaryOptionViewFactory.pftn but builds sicp rather than
         /// sida, so the two option factories cannot be swapped.
         /// </summary>
-        public hxvo fwkl() {
+        public hxvo CreateOptimizationPanel() {
             return new sicp();
         }
     }

@@ -25,11 +25,11 @@ namespace s4fgwi {
 
 
 		}
-		public string xqak {
+		public string ResultName {
 			get => resultNameTextBox.Text;
 			set => resultNameTextBox.Text = value;
 		}
-		public double jfaq {
+		public double Progress {
 			set {
 				// Fraction to percent, truncated: 0.257 becomes 25. Values outside the bar's range
 				// are not clamped here.
@@ -39,29 +39,29 @@ namespace s4fgwi {
 				svfl.WaitableAction(UpdateProgress);
 			}
 		}
-		public hxvk jfar {
+		public hxvk State {
 			set {
 				state = value;
 				svfl.WaitableAction(UpdateState);
 			}
 		}
-		public hxvl jfap {
+		public hxvl WarningLevel {
 			set {
 				warningLevel = value;
 				svfl.WaitableAction(UpdateWarningIcon);
 			}
 		}
-		public string jfao {
+		public string WarningText {
 			set {
 				warningText = value;
 				svfl.WaitableAction(UpdateWarningText);
 			}
 		}
-		public event Action vimn { add => cancelClicked += value; remove => cancelClicked -= value; }
-		public event Action<string> bube { add => resultNameChanged += value; remove => resultNameChanged -= value; }
-		public event Action vimp { add => startClicked += value; remove => startClicked -= value; }
-		public event Action vimm { add => stopClicked += value; remove => stopClicked -= value; }
-		public event Action vimo { add => defaultClicked += value; remove => defaultClicked -= value; }
+		public event Action CancelClicked { add => cancelClicked += value; remove => cancelClicked -= value; }
+		public event Action<string> ResultNameChanged { add => resultNameChanged += value; remove => resultNameChanged -= value; }
+		public event Action StartClicked { add => startClicked += value; remove => startClicked -= value; }
+		public event Action StopClicked { add => stopClicked += value; remove => stopClicked -= value; }
+		public event Action DefaultClicked { add => defaultClicked += value; remove => defaultClicked -= value; }
 		/// <summary>
 		/// Intentionally empty.
 		/// </summary>

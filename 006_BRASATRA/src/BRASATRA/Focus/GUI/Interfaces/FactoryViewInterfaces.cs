@@ -77,21 +77,21 @@ namespace BRASATRA.Focus.GUI.Interfaces
     /// <summary>The optimisation run panel (sicp): result name, progress, state, status; five events.</summary>
     public interface hxvo
     {
-        string xqak { get; set; }
-        double jfaq { set; }
-        hxvk jfar { set; }
-        hxvl jfap { set; }
-        string jfao { set; }
-        event Action vimn;
-        event Action<string> bube;
-        event Action vimp;
-        event Action vimm;
-        event Action vimo;
+        string ResultName { get; set; }
+        double Progress { set; }
+        hxvk State { set; }
+        hxvl WarningLevel { set; }
+        string WarningText { set; }
+        event Action CancelClicked;
+        event Action<string> ResultNameChanged;
+        event Action StartClicked;
+        event Action StopClicked;
+        event Action DefaultClicked;
     }
 
     public interface hxvp
     {
-        hxvo fwkl();
+        hxvo CreateOptimizationPanel();
     }
 
     /// <summary>The move/turn step tool (sibu): step sizes and one event per button or key.</summary>

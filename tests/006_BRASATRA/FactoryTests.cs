@@ -244,26 +244,26 @@ namespace Tests.BRASATRAViews
         {
             var legend = new sibk();
             int opened = 0, clicked = 0;
-            legend.qrpp += () => opened++;
-            legend.qrpq += () => clicked++;
+            legend.OpenedChanged += () => opened++;
+            legend.LegendClicked += () => clicked++;
             using (Screen.Show(legend))
             {
                 var opener = Screen.Find<Panel>(legend, "panelColorLegendOpener");
                 var scale = Screen.Find<Panel>(legend, "panelColorLegendRight");
-                ((hxux)legend).mcgz = true;
+                ((hxux)legend).LegendVisible = true;
                 Assert.Equal(opener.Width, legend.Width);
                 Screen.Click(opener);
-                Assert.True(legend.mcgy);
+                Assert.True(legend.LegendOpened);
                 Assert.Equal(1, opened);
                 Assert.Equal(opener.Width + scale.Width, legend.Width);
                 Screen.Click(scale);
                 Assert.Equal(1, clicked);
-                ((hxux)legend).mcgz = false;
+                ((hxux)legend).LegendVisible = false;
                 Assert.Equal(0, legend.Width);
 
-                ((hxux)legend).mcgz = true;
+                ((hxux)legend).LegendVisible = true;
                 var colours = new BRASATRA.GUI.mplo(70, 100, "dB", Color.Red, Color.Yellow, Color.Green);
-                legend.osmh(colours);
+                legend.SetColorLegend(colours);
                 using (var bitmap = new Bitmap(scale.Width, scale.Height))
                 {
                     scale.DrawToBitmap(bitmap, new Rectangle(0, 0, scale.Width, scale.Height));

@@ -13,9 +13,9 @@ namespace s4fgwi
     /// </summary>
     public partial class sibk : UserControl, s4fgi.hxux
     {
-        public event Action qrpp;
+        public event Action OpenedChanged;
 
-        public event Action qrpq;
+        public event Action LegendClicked;
 
         /// <summary>
         /// Extra vertical offset in pixels applied to the arrows when they are shifted down.
@@ -31,12 +31,12 @@ namespace s4fgwi
 
         private sidg scaleInfo;
 
-        public void osmh(s3g.mplo ti)
+        public void SetColorLegend(s3g.mplo ti)
         {
             colorLegend = ti;
         }
 
-        public object osmg()
+        public object GetView()
         {
             return this;
         }
@@ -44,7 +44,7 @@ namespace s4fgwi
         /// <summary>
         /// Determines wether the legend is visible or not
         /// </summary>
-        bool s4fgi.hxux.mcgz
+        bool s4fgi.hxux.LegendVisible
         {
             get { return this.legendVisible; }
             set
@@ -58,12 +58,12 @@ namespace s4fgwi
         /// <summary>
         /// Determines wether the opener arrows are drawn further down
         /// </summary>
-        public bool mcgx { get { return this.arrowsShifted; } set { this.arrowsShifted = value; InvalidateAll(); } }
+        public bool ArrowsShifted { get { return this.arrowsShifted; } set { this.arrowsShifted = value; InvalidateAll(); } }
 
         /// <summary>
         /// Determines wether the legend is opened or not
         /// </summary>
-        public bool mcgy
+        public bool LegendOpened
         {
             get { return this.legendOpened; }
             set
@@ -144,7 +144,7 @@ namespace s4fgwi
         {
             // Setting the property also recomputes the width and repaints, so the event fires
             // after the new state is shown.
-            mcgy = !mcgy;
+            LegendOpened = !LegendOpened;
             OnOpenedChanged();
         }
 
@@ -152,7 +152,7 @@ namespace s4fgwi
         {
             // Copies the handler first so an unsubscribe between the null check and the call
             // cannot leave a null delegate.
-            var handler = qrpp;
+            var handler = OpenedChanged;
             if (handler != null)
                 handler(); 
         }
@@ -200,7 +200,7 @@ namespace s4fgwi
 
         private void panelColorLegendRight_Click(object sender, EventArgs e)
         {
-            var handler = qrpq;
+            var handler = LegendClicked;
             if (handler != null)
                 handler();
         }

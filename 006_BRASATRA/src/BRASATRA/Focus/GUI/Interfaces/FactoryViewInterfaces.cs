@@ -141,13 +141,13 @@ namespace BRASATRA.Focus.GUI.Interfaces
     /// <summary>The expandable colour legend beside a map view (sibk).</summary>
     public interface hxux
     {
-        event Action qrpp;
-        event Action qrpq;
-        void osmh(BRASATRA.GUI.mplo legend);
-        object osmg();
-        bool mcgz { get; set; }
-        bool mcgx { get; set; }
-        bool mcgy { get; set; }
+        event Action OpenedChanged;
+        event Action LegendClicked;
+        void SetColorLegend(BRASATRA.GUI.mplo legend);
+        object GetView();
+        bool LegendVisible { get; set; }
+        bool ArrowsShifted { get; set; }
+        bool LegendOpened { get; set; }
     }
 
     /// <summary>The FIR generation settings dialog (sicm): sample rate in Hz, number of taps.</summary>

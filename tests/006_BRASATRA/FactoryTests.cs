@@ -149,22 +149,22 @@ namespace Tests.BRASATRAViews
         {
             var dialog = new sicm();
             int accepted = 0, cancelled = 0, rates = 0, taps = 0;
-            dialog.agfg += () => accepted++;
-            dialog.agfh += () => cancelled++;
-            dialog.agfe += () => rates++;
-            dialog.agff += () => taps++;
+            dialog.SettingsAccepted += () => accepted++;
+            dialog.SettingsCancelled += () => cancelled++;
+            dialog.SampleRateChanged += () => rates++;
+            dialog.NumTapsChanged += () => taps++;
             using (Screen.Show(dialog))
             {
                 Screen.Find<RadioButton>(dialog, "_radioButton96kHz").Checked = true;
-                Assert.Equal(96000.0, dialog.kojn);
-                dialog.kojn = 44100;
+                Assert.Equal(96000.0, dialog.SampleRate);
+                dialog.SampleRate = 44100;
                 Assert.True(Screen.Find<RadioButton>(dialog, "_radioButtonCustom").Checked);
                 var custom = Screen.Find<TextBox>(dialog, "_textBoxCustom");
                 Assert.True(custom.Enabled);
                 custom.Text = "88,2e3";
                 typeof(sicm).GetMethod("_textBoxCustom_Leave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, null });
-                Assert.Equal(88200.0, dialog.kojn);
-                dialog.kojn = 48000;
+                Assert.Equal(88200.0, dialog.SampleRate);
+                dialog.SampleRate = 48000;
                 Assert.True(Screen.Find<RadioButton>(dialog, "_radioButton48kHz").Checked);
                 Assert.False(custom.Enabled);
 
@@ -173,10 +173,10 @@ namespace Tests.BRASATRAViews
                 tapsBox.Text = "0";
                 ok.PerformClick();
                 Assert.Equal(0, accepted);
-                Assert.Equal(256, dialog.kojo);
+                Assert.Equal(256, dialog.NumTaps);
                 tapsBox.Text = "1024";
                 ok.PerformClick();
-                Assert.Equal(1024, dialog.kojo);
+                Assert.Equal(1024, dialog.NumTaps);
                 Assert.Equal(1, accepted);
                 Assert.Equal(4, rates);
                 Assert.True(taps >= 1);
@@ -184,15 +184,15 @@ namespace Tests.BRASATRAViews
                 // Hosted panels go above the buttons, the upper one first.
                 var upper = new Panel { Height = 40 };
                 var lower = new Panel { Height = 30 };
-                dialog.btiq(lower);
-                dialog.btip(upper);
+                dialog.SetLowerControl(lower);
+                dialog.SetUpperControl(upper);
                 Assert.True(upper.Top < lower.Top);
                 Assert.True(ok.Top > lower.Bottom);
 
                 dialog.Close();
                 Assert.Equal(1, cancelled);
                 Assert.False(dialog.IsDisposed);
-                dialog.btir();
+                dialog.Complete();
                 Assert.True(dialog.IsDisposed);
             }
         }

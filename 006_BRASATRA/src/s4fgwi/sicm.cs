@@ -28,16 +28,16 @@ namespace s4fgwi
         private bool _focusForced;
 
         // Occurs when the user accepts the settings.
-        public event Action agfg;
+        public event Action SettingsAccepted;
 
         // Occurs when the user cancels or closes the dialog.
-        public event Action agfh;
+        public event Action SettingsCancelled;
 
         // Fired when the the selected sample rate changed.
-        public event Action agfe;
+        public event Action SampleRateChanged;
 
         // Occurs when the number of filter taps changed.
-        public event Action agff;
+        public event Action NumTapsChanged;
 
         // Initializes a new instance of the filter generation settings form.
         public sicm()
@@ -52,7 +52,7 @@ namespace s4fgwi
         }
 
         // Gets or sets the output frame rate in Hertz.
-        public double kojn
+        public double SampleRate
         {
             get
             {
@@ -67,7 +67,7 @@ namespace s4fgwi
         private double _sampleRate = 48000.0;
 
         // Gets or sets the number of filter taps.
-        public int kojo
+        public int NumTaps
         {
             get
             {
@@ -82,13 +82,13 @@ namespace s4fgwi
         private int _numTaps = 256;
 
         // Shows the modal settings dialog.
-        public void btio()
+        public void ShowSettingsDialog()
         {
             ShowDialog();
         }
 
         // Sets the UI form element presenting the filter settings.
-        public void btip(object control)
+        public void SetUpperControl(object control)
         {
             _upperControl = (Control)control;
             _upperControl.TabStop = true;
@@ -101,7 +101,7 @@ namespace s4fgwi
         }
 
         // Sets the UI form element presenting the matching end settings.
-        public void btiq(object control)
+        public void SetLowerControl(object control)
         {
             _lowerControl = (Control)control;
             _lowerControl.TabStop = true;
@@ -114,13 +114,13 @@ namespace s4fgwi
                 // docked to the top, the control added last is placed topmost, so the upper
                 // control ends up above the lower control whichever setter ran first.
                 _panelContent.Controls.Remove(_upperControl);
-                btip(_upperControl);
+                SetUpperControl(_upperControl);
             }
             _panelContent_SizeChanged();
         }
 
         // Signals the settings that the dialog is complete and can be closed.
-        public void btir()
+        public void Complete()
         {
             // Set before the _isClosing check, so a call made during FormClosing still lets that
             // same close go through.
@@ -218,7 +218,7 @@ namespace s4fgwi
         // Notifies the cancellation and keeps the dialog open until it is signalled as complete.
         private void sicm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Once the owner has called btir, the close goes through unhindered; nothing here
+            // Once the owner has called Complete, the close goes through unhindered; nothing here
             // resets _isComplete, so every later close is also allowed.
             if (_isComplete)
             {
@@ -227,14 +227,14 @@ namespace s4fgwi
             }
             else
             {
-                // _isClosing stays true while the cancel handlers run, so a call to btir from
+                // _isClosing stays true while the cancel handlers run, so a call to Complete from
                 // inside them only marks the dialog complete and does not call Close again while a
                 // close is already in progress.
                 _isClosing = true;
                 OnSettingsCancelled();
                 _isClosing = false;
 
-                // If no handler called btir during the cancel notification, the close is vetoed
+                // If no handler called Complete during the cancel notification, the close is vetoed
                 // and the dialog stays open until the owner signals completion.
                 if (!_isComplete)
                 {
@@ -281,25 +281,25 @@ namespace s4fgwi
         // Fires the event that the settings are accepted.
         private void OnSettingsAccepted()
         {
-            agfg?.Invoke();
+            SettingsAccepted?.Invoke();
         }
 
         // Fires the event that the settings are cancelled.
         private void OnSettingsCancelled()
         {
-            agfh?.Invoke();
+            SettingsCancelled?.Invoke();
         }
 
         // Fires the event of the sample rate has changed.
         private void OnSampleRateChanged()
         {
-            agfe?.Invoke();
+            SampleRateChanged?.Invoke();
         }
 
         // Fires the event of the number of taps has changed.
         private void OnNumTapsChanged()
         {
-            agff?.Invoke();
+            NumTapsChanged?.Invoke();
         }
 
         // Sets the sample rate to 48 kHz.

@@ -153,16 +153,16 @@ namespace BRASATRA.Focus.GUI.Interfaces
     /// <summary>The FIR generation settings dialog (sicm): sample rate in Hz, number of taps.</summary>
     public interface hxxl
     {
-        event Action agfg;
-        event Action agfh;
-        event Action agfe;
-        event Action agff;
-        double kojn { get; set; }
-        int kojo { get; set; }
-        void btio();
-        void btip(object control);
-        void btiq(object control);
-        void btir();
+        event Action SettingsAccepted;
+        event Action SettingsCancelled;
+        event Action SampleRateChanged;
+        event Action NumTapsChanged;
+        double SampleRate { get; set; }
+        int NumTaps { get; set; }
+        void ShowSettingsDialog();
+        void SetUpperControl(object control);
+        void SetLowerControl(object control);
+        void Complete();
     }
 
     /// <summary>

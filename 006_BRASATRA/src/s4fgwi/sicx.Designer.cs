@@ -74,7 +74,7 @@ namespace s4fgwi
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager mp = new System.ComponentModel.ComponentResourceManager(typeof(sicx));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(sicx));
             this._label1 = new System.Windows.Forms.Label();
             this._label2 = new System.Windows.Forms.Label();
             this._label3 = new System.Windows.Forms.Label();
@@ -112,53 +112,53 @@ namespace s4fgwi
             // 
             // _label1
             // 
-            mp.ApplyResources(this._label1, "_label1");
+            resources.ApplyResources(this._label1, "_label1");
             this._label1.Name = "_label1";
             // 
             // _label2
             // 
-            mp.ApplyResources(this._label2, "_label2");
+            resources.ApplyResources(this._label2, "_label2");
             this._label2.Name = "_label2";
             // 
             // _label3
             // 
-            mp.ApplyResources(this._label3, "_label3");
+            resources.ApplyResources(this._label3, "_label3");
             this._label3.Name = "_label3";
             // 
             // _buttonStartAutoSplay
             // 
-            mp.ApplyResources(this._buttonStartAutoSplay, "_buttonStartAutoSplay");
+            resources.ApplyResources(this._buttonStartAutoSplay, "_buttonStartAutoSplay");
             this._buttonStartAutoSplay.Name = "_buttonStartAutoSplay";
             this._buttonStartAutoSplay.Click += new System.EventHandler(ButtonStartAutoSplayClick);
             // 
             // _buttonCancel
             // 
-            mp.ApplyResources(this._buttonCancel, "_buttonCancel");
+            resources.ApplyResources(this._buttonCancel, "_buttonCancel");
             this._buttonCancel.Name = "_buttonCancel";
             this._buttonCancel.Click += new System.EventHandler(ButtonCancelClick);
             // 
             // _label4
             // 
-            mp.ApplyResources(this._label4, "_label4");
+            resources.ApplyResources(this._label4, "_label4");
             this._label4.Name = "_label4";
             // 
             // _comboBoxFirstBox
             // 
-            mp.ApplyResources(this._comboBoxFirstBox, "_comboBoxFirstBox");
+            resources.ApplyResources(this._comboBoxFirstBox, "_comboBoxFirstBox");
             this._comboBoxFirstBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this._comboBoxFirstBox.Name = "_comboBoxFirstBox";
             this._comboBoxFirstBox.SelectedIndexChanged += new System.EventHandler(this.ComboBoxFirstBoxSelectedIndexChanged);
             // 
             // _comboBoxLastBox
             // 
-            mp.ApplyResources(this._comboBoxLastBox, "_comboBoxLastBox");
+            resources.ApplyResources(this._comboBoxLastBox, "_comboBoxLastBox");
             this._comboBoxLastBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this._comboBoxLastBox.Name = "_comboBoxLastBox";
             this._comboBoxLastBox.SelectedIndexChanged += new System.EventHandler(this.ComboBoxLastBoxSelectedIndexChanged);
             // 
             // _radioButtonConventional
             // 
-            mp.ApplyResources(this._radioButtonConventional, "_radioButtonConventional");
+            resources.ApplyResources(this._radioButtonConventional, "_radioButtonConventional");
             this._radioButtonConventional.Checked = true;
             this._radioButtonConventional.Name = "_radioButtonConventional";
             this._radioButtonConventional.TabStop = true;
@@ -166,14 +166,14 @@ namespace s4fgwi
             // 
             // _radioButtonSpiral
             // 
-            mp.ApplyResources(this._radioButtonSpiral, "_radioButtonSpiral");
+            resources.ApplyResources(this._radioButtonSpiral, "_radioButtonSpiral");
             this._radioButtonSpiral.Name = "_radioButtonSpiral";
             this._radioButtonSpiral.TabStop = true;
             this._radioButtonSpiral.UseVisualStyleBackColor = true;
             // 
             // _radioButtonArcuate
             // 
-            mp.ApplyResources(this._radioButtonArcuate, "_radioButtonArcuate");
+            resources.ApplyResources(this._radioButtonArcuate, "_radioButtonArcuate");
             this._radioButtonArcuate.Name = "_radioButtonArcuate";
             this._radioButtonArcuate.TabStop = true;
             this._radioButtonArcuate.UseVisualStyleBackColor = true;
@@ -186,14 +186,14 @@ namespace s4fgwi
             this._panelBoxSelection.Controls.Add(this._label2);
             this._panelBoxSelection.Controls.Add(this._comboBoxFirstBox);
             this._panelBoxSelection.Controls.Add(this._label3);
-            mp.ApplyResources(this._panelBoxSelection, "_panelBoxSelection");
+            resources.ApplyResources(this._panelBoxSelection, "_panelBoxSelection");
             this._panelBoxSelection.Name = "_panelBoxSelection";
             // 
             // _dividerLabel1
             // 
             this._dividerLabel1.IsVertical = false;
             this._dividerLabel1.TextIndent = 0;
-            mp.ApplyResources(this._dividerLabel1, "_dividerLabel1");
+            resources.ApplyResources(this._dividerLabel1, "_dividerLabel1");
             this._dividerLabel1.Border3DStyle = System.Windows.Forms.Border3DStyle.Etched;
             this._dividerLabel1.Name = "_dividerLabel1";
             // 
@@ -203,12 +203,12 @@ namespace s4fgwi
             this._panelAutoSplayStrategy.Controls.Add(this._radioButtonSpiral);
             this._panelAutoSplayStrategy.Controls.Add(this._radioButtonArcuate);
             this._panelAutoSplayStrategy.Controls.Add(this._radioButtonConventional);
-            mp.ApplyResources(this._panelAutoSplayStrategy, "_panelAutoSplayStrategy");
+            resources.ApplyResources(this._panelAutoSplayStrategy, "_panelAutoSplayStrategy");
             this._panelAutoSplayStrategy.Name = "_panelAutoSplayStrategy";
             // 
             // _checkBoxKeepArrayTiltAngle
             // 
-            mp.ApplyResources(this._checkBoxKeepArrayTiltAngle, "_checkBoxKeepArrayTiltAngle");
+            resources.ApplyResources(this._checkBoxKeepArrayTiltAngle, "_checkBoxKeepArrayTiltAngle");
             this._checkBoxKeepArrayTiltAngle.Name = "_checkBoxKeepArrayTiltAngle";
             this._checkBoxKeepArrayTiltAngle.UseVisualStyleBackColor = true;
             this._checkBoxKeepArrayTiltAngle.CheckedChanged += new System.EventHandler(CheckBoxKeepArrayTiltAngleCheckedChanged);
@@ -217,7 +217,7 @@ namespace s4fgwi
             // 
             this._dividerLabel2.IsVertical = false;
             this._dividerLabel2.TextIndent = 0;
-            mp.ApplyResources(this._dividerLabel2, "_dividerLabel2");
+            resources.ApplyResources(this._dividerLabel2, "_dividerLabel2");
             this._dividerLabel2.Border3DStyle = System.Windows.Forms.Border3DStyle.Etched;
             this._dividerLabel2.Name = "_dividerLabel2";
             this._dividerLabel2.Click += new System.EventHandler(DividerLabel2Click);
@@ -226,7 +226,7 @@ namespace s4fgwi
             // 
             this._panelBoxStrategyTitle.Controls.Add(this._smallButtonToggleStrategy);
             this._panelBoxStrategyTitle.Controls.Add(this._dividerLabel2);
-            mp.ApplyResources(this._panelBoxStrategyTitle, "_panelBoxStrategyTitle");
+            resources.ApplyResources(this._panelBoxStrategyTitle, "_panelBoxStrategyTitle");
             this._panelBoxStrategyTitle.Name = "_panelBoxStrategyTitle";
             // 
             // _smallButtonToggleStrategy
@@ -235,30 +235,30 @@ namespace s4fgwi
             this._smallButtonToggleStrategy.Mode = s3g.mpnf.Advanced;
             this._smallButtonToggleStrategy.Look = ((s3g.mpng)(1));
             this._smallButtonToggleStrategy.Cursor = System.Windows.Forms.Cursors.Hand;
-            mp.ApplyResources(this._smallButtonToggleStrategy, "_smallButtonToggleStrategy");
+            resources.ApplyResources(this._smallButtonToggleStrategy, "_smallButtonToggleStrategy");
             this._smallButtonToggleStrategy.Name = "_smallButtonToggleStrategy";
             this._smallButtonToggleStrategy.Click += new System.EventHandler(SmallButtonToggleStrategyClick);
             // 
             // _panelTargetAudienceAreas
             // 
             this._panelTargetAudienceAreas.Controls.Add(this._treeViewTargetAudienceAreas);
-            mp.ApplyResources(this._panelTargetAudienceAreas, "_panelTargetAudienceAreas");
+            resources.ApplyResources(this._panelTargetAudienceAreas, "_panelTargetAudienceAreas");
             this._panelTargetAudienceAreas.Name = "_panelTargetAudienceAreas";
             // 
             // _treeView1
             // 
-            mp.ApplyResources(this._treeViewTargetAudienceAreas, "_treeView1");
+            resources.ApplyResources(this._treeViewTargetAudienceAreas, "_treeView1");
             this._treeViewTargetAudienceAreas.CheckBoxes = true;
             this._treeViewTargetAudienceAreas.FullRowSelect = true;
             this._treeViewTargetAudienceAreas.Name = "_treeViewTargetAudienceAreas";
             this._treeViewTargetAudienceAreas.Nodes.AddRange(new System.Windows.Forms.TreeNode[] {
-            ((System.Windows.Forms.TreeNode)(mp.GetObject("_treeView1.Nodes")))});
+            ((System.Windows.Forms.TreeNode)(resources.GetObject("_treeView1.Nodes")))});
             this._treeViewTargetAudienceAreas.ShowPlusMinus = false;
             this._treeViewTargetAudienceAreas.ShowRootLines = false;
             // 
             // _dividerLabel4
             // 
-            mp.ApplyResources(this._dividerLabel4, "_dividerLabel4");
+            resources.ApplyResources(this._dividerLabel4, "_dividerLabel4");
             this._dividerLabel4.IsVertical = false;
             this._dividerLabel4.TextIndent = 0;
             this._dividerLabel4.Border3DStyle = System.Windows.Forms.Border3DStyle.Etched;
@@ -266,7 +266,7 @@ namespace s4fgwi
             // 
             // _panelContainer
             // 
-            mp.ApplyResources(this._panelContainer, "_panelContainer");
+            resources.ApplyResources(this._panelContainer, "_panelContainer");
             this._panelContainer.Controls.Add(this._panelBoxStrategyTitle);
             this._panelContainer.Controls.Add(this._panelBoxSelection);
             this._panelContainer.Controls.Add(this._panelAutoSplayStrategy);
@@ -278,7 +278,7 @@ namespace s4fgwi
             // 
             this._panelTargetAreasTitle.Controls.Add(this._smallButtonToggleTargetAreas);
             this._panelTargetAreasTitle.Controls.Add(this._dividerLabel3);
-            mp.ApplyResources(this._panelTargetAreasTitle, "_panelTargetAreasTitle");
+            resources.ApplyResources(this._panelTargetAreasTitle, "_panelTargetAreasTitle");
             this._panelTargetAreasTitle.Name = "_panelTargetAreasTitle";
             // 
             // _smallButtonToggleTargetAreas
@@ -287,7 +287,7 @@ namespace s4fgwi
             this._smallButtonToggleTargetAreas.Mode = s3g.mpnf.Advanced;
             this._smallButtonToggleTargetAreas.Look = ((s3g.mpng)(1));
             this._smallButtonToggleTargetAreas.Cursor = System.Windows.Forms.Cursors.Hand;
-            mp.ApplyResources(this._smallButtonToggleTargetAreas, "_smallButtonToggleTargetAreas");
+            resources.ApplyResources(this._smallButtonToggleTargetAreas, "_smallButtonToggleTargetAreas");
             this._smallButtonToggleTargetAreas.Name = "_smallButtonToggleTargetAreas";
             this._smallButtonToggleTargetAreas.Click += new System.EventHandler(SmallButtonToggleTargetAreasClick);
             // 
@@ -295,7 +295,7 @@ namespace s4fgwi
             // 
             this._dividerLabel3.IsVertical = false;
             this._dividerLabel3.TextIndent = 0;
-            mp.ApplyResources(this._dividerLabel3, "_dividerLabel3");
+            resources.ApplyResources(this._dividerLabel3, "_dividerLabel3");
             this._dividerLabel3.Border3DStyle = System.Windows.Forms.Border3DStyle.Etched;
             this._dividerLabel3.Name = "_dividerLabel3";
             this._dividerLabel3.Click += new System.EventHandler(DividerLabel3Click);
@@ -304,14 +304,14 @@ namespace s4fgwi
             // 
             this._panelOkButton.Controls.Add(this._buttonStartAutoSplay);
             this._panelOkButton.Controls.Add(this._buttonCancel);
-            mp.ApplyResources(this._panelOkButton, "_panelOkButton");
+            resources.ApplyResources(this._panelOkButton, "_panelOkButton");
             this._panelOkButton.Name = "_panelOkButton";
             // 
             // AutoSplayGui
             // 
             this.AcceptButton = this._buttonStartAutoSplay;
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
-            mp.ApplyResources(this, "$this");
+            resources.ApplyResources(this, "$this");
             this.Controls.Add(this._panelOkButton);
             this.Controls.Add(this._panelContainer);
             this.Controls.Add(this._dividerLabel4);

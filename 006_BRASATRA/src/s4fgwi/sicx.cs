@@ -323,19 +323,19 @@ namespace s4fgwi
         }
 
     
-        private bool IsFirstBoxSelected(string nr)
+        private bool IsFirstBoxSelected(string boxLabel)
         {
-            return nr == (string)_comboBoxFirstBox.SelectedItem;
+            return boxLabel == (string)_comboBoxFirstBox.SelectedItem;
         }
 
-        private bool IsLastBoxSelected(string ns)
+        private bool IsLastBoxSelected(string boxLabel)
         {
-            return ns == (string)_comboBoxLastBox.SelectedItem;
+            return boxLabel == (string)_comboBoxLastBox.SelectedItem;
         }
 
-        private bool IsNotInFirstBoxItems(string nt)
+        private bool IsNotInFirstBoxItems(string boxLabel)
         {
-            return !_comboBoxFirstBox.Items.Contains(nt); 
+            return !_comboBoxFirstBox.Items.Contains(boxLabel); 
         }
 
         private void AttachTreeViewEvents()
@@ -356,15 +356,15 @@ namespace s4fgwi
             _treeViewTargetAudienceAreas.NodeMouseDoubleClick -= TreeViewNodeMouseClick;
         }
 
-        private static void TreeViewBeforeCollapse(object mp, TreeViewCancelEventArgs mq)
+        private static void TreeViewBeforeCollapse(object sender, TreeViewCancelEventArgs e)
         {
             //Hide collapse option
-            mq.Cancel = true;
+            e.Cancel = true;
         }
 
-        private void TreeViewAfterCheck(object mr, TreeViewEventArgs ms)
+        private void TreeViewAfterCheck(object sender, TreeViewEventArgs e)
         {
-            TreeNode node = ms.Node;
+            TreeNode node = e.Node;
 
             // Only sub-area nodes carry a ulong Tag. Parent nodes cascade their state to their
             // children instead.
@@ -386,16 +386,16 @@ namespace s4fgwi
             this._buttonStartAutoSplay.Enabled = _selectedAreas.Count > 0;
         } 
 
-        private static void UpdateChildNodes(TreeNode mt)
+        private static void UpdateChildNodes(TreeNode parentNode)
         {
             // A parent that is checked while one of its children is already checked comes from
             // UpdateSelectedArea syncing the parent to its children. In that case the children are
             // left alone, so checking one sub-area doesn't check its siblings.
-            if (mt.Checked)
+            if (parentNode.Checked)
             {
                 //try to recheck parentnodes
                 bool value = false;
-                foreach (TreeNode node in mt.Nodes)
+                foreach (TreeNode node in parentNode.Nodes)
                 {
                     value = value || node.Checked;
                 }
@@ -406,10 +406,10 @@ namespace s4fgwi
                 }
             }
     
-            if (mt.Checked)
+            if (parentNode.Checked)
             {
                 //ckeck all children if parent node is still checked
-                foreach (TreeNode node in mt.Nodes)
+                foreach (TreeNode node in parentNode.Nodes)
                 {
                     {
                         node.Checked = true; 
@@ -419,7 +419,7 @@ namespace s4fgwi
             else
             {
                 //uncheck all children if parent node is deselected
-                foreach (TreeNode node in mt.Nodes)
+                foreach (TreeNode node in parentNode.Nodes)
                 {
                     node.Checked = false;
                 }
@@ -431,18 +431,18 @@ namespace s4fgwi
         /// listed, or unchecked and not listed. Otherwise the id is added or removed and every
         /// parent is re-synced; each parent change raises AfterCheck again.
         /// </summary>
-        private bool UpdateSelectedArea(TreeNode mu)
+        private bool UpdateSelectedArea(TreeNode areaNode)
         {
-            ulong tag = (ulong)mu.Tag;
+            ulong tag = (ulong)areaNode.Tag;
 
-            if (_selectedAreas.Contains(tag) && mu.Checked)
+            if (_selectedAreas.Contains(tag) && areaNode.Checked)
             {
                 return true;
             }
 
-            if (_selectedAreas.Contains(tag) || mu.Checked)
+            if (_selectedAreas.Contains(tag) || areaNode.Checked)
             {
-                if (mu.Checked)
+                if (areaNode.Checked)
                 {
                     _selectedAreas.Add(tag);
                 }
@@ -462,7 +462,7 @@ namespace s4fgwi
                 bool point_selectable = false;
                 // The parent should be checked if any child is checked, for example 1 of 3
                 // children.
-                foreach (TreeNode node1 in node.Nodes.Cast<TreeNode>().Where(mv => mv.Checked))
+                foreach (TreeNode node1 in node.Nodes.Cast<TreeNode>().Where(child => child.Checked))
                 {
                     point_selectable = true;
                 }
@@ -523,7 +523,7 @@ namespace s4fgwi
             this.ResumeLayout(); 
         }
 
-        private void ComboBoxFirstBoxSelectedIndexChanged(object mx, EventArgs my)
+        private void ComboBoxFirstBoxSelectedIndexChanged(object sender, EventArgs e)
         {          
             String selectedItem = (string)_comboBoxFirstBox.SelectedItem;
             // Under Mono, removing the selected item leaves none selected and raises this event.
@@ -577,7 +577,7 @@ namespace s4fgwi
             _comboBoxLastBox.ResumeLayout(); 
         }
 
-        private void ComboBoxLastBoxSelectedIndexChanged(object mz, EventArgs na)
+        private void ComboBoxLastBoxSelectedIndexChanged(object sender, EventArgs e)
         {
             String selectedItem = (string)_comboBoxLastBox.SelectedItem;
             // Under Mono, selecting a label the list lacks leaves none selected and raises this event.
@@ -623,17 +623,17 @@ namespace s4fgwi
         /// <summary>
         /// Clicking the divider toggles the section just like its small button.
         /// </summary>
-        private void DividerLabel2Click(object nb, System.EventArgs nc)
+        private void DividerLabel2Click(object sender, System.EventArgs e)
         {
-            this.SmallButtonToggleStrategyClick(nb, nc);
+            this.SmallButtonToggleStrategyClick(sender, e);
         }
 
-        private void DividerLabel3Click(object nd, System.EventArgs ne)
+        private void DividerLabel3Click(object sender, System.EventArgs e)
         {
-            this.SmallButtonToggleTargetAreasClick(nd, ne);
+            this.SmallButtonToggleTargetAreasClick(sender, e);
         }
 
-        private void SmallButtonToggleStrategyClick(object nf, System.EventArgs ng)
+        private void SmallButtonToggleStrategyClick(object sender, System.EventArgs e)
         {
             // The button state is the source of truth. UpdateStrategyPanel then makes the panel
             // and the window height match it.
@@ -641,28 +641,28 @@ namespace s4fgwi
             this.UpdateStrategyPanel(); 
         }
 
-        private void SmallButtonToggleTargetAreasClick(object nh, System.EventArgs ni)
+        private void SmallButtonToggleTargetAreasClick(object sender, System.EventArgs e)
         {
             this._smallButtonToggleTargetAreas.Mode = this._smallButtonToggleTargetAreas.Mode == mpnf.Normal ? mpnf.Advanced : mpnf.Normal;
             this.UpdateTargetAreasPanel(); 
         }
 
-        private void ButtonStartAutoSplayClick(object nj, System.EventArgs nk)
+        private void ButtonStartAutoSplayClick(object sender, System.EventArgs e)
         {
             sucz.SafeInvoke(AutoSplay); 
         }
 
-        private void ButtonCancelClick(object nl, System.EventArgs nm)
+        private void ButtonCancelClick(object sender, System.EventArgs e)
         {
             sucz.SafeInvoke(Cancel); 
         }
 
-        private void CheckBoxKeepArrayTiltAngleCheckedChanged(object nn, System.EventArgs no)
+        private void CheckBoxKeepArrayTiltAngleCheckedChanged(object sender, System.EventArgs e)
         {
             this._keepArrayTiltAngle = this._checkBoxKeepArrayTiltAngle.Checked;
         }
 
-        private void AutoSplayGuiLoad(object np, System.EventArgs nq)
+        private void AutoSplayGuiLoad(object sender, System.EventArgs e)
         {
             // Brings panel visibility and window height in line with the toggle states before the
             // dialog first shows.
@@ -670,9 +670,9 @@ namespace s4fgwi
             this.UpdateTargetAreasPanel();
         }
 
-        private void TreeViewNodeMouseClick(object mz, TreeNodeMouseClickEventArgs na)
+        private void TreeViewNodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            this.TreeViewAfterCheck(mz, new TreeViewEventArgs(na.Node)); 
+            this.TreeViewAfterCheck(sender, new TreeViewEventArgs(e.Node)); 
         }
     }
 }

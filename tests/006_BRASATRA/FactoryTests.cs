@@ -19,14 +19,14 @@ namespace Tests.BRASATRAViews
     {
         class Area : hxvx
         {
-            public string ryez { get; set; }
-            public IEnumerable<hxuu> ryfa { get; set; }
+            public string Name { get; set; }
+            public IEnumerable<hxuu> SubAreas { get; set; }
         }
 
         class SubArea : hxuu
         {
-            public string xfyd { get; set; }
-            public ulong xfye { get; set; }
+            public string Name { get; set; }
+            public ulong Id { get; set; }
         }
 
         static T Make<T>(Func<CompositionContainer, T> make)
@@ -43,7 +43,7 @@ namespace Tests.BRASATRAViews
             using (var container = global::App.Program.Compose())
             {
                 Assert.IsType<sibm>(container.GetExportedValue<SyncViewFactory>().CreateResultFilter());
-                Assert.IsAssignableFrom<Form>(container.GetExportedValue<MessageViewFactory>().wxij());
+                Assert.IsAssignableFrom<Form>(container.GetExportedValue<MessageViewFactory>().CreateAutoSplayDialog());
                 Assert.IsType<sibu>(container.GetExportedValue<UnitsViewFactory>().CreateStepTool());
                 Assert.IsType<sidc>(container.GetExportedValue<SummaryViewFactory>().bpkv());
                 Assert.IsType<sidr>(container.GetExportedValue<sids>().CreateAudienceZonesView());
@@ -72,7 +72,7 @@ namespace Tests.BRASATRAViews
         [Fact]
         public void AutoSplayOffersLaterLastBoxesStrategiesAndTargetSubAreas()
         {
-            var dialog = Make(c => c.GetExportedValue<MessageViewFactory>().wxij());
+            var dialog = Make(c => c.GetExportedValue<MessageViewFactory>().CreateAutoSplayDialog());
             var form = (Form)dialog;
             int splays = 0, cancels = 0;
             dialog.AutoSplay += () => splays++;
@@ -113,8 +113,8 @@ namespace Tests.BRASATRAViews
                 Assert.False(start.Enabled);
                 dialog.TargetAreas = new List<hxvx>
                 {
-                    new Area { ryez = "Stalls", ryfa = new[] { new SubArea { xfyd = "Front", xfye = 7 }, new SubArea { xfyd = "Rear", xfye = 8 } } },
-                    new Area { ryez = "Balcony", ryfa = new[] { new SubArea { xfyd = "Left", xfye = 9 } } }
+                    new Area { Name = "Stalls", SubAreas = new[] { new SubArea { Name = "Front", Id = 7 }, new SubArea { Name = "Rear", Id = 8 } } },
+                    new Area { Name = "Balcony", SubAreas = new[] { new SubArea { Name = "Left", Id = 9 } } }
                 };
                 var tree = Screen.Find<TreeView>(form, "_treeViewTargetAudienceAreas");
                 tree.Nodes[0].Nodes[1].Checked = true;

@@ -13,7 +13,7 @@ namespace s4fgwi {
     /// </summary>
     public class MessageViewFactory : hxxu {
         
-        public hxuv wxij() {
+        public hxuv CreateAutoSplayDialog() {
             return new sicx();
         }
     }

@@ -79,15 +79,15 @@ namespace s4fgwi
                 {
                     // Top-level nodes carry no Tag. TreeViewAfterCheck relies on that to tell area
                     // nodes from sub-area nodes.
-                    System.Windows.Forms.TreeNode treeNode1 = new System.Windows.Forms.TreeNode(area.ryez);
+                    System.Windows.Forms.TreeNode treeNode1 = new System.Windows.Forms.TreeNode(area.Name);
 
-                    foreach (hxuu subArea in area.ryfa)
+                    foreach (hxuu subArea in area.SubAreas)
                     {
-                        System.Windows.Forms.TreeNode treeNode = new System.Windows.Forms.TreeNode(subArea.xfyd); 
+                        System.Windows.Forms.TreeNode treeNode = new System.Windows.Forms.TreeNode(subArea.Name); 
 
                         // The sub-area id is stored as the Tag. It must be a ulong, because the
                         // check handlers and SelectedAreas cast it to ulong.
-                        treeNode.Tag = subArea.xfye; 
+                        treeNode.Tag = subArea.Id; 
 
                         treeNode1.Nodes.Add(treeNode);
                     }

@@ -14,15 +14,15 @@ namespace BRASATRA.Focus.GUI.Interfaces
     /// <summary>A sub-area of an audience area: its name and id.</summary>
     public interface hxuu
     {
-        string xfyd { get; }
-        ulong xfye { get; }
+        string Name { get; }
+        ulong Id { get; }
     }
 
     /// <summary>An audience area with its sub-areas, offered as auto-splay targets.</summary>
     public interface hxvx
     {
-        string ryez { get; }
-        IEnumerable<hxuu> ryfa { get; }
+        string Name { get; }
+        IEnumerable<hxuu> SubAreas { get; }
     }
 
     /// <summary>The auto-splay dialog (sicx).</summary>
@@ -47,7 +47,7 @@ namespace BRASATRA.Focus.GUI.Interfaces
 
     public interface hxxu
     {
-        hxuv wxij();
+        hxuv CreateAutoSplayDialog();
     }
 
     /// <summary>What the optimisation start button does: nothing, start a run, or stop it.</summary>

@@ -15,7 +15,7 @@ namespace Tests.BRASATRAViews
     {
         class Dpi : s4fgwi.sibo
         {
-            public int tnuh => 96;
+            public int DesignDpi => 96;
         }
 
         [Fact]

@@ -120,21 +120,21 @@ namespace s4fgwi {
     [System.ComponentModel.Composition.Export()]
     public class SummaryViewFactory : hxya {
         
-        private readonly sibo countProvider;
+        private readonly sibo dpiSettings;
         
         private readonly lhyh units;
         
         /// <summary>
-        /// The count provider and units are passed unchanged to each new summary view.
+        /// The DPI settings and units are passed unchanged to each new summary view.
         /// </summary>
         [ImportingConstructor]
-        public SummaryViewFactory(sibo countProvider, lhyh units) {
-            this.countProvider = countProvider;
+        public SummaryViewFactory(sibo dpiSettings, lhyh units) {
+            this.dpiSettings = dpiSettings;
             this.units = units;
         }
         
         public hxwo bpkv() {
-            return new sidc(countProvider, units);
+            return new sidc(dpiSettings, units);
         }
     }
 }

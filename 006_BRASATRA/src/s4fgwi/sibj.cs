@@ -11,12 +11,12 @@ namespace s4fgwi
     public class sibj : sibo
     {
         /// <summary>
-        /// Fixed button height in pixels; the property below always returns it unchanged.
+        /// The DPI the layouts were made for; the property below always returns it unchanged.
         /// </summary>
-        private const int BUTTON_HEIGHT = 96;      
+        private const int DESIGN_DPI = 96;      
 
-        public int tnuh {
-            get { return BUTTON_HEIGHT; }
+        public int DesignDpi {
+            get { return DESIGN_DPI; }
         }
     }
 }

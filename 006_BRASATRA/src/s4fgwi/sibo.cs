@@ -6,6 +6,6 @@ namespace s4fgwi
     /// </summary>
     public interface sibo
     {
-        int tnuh { get; }
+        int DesignDpi { get; }
     }
 }

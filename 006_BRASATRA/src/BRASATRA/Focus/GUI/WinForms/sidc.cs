@@ -418,13 +418,13 @@ namespace BRASATRA.Focus.GUI.WinForms
 
         /// <summary>
         /// Scales the designed scroll area by the ratio of the current auto-scale width to
-        /// m_dpiSettings.tnuh. For example, 144 / 96 = 1.5 turns a 400 × 300 minimum size into 600
+        /// m_dpiSettings.DesignDpi. For example, 144 / 96 = 1.5 turns a 400 × 300 minimum size into 600
         /// × 450. The casts truncate, so 333 × 1.5 = 499.5 becomes 499.
         /// </summary>
         void ScaleAutoScrollMinSize()
         {
             SizeF  currentAutoScaleDimensions = CurrentAutoScaleDimensions;
-            double sizeMultiplier = (double)currentAutoScaleDimensions.Width / m_dpiSettings.tnuh;
+            double sizeMultiplier = (double)currentAutoScaleDimensions.Width / m_dpiSettings.DesignDpi;
             Size newSize = new Size(
                 (int)(m_panelAutoScrollAndPadding.AutoScrollMinSize.Width * sizeMultiplier),
                 (int)(m_panelAutoScrollAndPadding.AutoScrollMinSize.Height * sizeMultiplier));

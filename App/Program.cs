@@ -104,7 +104,7 @@ namespace App
         public static Control OpenViews(CompositionContainer container, Control tab)
         {
             var side = new FlowLayoutPanel { Dock = DockStyle.Left, Width = 400, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false };
-            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SummaryViewFactory>().bpkv());
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SummaryViewFactory>().CreateArrayPropertiesView());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sids>().CreateAudienceZonesView());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.UnitsViewFactory>().CreateStepTool().GetView());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SyncViewFactory>().CreateResultFilter().View);

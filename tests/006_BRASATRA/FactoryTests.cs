@@ -45,14 +45,14 @@ namespace Tests.BRASATRAViews
                 Assert.IsType<sibm>(container.GetExportedValue<SyncViewFactory>().CreateResultFilter());
                 Assert.IsAssignableFrom<Form>(container.GetExportedValue<MessageViewFactory>().CreateAutoSplayDialog());
                 Assert.IsType<sibu>(container.GetExportedValue<UnitsViewFactory>().CreateStepTool());
-                Assert.IsType<sidc>(container.GetExportedValue<SummaryViewFactory>().bpkv());
+                Assert.IsType<sidc>(container.GetExportedValue<SummaryViewFactory>().CreateArrayPropertiesView());
                 Assert.IsType<sidr>(container.GetExportedValue<sids>().CreateAudienceZonesView());
                 var secondary = container.GetExportedValue<SecondaryOptionViewFactory>();
                 Assert.IsType<sicp>(secondary.CreateOptimizationPanel());
                 Assert.Same(secondary, SecondaryOptionViewFactory.Instance);
                 // One view class serves both the select and the change system definition screens.
-                var select = container.GetExportedValue<SelectSystemDefinitionViewFactory>().fbww();
-                var change = container.GetExportedValue<ChangeSystemViewFactory>().yqwt();
+                var select = container.GetExportedValue<SelectSystemDefinitionViewFactory>().CreateSelectSystemDefinitionView();
+                var change = container.GetExportedValue<ChangeSystemViewFactory>().CreateChangeSystemView();
                 Assert.Equal(select.GetType(), change.GetType());
                 Assert.NotSame(select, change);
             }

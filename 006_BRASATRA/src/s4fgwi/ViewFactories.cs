@@ -41,7 +41,7 @@ namespace s4fgwi {
         /// <summary>
         /// Each call builds a new view around the shared scaling passed in at construction.
         /// </summary>
-        public ISelectSystemDefinitionView fbww() {
+        public ISelectSystemDefinitionView CreateSelectSystemDefinitionView() {
             return new sibx(scaling);
         }
     }
@@ -109,10 +109,10 @@ namespace s4fgwi {
         }
         
         /// <summary>
-        /// Builds the same sibx type as SelectSystemDefinitionViewFactory.fbww, so one view class
+        /// Builds the same sibx type as SelectSystemDefinitionViewFactory.CreateSelectSystemDefinitionView, so one view class
         /// serves both the change and select system definition screens.
         /// </summary>
-        public IChangeSystemView yqwt() {
+        public IChangeSystemView CreateChangeSystemView() {
             return new sibx(scaling);
         }
     }
@@ -133,7 +133,7 @@ namespace s4fgwi {
             this.units = units;
         }
         
-        public hxwo bpkv() {
+        public hxwo CreateArrayPropertiesView() {
             return new sidc(dpiSettings, units);
         }
     }

@@ -125,17 +125,17 @@ namespace BRASATRA.Focus.GUI.Interfaces
 
     public interface hxxt
     {
-        ISelectSystemDefinitionView fbww();
+        ISelectSystemDefinitionView CreateSelectSystemDefinitionView();
     }
 
     public interface hxxz
     {
-        IChangeSystemView yqwt();
+        IChangeSystemView CreateChangeSystemView();
     }
 
     public interface hxya
     {
-        hxwo bpkv();
+        hxwo CreateArrayPropertiesView();
     }
 
     /// <summary>The expandable colour legend beside a map view (sibk).</summary>

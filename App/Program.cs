@@ -105,10 +105,10 @@ namespace App
         {
             var side = new FlowLayoutPanel { Dock = DockStyle.Left, Width = 400, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false };
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SummaryViewFactory>().CreateArrayPropertiesView());
-            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sids>().CreateAudienceZonesView());
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.AudienceZonesViewFactory>().CreateAudienceZonesView());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.UnitsViewFactory>().CreateStepTool().GetView());
             side.Controls.Add((Control)container.GetExportedValue<s4fgwi.SyncViewFactory>().CreateResultFilter().View);
-            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.sidu>().CreateGainDelayPolarityEditor());
+            side.Controls.Add((Control)container.GetExportedValue<s4fgwi.GainDelayPolarityEditorFactory>().CreateGainDelayPolarityEditor());
             tab.Controls.Add(side);
             return side;
         }

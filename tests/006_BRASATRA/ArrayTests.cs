@@ -74,7 +74,7 @@ namespace Tests.BRASATRAViews
         {
             using (var container = global::App.Program.Compose())
             {
-                var editor = container.GetExportedValue<s4fgwi.sidu>().CreateGainDelayPolarityEditor();
+                var editor = container.GetExportedValue<s4fgwi.GainDelayPolarityEditorFactory>().CreateGainDelayPolarityEditor();
                 var view = (Control)editor;
                 var log = new List<string>();
                 editor.GainValueChanged += () => log.Add("gain " + editor.GainValue);

@@ -46,7 +46,7 @@ namespace Tests.BRASATRAViews
                 Assert.IsAssignableFrom<Form>(container.GetExportedValue<MessageViewFactory>().CreateAutoSplayDialog());
                 Assert.IsType<sibu>(container.GetExportedValue<UnitsViewFactory>().CreateStepTool());
                 Assert.IsType<sidc>(container.GetExportedValue<SummaryViewFactory>().CreateArrayPropertiesView());
-                Assert.IsType<sidr>(container.GetExportedValue<sids>().CreateAudienceZonesView());
+                Assert.IsType<sidr>(container.GetExportedValue<AudienceZonesViewFactory>().CreateAudienceZonesView());
                 var secondary = container.GetExportedValue<SecondaryOptionViewFactory>();
                 Assert.IsType<sicp>(secondary.CreateOptimizationPanel());
                 Assert.Same(secondary, SecondaryOptionViewFactory.Instance);
@@ -295,7 +295,7 @@ namespace Tests.BRASATRAViews
         public void AudienceZonesAddCopyToggleCoordinatesAndHoldAreaRows()
         {
             var units = new UnitSystemManager();
-            var zones = (sidr)new sids(units).CreateAudienceZonesView();
+            var zones = (sidr)new AudienceZonesViewFactory(units).CreateAudienceZonesView();
             var requests = new List<string>();
             var heights = new List<double>();
             zones.RequestAddArea += () => requests.Add("add");
@@ -337,7 +337,7 @@ namespace Tests.BRASATRAViews
                 Assert.Equal(2, panel.Controls.Count);
                 Assert.Throws<InvalidOperationException>(() => zones.RemoveArea(rows[1]));
             }
-            Assert.Throws<ArgumentNullException>(() => new sids(null));
+            Assert.Throws<ArgumentNullException>(() => new AudienceZonesViewFactory(null));
         }
 
         [Fact]

@@ -294,17 +294,17 @@ namespace s4fgwi
     /// MEF export. Each CreateAudienceZonesView call builds a new sidr that shares the injected manager.
     /// </summary>
     [System.ComponentModel.Composition.Export]
-    public class sids : hxxa
+    public class AudienceZonesViewFactory : hxxa
     {
         private readonly lhyh _unitSystemManager;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="sids"/> class.
+        /// Initializes a new instance of the <see cref="AudienceZonesViewFactory"/> class.
         /// </summary>
         /// <param name="unitSystemManager">The unit system manager.</param>
         /// <exception cref="ArgumentNullException">unitSystemManager</exception>
         [System.ComponentModel.Composition.ImportingConstructor]
-        public sids(lhyh unitSystemManager)
+        public AudienceZonesViewFactory(lhyh unitSystemManager)
         {
             if (unitSystemManager == null)
             {

@@ -305,12 +305,12 @@ namespace s4fgwi
     /// MEF export. The provider may be null, and sidt then uses its default.
     /// </summary>
     [Export]
-    public class sidu : hxxe
+    public class GainDelayPolarityEditorFactory : hxxe
     {
         private readonly aitz _imageProvider;
 
         [ImportingConstructor]
-        public sidu(aitz imageProvider)
+        public GainDelayPolarityEditorFactory(aitz imageProvider)
         {
             _imageProvider = imageProvider;
         }

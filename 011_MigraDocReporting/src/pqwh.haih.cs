@@ -346,29 +346,29 @@ namespace MigraDocReporting
             n11s13a.Italic = false;
             n11s13a.ShowNumber = true;
 
-            LevelSettings nauc = new LevelSettings();
-            nauc.FontSize = 11;
-            nauc.Spacing = 10;
-            nauc.Indent = 5;
-            nauc.Bold = true;
-            nauc.Italic = true;
-            nauc.ShowNumber = false;
+            LevelSettings boldItalicLevel = new LevelSettings();
+            boldItalicLevel.FontSize = 11;
+            boldItalicLevel.Spacing = 10;
+            boldItalicLevel.Indent = 5;
+            boldItalicLevel.Bold = true;
+            boldItalicLevel.Italic = true;
+            boldItalicLevel.ShowNumber = false;
 
-            LevelSettings na = new LevelSettings();
-            na.FontSize = 11;
-            na.Spacing = 10;
-            na.Indent = 5;
-            na.Bold = false;
-            na.Italic = false;
-            na.ShowNumber = false;
+            LevelSettings plainLevel = new LevelSettings();
+            plainLevel.FontSize = 11;
+            plainLevel.Spacing = 10;
+            plainLevel.Indent = 5;
+            plainLevel.Bold = false;
+            plainLevel.Italic = false;
+            plainLevel.ShowNumber = false;
 
-            LevelSettings nauh = new LevelSettings();
-            nauh.FontSize = 11;
-            nauh.Spacing = 10;
-            nauh.Indent = 5;
-            nauh.Bold = false;
-            nauh.Italic = true;
-            nauh.ShowNumber = false;
+            LevelSettings italicLevel = new LevelSettings();
+            italicLevel.FontSize = 11;
+            italicLevel.Spacing = 10;
+            italicLevel.Indent = 5;
+            italicLevel.Bold = false;
+            italicLevel.Italic = true;
+            italicLevel.ShowNumber = false;
 
             // Insertion order defines the level order: the first entry styles the top level, and
             // six levels are defined.
@@ -376,9 +376,9 @@ namespace MigraDocReporting
             rsd.NumberingStyles.Add(n14s12r);
             rsd.NumberingStyles.Add(n13s13a);
             rsd.NumberingStyles.Add(n11s13a);
-            rsd.NumberingStyles.Add(nauc);
-            rsd.NumberingStyles.Add(na);
-            rsd.NumberingStyles.Add(nauh);
+            rsd.NumberingStyles.Add(boldItalicLevel);
+            rsd.NumberingStyles.Add(plainLevel);
+            rsd.NumberingStyles.Add(italicLevel);
 
             ChartStyle titlePage = new ChartStyle();
             titlePage.PrimaryColor = System.Drawing.Color.Black;
@@ -452,40 +452,40 @@ namespace MigraDocReporting
             n11s10a.ShowNumber = true;
 
 
-            LevelSettings nauc = new LevelSettings();
-            nauc.FontSize = 11;
-            nauc.Spacing = 10;
-            nauc.Indent = 5;
-            nauc.Bold = true;
-            nauc.Italic = true;
-            nauc.ShowNumber = false;
+            LevelSettings boldItalicLevel = new LevelSettings();
+            boldItalicLevel.FontSize = 11;
+            boldItalicLevel.Spacing = 10;
+            boldItalicLevel.Indent = 5;
+            boldItalicLevel.Bold = true;
+            boldItalicLevel.Italic = true;
+            boldItalicLevel.ShowNumber = false;
 
 
-            LevelSettings na = new LevelSettings();
-            na.FontSize = 11;
-            na.Spacing = 10;
-            na.Indent = 5;
-            na.Bold = false;
-            na.Italic = false;
-            na.ShowNumber = false;
+            LevelSettings plainLevel = new LevelSettings();
+            plainLevel.FontSize = 11;
+            plainLevel.Spacing = 10;
+            plainLevel.Indent = 5;
+            plainLevel.Bold = false;
+            plainLevel.Italic = false;
+            plainLevel.ShowNumber = false;
 
 
-            LevelSettings nauh = new LevelSettings();
-            nauh.FontSize = 11;
-            nauh.Spacing = 10;
-            nauh.Indent = 5;
-            nauh.Bold = false;
-            nauh.Italic = true;
-            nauh.ShowNumber = false;
+            LevelSettings italicLevel = new LevelSettings();
+            italicLevel.FontSize = 11;
+            italicLevel.Spacing = 10;
+            italicLevel.Indent = 5;
+            italicLevel.Bold = false;
+            italicLevel.Italic = true;
+            italicLevel.ShowNumber = false;
 
 
             style.NumberingStyles = new System.Collections.Generic.List<LevelSettings>();
             style.NumberingStyles.Add(n14s13a);
             style.NumberingStyles.Add(n13s9a);
             style.NumberingStyles.Add(n11s10a);
-            style.NumberingStyles.Add(nauc);
-            style.NumberingStyles.Add(na);
-            style.NumberingStyles.Add(nauh);
+            style.NumberingStyles.Add(boldItalicLevel);
+            style.NumberingStyles.Add(plainLevel);
+            style.NumberingStyles.Add(italicLevel);
 
             var titlePage = new ChartStyle();
             titlePage.PrimaryColor = System.Drawing.Color.Aqua;

@@ -55,7 +55,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
             lock (_lock)
             {
                 _resolution = value;
-                UiDispatcher.udnd(UpdateResolution);
+                UiDispatcher.Invoke(UpdateResolution);
             }
         }
     }
@@ -72,7 +72,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
             lock (_lock)
             {
                 _normalizationMode = value;
-                UiDispatcher.udnd(UpdateNormalizationMode);
+                UiDispatcher.Invoke(UpdateNormalizationMode);
             }
         }
     }
@@ -87,7 +87,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
             lock (_lock)
             {
                 _referenceReceivers = value;
-                UiDispatcher.udnd(UpdateReferenceReceivers);
+                UiDispatcher.Invoke(UpdateReferenceReceivers);
             }
         }
     }
@@ -106,7 +106,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
                     _referenceReceiverIndex = value;
                     // The combo is updated only when the index actually changes, which avoids
                     // redundant SelectedIndexChanged round trips.
-                    UiDispatcher.udnd(UpdateReferenceReceiverIndex);
+                    UiDispatcher.Invoke(UpdateReferenceReceiverIndex);
                 }
             }
         }
@@ -128,7 +128,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
                 // values snap to the first or last band instead of throwing.
                 _lowerIndex = FrequencyToLowerIndex(value.Item1);
                 _upperIndex = FrequencyToUpperIndex(value.Item2);
-                UiDispatcher.udnd(UpdateFrequencyRange);
+                UiDispatcher.Invoke(UpdateFrequencyRange);
             }
         }
     }
@@ -170,7 +170,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
     {
         // SetEnabled can be called from any thread, and the chosen action runs through
         // UiDispatcher.
-        UiDispatcher.udnd(enabled ? (Action)EnableReferenceReceivers : DisableReferenceReceivers);
+        UiDispatcher.Invoke(enabled ? (Action)EnableReferenceReceivers : DisableReferenceReceivers);
     }
     private void UpdateResolution()
     {

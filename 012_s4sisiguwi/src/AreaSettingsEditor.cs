@@ -96,11 +96,11 @@ internal partial class AreaSettingsEditor : UserControl
             case "Name":
                 _name = _areaSettings.AreaName;
                 // Notifications may come from any thread, so the UI update is marshalled.
-                UiDispatcher.udnd(UpdateControls);
+                UiDispatcher.Invoke(UpdateControls);
                 break;
             case "AreaType":
                 _areaType = _areaSettings.AreaType;
-                UiDispatcher.udnd(UpdateControls);
+                UiDispatcher.Invoke(UpdateControls);
                 break;
             case "Weight":
             case "RelativeTargetLevel":

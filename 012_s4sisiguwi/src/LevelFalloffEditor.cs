@@ -71,7 +71,7 @@ public partial class LevelFalloffEditor : UserControl, ILevelFalloffView
             lock (_lock)
             {
                 _levelDecrease = value;
-                UiDispatcher.udnd(UpdateControls);
+                UiDispatcher.Invoke(UpdateControls);
             }
         }
     }

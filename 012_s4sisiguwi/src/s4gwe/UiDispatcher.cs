@@ -1,7 +1,7 @@
-// The views' UI-thread marshal (s4gwe = BRASATRA.GUI.WinForms.Extensions). udnd(action) runs a view's update on
+// The views' UI-thread marshal (s4gwe = BRASATRA.GUI.WinForms.Extensions). Invoke(action) runs a view's update on
 // the thread that owns the view (the action's target control), without waiting for it from another thread (the
 // views call it holding their lock, which their UI-thread handlers take too), or here while the view has no
-// window (not shown yet, or closed); udnd(function) makes a view on
+// window (not shown yet, or closed); Invoke(function) makes a view on
 // an STA thread, where WinForms controls must be made: the calling one, or else an STA thread of its own.
 using System;
 using System.Threading;
@@ -11,7 +11,7 @@ namespace s4gwe
 {
 	public static class UiDispatcher
 	{
-		public static void udnd(Action action)
+		public static void Invoke(Action action)
 		{
 			Control owner = action.Target as Control;
 			if (owner != null && owner.InvokeRequired && owner.IsHandleCreated)
@@ -31,7 +31,7 @@ namespace s4gwe
 			}
 		}
 
-		public static T udnd<T>(Func<T> function)
+		public static T Invoke<T>(Func<T> function)
 		{
 			if (Thread.CurrentThread.GetApartmentState() == ApartmentState.STA)
 			{

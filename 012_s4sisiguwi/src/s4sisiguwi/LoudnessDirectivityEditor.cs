@@ -137,7 +137,7 @@ namespace s4sisiguwi
 				lock( _lockObject )
 				{
 					_nonAudienceAreaAvoidance = value;
-					UiDispatcher.udnd( new Action( UpdateAvoidanceTrackBar ) );
+					UiDispatcher.Invoke( new Action( UpdateAvoidanceTrackBar ) );
 				}
 			}
 		}
@@ -150,7 +150,7 @@ namespace s4sisiguwi
 				lock( _lockObject )
 				{
 					_loudness = value;
-					UiDispatcher.udnd( new Action( UpdateLoudnessTrackBar ) );
+					UiDispatcher.Invoke( new Action( UpdateLoudnessTrackBar ) );
 				}
 			}
 		}
@@ -163,7 +163,7 @@ namespace s4sisiguwi
 				lock( _lockObject )
 				{
 					_directivity = value;
-					UiDispatcher.udnd( new Action( UpdateDirectivityTrackBar ) );
+					UiDispatcher.Invoke( new Action( UpdateDirectivityTrackBar ) );
 				}
 			}
 		}
@@ -183,7 +183,7 @@ namespace s4sisiguwi
 			set
 			{
 				_objectiveFunctionWeightPreset = value;
-				UiDispatcher.udnd( new Action( HandlePriorityChanged ) );
+				UiDispatcher.Invoke( new Action( HandlePriorityChanged ) );
 			}
 		}
 

@@ -40,7 +40,7 @@ namespace s4sisiguwi
 					_settingsEditorEntryList.AddFirst( settingsEditorEntry );
 				}
 
-				UiDispatcher.udnd( new Action( HandleLoad ) );
+				UiDispatcher.Invoke( new Action( HandleLoad ) );
 			}
 		}
 		

@@ -13,7 +13,7 @@ namespace s4sisiguwi
 {
 	/// <summary>
 	/// Builds the view for a requested interface type. Controls must be created on an STA thread,
-	/// so calls from other threads are passed to UiDispatcher.udnd and run this method again there.
+	/// so calls from other threads are passed to UiDispatcher.Invoke and run this method again there.
 	/// </summary>
 	public class ViewFactory : IViewFactory
 	{
@@ -22,7 +22,7 @@ namespace s4sisiguwi
 			object view = null;
 			if( Thread.CurrentThread.GetApartmentState() != ApartmentState.STA )
 			{
-				view = UiDispatcher.udnd<object>( () => GetService( type ) );
+				view = UiDispatcher.Invoke<object>( () => GetService( type ) );
 			}
 			else
 			{

@@ -22,18 +22,18 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
     public AdvancedSettingsEditor()
     {
         InitializeComponent();
-        _frequencyTable = FrequencyScales.yvfg(FrequencyScales.ScaleKind.ThirdOctave);
+        _frequencyTable = FrequencyScales.Create(FrequencyScales.ScaleKind.ThirdOctave);
         // The lower combo omits the final band and the upper combo omits band 0, so neither list
         // can offer a range with no band above or below it.
-        for (int index = 0; index < _frequencyTable.biwe; index++)
+        for (int index = 0; index < _frequencyTable.Count; index++)
         {
-            if (index < _frequencyTable.biwe - 1)
+            if (index < _frequencyTable.Count - 1)
             {
-                _comboBoxLowerFrequency.Items.Add(((IFrequencyScale)_frequencyTable).pbfl(index, true, true));
+                _comboBoxLowerFrequency.Items.Add(((IFrequencyScale)_frequencyTable).GetLabel(index, true, true));
             }
             if (index > 0)
             {
-                _comboBoxUpperFrequency.Items.Add(((IFrequencyScale)_frequencyTable).pbfl(index, true, true));
+                _comboBoxUpperFrequency.Items.Add(((IFrequencyScale)_frequencyTable).GetLabel(index, true, true));
             }
         }
         // These default selections index into the lists filled above and assume the table has at
@@ -244,22 +244,22 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
     }
     private double LowerIndexToFrequency(int index)
     {
-        return ((IFrequencyScale)_frequencyTable).pbfl(index);
+        return ((IFrequencyScale)_frequencyTable).GetFrequency(index);
     }
     private int FrequencyToLowerIndex(double frequency)
     {
-        int index = _frequencyTable.wqmg(frequency);
+        int index = _frequencyTable.NearestIndex(frequency);
         return Math.Max(0, Math.Min(index, _comboBoxLowerFrequency.Items.Count - 1));
     }
     private double UpperIndexToFrequency(int index)
     {
         // Upper combo index i maps to band i + 1 because that list skips band 0.
-        return ((IFrequencyScale)_frequencyTable).pbfl(index + 1);
+        return ((IFrequencyScale)_frequencyTable).GetFrequency(index + 1);
     }
     private int FrequencyToUpperIndex(double frequency)
     {
         // The upper index is shifted down by one to undo the offset from the skipped first band.
-        int index = _frequencyTable.wqmg(frequency) - 1;
+        int index = _frequencyTable.NearestIndex(frequency) - 1;
         return Math.Max(0, Math.Min(index, _comboBoxUpperFrequency.Items.Count - 1));
     }
     private void UpdateFrequencyRange()

@@ -11,7 +11,7 @@ public static class FrequencyScales
 		ThirdOctave
 	}
 
-	public static FrequencyBandTable yvfg(ScaleKind kind)
+	public static FrequencyBandTable Create(ScaleKind kind)
 	{
 		return new FrequencyBandTable(LogFrequencySet.CreatePreset30(), 3);
 	}
@@ -20,10 +20,10 @@ public static class FrequencyScales
 public interface IFrequencyScale
 {
 	/// <summary>The frequency of a band, in Hz.</summary>
-	double pbfl(int index);
+	double GetFrequency(int index);
 
 	/// <summary>A band's text: its preferred (nominal) frequency or the exact one, with or without the unit.</summary>
-	string pbfl(int index, bool nominal, bool withUnit);
+	string GetLabel(int index, bool nominal, bool withUnit);
 }
 
 public class FrequencyBandTable : IFrequencyScale
@@ -38,10 +38,10 @@ public class FrequencyBandTable : IFrequencyScale
 	}
 
 	/// <summary>The number of bands.</summary>
-	public int biwe => bands.Count;
+	public int Count => bands.Count;
 
 	/// <summary>The index of the band nearest to a frequency on the log scale.</summary>
-	public int wqmg(double frequency)
+	public int NearestIndex(double frequency)
 	{
 		int nearest = 0;
 		for (int index = 1; index < bands.Count; index++)
@@ -54,12 +54,12 @@ public class FrequencyBandTable : IFrequencyScale
 		return nearest;
 	}
 
-	double IFrequencyScale.pbfl(int index)
+	double IFrequencyScale.GetFrequency(int index)
 	{
 		return bands[index];
 	}
 
-	string IFrequencyScale.pbfl(int index, bool nominal, bool withUnit)
+	string IFrequencyScale.GetLabel(int index, bool nominal, bool withUnit)
 	{
 		if (!nominal)
 		{

@@ -4,12 +4,7 @@ using System.Linq;
 using BELREREX.SignalProcessor.Driver.Thrift.Configuration;
 using BELREREX.SignalProcessor.Driver.Thrift.Schema;
 using BRASATRA.VirtualDSP.Driver;
-using lbqb = BRASATRA.VirtualDSP.Driver.DspConfigItem;
-using lbqa = BRASATRA.VirtualDSP.Driver.DspProcessorItem;
-using lbpw = BRASATRA.VirtualDSP.Driver.DspDeviceItem;
-using lbpx = BRASATRA.VirtualDSP.Driver.DspFirBlock;
-using lbpy = BRASATRA.VirtualDSP.Driver.DspMultiRateFirBlock;
-using lbpc = S4.VirtualDSP.ChannelMode;
+using ChannelMode = S4.VirtualDSP.ChannelMode;
 using TFIR = BELREREX.SignalProcessor.Driver.Thrift.Configuration.FIR;
 using TMultiRateFIR = BELREREX.SignalProcessor.Driver.Thrift.Configuration.MultiRateFIR;
 
@@ -17,11 +12,11 @@ namespace s4vgt
 {
     internal class ConfigurationBuilder
     {
-        private readonly IEnumerable<lbqb> groups;
+        private readonly IEnumerable<DspConfigItem> groups;
         private readonly IEnumerable<DSPSchema> schemas;
 
         private ConfigurationBuilder(
-            IEnumerable<lbqb> groups,
+            IEnumerable<DspConfigItem> groups,
             IEnumerable<DSPSchema> schemas)
         {
             this.groups = groups;
@@ -29,7 +24,7 @@ namespace s4vgt
         }
 
         public static SystemConfiguration Convert(
-            IEnumerable<lbqb> groups,
+            IEnumerable<DspConfigItem> groups,
             IEnumerable<DSPSchema> schemas)
         {
             return new ConfigurationBuilder(groups, schemas).Build();
@@ -72,7 +67,7 @@ namespace s4vgt
         }
 
         private List<InputChannel> BuildInputChannels(
-            lbqa processor,
+            DspProcessorItem processor,
             ICollection<Device> devices,
             DSPSchema schema)
         {
@@ -91,12 +86,12 @@ namespace s4vgt
             return inputChannels;
         }
 
-        private List<InputChannel> CreateInputChannels(lbqa processor)
+        private List<InputChannel> CreateInputChannels(DspProcessorItem processor)
         {
             return processor.Channels
                 .Where(
                     channel =>
-                        channel.Channel.Mode == lbpc.Input)
+                        channel.Channel.Mode == ChannelMode.Input)
                 .Select(
                     channel =>
                         new InputChannel
@@ -108,13 +103,13 @@ namespace s4vgt
         }
 
         private List<OutputChannel> CreateOutputChannels(
-            lbqa processor,
+            DspProcessorItem processor,
             ICollection<Device> devices)
         {
             return processor.Channels
                 .Where(
                     channel =>
-                        channel.Channel.Mode == lbpc.Output)
+                        channel.Channel.Mode == ChannelMode.Output)
                 .Select(
                     channel =>
                     {
@@ -133,7 +128,7 @@ namespace s4vgt
 
         private IEnumerable<Device> CollectDevices(
             ICollection<Device> devices,
-            IEnumerable<lbpw> items)
+            IEnumerable<DspDeviceItem> items)
         {
             foreach (var item in items)
             {
@@ -191,7 +186,7 @@ namespace s4vgt
             throw new InvalidOperationException();
         }
 
-        private Device CreateDevice(lbpw item)
+        private Device CreateDevice(DspDeviceItem item)
         {
             var device = new Device(
                 System.Convert.ToInt32(item.Id),
@@ -204,7 +199,7 @@ namespace s4vgt
             return device;
         }
 
-        private TFIR CreateFir(lbpx block)
+        private TFIR CreateFir(DspFirBlock block)
         {
             return block != null
                 ? new TFIR(
@@ -215,7 +210,7 @@ namespace s4vgt
                 : null;
         }
 
-        private TMultiRateFIR CreateMultiRateFir(lbpy block)
+        private TMultiRateFIR CreateMultiRateFir(DspMultiRateFirBlock block)
         {
             return block != null
                 ? new TMultiRateFIR(

@@ -3,8 +3,6 @@ using BELREREX.SignalProcessor.Driver.Thrift.Configuration;
 using BELREREX.SignalProcessor.Driver.Thrift.Schema;
 using SignalFilters;
 using BRASATRA.VirtualDSP.Driver;
-using lbpp = BRASATRA.VirtualDSP.Driver.DspConnection;
-using vwmq = s4vgt.IModeledItem;
 using Thrift.Transport;
 
 namespace BELREREX.SignalProcessor.Driver.Thrift
@@ -98,7 +96,7 @@ namespace s4vgt
 
     public interface IProcessorResolver
     {
-        lbpp ResolveProcessor(ILabeledItem item);
+        DspConnection ResolveProcessor(ILabeledItem item);
     }
 
     public enum ItemMode
@@ -113,7 +111,7 @@ namespace s4vgt
         bool OpenTransport(out TTransport transport);
 
         bool OpenTransport(
-            vwmq options,
+            IModeledItem options,
             out TTransport transport);
     }
 }

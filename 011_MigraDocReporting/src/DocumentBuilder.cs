@@ -15,12 +15,12 @@ namespace MigraDocReporting
         private Document document;
         private Style style;
 
-        public DocumentBuilder(RenderContext modf, ReportDefinition repModel, PageContent title, OutputFormat report)
+        public DocumentBuilder(RenderContext context, ReportDefinition repModel, PageContent title, OutputFormat format)
         {
-            this.context = modf;
+            this.context = context;
             this.definition = repModel;
             this.titlePage = title;
-            this.format = report;
+            this.format = format;
         }
 
         public Document Build()

@@ -75,10 +75,9 @@ namespace MigraDocReporting
             parag.Format.Alignment = DocumentConverter.ToAlignment(alignment);
             foreach (TextRun run in runs)
             {
-                string stru = run.Text;
                 // The run's style enum name is used as the MigraDoc style name, so a style of that
                 // exact name must exist in the document.
-                var aside = parag.AddFormattedText(stru, run.Type.ToString());
+                var aside = parag.AddFormattedText(run.Text, run.Type.ToString());
                 // Subscript and superscript are set independently; a run flagged as both gets both
                 // flags.
                 if (run.IsSubscript) 

@@ -60,14 +60,14 @@ namespace MigraDocReporting
             parag.Format.Alignment = DocumentConverter.ToAlignment(alignment);
             foreach (TextRun run in runs)
             {
-                var stru = parag.AddFormattedText(run.Text, run.Type.ToString());
+                var formattedText = parag.AddFormattedText(run.Text, run.Type.ToString());
                 if(run.IsSubscript)
                 {
-                    stru.Subscript = true;
+                    formattedText.Subscript = true;
                 }
                 if(run.IsSuperscript)
                 {
-                    stru.Superscript = true;
+                    formattedText.Superscript = true;
                 }
             }
         }

@@ -77,16 +77,16 @@ namespace MigraDocReporting
             {
                 // The run's style enum name is used as the MigraDoc style name, so a style of that
                 // exact name must exist in the document.
-                var aside = parag.AddFormattedText(run.Text, run.Type.ToString());
+                var formattedText = parag.AddFormattedText(run.Text, run.Type.ToString());
                 // Subscript and superscript are set independently; a run flagged as both gets both
                 // flags.
                 if (run.IsSubscript) 
                 {
-                    aside.Subscript = true; 
+                    formattedText.Subscript = true; 
                 }
                 if (run.IsSuperscript) 
                 {
-                    aside.Superscript = true; 
+                    formattedText.Superscript = true; 
                 }
             }
         }

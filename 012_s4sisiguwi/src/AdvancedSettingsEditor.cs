@@ -194,7 +194,7 @@ public partial class AdvancedSettingsEditor : UserControl, IAdvancedSettingsView
         _comboBoxReferenceReceivers.Items.Clear();
         // This replaces the receiver list with a single placeholder item, so SelectedIndex 0 below
         // is always valid.
-        _comboBoxReferenceReceivers.Items.Add(BRASATRA.Simulation.SoundSystemOptimization.GUI.WinFormsG.Properties.Resources.qupd);
+        _comboBoxReferenceReceivers.Items.Add(BRASATRA.Simulation.SoundSystemOptimization.GUI.WinFormsG.Properties.Resources.NoReferenceReceiver);
         _comboBoxReferenceReceivers.Enabled = false;
         _comboBoxReferenceReceivers.SelectedIndex = 0;
         // Leaving the reference radio checked while it is disabled would keep an unusable mode, so

@@ -1,5 +1,5 @@
-// The part's string resources (Properties/Resources.resx, embedded under this class's name): qupd is the
-// placeholder item the reference-receiver list shows while no reference receiver can be chosen.
+// The part's string resources (Properties/Resources.resx, embedded under this class's name): NoReferenceReceiver
+// (key qupd) is the placeholder item the reference-receiver list shows while no reference receiver can be chosen.
 namespace BRASATRA.Simulation.SoundSystemOptimization.GUI.WinFormsG.Properties
 {
 	internal class Resources
@@ -18,6 +18,6 @@ namespace BRASATRA.Simulation.SoundSystemOptimization.GUI.WinFormsG.Properties
 			}
 		}
 
-		internal static string qupd => ResourceManager.GetString("qupd");
+		internal static string NoReferenceReceiver => ResourceManager.GetString("qupd");
 	}
 }

@@ -58,7 +58,7 @@ namespace App
             hostServices.AddExportedValue<s4fgwi.IViewScaling>(new DisplayLogger());
             hostServices.AddExportedValue<BRASATRA.GUI.IUserSettingsService>(new BRASATRA.GUI.UserSettingsService());
             hostServices.AddExportedValue<BRASATRA.Drawing.Themes.Interfaces.IIconLoader>(new BRASATRA.Drawing.Themes.IconLoader());
-            hostServices.AddExportedValue<s4fgwi.sibo>(new s4fgwi.sibj());
+            hostServices.AddExportedValue<s4fgwi.IDpiSettings>(new s4fgwi.DpiSettings());
             // The two view factories without [Export] (006's ViewFactories.cs), registered here.
             hostServices.AddExportedValue(new s4fgwi.MessageViewFactory());
             hostServices.AddExportedValue(new s4fgwi.SyncViewFactory());

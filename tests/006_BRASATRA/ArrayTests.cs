@@ -13,7 +13,7 @@ namespace Tests.BRASATRAViews
 {
     public class ArrayTests
     {
-        class Dpi : s4fgwi.sibo
+        class Dpi : s4fgwi.IDpiSettings
         {
             public int DesignDpi => 96;
         }

@@ -120,7 +120,7 @@ namespace s4fgwi {
     [System.ComponentModel.Composition.Export()]
     public class SummaryViewFactory : hxya {
         
-        private readonly sibo dpiSettings;
+        private readonly IDpiSettings dpiSettings;
         
         private readonly lhyh units;
         
@@ -128,7 +128,7 @@ namespace s4fgwi {
         /// The DPI settings and units are passed unchanged to each new summary view.
         /// </summary>
         [ImportingConstructor]
-        public SummaryViewFactory(sibo dpiSettings, lhyh units) {
+        public SummaryViewFactory(IDpiSettings dpiSettings, lhyh units) {
             this.dpiSettings = dpiSettings;
             this.units = units;
         }

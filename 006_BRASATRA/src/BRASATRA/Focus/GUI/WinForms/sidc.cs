@@ -20,7 +20,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         private const string QuantityLength = "Length";
         private const string QuantityAngle = "Angle";
 
-        private readonly sibo m_dpiSettings;
+        private readonly IDpiSettings m_dpiSettings;
         private ArraySetupType m_positionType;
         private BoxMeasurement[] m_configContainedBoxes;
         private Control m_configContained;
@@ -85,7 +85,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// InitializeComponent must run first, because the later steps configure controls it
         /// creates. Each combo box is filled and set to its first item.
         /// </summary>
-        public sidc(sibo dpiSettings, IUnitSystemManager units)
+        public sidc(IDpiSettings dpiSettings, IUnitSystemManager units)
         {
             m_dpiSettings = dpiSettings;
             InitializeComponent();

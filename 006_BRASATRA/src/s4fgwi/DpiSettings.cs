@@ -8,7 +8,7 @@ namespace s4fgwi
     /// Exported through MEF so importers can take this concrete type directly.
     /// </summary>
     [Export]
-    public class sibj : sibo
+    public class DpiSettings : IDpiSettings
     {
         /// <summary>
         /// The DPI the layouts were made for; the property below always returns it unchanged.

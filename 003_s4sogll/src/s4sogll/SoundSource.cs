@@ -50,10 +50,10 @@ namespace s4sogll
         private int index;
 
         //! Event Storage
-        private BoxesChangedHandler boxSwapping;
+        private BoxesChangedHandler boxSwapped;
         
         //! Event Storage
-        private BoxesChangedHandler boxSwapped;
+        private BoxesChangedHandler boxSwapping;
         
         //! Event Storage
         private PropertyChangedHandler changed;
@@ -614,14 +614,14 @@ namespace s4sogll
                         }
 
                         EventExtensions.Raise(
-                            this.boxSwapped,
+                            this.boxSwapping,
                             this,
                             new List<ChannelGroup>() { this.group });
 
                         this.group = new ChannelGroup(this.pool, this.record, this.project);
 
                         EventExtensions.Raise(
-                            this.boxSwapping,
+                            this.boxSwapped,
                             this, 
                             new List<ChannelGroup>() { this.group});
 
@@ -690,42 +690,6 @@ namespace s4sogll
         #region ADDUNCHANGED METHODS
 
         //! Documentation in interface inherited from S4.Core.
-        public event BoxesChangedHandler BoxSwapping
-        {
-            add
-            {
-                BoxesChangedHandler current = this.boxSwapping;
-                BoxesChangedHandler expected;
-                do
-                {
-                    expected = current;
-                    BoxesChangedHandler combined = (BoxesChangedHandler)Delegate.Combine(expected, value);
-                    current = System.Threading.Interlocked.CompareExchange<BoxesChangedHandler>(
-                        ref this.boxSwapping,
-                        combined,
-                        expected);
-                } while (current != expected);
-            }
-
-            remove
-            {
-                BoxesChangedHandler current = this.boxSwapping;
-                BoxesChangedHandler expected;
-                do
-                {
-                    expected = current;
-                    BoxesChangedHandler reduced = (BoxesChangedHandler)Delegate.Remove(expected, value);
-                    current = System.Threading.Interlocked.CompareExchange<BoxesChangedHandler>(
-                        ref this.boxSwapping,
-                        reduced,
-                        expected);
-                } while (current != expected);
-            }
-        }
-
-
-
-        //! Documentation in interface inherited from S4.Core.
         public event BoxesChangedHandler BoxSwapped
         {
             add
@@ -753,6 +717,42 @@ namespace s4sogll
                     BoxesChangedHandler reduced = (BoxesChangedHandler)Delegate.Remove(expected, value);
                     current = System.Threading.Interlocked.CompareExchange<BoxesChangedHandler>(
                         ref this.boxSwapped,
+                        reduced,
+                        expected);
+                } while (current != expected);
+            }
+        }
+
+
+
+        //! Documentation in interface inherited from S4.Core.
+        public event BoxesChangedHandler BoxSwapping
+        {
+            add
+            {
+                BoxesChangedHandler current = this.boxSwapping;
+                BoxesChangedHandler expected;
+                do
+                {
+                    expected = current;
+                    BoxesChangedHandler combined = (BoxesChangedHandler)Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<BoxesChangedHandler>(
+                        ref this.boxSwapping,
+                        combined,
+                        expected);
+                } while (current != expected);
+            }
+
+            remove
+            {
+                BoxesChangedHandler current = this.boxSwapping;
+                BoxesChangedHandler expected;
+                do
+                {
+                    expected = current;
+                    BoxesChangedHandler reduced = (BoxesChangedHandler)Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<BoxesChangedHandler>(
+                        ref this.boxSwapping,
                         reduced,
                         expected);
                 } while (current != expected);

@@ -68,7 +68,7 @@ limit MaxWeight 50
         [Fact]
         public void Loads_each_kind_and_rejects_wrong_kind_or_not_a_definition()
         {
-            Assert.Single(Definition("Cluster").LoadSourceSystem().ioc1Handle);
+            Assert.Single(Definition("Cluster").LoadSourceSystem().DataSets);
             Assert.Single(Definition("Linearray", Rigging).LoadLinearArray().Data);
             Assert.Single(Definition("Loudspeaker").LoadLoudspeaker().Transducers);
 

@@ -60,12 +60,12 @@ namespace s4sogll {
             position = new Vector3(core.fykx.Position[0], core.fykx.Position[1], core.fykx.Position[2]);
             orientation = new Duration(core.fykx.Orientation[0], core.fykx.Orientation[1], core.fykx.Orientation[2]);
             boxes = new List<SoundSource>();
-            if (loader.ioc2Handle.Count > 0) {
-                Descriptor = loader.ioc2Handle.Values.ElementAt(0);
+            if (loader.Presets.Count > 0) {
+                Descriptor = loader.Presets.Values.ElementAt(0);
             } else {
                 clusterPreset = null;
                 config = new eaba.Quantity();
-                var popTypeInternal = loader.ioc1Handle.Values.ElementAt(0).Title;
+                var popTypeInternal = loader.DataSets.Values.ElementAt(0).Title;
 
                 eaba.ExtraBoxData box1 = new eaba.ExtraBoxData("box 0", 0, 0, 0, 0, 0, 0, popTypeInternal);
 
@@ -503,7 +503,7 @@ namespace s4sogll {
             var previousCount = boxes.Count;
 
             for (var i = 0; i < System.Math.Min(boxes.Count, config.eqmk.xaqz); i++) {
-                IDataSet dataSet = loader.ioc1Handle[config.eqmk.get_xaqz(i).TypeName];
+                IDataSet dataSet = loader.DataSets[config.eqmk.get_xaqz(i).TypeName];
 
                 boxes[i].ApplyConfiguration(core.fykx.memf.hdgw.get_xaqz(i), config.eqmk.get_xaqz(i), i, dataSet);
             }
@@ -511,8 +511,8 @@ namespace s4sogll {
             List<SoundSource> removed = new List<SoundSource>();
             List<SoundSource> added = new List<SoundSource>();
             for (var i = boxes.Count; i < config.eqmk.xaqz; i++) {
-                SoundSource box = new SoundSource(LogLevel.Info, i, loader.ioc1Handle, loaded ? core.fykx.memf.hdgw.get_xaqz(i).Copy() : core.fykx.memf.hdgw.get_xaqz(i), loader.Elements, false, config.eqmk.get_xaqz(i), null);
-                box.ApplyConfiguration(core.fykx.memf.hdgw.get_xaqz(i), config.eqmk.get_xaqz(i), i, loader.ioc1Handle[config.eqmk.get_xaqz(i).TypeName]);
+                SoundSource box = new SoundSource(LogLevel.Info, i, loader.DataSets, loaded ? core.fykx.memf.hdgw.get_xaqz(i).Copy() : core.fykx.memf.hdgw.get_xaqz(i), loader.Elements, false, config.eqmk.get_xaqz(i), null);
+                box.ApplyConfiguration(core.fykx.memf.hdgw.get_xaqz(i), config.eqmk.get_xaqz(i), i, loader.DataSets[config.eqmk.get_xaqz(i).TypeName]);
                 box.Changed += OnChildChanged;
                 added.Add(box);
                 boxes.Add(box);
@@ -571,7 +571,7 @@ namespace s4sogll {
             if (dataSet != null) {
                 PopCreatorName = dataSet.Title;
             } else {
-                PopCreatorName = loader.ioc1Handle.Values.ElementAt(0).Title;
+                PopCreatorName = loader.DataSets.Values.ElementAt(0).Title;
             }
 
             eaba.ExtraBoxData box1 = new eaba.ExtraBoxData(name, boxPosition[0], boxPosition[1], boxPosition[2], boxOrientation[0], boxOrientation[1], boxOrientation[2], PopCreatorName);

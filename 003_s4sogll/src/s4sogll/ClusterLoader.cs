@@ -9,13 +9,13 @@ namespace s4sogll {
 	public class ClusterLoader {
 
         /// <summary>The gll file instance</summary>
-        private readonly ProjectModel lvib;
+        private readonly ProjectModel project;
 
         /// <summary>Holds the data sets of the GLL-file, built on construction</summary>
-        private readonly Dictionary<string, IDataSet> lvic;
+        private readonly Dictionary<string, IDataSet> dataSets;
 
         /// <summary>Holds the presets of the GLL-file, built on construction</summary>
-        private readonly Dictionary<string, ClusterPreset> lvid;
+        private readonly Dictionary<string, ClusterPreset> presets;
 
 		/// <summary>ClusterLoader</summary>
 		/// <remarks>General constructur - usually used by helpers</remarks>
@@ -29,32 +29,32 @@ namespace s4sogll {
             if (project.Kind != ProjectModel.GllKind.Cluster) 
                 throw new ArgumentException("gll-file is not of gll-type Cluster!");
             
-            lvib = project;
+            this.project = project;
 
             //Hier werden die Dictionaries aufgebaut
-            lvic = new Dictionary<string, IDataSet>();
+            dataSets = new Dictionary<string, IDataSet>();
 
-            for (int i = 0; i < lvib.BoxTypes.xaqz; i++)
-                lvic.Add(lvib.BoxTypes[i].Name, new InputModel(lvib, lvib.BoxTypes[i]));       
+            for (int i = 0; i < project.BoxTypes.xaqz; i++)
+                dataSets.Add(project.BoxTypes[i].Name, new InputModel(project, project.BoxTypes[i]));       
 
-            lvid = new Dictionary<string, ClusterPreset>();
+            presets = new Dictionary<string, ClusterPreset>();
 
-            for (int i = 0; i < lvib.Presets.xaqz; i++)
-                lvid.Add(lvib.Presets[i].Name, new ClusterPreset(lvic, lvib.Presets[i]));
+            for (int i = 0; i < project.Presets.xaqz; i++)
+                presets.Add(project.Presets[i].Name, new ClusterPreset(dataSets, project.Presets[i]));
         }
 
         /// <summary>Elements</summary>
         /// <returns>The GLL-file object</returns>
-        public ProjectModel Elements => lvib;    
+        public ProjectModel Elements => project;    
 
 
-        /// <summary>ioc1Handle</summary>
+        /// <summary>DataSets</summary>
         /// <returns>A copy of the dictionary of data sets</returns>
-        public Dictionary<string, IDataSet> ioc1Handle => new Dictionary<string, IDataSet>(lvic);
+        public Dictionary<string, IDataSet> DataSets => new Dictionary<string, IDataSet>(dataSets);
 
-        /// <summary>ioc2Handle</summary>
+        /// <summary>Presets</summary>
         /// <returns>A copy of the dictionary of presets</returns>
-        public Dictionary<string, ClusterPreset> ioc2Handle => new Dictionary<string, ClusterPreset>(lvid);
+        public Dictionary<string, ClusterPreset> Presets => new Dictionary<string, ClusterPreset>(presets);
 
 		/// <summary>CreateClusterView</summary>
 		/// <remarks>Returns a new instance based on this loader</remarks>

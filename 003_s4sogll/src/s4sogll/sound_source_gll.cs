@@ -5,7 +5,7 @@ using eaba;
 namespace s4sogll
 {
 	/// <summary>
-	/// A user-facing encapsulation of a GLL-system of type Linearray (-&gt; <see cref="ProjectModel.hwom"/> == <see cref="ProjectModel.GllKind.Linearray"/>).
+	/// A user-facing encapsulation of a GLL-system of type Linearray (-&gt; <see cref="ProjectModel.Kind"/> == <see cref="ProjectModel.GllKind.Linearray"/>).
 	/// </summary>
 	/// <remarks>Can be created by <see cref="GllLoader.CreateFilter" />.</remarks>
 	public class LinearArraySystem
@@ -82,7 +82,7 @@ namespace s4sogll
 	}
 
 	/// <summary>
-	/// A user-facing encapsulation of a GLL-system of type Loudspeaker (-&gt; <see cref="ProjectModel.hwom"/> == <see cref="ProjectModel.GllKind.Loudspeaker"/>).
+	/// A user-facing encapsulation of a GLL-system of type Loudspeaker (-&gt; <see cref="ProjectModel.Kind"/> == <see cref="ProjectModel.GllKind.Loudspeaker"/>).
 	/// </summary>
 	/// <remarks>Can be created by <see cref="GllLoader.CreateSorter" />.</remarks>
 	public class LoudspeakerSystem

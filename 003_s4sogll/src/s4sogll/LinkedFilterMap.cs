@@ -29,9 +29,9 @@ namespace s4sogll
 		internal LinkedFilterMap(string title, string description, IDictionary<string, BoxGain> linkedSourcesToS3FilterMap, IResolver
 				converter, IMapper extractor)
 		{
-			Guard.mvfd(linkedSourcesToS3FilterMap, nameof(linkedSourcesToS3FilterMap));
-			Guard.mvfd(converter, nameof(converter));
-			Guard.mvfd(extractor, nameof(extractor));
+			Guard.NotNull(linkedSourcesToS3FilterMap, nameof(linkedSourcesToS3FilterMap));
+			Guard.NotNull(converter, nameof(converter));
+			Guard.NotNull(extractor, nameof(extractor));
 			resolver = converter;
 			mapper = extractor;
 			attributes = new Dictionary<string, SignalFilters.ComplexSpectrum>();

@@ -143,7 +143,7 @@ namespace s4sogll
 		/// <param name="doNothingAction">an empty action. provided once to minimize memory strain. if null (use constructor without arguments), a predefined empty action is used.</param>
 		public ActionMap(Action doNothingAction = null)
 		{
-			doNothing = doNothingAction ?? new Action(s4ut.NoOpActions.kqvu);
+			doNothing = doNothingAction ?? new Action(s4ut.NoOpActions.DoNothing);
 		}
 
 		public Action GetAction(string param)

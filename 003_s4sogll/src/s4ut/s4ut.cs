@@ -7,7 +7,7 @@ namespace s4ut
 {
 	internal static class Guard
 	{
-		public static void mvfd(object argument, string name)
+		public static void NotNull(object argument, string name)
 		{
 			if (argument == null)
 				throw new ArgumentNullException(name);
@@ -16,7 +16,7 @@ namespace s4ut
 
 	internal static class NoOpActions
 	{
-		public static void kqvu()
+		public static void DoNothing()
 		{
 		}
 	}

@@ -61,21 +61,21 @@ namespace s4ob
 		private int locks;
 
 		/// <summary>Locks this node (and, through the hook, its children) against changes while it is cloned.</summary>
-		public void seht()
+		public void LockForClone()
 		{
 			if (Interlocked.Increment(ref locks) == 1)
 				LockForCloneImpl();
 		}
 
-		/// <summary>Releases the lock taken by <see cref="seht"/>.</summary>
-		public void sehu()
+		/// <summary>Releases the lock taken by <see cref="LockForClone"/>.</summary>
+		public void UnlockAfterClone()
 		{
 			if (Interlocked.Decrement(ref locks) == 0)
 				UnlockAfterCloneImpl();
 		}
 
 		/// <summary>Clones this node; a node met twice in one clone pass gives the same clone.</summary>
-		public object sehv(IDictionary<CloneKey, object> clones)
+		public object Clone(IDictionary<CloneKey, object> clones)
 		{
 			var key = new CloneKey(this);
 			object clone;
@@ -90,14 +90,14 @@ namespace s4ob
 		/// <summary>Deep clone of the whole tree below this node.</summary>
 		public object Clone()
 		{
-			seht();
+			LockForClone();
 			try
 			{
-				return sehv(new Dictionary<CloneKey, object>());
+				return Clone(new Dictionary<CloneKey, object>());
 			}
 			finally
 			{
-				sehu();
+				UnlockAfterClone();
 			}
 		}
 

@@ -383,13 +383,13 @@ namespace s4sogll {
 
         protected override void LockForCloneImpl() {
             foreach (var box in boxes) {
-                box.seht();
+                box.LockForClone();
             }
         }
 
         protected override void UnlockAfterCloneImpl() {
             foreach (var box in boxes) {
-                box.sehu();
+                box.UnlockAfterClone();
             }
         }
         #endregion
@@ -429,7 +429,7 @@ namespace s4sogll {
 
             clone.boxes = new List<SoundSource>();
             for (var i = 0; i < boxes.Count; i++) {
-                clone.boxes.Add(boxes[i].sehv(cloneMap) as SoundSource);
+                clone.boxes.Add(boxes[i].Clone(cloneMap) as SoundSource);
                 clone.boxes[i].Changed += clone.OnChildChanged;
                 clone.boxes[i].ReplaceSettings(clone.core.fykx.memf.hdgw.get_xaqz(i));
                 clone.boxes[i].SetLayout(clone.core.fykx.memf.kmuv().eqmk.get_xaqz(i));

@@ -239,7 +239,7 @@ namespace s4sogll
         {
             foreach (var channel in channels)
             {
-                channel.seht();
+                channel.LockForClone();
             }
         }
 
@@ -247,7 +247,7 @@ namespace s4sogll
         {
             foreach (var channel in channels)
             {
-                channel.sehu();
+                channel.UnlockAfterClone();
             }
         }
 
@@ -266,7 +266,7 @@ namespace s4sogll
             clone.channels = new List<FilterChannel>();
             foreach (var channel in channels)
             {
-                clone.channels.Add(channel.sehv(clones) as FilterChannel);
+                clone.channels.Add(channel.Clone(clones) as FilterChannel);
             }
             foreach (var channel in clone.channels)
             {

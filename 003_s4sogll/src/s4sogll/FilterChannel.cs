@@ -260,14 +260,14 @@ namespace s4sogll
 
         protected override void LockForCloneImpl()
         {
-            internalFilter.seht();
-            externalFilter.seht();
+            internalFilter.LockForClone();
+            externalFilter.LockForClone();
         }
 
         protected override void UnlockAfterCloneImpl()
         {
-            internalFilter.sehu();
-            externalFilter.sehu();
+            internalFilter.UnlockAfterClone();
+            externalFilter.UnlockAfterClone();
         }
 
         protected override object GetEmptyClone()
@@ -279,9 +279,9 @@ namespace s4sogll
         {
             var clone = target as s4sogll.FilterChannel;
             clone.zoneGroup = zoneGroup;
-            clone.internalFilter = internalFilter.sehv(clones) as s4sogll.InternalFilterModel;
+            clone.internalFilter = internalFilter.Clone(clones) as s4sogll.InternalFilterModel;
             clone.internalFilter.Changed += clone.OnInternalFilterChanged;
-            clone.externalFilter = externalFilter.sehv(clones) as s4sogll.ExternalFilterSource;
+            clone.externalFilter = externalFilter.Clone(clones) as s4sogll.ExternalFilterSource;
             clone.externalFilter.Changed += clone.OnExternalFilterChanged;
             clone.dataSet = dataSet;
         }

@@ -56,7 +56,7 @@ namespace s4sogll
         {
             foreach (var binding in bindings)
             {
-                binding.seht();
+                binding.LockForClone();
             }
         }
 
@@ -64,7 +64,7 @@ namespace s4sogll
         {
             foreach (var binding in bindings)
             {
-                binding.sehu();
+                binding.UnlockAfterClone();
             }
         }
 
@@ -80,7 +80,7 @@ namespace s4sogll
             clone.kind = kind;
             foreach (var binding in bindings)
             {
-                clone.bindings.Add(binding.sehv(clones) as InputBinding);
+                clone.bindings.Add(binding.Clone(clones) as InputBinding);
             }
         }
     }

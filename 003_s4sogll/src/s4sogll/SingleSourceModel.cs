@@ -265,13 +265,13 @@ namespace s4sogll {
 		/// <summary>LockForCloneImpl</summary>
 		/// <remarks>LockForCloneImpl</remarks>
 		protected override void LockForCloneImpl() {
-			this.soundSource.seht();
+			this.soundSource.LockForClone();
 		}
 
 		/// <summary>UnlockAfterCloneImpl</summary>
 		/// <remarks>UnlockAfterCloneImpl</remarks>
 		protected override void UnlockAfterCloneImpl() {
-			this.soundSource.sehu();
+			this.soundSource.UnlockAfterClone();
 		}
 
 		/// <summary>GetEmptyClone</summary>
@@ -293,7 +293,7 @@ namespace s4sogll {
 			n.position = new Vector3(this.position);
 			n.orientation = new Duration(this.orientation);
 
-			n.soundSource = this.soundSource.sehv(cloneMap) as SoundSource;
+			n.soundSource = this.soundSource.Clone(cloneMap) as SoundSource;
 
 			n.soundSource.Changed += n.OnSourceChanged;
 			n.soundSource.ReplaceSettings(n.core.fykx.memf.hdgw[0]);

@@ -235,7 +235,7 @@ namespace s4sogll {
         /// <remarks/>
         protected override void LockForCloneImpl() {
             foreach (SoundSource box in this.boxes) {
-                box.seht();
+                box.LockForClone();
             }
         }
 
@@ -243,7 +243,7 @@ namespace s4sogll {
         /// <remarks/>
         protected override void UnlockAfterCloneImpl() {
             foreach (SoundSource box in this.boxes) {
-                box.sehu();
+                box.UnlockAfterClone();
             }
         }
 
@@ -271,7 +271,7 @@ namespace s4sogll {
             for (int i = 0; i < boxes.Count; i++) {
                 n.boxCores.Add(this.boxCores[i].Snapshot());
 
-                n.boxes.Add(this.boxes[i].sehv(cloneMap) as SoundSource);
+                n.boxes.Add(this.boxes[i].Clone(cloneMap) as SoundSource);
                 n.boxes[i].ReplaceSettings(n.boxCores[i].fykx.memf.hdgw[0]);
                 n.boxes[i].Changed += n.OnBoxChanged;
             }

@@ -906,14 +906,14 @@ namespace s4sogll
         //! Documentation in inherited from S3.Util.
         protected override void LockForCloneImpl()
         {
-            this.group.seht();
+            this.group.LockForClone();
         }
 
 
         //! Documentation in inherited from S3.Util.
         protected override void UnlockAfterCloneImpl()
         {
-            this.group.sehu();
+            this.group.UnlockAfterClone();
         }
 
 
@@ -963,7 +963,7 @@ namespace s4sogll
             clone.high = this.high;
 
             clone.group = 
-                this.group.sehv(cloneMap) as ChannelGroup;
+                this.group.Clone(cloneMap) as ChannelGroup;
             clone.group.Changed += clone.OnGroupChanged;
 
             clone.moment = new Vector3(

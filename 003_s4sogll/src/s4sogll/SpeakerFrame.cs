@@ -217,7 +217,7 @@ namespace s4sogll
         {
             foreach (var item in boxes)
             {
-                item.seht();
+                item.LockForClone();
             }
         }
 
@@ -225,7 +225,7 @@ namespace s4sogll
         {
             foreach (var item in boxes)
             {
-                item.sehu();
+                item.UnlockAfterClone();
             }
         }
 
@@ -241,12 +241,12 @@ namespace s4sogll
                 = new Dictionary<string, IDataSet>(boxTypes);
             clone.connectors = new List<ValueScale>(connectors);
 
-            clone.frame = frame.sehv(clones) as FrameModel;
+            clone.frame = frame.Clone(clones) as FrameModel;
             clone.frame.Changed += clone.OnFrameChanged;
             clone.boxes = new List<SoundSource>();
             for (int i = 0; i < boxes.Count; i++)
             {
-                clone.boxes.Add(boxes[i].sehv(clones) as SoundSource);
+                clone.boxes.Add(boxes[i].Clone(clones) as SoundSource);
                 clone.boxes[i].Changed += clone.OnBoxChanged;
             }
             clone.centerOfMass = new Vector3(centerOfMass);

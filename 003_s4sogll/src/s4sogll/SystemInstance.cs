@@ -261,11 +261,11 @@ namespace s4sogll
 
         protected override void LockForCloneImpl()
         {
-            frame.seht();
+            frame.LockForClone();
         }
         protected override void UnlockAfterCloneImpl()
         {
-            frame.sehu();
+            frame.UnlockAfterClone();
         }
 
         protected override object GetEmptyClone()
@@ -281,7 +281,7 @@ namespace s4sogll
             clone.core = core.Snapshot();
             clone.position = new Vector3(position);
             clone.orientation = new Duration(orientation);
-            clone.frame = frame.sehv(clones) as SpeakerFrame;
+            clone.frame = frame.Clone(clones) as SpeakerFrame;
 
             clone.frame.Renderer = clone.core;
             clone.frame.Changed += clone.OnFrameChanged;

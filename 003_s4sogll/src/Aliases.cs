@@ -8,7 +8,6 @@ global using TransformStep = Geometry.Rotation;
 global using RotationMatrix = Geometry.Translation;
 global using TransformChain = Geometry.PositionOrientation;
 global using MatrixFactory = Geometry.EulerConversions;
-global using wyvi = Geometry.IMutableFrame;
 // Frequency grids and complex spectra (s4si) are 001_SignalFilters'.
 global using ComplexSpectrumBuilder = SignalFilters.ComplexSpectrum;
 global using SampleGrid = SignalFilters.IFrequencyList;

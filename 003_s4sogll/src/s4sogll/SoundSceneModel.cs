@@ -373,7 +373,7 @@ namespace s4sogll {
                     rotatedPosVector[2]
                 );
 
-                wyvi orientation = MatrixFactory.FromEulerAngles(boxes[a].Finish[0], boxes[a].Finish[1], boxes[a].Finish[2]);
+                IMutableFrame orientation = MatrixFactory.FromEulerAngles(boxes[a].Finish[0], boxes[a].Finish[1], boxes[a].Finish[2]);
                 Tuple<double, double, double> newOrientation = MatrixFactory.ToEulerAngles(TransformStep.Multiply(egRotationCompensation.Inverse, orientation));
 
                 boxCores[a].fykx.Orientation = new Duration(
@@ -397,7 +397,7 @@ namespace s4sogll {
                 rotatedPosVector[2]
             );
 
-            wyvi orientation = MatrixFactory.FromEulerAngles(boxes[index].Finish[0], boxes[index].Finish[1], boxes[index].Finish[2]);
+            IMutableFrame orientation = MatrixFactory.FromEulerAngles(boxes[index].Finish[0], boxes[index].Finish[1], boxes[index].Finish[2]);
             Tuple<double, double, double> newOrientation1 = MatrixFactory.ToEulerAngles(
                             TransformStep.Multiply(egRotationCompensation.Inverse, orientation));
 

@@ -11,9 +11,9 @@ namespace s4sogll
 		private readonly byte[] payload;
 		private readonly BoxCluster target;
 
-		public BytesEdit(byte[] tempStateArray, BoxCluster assignedGLLBase)
+		public BytesEdit(byte[] payload, BoxCluster assignedGLLBase)
 		{
-			payload = tempStateArray;
+			this.payload = payload;
 			target = assignedGLLBase;
 		}
 

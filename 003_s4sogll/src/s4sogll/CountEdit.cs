@@ -11,9 +11,9 @@ namespace s4sogll
 		private readonly int count;
 		private readonly SpeakerFrame target;
 
-		public CountEdit(int lastProvidedTimeStep, SpeakerFrame assignedGLL)
+		public CountEdit(int count, SpeakerFrame assignedGLL)
 		{
-			count = lastProvidedTimeStep;
+			this.count = count;
 			target = assignedGLL;
 		}
 

@@ -11,9 +11,9 @@ namespace s4sogll
 		private readonly byte[] data;
 		private readonly SingleSourceModel target;
 
-		public DataEdit(byte[] transducerStateChange, SingleSourceModel assignedGLLBase)
+		public DataEdit(byte[] data, SingleSourceModel assignedGLLBase)
 		{
-			data = transducerStateChange;
+			this.data = data;
 			target = assignedGLLBase;
 		}
 

@@ -11,10 +11,10 @@ namespace s4sogll
 		private readonly int index;
 		private readonly BoxCluster target;
 
-		public IndexEdit(int tstep, BoxCluster linrarray)
+		public IndexEdit(int index, BoxCluster assignedGLLBase)
 		{
-			index = tstep;
-			target = linrarray;
+			this.index = index;
+			target = assignedGLLBase;
 		}
 
 		public string Name => throw new NotSupportedException();

@@ -11,9 +11,9 @@ namespace s4sogll
 		private readonly IProductDescriptor descriptor;
 		private readonly BoxCluster target;
 
-		public ModeEdit(IProductDescriptor coordinateSystemReferenceChange, BoxCluster assignedGLLBase)
+		public ModeEdit(IProductDescriptor descriptor, BoxCluster assignedGLLBase)
 		{
-			descriptor = coordinateSystemReferenceChange;
+			this.descriptor = descriptor;
 			target = assignedGLLBase;
 		}
 

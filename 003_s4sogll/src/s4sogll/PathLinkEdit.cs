@@ -5,9 +5,9 @@ namespace s4sogll
 		private readonly IZoneDetail zoneDetail;
 		private readonly InternalFilterModel target;
 
-		public PathLinkEdit(IZoneDetail systemSimTimeSeries, ISegmentIndex assignedGLL)
+		public PathLinkEdit(IZoneDetail zoneDetail, ISegmentIndex assignedGLL)
 		{
-			zoneDetail = systemSimTimeSeries;
+			this.zoneDetail = zoneDetail;
 			target = (InternalFilterModel) assignedGLL;
 		}
 

@@ -11,9 +11,9 @@ namespace s4sogll
 		private readonly IRouteEntry entry;
 		private readonly FrameModel target;
 
-		public ReceiverAssignmentEdit(IRouteEntry driveFunctionTime, FrameModel assignedGLL)
+		public ReceiverAssignmentEdit(IRouteEntry entry, FrameModel assignedGLL)
 		{
-			entry = driveFunctionTime;
+			this.entry = entry;
 			target = assignedGLL;
 		}
 

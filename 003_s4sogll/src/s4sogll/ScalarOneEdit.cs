@@ -11,9 +11,9 @@ namespace s4sogll
 		private readonly SoundSource target;
 		private readonly double value;
 
-		public ScalarOneEdit(double relLinkGain, SoundSource assignedLAT)
+		public ScalarOneEdit(double value, SoundSource assignedLAT)
 		{
-			value = relLinkGain;
+			this.value = value;
 			target = assignedLAT;
 		}
 

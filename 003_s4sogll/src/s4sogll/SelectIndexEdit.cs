@@ -8,12 +8,12 @@ namespace s4sogll
 	/// </summary>
 	internal class SelectIndexEdit : s4ob.IBoxView
 	{
-		private readonly int receiverId;
+		private readonly int index;
 		private readonly SoundSceneModel target;
 
-		public SelectIndexEdit(int receiverId, SoundSceneModel assignedData)
+		public SelectIndexEdit(int index, SoundSceneModel assignedData)
 		{
-			this.receiverId = receiverId;
+			this.index = index;
 			target = assignedData;
 		}
 
@@ -23,7 +23,7 @@ namespace s4sogll
 
 		public void Execute()
 		{
-			target.RemoveBox(receiverId);
+			target.RemoveBox(index);
 		}
 
 		public void Undo()

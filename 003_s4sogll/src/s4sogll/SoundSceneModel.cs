@@ -336,14 +336,14 @@ namespace s4sogll {
         /// <remarks>Adds a box</remarks>
         /// <param name="name"></param>
         internal void AddBox(string name, Vector3 start, Duration finish, double low, double high) {
-            IRendererCore atccBox = new IRendererCore();
-            atccBox.fykx.ahtk(system.Definition);
-            atccBox.cmmh();
-            atccBox.cmmi();
-            atccBox.fykx.ahtl(system.Definition);
-            boxCores.Add(atccBox);
+            IRendererCore boxCore = new IRendererCore();
+            boxCore.fykx.ahtk(system.Definition);
+            boxCore.cmmh();
+            boxCore.cmmi();
+            boxCore.fykx.ahtl(system.Definition);
+            boxCores.Add(boxCore);
 
-            SoundSource boundaryBox = new SoundSource(LogLevel.Debug, this.boxes.Count, system.Transducers, atccBox.fykx.memf.hdgw[0], system.Definition, false);
+            SoundSource boundaryBox = new SoundSource(LogLevel.Debug, this.boxes.Count, system.Transducers, boxCore.fykx.memf.hdgw[0], system.Definition, false);
             boundaryBox.Start = start;
             boundaryBox.Finish = finish;
             boundaryBox.Low = low;
@@ -422,10 +422,10 @@ namespace s4sogll {
         /// <summary>RefreshBoxes</summary>
         /// <remarks>Re-Initializes all GLL objects</remarks>
         internal void RefreshBoxes() {
-            foreach (IRendererCore atccBox in boxCores) {
-                atccBox.cmmi();
-                atccBox.cmmh();
-                atccBox.fykx.ahtl(system.Definition);
+            foreach (IRendererCore boxCore in boxCores) {
+                boxCore.cmmi();
+                boxCore.cmmh();
+                boxCore.fykx.ahtl(system.Definition);
             }
         }
 

@@ -343,17 +343,17 @@ namespace s4sogll {
             boxCore.fykx.ahtl(system.Definition);
             boxCores.Add(boxCore);
 
-            SoundSource boundaryBox = new SoundSource(LogLevel.Debug, this.boxes.Count, system.Transducers, boxCore.fykx.memf.hdgw[0], system.Definition, false);
-            boundaryBox.Start = start;
-            boundaryBox.Finish = finish;
-            boundaryBox.Low = low;
-            boundaryBox.High = high;
-            this.boxes.Add(boundaryBox);
-            this.UpdateBox(boundaryBox.Index);
+            SoundSource newBox = new SoundSource(LogLevel.Debug, this.boxes.Count, system.Transducers, boxCore.fykx.memf.hdgw[0], system.Definition, false);
+            newBox.Start = start;
+            newBox.Finish = finish;
+            newBox.Low = low;
+            newBox.High = high;
+            this.boxes.Add(newBox);
+            this.UpdateBox(newBox.Index);
 
-            boundaryBox.Changed += this.OnBoxChanged;
+            newBox.Changed += this.OnBoxChanged;
 
-            var added = new List<IChangeNotifier>() { boundaryBox };
+            var added = new List<IChangeNotifier>() { newBox };
             this.RaiseItemsAdded(this, added);
 
             this.RaisePropertyChanged("NumberOfBoxes", typeof(IPartBatch));

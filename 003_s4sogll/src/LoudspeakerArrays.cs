@@ -33,14 +33,14 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
     {
         _boxes = new BoxCollection(view);
         _history = new CommandHistory();
-        _history.mvkb((INode)_boxes);
+        _history.Register((INode)_boxes);
         Change source = _boxes.CreateCollectionSource();
-        _history.otdy = new List<Change>() { source };
-        _documents = _history.mvkb<IDocument>();
+        _history.Views = new List<Change>() { source };
+        _documents = _history.GetStream<IDocument>();
         _documents.pkcn += OnItemsChanged;
         _documents.pkco += OnItemsChanged;
         _documents.pkcq += OnChanged;
-        _documents.cmkb();
+        _documents.Activate();
     }
 
     #region Public Properties
@@ -50,7 +50,7 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
         get
         {
             var solvers = new List<ArraySolver>();
-            _history.mvkb();
+            _history.Enter();
             try
             {
                 // okuj runs once per box solver, giving one result per box in collection order.
@@ -58,7 +58,7 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
             }
             finally
             {
-                _history.mvkc();
+                _history.Exit();
             }
 
             return solvers;
@@ -97,7 +97,7 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
     /// <inheritdoc />
     public void Process(Point position, ForceInput input, bool flag, Filter filter, out Response response)
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             // An empty collection throws instead of returning a response.
@@ -128,14 +128,14 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
                 }
             }
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public void Process(int boxIndex, Point position, ForceInput input, bool flag, Filter filter,
         out Response response, out double distance)
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             // The same boxIndex indexes both the Items list and the solver list.
@@ -148,14 +148,14 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
             GetBoxSolvers()[boxIndex].okuj(boxIndex, position, (ForceDirection)input, flag, filter, out response,
                 out distance);
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public void Process(int boxIndex, int iInput, Point position, ForceInput input, bool flag, Filter filter,
         out Response response, out double distance)
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             IList<ArraySolver> solvers = GetBoxSolvers();
@@ -175,14 +175,14 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
             solvers[boxIndex].okuj(0, position, (ForceDirection)input, flag, center,
                 GetInputIndices(boxIndex, iInput), filter, out response, out distance);
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public void Process(int boxIndex, int[] iInput, bool flag, Filter filter, Policy policy, out Level tfPartR,
         out Level tfPartV, out double rDistance, out double vDistance)
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             int[] newIinput;
@@ -209,14 +209,14 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
             Solvers[boxIndex].okuj(0, newIinput, flag, filter, policy, out tfPartR, out tfPartV, out rDistance,
                 out vDistance);
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public IList<IList<IDocument>> GetGroups()
     {
         var listGroups = new List<IList<IDocument>>();
-        _history.mvkb();
+        _history.Enter();
         try
         {
             IList<SoundSource> sources = _boxes.Items;
@@ -225,13 +225,13 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
                 .Cast<InputFilterLink>().Select(link => (IDocument)link).ToList()));
             return listGroups;
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public IList<IList<IList<double>>> GetMatrix()
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             var levels = new List<IList<IList<double>>>();
@@ -243,7 +243,7 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
 
             return levels;
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
@@ -261,7 +261,7 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
     /// <inheritdoc />
     public IList<IList<IList<Point>>> GetLabels()
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             var positions = new List<IList<IList<Point>>>();
@@ -272,13 +272,13 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
 
             return positions;
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public IList<IList<Point>> GetVectors(int boxIndex)
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             SoundSource source = _boxes.Items[boxIndex];
@@ -309,19 +309,19 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
 
             return positions;
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public IList<double> GetValues()
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             // One Mean per box, in box order.
             return _boxes.Items.Select(source => source.Mean).ToList();
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     #endregion
@@ -347,7 +347,7 @@ public partial class LoudspeakerArrays : ISeriesResult, IProcessor
     {
         // Solvers are read from the first entry of the history's list, cast to BoxCollection,
         // rather than from _boxes.
-        return ((BoxCollection)_history.mvkb()[0]).Lower;
+        return ((BoxCollection)_history.GetModels()[0]).Lower;
     }
 
     #endregion

@@ -1,8 +1,8 @@
 /*
  * Wraps one loudspeaker box as a sound source. The constructor registers the box with a
- * CommandHistory, seeds its otdy change list and subscribes to the document list taken from that
+ * CommandHistory, seeds its Views change list and subscribes to the document list taken from that
  * history, so any item or property change raises Flushed. Every computing or listing method
- * brackets its work between _history.mvkb() and _history.mvkc(), with mvkc in a finally so it runs
+ * brackets its work between _history.Enter() and _history.Exit(), with Exit in a finally so it runs
  * even when the body throws. Responses and levels are delegated to the box's ArraySolver through
  * okuj, after input numbers are expanded into the index arrays stored on each input's Header.xkan.
  * Only box index 0 exists; other indices are rejected or yield null.
@@ -42,15 +42,15 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
         _history = new CommandHistory();
         // The box is registered with the history before the source change is built, and the
         // document list below is then obtained from that same history.
-        _history.mvkb((INode)_box);
+        _history.Register((INode)_box);
         Change source = _box.CreateViewSource();
-        _history.otdy = new List<Change>() { source };
-        _documents = _history.mvkb<IDocument>();
+        _history.Views = new List<Change>() { source };
+        _documents = _history.GetStream<IDocument>();
         _documents.pkcn += OnItemsChanged;
         _documents.pkco += OnItemsChanged;
         _documents.pkcq += OnChanged;
-        // cmkb is called only after all three handlers are attached.
-        _documents.cmkb();
+        // Activate is called only after all three handlers are attached.
+        _documents.Activate();
     }
 
     #region Public Properties
@@ -59,17 +59,17 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
     {
         get
         {
-            _history.mvkb();
+            _history.Enter();
             try
             {
                 // Reads the box back through the first entry of the history's list rather than
                 // through _box, and returns what okuj yields for its Statistics; the finally runs
-                // mvkc after that value is computed.
-                return (_history.mvkb()[0] as SingleBox).Statistics.okuj();
+                // Exit after that value is computed.
+                return (_history.GetModels()[0] as SingleBox).Statistics.okuj();
             }
             finally
             {
-                _history.mvkc();
+                _history.Exit();
             }
         }
     }
@@ -96,7 +96,7 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
             // Writing bytes goes through the box, and the Change it returns is handed to the
             // history.
             Change change = _box.Write(value);
-            _history.mvkb(change);
+            _history.Load(change);
         }
     }
 
@@ -128,33 +128,33 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
     /// <inheritdoc />
     public void Process(Point position, ForceInput input, bool flag, Filter filter, out Response response)
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
-            (_history.mvkb()[0] as SingleBox).Statistics.okuj(position, (ForceDirection)input, flag, filter, out response);
+            (_history.GetModels()[0] as SingleBox).Statistics.okuj(position, (ForceDirection)input, flag, filter, out response);
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public void Process(bool flag, Filter filter, Policy policy, out Level tfPartR, out Level tfPartV,
         out double rDistance, out double vDistance)
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
-            // The Solver getter calls mvkb and mvkc itself, so this call nests a second bracket
+            // The Solver getter calls Enter and Exit itself, so this call nests a second bracket
             // inside the outer one.
             Solver.okuj(flag, filter, policy, out tfPartR, out tfPartV, out rDistance, out vDistance);
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public void Process(int boxIndex, Point position, ForceInput input, bool flag, Filter filter,
         out Response response, out double distance)
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             // Only indices of 1 or more are rejected here; index 0 goes on to okuj.
@@ -163,20 +163,20 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
                 throw new Exception("Function parameter iBox out of bounds.");
             }
 
-            (_history.mvkb()[0] as SingleBox).Statistics.okuj(boxIndex, position, (ForceDirection)input, flag, filter,
+            (_history.GetModels()[0] as SingleBox).Statistics.okuj(boxIndex, position, (ForceDirection)input, flag, filter,
                 out response, out distance);
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public void Process(int boxIndex, int iInput, Point position, ForceInput input, bool flag, Filter filter,
         out Response response, out double distance)
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
-            ArraySolver solver = (_history.mvkb()[0] as SingleBox).Statistics;
+            ArraySolver solver = (_history.GetModels()[0] as SingleBox).Statistics;
             if (boxIndex >= 1)
             {
                 throw new Exception("Function parameter iBox out of bounds.");
@@ -194,14 +194,14 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
             solver.okuj(boxIndex, position, (ForceDirection)input, flag, center, GetInputIndices(iInput), filter,
                 out response, out distance);
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public void Process(int boxIndex, int[] iInput, bool flag, Filter filter, Policy policy, out Level tfPartR,
         out Level tfPartV, out double rDistance, out double vDistance)
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             if (boxIndex != 0)
@@ -239,14 +239,14 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
             Solver.okuj(boxIndex, newIinput, flag, filter, policy, out tfPartR, out tfPartV, out rDistance,
                 out vDistance);
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public IList<IList<IDocument>> GetGroups()
     {
         var listGroups = new List<IList<IDocument>>();
-        _history.mvkb();
+        _history.Enter();
         try
         {
             // A single group, holding each input link of the box cast to IDocument, in group
@@ -256,7 +256,7 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
             listGroups.Add(documents);
             return listGroups;
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
@@ -266,14 +266,14 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
         // are written into the clone's box and the resulting change goes to the clone's history.
         var clone = new LoudspeakerModel(_view);
         Change change = clone._box.Write(Data);
-        clone.Header.mvkb(change);
+        clone.Header.Load(change);
         return clone;
     }
 
     /// <inheritdoc />
     public IList<IList<IList<double>>> GetMatrix()
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             var levels = new List<IList<double>>();
@@ -287,7 +287,7 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
                 var level = new List<double>(new double[auxInputs.Length]);
                 levels.Add(level);
 
-                ArraySolver solver = (_history.mvkb()[0] as SingleBox).Statistics;
+                ArraySolver solver = (_history.GetModels()[0] as SingleBox).Statistics;
 
                 // The registry's tydu selects the first bank: Shared reads from the first table of
                 // the solver's geometry list, Indexed from the registry's own tydw entry, and any
@@ -340,13 +340,13 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
             // Wrapped in an outer list of one entry, for the single box.
             return new List<IList<IList<double>>>() { levels };
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public IList<IList<IList<Point>>> GetLabels()
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             var positions = new List<IList<Point>>();
@@ -368,19 +368,19 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
 
             return new List<IList<IList<Point>>>() { positions };
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <inheritdoc />
     public IList<double> GetValues()
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
             // A one-element list holding the box's Mean.
             return new List<double>() { _box.Statistics.Mean };
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     /// <summary>
@@ -389,10 +389,10 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
     public void ComputeOne(int iInput, Point position, ForceInput input, bool flag, Filter filter,
         out Response response, out double distance)
     {
-        _history.mvkb();
+        _history.Enter();
         try
         {
-            ArraySolver solver = (_history.mvkb()[0] as SingleBox).Statistics;
+            ArraySolver solver = (_history.GetModels()[0] as SingleBox).Statistics;
             // ComputeOne always uses box 0 and expands the input number through GetInputIndices.
             if (iInput >= _box.Statistics.Group.itpp.Count)
             {
@@ -405,7 +405,7 @@ public class LoudspeakerModel : IFilteredResult, IProcessor
             solver.okuj(0, position, (ForceDirection)input, flag, center, GetInputIndices(iInput), filter,
                 out response, out distance);
         }
-        finally { _history.mvkc(); }
+        finally { _history.Exit(); }
     }
 
     #endregion

@@ -1,10 +1,10 @@
 /*
  * Wraps a SystemModel in a CommandHistory so that a loudspeaker cluster can be edited through
  * Change objects and queried for responses, level tables, loop levels and input positions. The
- * constructor registers the model with the history and seeds history.otdy with a reset snapshot.
+ * constructor registers the model with the history and seeds history.Views with a reset snapshot.
  * It also subscribes to the history's IDocument list so that any add, remove or reset raises
- * Flushed. Writes go through Data, which hands a payload Change to history.mvkb. Most reads run
- * between history.mvkb() and history.mvkc() in a try/finally, so mvkc runs even when the body
+ * Flushed. Writes go through Data, which hands a payload Change to history.Load. Most reads run
+ * between history.Enter() and history.Exit() in a try/finally, so Exit runs even when the body
  * throws.
  */
 using System;
@@ -22,7 +22,7 @@ public class SystemDocument : IResultSet, IProcessor
     private readonly CommandHistory history;
 
     /// <summary>
-    /// Guards only GetResult; every other query here relies on the mvkb/mvkc bracket instead.
+    /// Guards only GetResult; every other query here relies on the Enter/Exit bracket instead.
     /// </summary>
     private readonly object syncRoot = new object();
 
@@ -43,37 +43,37 @@ public class SystemDocument : IResultSet, IProcessor
         model = new SystemModel(pUsedVenues);
 
         history = new CommandHistory();
-        history.mvkb((INode)model);
-        // The first entry of history.otdy is the ResetChange created by
+        history.Register((INode)model);
+        // The first entry of history.Views is the ResetChange created by
         // SystemModel.CreateSnapshot.
         Change eggvData = model.CreateSnapshot();
-        history.otdy = new List<Change>() { eggvData };
+        history.Views = new List<Change>() { eggvData };
 
         // register for access to mPrograms
-        documents = history.mvkb<IDocument>();
-        // Both item notifications and the reset notification are wired before documents.cmkb() is
+        documents = history.GetStream<IDocument>();
+        // Both item notifications and the reset notification are wired before documents.Activate() is
         // called, so anything that call raises already reaches the handlers.
         documents.pkcn += new ItemHandler<IDocument>(OnDocumentsChanged);
         documents.pkco += new ItemHandler<IDocument>(OnDocumentsChanged);
         documents.pkcq += new Handler(OnDocumentsReset);
 
-        documents.cmkb(); // fetch currently stored gen source programs
+        documents.Activate(); // fetch currently stored gen source programs
     }
 
     internal ArraySolver Engine
     {
         get
         {
-            var vObject = history.mvkb();
+            history.Enter();
             try
             {
                 // The solver is taken from the model held by the history through GetEngine, and
-                // its okuj() result is returned; mvkc still runs in finally if okuj throws.
+                // its okuj() result is returned; Exit still runs in finally if okuj throws.
                 return GetEngine().okuj();
             }
             finally
             {
-                history.mvkc();
+                history.Exit();
             }
         }
     }
@@ -81,7 +81,7 @@ public class SystemDocument : IResultSet, IProcessor
     /// <summary>
     /// The getter returns the serialized configuration and is null when the export does not
     /// succeed. The setter does not write the model directly: it wraps the bytes in a
-    /// SetPayloadChange and passes that to history.mvkb.
+    /// SetPayloadChange and passes that to history.Load.
     /// </summary>
     public byte[] Data
     {
@@ -92,7 +92,7 @@ public class SystemDocument : IResultSet, IProcessor
         set
         {
             Change egcXfgData = model.AddPayload(value);
-            history.mvkb(egcXfgData);
+            history.Load(egcXfgData);
         }
     }
 
@@ -156,7 +156,7 @@ public class SystemDocument : IResultSet, IProcessor
     {
         var vRet = new System.Collections.Generic.List<System.Collections.Generic.IList<IDocument>>();
 
-        history.mvkb();
+        history.Enter();
         try
         {
             var vProgCodes = model.Results;
@@ -167,7 +167,7 @@ public class SystemDocument : IResultSet, IProcessor
         }
         finally
         {
-            history.mvkc();
+            history.Exit();
         }
     }
 
@@ -183,20 +183,20 @@ public class SystemDocument : IResultSet, IProcessor
         // Copy binary representation
         var vConfigGen =vRet.model.AddPayload(this.Data);
         // Use binary representation to init and copy all relevant parameters
-        vRet.Header.mvkb(vConfigGen);
+        vRet.Header.Load(vConfigGen);
 
         return vRet;
     }
 
     /// <summary>
     /// Builds one level table per box by calling GetValues(boxIndex) for each index, all inside a
-    /// single mvkb/mvkc bracket.
+    /// single Enter/Exit bracket.
     /// </summary>
     public System.Collections.Generic.IList<System.Collections.Generic.IList<System.Collections.Generic.IList<double>>> GetMatrix()
     {
         var vRet = new System.Collections.Generic.List<System.Collections.Generic.IList<System.Collections.Generic.IList<double>>>();
 
-        history.mvkb();
+        history.Enter();
         try
         {
             var vProgCodes = model.Results;
@@ -210,7 +210,7 @@ public class SystemDocument : IResultSet, IProcessor
         }
         finally
         {
-            history.mvkc();
+            history.Exit();
         }
     }
 
@@ -233,7 +233,7 @@ public class SystemDocument : IResultSet, IProcessor
     {
         var vRet = new System.Collections.Generic.List<System.Collections.Generic.IList<System.Collections.Generic.IList<Point>>>();
 
-        history.mvkb();
+        history.Enter();
         try
         {
             var vProgCodes = model.Results;
@@ -247,7 +247,7 @@ public class SystemDocument : IResultSet, IProcessor
         }
         finally
         {
-            history.mvkc();
+            history.Exit();
         }
     }
 
@@ -257,7 +257,7 @@ public class SystemDocument : IResultSet, IProcessor
     /// </summary>
     public System.Collections.Generic.IList<System.Collections.Generic.IList<Point>> GetVectors(int boxIndex)
     {
-        history.mvkb();
+        history.Enter();
         try
         {
             var vProgCode = model.Results[boxIndex];
@@ -294,7 +294,7 @@ public class SystemDocument : IResultSet, IProcessor
         }
         finally
         {
-            history.mvkc();
+            history.Exit();
         }
     }
 
@@ -303,14 +303,14 @@ public class SystemDocument : IResultSet, IProcessor
     /// </summary>
     public System.Collections.Generic.IList<double> GetValues()
     {
-        history.mvkb();
+        history.Enter();
         try
         {
             return model.Results.Select(ax => ax.Mean).ToList();
         }
         finally
         {
-            history.mvkc();
+            history.Exit();
         }
     }
 
@@ -322,7 +322,7 @@ public class SystemDocument : IResultSet, IProcessor
     {
         lock (syncRoot)
         {
-            history.mvkb();
+            history.Enter();
             try
             {
                 if (boxIndex < 0 || boxIndex >= model.Results.Count)
@@ -332,7 +332,7 @@ public class SystemDocument : IResultSet, IProcessor
             }
             finally
             {
-                history.mvkc();
+                history.Exit();
             }
         }
     }
@@ -342,24 +342,24 @@ public class SystemDocument : IResultSet, IProcessor
     /// </summary>
     public void Process(Point position, ForceInput direction, bool useDirect, Filter filter, out Response response)
     {
-        history.mvkb();
+        history.Enter();
         try
         {
             GetEngine().okuj(position, direction, useDirect, filter, out response);
         }
         finally
         {
-            history.mvkc();
+            history.Exit();
         }
     }
 
     /// <summary>
     /// Throws System.Exception when boxIndex is at or beyond the box count; the finally block still
-    /// calls mvkc.
+    /// calls Exit.
     /// </summary>
     public void Process(int boxIndex, Point position, ForceInput direction, bool useDirect, Filter filter, out Response response, out double offset)
     {
-        history.mvkb();
+        history.Enter();
         try
         {
             if (boxIndex >= model.Results.Count)
@@ -369,7 +369,7 @@ public class SystemDocument : IResultSet, IProcessor
         }
         finally
         {
-            history.mvkc();
+            history.Exit();
         }
     }
 
@@ -379,7 +379,7 @@ public class SystemDocument : IResultSet, IProcessor
     /// </summary>
     public void Process(int boxIndex, int inputIndex, Point position, ForceInput direction, bool useDirect, Filter filter, out Response response, out double offset)
     {
-        history.mvkb();
+        history.Enter();
         try
         {
             var vRad = GetEngine();
@@ -395,7 +395,7 @@ public class SystemDocument : IResultSet, IProcessor
         }
         finally
         {
-            history.mvkc();
+            history.Exit();
         }
     }
 
@@ -404,14 +404,14 @@ public class SystemDocument : IResultSet, IProcessor
     /// </summary>
     public void Process(bool useDirect, Filter filter, Policy policy, out Level omni, out Level directional, out double offset, out double length)
     {
-        history.mvkb();
+        history.Enter();
         try
         {
             Engine.okuj(useDirect, filter, policy, out omni, out directional, out offset, out length);
         }
         finally
         {
-            history.mvkc();
+            history.Exit();
         }
     }
 
@@ -422,7 +422,7 @@ public class SystemDocument : IResultSet, IProcessor
     /// </summary>
     public void Process(int boxIndex, int[] inputIndices, bool useDirect, Filter filter, Policy policy, out Level omni, out Level directional, out double offset, out double length)
     {
-        history.mvkb();
+        history.Enter();
         try
         {
             int[] vInds;
@@ -449,7 +449,7 @@ public class SystemDocument : IResultSet, IProcessor
         }
         finally
         {
-            history.mvkc();
+            history.Exit();
         }
     }
 
@@ -477,11 +477,11 @@ public class SystemDocument : IResultSet, IProcessor
     }
 
     /// <summary>
-    /// Reads the model back from the first element that history.mvkb() returns and takes its
+    /// Reads the model back from the first element that history.GetModels() returns and takes its
     /// Engine.
     /// </summary>
     private ArraySolver GetEngine()
     {
-        return ((SystemModel)history.mvkb()[0]).Engine;
+        return ((SystemModel)history.GetModels()[0]).Engine;
     }
 }

@@ -2,8 +2,8 @@
  * Exposes one linear array as a processor. It wraps an ArraySystem registered with a
  * CommandHistory and forwards response and level queries to the solver of the history's first
  * object. It also reads per-box statistics, input groups, summed filter values and world positions
- * from the system's Config.Results. Almost every public call puts its work between _history.mvkb()
- * and _history.mvkc(), with mvkc in a finally block so it runs even when the body throws.
+ * from the system's Config.Results. Almost every public call puts its work between _history.Enter()
+ * and _history.Exit(), with Exit in a finally block so it runs even when the body throws.
  * Configuration bytes pass through Data, whose setter records a change in the history instead of
  * writing the system directly. All three document-list notifications from the history end in the
  * single Flushed event.
@@ -22,7 +22,7 @@ namespace BRASATRA.SoundSources.GLL
     public class ArrayModel : ISeriesSource, IProcessor
     {
         /// <summary>
-        /// Only GetResult takes this lock; the other readers rely on the mvkb/mvkc pairing instead.
+        /// Only GetResult takes this lock; the other readers rely on the Enter/Exit pairing instead.
         /// </summary>
         private object _lock = new object();
         private readonly ModelList<IDocument> _documents;
@@ -33,40 +33,40 @@ namespace BRASATRA.SoundSources.GLL
 
         /// <summary>
         /// The order matters: the system is registered with the history before its initial
-        /// FinishChange is installed as otdy. The document list is taken from the history only
-        /// after that, and its three events are subscribed before cmkb() is called on it.
+        /// FinishChange is installed as Views. The document list is taken from the history only
+        /// after that, and its three events are subscribed before Activate() is called on it.
         /// </summary>
         internal ArrayModel(LinearrayView view)
         {
             _view = view;
             _system = new ArraySystem(view);
             _history = new CommandHistory();
-            _history.mvkb(_system);
+            _history.Register(_system);
             var initialChange = _system.CreateInitialCommand();
-            _history.otdy = new List<Change> { initialChange };
-            _documents = _history.mvkb<IDocument>();
+            _history.Views = new List<Change> { initialChange };
+            _documents = _history.GetStream<IDocument>();
             // Each list event is routed to a RaiseFlushed overload; both overloads ignore their
             // arguments and only raise Flushed.
             _documents.pkcn += RaiseFlushed;
             _documents.pkco += RaiseFlushed;
             _documents.pkcq += RaiseFlushed;
-            _documents.cmkb();
+            _documents.Activate();
         }
         /// <summary>
         /// Returns what okuj() gives for the solver of the history's first object, not for the
-        /// _solver field seen through _system. The cast assumes index 0 of mvkb() is an
+        /// _solver field seen through _system. The cast assumes index 0 of GetModels() is an
         /// ArraySystem.
         /// </summary>
         internal ArraySolver Solver
         {
             get
             {
-                _history.mvkb();
+                _history.Enter();
                 try
                 {
-                    return ((ArraySystem)_history.mvkb()[0]).Solver.okuj();
+                    return ((ArraySystem)_history.GetModels()[0]).Solver.okuj();
                 }
-                finally { _history.mvkc(); }
+                finally { _history.Exit(); }
             }
         }
 
@@ -99,7 +99,7 @@ namespace BRASATRA.SoundSources.GLL
             set
             {
                 var change = _system.AddPayload(value);
-                _history.mvkb(change);
+                _history.Load(change);
             }
         }
 
@@ -152,12 +152,12 @@ namespace BRASATRA.SoundSources.GLL
         /// </summary>
         public void Process(Point point, ForceInput input, bool flag, Filter filter, out Response response)
         {
-            _history.mvkb();
+            _history.Enter();
             try
             {
-                ((ArraySystem)_history.mvkb()[0]).Solver.okuj(point, (ForceDirection)input, flag, filter, out response);
+                ((ArraySystem)_history.GetModels()[0]).Solver.okuj(point, (ForceDirection)input, flag, filter, out response);
             }
-            finally { _history.mvkc(); }
+            finally { _history.Exit(); }
         }
         /// <summary>
         /// Response of one box; a box number equal to or above Results.Count throws before the
@@ -165,13 +165,13 @@ namespace BRASATRA.SoundSources.GLL
         /// </summary>
         public void Process(int box, Point point, ForceInput input, bool flag, Filter filter, out Response response, out double value)
         {
-            _history.mvkb();
+            _history.Enter();
             try
             {
                 if (box >= _system.Config.Results.Count) throw new Exception("Function parameter iBox out of bounds.");
-                ((ArraySystem)_history.mvkb()[0]).Solver.okuj(box, point, (ForceDirection)input, flag, filter, out response, out value);
+                ((ArraySystem)_history.GetModels()[0]).Solver.okuj(box, point, (ForceDirection)input, flag, filter, out response, out value);
             }
-            finally { _history.mvkc(); }
+            finally { _history.Exit(); }
         }
         /// <summary>
         /// Narrows the response to one input of one box. Both numbers are checked against Results
@@ -180,28 +180,28 @@ namespace BRASATRA.SoundSources.GLL
         /// </summary>
         public void Process(int box, int inputIndex, Point point, ForceInput input, bool flag, Filter filter, out Response response, out double value)
         {
-            _history.mvkb();
+            _history.Enter();
             try
             {
-                var solver = ((ArraySystem)_history.mvkb()[0]).Solver;
+                var solver = ((ArraySystem)_history.GetModels()[0]).Solver;
                 if (box >= _system.Config.Results.Count) throw new Exception("Function parameter iBox out of bounds.");
                 if (inputIndex >= _system.Config.Results[box].Group.itpp.Count) throw new Exception("Function parameter iInput out of bounds.");
                 var position = solver.nokb.afyh.sseb();
                 solver.okuj(box, point, (ForceDirection)input, flag, position, GetIndices(box, inputIndex), filter, out response, out value);
             }
-            finally { _history.mvkc(); }
+            finally { _history.Exit(); }
         }
         /// <summary>
-        /// The Solver property does its own mvkb/mvkc pairing, nested inside this one.
+        /// The Solver property does its own Enter/Exit pairing, nested inside this one.
         /// </summary>
         public void Process(bool flag, Filter filter, Policy policy, out Level first, out Level second, out double firstValue, out double secondValue)
         {
-            _history.mvkb();
+            _history.Enter();
             try
             {
                 Solver.okuj(flag, filter, policy, out first, out second, out firstValue, out secondValue);
             }
-            finally { _history.mvkc(); }
+            finally { _history.Exit(); }
         }
         /// <summary>
         /// Flattens the element indices of all given inputs into one array. A first pass counts
@@ -211,7 +211,7 @@ namespace BRASATRA.SoundSources.GLL
         /// </summary>
         public void Process(int box, int[] inputs, bool flag, Filter filter, Policy policy, out Level first, out Level second, out double firstValue, out double secondValue)
         {
-            _history.mvkb();
+            _history.Enter();
             try
             {
                 int[] indices;
@@ -233,7 +233,7 @@ namespace BRASATRA.SoundSources.GLL
                 }
                 Solver.okuj(box, indices, flag, filter, policy, out first, out second, out firstValue, out secondValue);
             }
-            finally { _history.mvkc(); }
+            finally { _history.Exit(); }
         }
         /// <summary>
         /// Builds one inner list per box, holding that box's itpp entries cast to InputFilterLink
@@ -242,14 +242,14 @@ namespace BRASATRA.SoundSources.GLL
         public IList<IList<IDocument>> GetGroups()
         {
             List<IList<IDocument>> groups = new List<IList<IDocument>>();
-            _history.mvkb();
+            _history.Enter();
             try
             {
                 IList<ISeriesStatistics> results = _system.Config.Results;
                 groups.AddRange(results.Select(x => x.Group.itpp.Cast<InputFilterLink>().Select(y => (IDocument)y).ToList()));
                 return groups;
             }
-            finally { _history.mvkc(); }
+            finally { _history.Exit(); }
         }
         /// <summary>
         /// The clone gets a fresh model on the same view. This model's Data bytes are then applied
@@ -259,7 +259,7 @@ namespace BRASATRA.SoundSources.GLL
         {
             var clone = new ArrayModel(_view);
             var change = clone._system.AddPayload(this.Data);
-            clone.Header.mvkb(change);
+            clone.Header.Load(change);
             return clone;
         }
         /// <summary>
@@ -267,7 +267,7 @@ namespace BRASATRA.SoundSources.GLL
         /// </summary>
         public IList<IList<IList<double>>> GetMatrix()
         {
-            _history.mvkb();
+            _history.Enter();
             try
             {
                 List<IList<IList<double>>> matrix = new List<IList<IList<double>>>();
@@ -275,7 +275,7 @@ namespace BRASATRA.SoundSources.GLL
                     matrix.Add(this.GetValues(i));
                 return matrix;
             }
-            finally { _history.mvkc(); }
+            finally { _history.Exit(); }
         }
         /// <summary>
         /// For each input of the box, computes one sum per element index. Each sum is the total of
@@ -284,7 +284,7 @@ namespace BRASATRA.SoundSources.GLL
         /// </summary>
         public IList<IList<double>> GetValues(int box)
         {
-            _history.mvkb();
+            _history.Enter();
             try
             {
                 List<IList<double>> values = new List<IList<double>>();
@@ -295,7 +295,7 @@ namespace BRASATRA.SoundSources.GLL
                     List<double> sums = new List<double>(new double[indices.Length]);
                     values.Add(sums);
 
-                    var solver = ((ArraySystem)_history.mvkb()[0]).Solver;
+                    var solver = ((ArraySystem)_history.GetModels()[0]).Solver;
                     FilterBank modelBank;
                     SortKind kind = documents[i].Registry.tydu;
                     // Shared takes the bank from the solver's ypug.dyat[box] by element index, and
@@ -328,7 +328,7 @@ namespace BRASATRA.SoundSources.GLL
                 }
                 return values;
             }
-            finally { _history.mvkc(); }
+            finally { _history.Exit(); }
         }
 
         /// <summary>
@@ -337,14 +337,14 @@ namespace BRASATRA.SoundSources.GLL
         /// </summary>
         public IList<IList<IList<Point>>> GetLabels()
         {
-            _history.mvkb();
+            _history.Enter();
             try
             {
                 List<IList<IList<Point>>> labels = new List<IList<IList<Point>>>();
                 for (int i = 0; i < _system.Config.Results.Count; i++) labels.Add(this.GetVectors(i));
                 return labels;
             }
-            finally { _history.mvkc(); }
+            finally { _history.Exit(); }
         }
         /// <summary>
         /// The box's Minimum values act as a translation and its Maximum values as Euler angles for
@@ -353,7 +353,7 @@ namespace BRASATRA.SoundSources.GLL
         /// </summary>
         public IList<IList<Point>> GetVectors(int box)
         {
-            _history.mvkb();
+            _history.Enter();
             try
             {
                 ISeriesStatistics stats = this._system.Config.Results[box];
@@ -378,7 +378,7 @@ namespace BRASATRA.SoundSources.GLL
                 }
                 return vectors;
             }
-            finally { _history.mvkc(); }
+            finally { _history.Exit(); }
         }
 
         /// <summary>
@@ -386,7 +386,7 @@ namespace BRASATRA.SoundSources.GLL
         /// </summary>
         public IList<double> GetValues()
         {
-            _history.mvkb();
+            _history.Enter();
             try
             {
                 List<double> means = new List<double>();
@@ -394,7 +394,7 @@ namespace BRASATRA.SoundSources.GLL
                     means.Add(_system.Config.Results[i].Mean);
                 return means;
             }
-            finally { _history.mvkc(); }
+            finally { _history.Exit(); }
         }
         /// <summary>
         /// Copying _flushed to a local first means a concurrent unsubscribe cannot change the

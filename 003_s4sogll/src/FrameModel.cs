@@ -17,24 +17,24 @@ using System.Linq;
 /// </summary>
 public class FrameModel : CloneableBase, INode, IStepConfig
 {
-    private readonly LinearrayView m_gddc;
+    private readonly LinearrayView m_arraySystem;
     /// <summary>
     /// Callback run after a frame type change has re-resolved all cabinets; the other paths never
     /// call it.
     /// </summary>
     private readonly Action m_onNewHeights;
-    private ArraySolver m_sspt;
+    private ArraySolver m_solver;
     private FrameFilterModel m_frame;
     /// <summary>
     /// Box type definitions keyed by name; keys are looked up with geometry hnvd() results and
     /// values expose Name.
     /// </summary>
-    private IDictionary<string, ISystemSource> m_cnds;
+    private IDictionary<string, ISystemSource> m_boxTypes;
     /// <summary>
     /// Connector definitions scanned by _HasConnector; each one says which labels may meet for a
     /// given frame Title.
     /// </summary>
-    private IEnumerable<LabeledScale> m_cbds;
+    private IEnumerable<LabeledScale> m_connectors;
     /// <summary>
     /// Cabinets in hanging order: index 0 attaches to the frame, and each later index attaches to
     /// the one before it.
@@ -55,20 +55,20 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     /// Last computed centre of mass, exposed through Anchor and refreshed only by
     /// _CheckCenterOfMass.
     /// </summary>
-    private Point m_cmsc = new Point();
+    private Point m_centerOfMass = new Point();
     private FrameModel() { }
-    internal FrameModel(LinearrayView gddc, ArraySolver sspt, ChannelFilterDefinition ftd, IDictionary<string, ISystemSource> cnds, IEnumerable<LabeledScale> cbds, Action onNewHeights)
+    internal FrameModel(LinearrayView arraySystem, ArraySolver solver, ChannelFilterDefinition ftd, IDictionary<string, ISystemSource> boxTypes, IEnumerable<LabeledScale> connectors, Action onNewHeights)
     {
-        m_sspt = sspt;
-        m_gddc = gddc;
-        m_cnds = cnds;
-        m_cbds = cbds;
+        m_solver = solver;
+        m_arraySystem = arraySystem;
+        m_boxTypes = boxTypes;
+        m_connectors = connectors;
         m_frame = new FrameFilterModel(ftd);
         // This subscription survives because _ApplyDefinition detaches and then re-attaches
         // handlers, leaving exactly one.
         m_frame.Changed += Frame_PropertyChanged;
         m_boxes = new List<SoundSource>();
-        _ApplyDefinition(m_sspt);
+        _ApplyDefinition(m_solver);
         // Assigned after _ApplyDefinition, which never invokes the callback, so the order is
         // harmless.
         m_onNewHeights = onNewHeights;
@@ -78,14 +78,14 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     {
         // Geometry list indexed in step with m_boxes; casting here fails if the solver holds
         // another list type.
-        get { return (ArrayGeometryList<ArrayGeometryTable>)m_sspt.nokb.ypug.dyat; }
+        get { return (ArrayGeometryList<ArrayGeometryTable>)m_solver.nokb.ypug.dyat; }
     }
 
     internal ArraySolver Definition
     {
         set
         {
-            m_sspt = value;
+            m_solver = value;
             // Pairs each existing cabinet with the geometry at the same index, so the new solver
             // needs at least m_boxes.Count entries.
             for (int i = 0; i < m_boxes.Count; ++i)
@@ -144,7 +144,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     }
 
     /// <see cref="IStepConfig.Anchor"/>
-    public Point Anchor { get { return m_cmsc;} }
+    public Point Anchor { get { return m_centerOfMass;} }
 
     /// <see cref="IStepConfig.Level"/>
     public double Level {
@@ -260,7 +260,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
             return m_connectorCache[key].Count > 0;
         }
         var matchingConnectors = new List<LabeledScale>();
-        foreach (LabeledScale conDef in m_cbds) {
+        foreach (LabeledScale conDef in m_connectors) {
             // A connector with empty Entries applies to any frame; otherwise it applies only when
             // Entries equals the frame Title. An empty first or second argument skips that side's
             // test. IsActive chooses which label side each argument is compared against.
@@ -279,7 +279,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     private LabeledScale _ConnectorWithNames(string first, string second) {
         string key = string.Format("{0}_{1}_{2}", first, second, m_frame.Subject.Title);
         // Fills the shared cache through _HasConnector on a miss, then returns the first match in
-        // m_cbds order, or null when none matched.
+        // m_connectors order, or null when none matched.
         if (!m_connectorCache.ContainsKey(key) && !_HasConnector(first, second)) {
             return null;
         }
@@ -297,7 +297,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     private Tuple<ISystemSource, Dictionary<string, ISystemSource>> _BoxTypeDefinitionFor(
         string previousBoxTypeName, string connectorName) {
         // A candidate matches when a connector joins the previous type to it and another joins it
-        // to connectorName. The preferred result is the first match, in m_cnds enumeration order,
+        // to connectorName. The preferred result is the first match, in m_boxTypes enumeration order,
         // that can also connect to its own type. If none can, the first match is preferred. With
         // no match at all it is null.
         string key = string.Format("{0}_{1}_{2}", previousBoxTypeName, connectorName, m_frame.Subject.Title);
@@ -305,7 +305,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
             ISystemSource bodeForLater = null;
             bool noneFound = true;
             var matchingBTDs = new Dictionary<string, ISystemSource>();
-            foreach (ISystemSource candidateBox in m_cnds.Values) {
+            foreach (ISystemSource candidateBox in m_boxTypes.Values) {
                 if (previousBoxTypeName == "" || _HasConnector(previousBoxTypeName, candidateBox.Name)) {
                     if (connectorName == "" || _HasConnector(candidateBox.Name, connectorName)) {
                         matchingBTDs.Add(candidateBox.Name, candidateBox);
@@ -325,11 +325,11 @@ public class FrameModel : CloneableBase, INode, IStepConfig
         return m_boxTypeCache[key];
     }
 
-    private void _ApplyDefinition(ArraySolver sspt) {
+    private void _ApplyDefinition(ArraySolver solver) {
         // Detaching first keeps the rebuild steps below from firing the change handlers part-way
         // through.
         _DetachHandlers();
-        m_sspt = sspt;
+        m_solver = solver;
         _UpdateFrameDefinition();
         // Captured before creating or removing cabinets, so count-change events are raised only
         // when the size really changed.
@@ -350,9 +350,9 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     /// <summary>
     /// Same sequence as _ApplyDefinition; only the construction of new cabinets differs.
     /// </summary>
-    internal void ApplyDefinitionReversed(ArraySolver sspt) {
+    internal void ApplyDefinitionReversed(ArraySolver solver) {
         _DetachHandlers();
-        m_sspt = sspt;
+        m_solver = solver;
         _UpdateFrameDefinition();
         int oldCount = m_boxes.Count;
         _CombineConnectorAndBoxType();
@@ -374,10 +374,10 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     }
 
     private void _UpdateFrameDefinition() {
-        // The name from the solver selects the frame definition in m_gddc.bedq; assigning Subject
+        // The name from the solver selects the frame definition in m_arraySystem.bedq; assigning Subject
         // switches the frame the caches key on.
-        string frameName = m_sspt.nokb.ypug.ktcs();
-        ChannelFilterDefinition frameDefinition = m_gddc.bedq[frameName];
+        string frameName = m_solver.nokb.ypug.ktcs();
+        ChannelFilterDefinition frameDefinition = m_arraySystem.bedq[frameName];
         m_frame.Subject = frameDefinition;
     }
 
@@ -387,8 +387,8 @@ public class FrameModel : CloneableBase, INode, IStepConfig
         // previous geometry.
         for (int l = 0; l < Math.Min(m_boxes.Count, BoxGeometries.vdhk); ++l) {
             string connectorName = (l == 0 ? m_frame.Subject.Title :
-                m_cnds[BoxGeometries[l-1].hnvd()].Name);
-            string boxName = m_cnds[BoxGeometries[l].hnvd()].Name;
+                m_boxTypes[BoxGeometries[l-1].hnvd()].Name);
+            string boxName = m_boxTypes[BoxGeometries[l].hnvd()].Name;
             LabeledScale cd = _ConnectorWithNames(boxName, connectorName);
             Dictionary<string, ISystemSource> boxes = _BoxTypeDefinitionFor(connectorName).Item2;
             // The allowed types come from the predecessor alone, so a cabinet can later be
@@ -402,11 +402,11 @@ public class FrameModel : CloneableBase, INode, IStepConfig
         // cabinet.
         for (int l = m_boxes.Count; l < BoxGeometries.vdhk; ++l) {
             string connectorName = (l == 0 ? m_frame.Subject.Title :
-                m_cnds[BoxGeometries[l-1].hnvd()].Name);
-            string boxName = m_cnds[BoxGeometries[l].hnvd()].Name;
+                m_boxTypes[BoxGeometries[l-1].hnvd()].Name);
+            string boxName = m_boxTypes[BoxGeometries[l].hnvd()].Name;
             LabeledScale cd = _ConnectorWithNames(boxName, connectorName);
             SoundSource newBox = new SoundSource(Mode.Undefined, l, _BoxTypeDefinitionFor(connectorName).Item2,
-                BoxGeometries[l], m_gddc.bedq, m_frame.Subject.IsActive, null, cd.Entries);
+                BoxGeometries[l], m_arraySystem.bedq, m_frame.Subject.IsActive, null, cd.Entries);
             m_boxes.Add(newBox);
             _OnBoxesAdded(this, new List<SoundSource>{ newBox });
         }
@@ -415,14 +415,14 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     private void _CreateMissingBoxesReversed() {
         // New cabinets are built from this layout's entry at the same index and are then
         // re-initialised with BoxGeometries[l].
-        FrameLayout reversedLayout = m_sspt.nokb.dndb();
+        FrameLayout reversedLayout = m_solver.nokb.dndb();
         for (int l = m_boxes.Count; l < BoxGeometries.vdhk; ++l) {
             string connectorName = (l == 0 ? m_frame.Subject.Title :
-                m_cnds[BoxGeometries[l-1].hnvd()].Name);
-            string boxName = m_cnds[BoxGeometries[l].hnvd()].Name;
+                m_boxTypes[BoxGeometries[l-1].hnvd()].Name);
+            string boxName = m_boxTypes[BoxGeometries[l].hnvd()].Name;
             LabeledScale cd = _ConnectorWithNames(boxName, connectorName);
             SoundSource newBox = new SoundSource(Mode.Undefined, l, _BoxTypeDefinitionFor(connectorName).Item2,
-                ((ArrayGeometryList<ArrayGeometryTable>)reversedLayout.ypug.dyat)[l], m_gddc.bedq,
+                ((ArrayGeometryList<ArrayGeometryTable>)reversedLayout.ypug.dyat)[l], m_arraySystem.bedq,
                 m_frame.Subject.IsActive, null, cd.Entries);
             m_boxes.Add(newBox);
             Dictionary<string, ISystemSource> boxes = _BoxTypeDefinitionFor(connectorName).Item2;
@@ -472,7 +472,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
             // Only the first input group of the chosen type is used. For each entry, every code is
             // passed false; the first code also gets the entry's first field key (or "" without
             // fields), and the remaining codes get null.
-            ILabeledGroup ha = m_cnds[bodeAdd.hnvd()].Inputs.Values.ElementAt(0);
+            ILabeledGroup ha = m_boxTypes[bodeAdd.hnvd()].Inputs.Values.ElementAt(0);
             bodeAdd.jqwf = ha.Key;
             foreach (InputDescriptor entry in ha.Entries) {
                 string name = entry.Fields.Count > 0 ?
@@ -490,7 +490,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
                 }
             }
             SoundSource newBox = new SoundSource(Mode.Undefined,m_boxes.Count,boxDefinitions,bodeAdd,
-                m_gddc.bedq,m_frame.Subject.IsActive,null,conDef.Entries);
+                m_arraySystem.bedq,m_frame.Subject.IsActive,null,conDef.Entries);
             m_boxes.Add(newBox);
             // Appending to BoxGeometries as well keeps m_boxes[i] paired with BoxGeometries[i].
             BoxGeometries.vqgd(bodeAdd);
@@ -607,16 +607,16 @@ public class FrameModel : CloneableBase, INode, IStepConfig
         return boxTypes;
     }
 
-    private bool _AreBoxListCompatible(List<ISystemSource> cnds) {
-        if (cnds.Any(p => p == null)) { return false; }
+    private bool _AreBoxListCompatible(List<ISystemSource> boxTypes) {
+        if (boxTypes.Any(p => p == null)) { return false; }
         bool boolean = true;
-        for (int l = 0; l < cnds.Count; ++l) {
+        for (int l = 0; l < boxTypes.Count; ++l) {
             // Each cabinet must be in the set allowed between its predecessor (the frame Title for
             // index 0) and its successor. The last cabinet has no successor. For Title T and types
             // [A, B], A is checked with (B, T) and B with ("", A).
-            string previousString = (l == 0 ? m_frame.Subject.Title : cnds[l - 1].Name);
-            string nextString = (l < cnds.Count - 1 ? cnds[l + 1].Name : "");
-            if (!_BoxTypeDefinitionFor(nextString,previousString).Item2.ContainsValue(cnds[l])) {
+            string previousString = (l == 0 ? m_frame.Subject.Title : boxTypes[l - 1].Name);
+            string nextString = (l < boxTypes.Count - 1 ? boxTypes[l + 1].Name : "");
+            if (!_BoxTypeDefinitionFor(nextString,previousString).Item2.ContainsValue(boxTypes[l])) {
                 boolean = false;
             }
         }
@@ -662,20 +662,20 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     
     private void _CheckCenterOfMass() {
         // Copy of the old value, compared below to decide whether to notify.
-        Point oldCmsc = m_cmsc.sseb();
+        Point oldCenterOfMass = m_centerOfMass.sseb();
         double totalMass = m_frame.Subject.Scale;
         // Mass-weighted mean of the frame Origin (weight Scale) and each cabinet's Start (weight
         // Damping). With Scale 10 at the origin and one cabinet of 30 at (0, -2, 0), the result is
         // (0, -60, 0) / 40 = (0, -1.5, 0).
-        m_cmsc = m_frame.Subject.Origin * m_frame.Subject.Scale;
+        m_centerOfMass = m_frame.Subject.Origin * m_frame.Subject.Scale;
         foreach (SoundSource box in m_boxes) {
-            m_cmsc +=
+            m_centerOfMass +=
                 box.Start * box.Leader.Damping;
             totalMass += box.Leader.Damping;
         }
-        m_cmsc *= (1 / totalMass);
+        m_centerOfMass *= (1 / totalMass);
         // Notifies only when some axis moves by more than 1e-5, so float noise causes no event.
-        if ( Math.Abs(oldCmsc[0] - m_cmsc[0]) > .00001 || Math.Abs(oldCmsc[1] - m_cmsc[1]) > .00001 || Math.Abs(oldCmsc[2] - m_cmsc[2]) > .00001) {
+        if ( Math.Abs(oldCenterOfMass[0] - m_centerOfMass[0]) > .00001 || Math.Abs(oldCenterOfMass[1] - m_centerOfMass[1]) > .00001 || Math.Abs(oldCenterOfMass[2] - m_centerOfMass[2]) > .00001) {
             OnPropertyChanged("CenterOfMassInSoundsystemCoordinates", typeof(IStepConfig));
         }
     }
@@ -771,22 +771,22 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     /// Clone implementation for <code>FrameModel</code>.
     /// </summary>
     protected override void FillEmptyClone(
-        object emptyClone, IDictionary<CloneKey, object> ivdx) {
+        object emptyClone, IDictionary<CloneKey, object> clones) {
         FrameModel c = emptyClone as FrameModel ;
         // New dictionary and list objects, so the clone can gain or lose entries without touching
         // the source.
-        c.m_cnds = new Dictionary<string, ISystemSource>(m_cnds);
-        c.m_cbds = new List<LabeledScale>(m_cbds);
-        // Frame and cabinets are cloned through yjqa with the shared ivdx map. The clone then
+        c.m_boxTypes = new Dictionary<string, ISystemSource>(m_boxTypes);
+        c.m_connectors = new List<LabeledScale>(m_connectors);
+        // Frame and cabinets are cloned through yjqa with the shared clones map. The clone then
         // subscribes its own handlers, so its events update the clone and not the source.
-        c.m_frame = m_frame.yjqa(ivdx) as FrameFilterModel;
+        c.m_frame = m_frame.yjqa(clones) as FrameFilterModel;
         c.m_frame.Changed += c.Frame_PropertyChanged;
         c.m_boxes = new List<SoundSource>();
         for (int i =0; i< m_boxes.Count; ++i) {
-            c.m_boxes.Add(m_boxes[i].yjqa(ivdx) as SoundSource);
+            c.m_boxes.Add(m_boxes[i].yjqa(clones) as SoundSource);
             c.m_boxes[i].Changed += c.Box_PropertyChanged;
         }
-        c.m_cmsc = new Point(m_cmsc.sseb());
+        c.m_centerOfMass = new Point(m_centerOfMass.sseb());
     }
     #endregion
 }

@@ -747,9 +747,9 @@ public class FrameModel : CloneableBase, INode, IStepConfig
 
     #region Clone-Helpimplementations.
     protected override void LockForCloneImpl() {
-        // Calls yjpy on every cabinet before cloning; UnlockAfterCloneImpl undoes this with yjpz.
+        // Calls LockForClone on every cabinet before cloning; UnlockAfterCloneImpl undoes this with UnlockAfterClone.
         foreach (SoundSource box in m_boxes) {
-            box.yjpy();
+            box.LockForClone();
         }
     }
     /// <summary>
@@ -757,7 +757,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     /// </summary>
     protected override void UnlockAfterCloneImpl() {
         foreach (SoundSource box in m_boxes) {
-            box.yjpz();
+            box.UnlockAfterClone();
         }
     }
     /// <summary>
@@ -777,13 +777,13 @@ public class FrameModel : CloneableBase, INode, IStepConfig
         // the source.
         c.m_boxTypes = new Dictionary<string, ISystemSource>(m_boxTypes);
         c.m_connectors = new List<LabeledScale>(m_connectors);
-        // Frame and cabinets are cloned through yjqa with the shared clones map. The clone then
+        // Frame and cabinets are cloned through Clone with the shared clones map. The clone then
         // subscribes its own handlers, so its events update the clone and not the source.
-        c.m_frame = m_frame.yjqa(clones) as FrameFilterModel;
+        c.m_frame = m_frame.Clone(clones) as FrameFilterModel;
         c.m_frame.Changed += c.Frame_PropertyChanged;
         c.m_boxes = new List<SoundSource>();
         for (int i =0; i< m_boxes.Count; ++i) {
-            c.m_boxes.Add(m_boxes[i].yjqa(clones) as SoundSource);
+            c.m_boxes.Add(m_boxes[i].Clone(clones) as SoundSource);
             c.m_boxes[i].Changed += c.Box_PropertyChanged;
         }
         c.m_centerOfMass = new Point(m_centerOfMass.sseb());

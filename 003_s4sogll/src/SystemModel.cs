@@ -447,13 +447,13 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
     }
 
     /// <summary>
-    /// Calls yjpy on every box; UnlockAfterCloneImpl calls yjpz on the same boxes.
+    /// Calls LockForClone on every box; UnlockAfterCloneImpl calls UnlockAfterClone on the same boxes.
     /// </summary>
     protected override void LockForCloneImpl()
     {
         foreach (var vSp in boxes)
         {
-            vSp.yjpy();
+            vSp.LockForClone();
         }
 
         return;
@@ -463,7 +463,7 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
     {
         foreach (var vSp in boxes)
         {
-            vSp.yjpz();
+            vSp.UnlockAfterClone();
         }
 
         return;
@@ -496,8 +496,8 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
         qPr.boxes = new List<SoundSource>();
         for (int vS = 0; vS < boxes.Count; vS++)
         {
-            // The clones dictionary is passed through to yjqa for every box.
-            qPr.boxes.Add(boxes[vS].yjqa(clones) as SoundSource);
+            // The clones dictionary is passed through to Clone for every box.
+            qPr.boxes.Add(boxes[vS].Clone(clones) as SoundSource);
             qPr.boxes[vS].Changed += new PropertyChangedHandler(qPr.OnBoxChanged);
             qPr.boxes[vS].SetConfig(((ArrayGeometryList<ArrayGeometryTable>)qPr.engine.nokb.ypug.dyat).get_vdhk(vS));
             qPr.boxes[vS].SetParentSource(((ArrayGeometryList<BoxTag>)qPr.engine.nokb.ypug.ktcs().nnws).get_vdhk(vS));

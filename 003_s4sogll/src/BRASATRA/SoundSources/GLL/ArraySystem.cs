@@ -206,11 +206,11 @@ namespace BRASATRA.SoundSources.GLL
         public IEnumerable<Type> GetSupportedTypes() { return new List<Type> { typeof(IChannelBuilder), typeof(IBounds) }; }
         protected override void LockForCloneImpl()
         {
-            _frame.yjpy();
+            _frame.LockForClone();
         }
         protected override void UnlockAfterCloneImpl()
         {
-            _frame.yjpz();
+            _frame.UnlockAfterClone();
         }
         /// <summary>
         /// The private constructor creates no solver or frame, so FillEmptyClone must set every
@@ -223,7 +223,7 @@ namespace BRASATRA.SoundSources.GLL
 
         /// <summary>
         /// The view is shared, and the solver comes from okuj(). Position and orientation are
-        /// rebuilt from their values, and the frame is cloned through yjqa with the shared clones
+        /// rebuilt from their values, and the frame is cloned through Clone with the shared clones
         /// dictionary. The cloned frame is then pointed at the clone's solver and subscribed to the
         /// clone's handler, so its changes reach the clone's Changed event. Origin is copied, not
         /// recomputed.
@@ -235,7 +235,7 @@ namespace BRASATRA.SoundSources.GLL
             clone._solver = _solver.okuj();
             clone._position = new Point(_position.sseb());
             clone._orientation = new Orientation(_orientation.vglj());
-            clone._frame = (FrameModel)_frame.yjqa(clones);
+            clone._frame = (FrameModel)_frame.Clone(clones);
             clone._frame.Definition = clone._solver;
             clone._frame.Changed += clone.OnFrameChanged;
 

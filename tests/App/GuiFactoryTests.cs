@@ -34,10 +34,10 @@ namespace Tests.App
                 Assert.Throws<Exception>(() => factory.CreateGUIObject(typeof(IDockingHostInterface))).Message);
 
             var host = factory.CreateDockingHost("Equalizer", "6c1f0e52-0d1e-4d8e-9a55-1f1a3a0b7c11");
-            var window = Assert.IsAssignableFrom<Form>(host.sfyy());
+            var window = Assert.IsAssignableFrom<Form>(host.GetWindow());
             Assert.Equal("Equalizer", window.Text);
             var view = new Label();
-            host.sfyx(view);
+            host.SetView(view);
             Assert.Same(window, view.Parent.Parent);
             Assert.Equal(DockStyle.Fill, view.Dock);
             // No DockPanel with a theme here: the host shows as its plain form.

@@ -15,7 +15,7 @@ namespace s4fgwi {
 			this.persistString = persistString;
 			InitializeComponent();
 		}
-		public void sfyx(object view) {
+		public void SetView(object view) {
 			// Setting the same view again does nothing, so it is not cleared and re-added.
 			if (hostedView == view) return;
 			hostedView = (Control)view;
@@ -30,10 +30,10 @@ namespace s4fgwi {
 			panelEQ.Controls.Add(hostedView);
 		}
 
-		public object sfyy() => this;
+		public object GetWindow() => this;
 
-		public void sfyz(string vm) {
-			Text = vm;
+		public void SetTitle(string text) {
+			Text = text;
 		}
 
 		#region ドキュメント

@@ -18,11 +18,11 @@ namespace BRASATRA.Focus.GUI.Interfaces
     public interface IDockingHostInterface
     {
         /// <summary>Hosts the view (a Control), replacing the previous one.</summary>
-        void sfyx(object view);
+        void SetView(object view);
         /// <summary>The host window itself.</summary>
-        object sfyy();
+        object GetWindow();
         /// <summary>Sets the window's title.</summary>
-        void sfyz(string text);
+        void SetTitle(string text);
     }
 
     // The main-window controls that GuiFactory builds; each is implemented by a WinForms control

@@ -17,13 +17,13 @@ namespace Tests.BRASATRAViews
     /// <summary>The view factories of the other build (s4fgwi) and their views, made through the program's container.</summary>
     public class FactoryTests
     {
-        class Area : hxvx
+        class Area : IAutoSplayTargetArea
         {
             public string Name { get; set; }
-            public IEnumerable<hxuu> SubAreas { get; set; }
+            public IEnumerable<IAutoSplaySubArea> SubAreas { get; set; }
         }
 
-        class SubArea : hxuu
+        class SubArea : IAutoSplaySubArea
         {
             public string Name { get; set; }
             public ulong Id { get; set; }
@@ -102,16 +102,16 @@ namespace Tests.BRASATRAViews
                 Assert.Throws<Exception>(() => dialog.BoxTypeLabels = new List<string> { "A" });
                 Assert.Throws<Exception>(() => dialog.FirstBox = 4);
 
-                dialog.Strategy = hxut.Spiral;
+                dialog.Strategy = AutoSplayStrategy.Spiral;
                 Assert.True(Screen.Find<RadioButton>(form, "_radioButtonSpiral").Checked);
-                Assert.Equal(hxut.Spiral, dialog.Strategy);
+                Assert.Equal(AutoSplayStrategy.Spiral, dialog.Strategy);
                 dialog.ArcStrategyDisabled = true;
                 Assert.False(Screen.Find<RadioButton>(form, "_radioButtonArcuate").Enabled);
 
                 var start = Screen.Find<Button>(form, "_buttonStartAutoSplay");
-                dialog.TargetAreas = new List<hxvx>();
+                dialog.TargetAreas = new List<IAutoSplayTargetArea>();
                 Assert.False(start.Enabled);
-                dialog.TargetAreas = new List<hxvx>
+                dialog.TargetAreas = new List<IAutoSplayTargetArea>
                 {
                     new Area { Name = "Stalls", SubAreas = new[] { new SubArea { Name = "Front", Id = 7 }, new SubArea { Name = "Rear", Id = 8 } } },
                     new Area { Name = "Balcony", SubAreas = new[] { new SubArea { Name = "Left", Id = 9 } } }

@@ -11,9 +11,9 @@ namespace s4fgwi {
     /// No Export attribute, unlike most factories here, so MEF only discovers this one if it is
     /// registered some other way.
     /// </summary>
-    public class MessageViewFactory : hxxu {
+    public class MessageViewFactory : IAutoSplayDialogFactory {
         
-        public hxuv CreateAutoSplayDialog() {
+        public IAutoSplayDialog CreateAutoSplayDialog() {
             return new sicx();
         }
     }

@@ -11,7 +11,7 @@ namespace s4fgwi
     /// <summary>
     /// Zusammenfassung für AutoSplayGui.
     /// </summary>
-    internal partial class sicx : Form, hxuv
+    internal partial class sicx : Form, IAutoSplayDialog
     {
         /// <summary>
         /// Labels in list order. The last-box choices are always taken from the entries after the
@@ -67,7 +67,7 @@ namespace s4fgwi
         /// <summary>
         /// Setter for the auto splay area tree view.
         /// </summary>
-        public System.Collections.Generic.IList<hxvx> TargetAreas
+        public System.Collections.Generic.IList<IAutoSplayTargetArea> TargetAreas
         {
             set
             {
@@ -75,13 +75,13 @@ namespace s4fgwi
 
                 this._treeViewTargetAudienceAreas.Nodes.Clear();
 
-                foreach (hxvx area in value)
+                foreach (IAutoSplayTargetArea area in value)
                 {
                     // Top-level nodes carry no Tag. TreeViewAfterCheck relies on that to tell area
                     // nodes from sub-area nodes.
                     System.Windows.Forms.TreeNode treeNode1 = new System.Windows.Forms.TreeNode(area.Name);
 
-                    foreach (hxuu subArea in area.SubAreas)
+                    foreach (IAutoSplaySubArea subArea in area.SubAreas)
                     {
                         System.Windows.Forms.TreeNode treeNode = new System.Windows.Forms.TreeNode(subArea.Name); 
 
@@ -156,31 +156,31 @@ namespace s4fgwi
             }
         }
 
-        public hxut Strategy
+        public AutoSplayStrategy Strategy
         {
             get
             {
                 // Arcuate is checked before Spiral. If neither radio button is checked, the result
                 // falls back to Conventional.
-                if (_radioButtonArcuate.Checked) { return hxut.Arcuate;  }
-                if (_radioButtonSpiral.Checked) { return hxut.Spiral; }
-                return hxut.Conventional; 
+                if (_radioButtonArcuate.Checked) { return AutoSplayStrategy.Arcuate;  }
+                if (_radioButtonSpiral.Checked) { return AutoSplayStrategy.Spiral; }
+                return AutoSplayStrategy.Conventional; 
             }
             set
             {
                 switch (value)
                 {
-                    case hxut.Conventional:
+                    case AutoSplayStrategy.Conventional:
                         _radioButtonConventional.Checked = true;
                         _radioButtonArcuate.Checked = false; 
                         _radioButtonSpiral.Checked = false;
                         break;
-                    case hxut.Arcuate:
+                    case AutoSplayStrategy.Arcuate:
                         _radioButtonConventional.Checked = false;
                         _radioButtonArcuate.Checked = true;
                         _radioButtonSpiral.Checked = false;
                         break;
-                    case hxut.Spiral:
+                    case AutoSplayStrategy.Spiral:
                         _radioButtonConventional.Checked = false;
                         _radioButtonArcuate.Checked = false;
                         _radioButtonSpiral.Checked = true;

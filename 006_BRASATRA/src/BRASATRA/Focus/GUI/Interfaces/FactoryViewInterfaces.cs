@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace BRASATRA.Focus.GUI.Interfaces
 {
     /// <summary>How the auto-splay places the boxes of an array.</summary>
-    public enum hxut
+    public enum AutoSplayStrategy
     {
         Conventional,
         Arcuate,
@@ -12,27 +12,27 @@ namespace BRASATRA.Focus.GUI.Interfaces
     }
 
     /// <summary>A sub-area of an audience area: its name and id.</summary>
-    public interface hxuu
+    public interface IAutoSplaySubArea
     {
         string Name { get; }
         ulong Id { get; }
     }
 
     /// <summary>An audience area with its sub-areas, offered as auto-splay targets.</summary>
-    public interface hxvx
+    public interface IAutoSplayTargetArea
     {
         string Name { get; }
-        IEnumerable<hxuu> SubAreas { get; }
+        IEnumerable<IAutoSplaySubArea> SubAreas { get; }
     }
 
     /// <summary>The auto-splay dialog (sicx).</summary>
-    public interface hxuv
+    public interface IAutoSplayDialog
     {
         List<string> BoxTypeLabels { set; }
-        IList<hxvx> TargetAreas { set; }
+        IList<IAutoSplayTargetArea> TargetAreas { set; }
         int FirstBox { get; set; }
         int LastBox { get; set; }
-        hxut Strategy { get; set; }
+        AutoSplayStrategy Strategy { get; set; }
         bool ArcStrategyDisabled { set; }
         IList<ulong> SelectedAreas { get; set; }
         bool KeepArrayTiltAngle { get; set; }
@@ -45,9 +45,9 @@ namespace BRASATRA.Focus.GUI.Interfaces
         void CloseGui();
     }
 
-    public interface hxxu
+    public interface IAutoSplayDialogFactory
     {
-        hxuv CreateAutoSplayDialog();
+        IAutoSplayDialog CreateAutoSplayDialog();
     }
 
     /// <summary>What the optimisation start button does: nothing, start a run, or stop it.</summary>

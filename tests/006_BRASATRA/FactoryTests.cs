@@ -352,11 +352,11 @@ namespace Tests.BRASATRAViews
             {
                 var start = Screen.Find<Button>(panel, "startButton");
                 Screen.Find<TextBox>(panel, "resultNameTextBox").Text = "Run 2";
-                panel.State = hxvk.Disabled;
+                panel.State = OptimizationRunState.Disabled;
                 Assert.False(start.Enabled);
-                panel.State = hxvk.Ready;
+                panel.State = OptimizationRunState.Ready;
                 start.PerformClick();
-                panel.State = hxvk.Running;
+                panel.State = OptimizationRunState.Running;
                 Assert.False(Screen.Find<TextBox>(panel, "resultNameTextBox").Enabled);
                 start.PerformClick();
                 Assert.Equal(new[] { "Run 2", "start", "stop" }, log);

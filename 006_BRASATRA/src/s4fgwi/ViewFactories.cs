@@ -68,9 +68,9 @@ namespace s4fgwi {
     }
     
     [System.ComponentModel.Composition.Export()]
-    public class SecondaryOptionViewFactory : hxvp {
+    public class SecondaryOptionViewFactory : IOptimizationRunPanelFactory {
         
-        private static hxvp instance;
+        private static IOptimizationRunPanelFactory instance;
         
         /// <summary>
         /// Same last-one-wins rule as PrimaryOptionViewFactory: Instance is null until a factory is
@@ -80,7 +80,7 @@ namespace s4fgwi {
             Instance = this;
         }
         
-        public static hxvp Instance {
+        public static IOptimizationRunPanelFactory Instance {
             get {
                 return instance;
             }
@@ -90,10 +90,10 @@ namespace s4fgwi {
         }
         
         /// <summary>
-        /// Returns the same hxvo type as PrimaryOptionViewFactory.pftn but builds sicp rather than
+        /// Returns the same IOptimizationRunPanel type as PrimaryOptionViewFactory.pftn but builds sicp rather than
         /// sida, so the two option factories cannot be swapped.
         /// </summary>
-        public hxvo CreateOptimizationPanel() {
+        public IOptimizationRunPanel CreateOptimizationPanel() {
             return new sicp();
         }
     }

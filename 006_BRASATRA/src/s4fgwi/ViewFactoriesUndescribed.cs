@@ -136,7 +136,7 @@ namespace s4fgwi {
             }
         }
         
-        public hxvo pftn() {
+        public IOptimizationRunPanel pftn() {
             return new sida();
         }
     }

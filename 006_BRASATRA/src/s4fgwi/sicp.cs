@@ -7,10 +7,10 @@ using BRASATRA.Focus.GUI.WinForms;
 
 
 namespace s4fgwi {
-	public partial class sicp : UserControl, hxvm, hxvo {
+	public partial class sicp : UserControl, hxvm, IOptimizationRunPanel {
 		int progressValue;
-		hxvk state = hxvk.Ready;
-		hxvl warningLevel;
+		OptimizationRunState state = OptimizationRunState.Ready;
+		OptimizationWarningLevel warningLevel;
 		string warningText = "";
 		Action cancelClicked;
 		Action<string> resultNameChanged;
@@ -39,13 +39,13 @@ namespace s4fgwi {
 				svfl.WaitableAction(UpdateProgress);
 			}
 		}
-		public hxvk State {
+		public OptimizationRunState State {
 			set {
 				state = value;
 				svfl.WaitableAction(UpdateState);
 			}
 		}
-		public hxvl WarningLevel {
+		public OptimizationWarningLevel WarningLevel {
 			set {
 				warningLevel = value;
 				svfl.WaitableAction(UpdateWarningIcon);
@@ -65,10 +65,10 @@ namespace s4fgwi {
 		/// <summary>
 		/// Intentionally empty.
 		/// </summary>
-		public void ghis(object vj) {
+		public void ghis(object view) {
 		}
-		public void xcay(object vk) {
-			var view = vk as Control;
+		public void SetOptimizationControl(object control) {
+			var view = control as Control;
 			// Grows the control by however much the hosted view is taller than the panel, e.g. 459
 			// + 300 - 200 = 559.
 			var height = Height + view.Height - optimizationControlPanel.Height;
@@ -97,21 +97,21 @@ namespace s4fgwi {
 		}
 		void UpdateState() {
 			switch (state) {
-				case hxvk.Disabled:
+				case OptimizationRunState.Disabled:
 					startButton.Enabled = false;
 					startButton.Text = GuiStrings.vvor;
 					progressBar1.Visible = false;
 					resultNameTextBox.Enabled = true;
 					statusLabel.Text = GuiStrings.vvob;
 					break;
-				case hxvk.Ready:
+				case OptimizationRunState.Ready:
 					startButton.Enabled = true;
 					startButton.Text = GuiStrings.vvor;
 					resultNameTextBox.Enabled = true;
 					statusLabel.Text = GuiStrings.vvob;
 					progressBar1.Visible = false;
 					break;
-				case hxvk.Running:
+				case OptimizationRunState.Running:
 					startButton.Enabled = true;
 					startButton.Text = GuiStrings.vvng;
 					resultNameTextBox.Enabled = false;
@@ -130,10 +130,10 @@ namespace s4fgwi {
 			// The start button toggles: it starts when Ready and stops when Running; in any other
 			// state a click does nothing.
 			switch (state) {
-				case hxvk.Ready:
+				case OptimizationRunState.Ready:
 					startClicked?.Invoke();
 					break;
-				case hxvk.Running:
+				case OptimizationRunState.Running:
 					stopClicked?.Invoke();
 					break;
 			}
@@ -143,16 +143,16 @@ namespace s4fgwi {
 		}
 		void UpdateWarningIcon() {
 			switch (warningLevel) {
-				case hxvl.None:
+				case OptimizationWarningLevel.None:
 					warningLabel.Image = null;
 					break;
-				case hxvl.Information:
+				case OptimizationWarningLevel.Information:
 					warningLabel.Image = SystemIcons.Information.ToBitmap();
 					break;
-				case hxvl.Warning:
+				case OptimizationWarningLevel.Warning:
 					warningLabel.Image = SystemIcons.Warning.ToBitmap();
 					break;
-				case hxvl.Error:
+				case OptimizationWarningLevel.Error:
 					warningLabel.Image = SystemIcons.Error.ToBitmap();
 					break;
 			}

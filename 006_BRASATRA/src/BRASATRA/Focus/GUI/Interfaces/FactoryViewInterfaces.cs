@@ -51,7 +51,7 @@ namespace BRASATRA.Focus.GUI.Interfaces
     }
 
     /// <summary>What the optimisation start button does: nothing, start a run, or stop it.</summary>
-    public enum hxvk
+    public enum OptimizationRunState
     {
         Disabled,
         Ready,
@@ -59,7 +59,7 @@ namespace BRASATRA.Focus.GUI.Interfaces
     }
 
     /// <summary>The icon beside the optimisation status message.</summary>
-    public enum hxvl
+    public enum OptimizationWarningLevel
     {
         None,
         Information,
@@ -71,16 +71,16 @@ namespace BRASATRA.Focus.GUI.Interfaces
     public interface hxvm
     {
         void ghis(object view);
-        void xcay(object view);
+        void SetOptimizationControl(object view);
     }
 
     /// <summary>The optimisation run panel (sicp): result name, progress, state, status; five events.</summary>
-    public interface hxvo
+    public interface IOptimizationRunPanel
     {
         string ResultName { get; set; }
         double Progress { set; }
-        hxvk State { set; }
-        hxvl WarningLevel { set; }
+        OptimizationRunState State { set; }
+        OptimizationWarningLevel WarningLevel { set; }
         string WarningText { set; }
         event Action CancelClicked;
         event Action<string> ResultNameChanged;
@@ -89,9 +89,9 @@ namespace BRASATRA.Focus.GUI.Interfaces
         event Action DefaultClicked;
     }
 
-    public interface hxvp
+    public interface IOptimizationRunPanelFactory
     {
-        hxvo CreateOptimizationPanel();
+        IOptimizationRunPanel CreateOptimizationPanel();
     }
 
     /// <summary>The move/turn step tool (sibu): step sizes and one event per button or key.</summary>

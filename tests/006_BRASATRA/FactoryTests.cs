@@ -250,7 +250,7 @@ namespace Tests.BRASATRAViews
             {
                 var opener = Screen.Find<Panel>(legend, "panelColorLegendOpener");
                 var scale = Screen.Find<Panel>(legend, "panelColorLegendRight");
-                ((hxux)legend).LegendVisible = true;
+                ((IColorLegendView)legend).LegendVisible = true;
                 Assert.Equal(opener.Width, legend.Width);
                 Screen.Click(opener);
                 Assert.True(legend.LegendOpened);
@@ -258,10 +258,10 @@ namespace Tests.BRASATRAViews
                 Assert.Equal(opener.Width + scale.Width, legend.Width);
                 Screen.Click(scale);
                 Assert.Equal(1, clicked);
-                ((hxux)legend).LegendVisible = false;
+                ((IColorLegendView)legend).LegendVisible = false;
                 Assert.Equal(0, legend.Width);
 
-                ((hxux)legend).LegendVisible = true;
+                ((IColorLegendView)legend).LegendVisible = true;
                 var colours = new BRASATRA.GUI.mplo(70, 100, "dB", Color.Red, Color.Yellow, Color.Green);
                 legend.SetColorLegend(colours);
                 using (var bitmap = new Bitmap(scale.Width, scale.Height))

@@ -21,9 +21,9 @@ namespace s4fgwi {
     /// <summary>
     /// No Export attribute either; it needs registering outside attribute discovery.
     /// </summary>
-    public class SyncViewFactory : hxxp {
+    public class SyncViewFactory : IResultFilterFactory {
         
-        public aicw CreateResultFilter() {
+        public IResultFilter CreateResultFilter() {
             return new sibm();
         }
     }
@@ -47,7 +47,7 @@ namespace s4fgwi {
     }
     
     [System.ComponentModel.Composition.Export()]
-    public class UnitsViewFactory : hxxx {
+    public class UnitsViewFactory : IStepToolFactory {
         
         private readonly lhyh units;
         
@@ -62,7 +62,7 @@ namespace s4fgwi {
             this.drawing = drawing;
         }
         
-        public hxvh CreateStepTool() {
+        public IStepTool CreateStepTool() {
             return new sibu(units, drawing);
         }
     }

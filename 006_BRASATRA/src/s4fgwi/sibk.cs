@@ -11,7 +11,7 @@ namespace s4fgwi
     /// <summary>
     /// WinForms User Control that provides a hiding/showing legend to any WinForms Control
     /// </summary>
-    public partial class sibk : UserControl, s4fgi.hxux
+    public partial class sibk : UserControl, s4fgi.IColorLegendView
     {
         public event Action OpenedChanged;
 
@@ -44,7 +44,7 @@ namespace s4fgwi
         /// <summary>
         /// Determines wether the legend is visible or not
         /// </summary>
-        bool s4fgi.hxux.LegendVisible
+        bool s4fgi.IColorLegendView.LegendVisible
         {
             get { return this.legendVisible; }
             set

@@ -9,7 +9,7 @@ namespace s4fgwi
     /// <summary>
     /// View component with two radio buttons that switch result filtering on or off
     /// </summary>
-    public partial class sibm : UserControl, s4syui.aicw
+    public partial class sibm : UserControl, s4syui.IResultFilter
     {
         /// <summary>
         /// Filtering is off by default, matching the standard result view.

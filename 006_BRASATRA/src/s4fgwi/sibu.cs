@@ -10,7 +10,7 @@ using sucz = Core.DelegateExtensions;
 
 namespace s4fgwi
 {
-    public partial class sibu : UserControl, IDisposable, s4fgi.hxvh
+    public partial class sibu : UserControl, IDisposable, s4fgi.IStepTool
     {
         private readonly aitz iconProvider;
 

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace s4fgwi
 {
     // Dialog zur Eingebe der Filtergenerationseinstellungen.
-    public class sicm : Form, BRASATRA.Focus.GUI.Interfaces.hxxl
+    public class sicm : Form, BRASATRA.Focus.GUI.Interfaces.IFirGenerationSettingsDialog
     {
         // Wird auf true gesetzt wenn die Formelemente vollständig sind.
         private bool _isComplete;

@@ -95,7 +95,7 @@ namespace BRASATRA.Focus.GUI.Interfaces
     }
 
     /// <summary>The move/turn step tool (sibu): step sizes and one event per button or key.</summary>
-    public interface hxvh
+    public interface IStepTool
     {
         object GetView();
         double MoveStep { get; set; }
@@ -113,14 +113,14 @@ namespace BRASATRA.Focus.GUI.Interfaces
         event Action TurnStepChanged;
     }
 
-    public interface hxxx
+    public interface IStepToolFactory
     {
-        hxvh CreateStepTool();
+        IStepTool CreateStepTool();
     }
 
-    public interface hxxp
+    public interface IResultFilterFactory
     {
-        BRASATRA.Sync.UI.Interfaces.aicw CreateResultFilter();
+        BRASATRA.Sync.UI.Interfaces.IResultFilter CreateResultFilter();
     }
 
     public interface hxxt
@@ -139,7 +139,7 @@ namespace BRASATRA.Focus.GUI.Interfaces
     }
 
     /// <summary>The expandable colour legend beside a map view (sibk).</summary>
-    public interface hxux
+    public interface IColorLegendView
     {
         event Action OpenedChanged;
         event Action LegendClicked;
@@ -151,7 +151,7 @@ namespace BRASATRA.Focus.GUI.Interfaces
     }
 
     /// <summary>The FIR generation settings dialog (sicm): sample rate in Hz, number of taps.</summary>
-    public interface hxxl
+    public interface IFirGenerationSettingsDialog
     {
         event Action SettingsAccepted;
         event Action SettingsCancelled;
@@ -195,7 +195,7 @@ namespace BRASATRA.Focus.GUI.Interfaces
 namespace BRASATRA.Sync.UI.Interfaces
 {
     /// <summary>The result filter (sibm): standard results or the sub results only.</summary>
-    public interface aicw
+    public interface IResultFilter
     {
         object View { get; }
         bool FilterResults { get; set; }

@@ -38,10 +38,10 @@ namespace Tests.BRASATRAViews
                 Assert.Equal(2, panel.BoxCount);
                 Assert.Equal(2, count.SelectedItem);
 
-                ((hxwo)panel).SetupType = ArraySetupType.FirstBox;
+                ((IArrayPropertiesView)panel).SetupType = ArraySetupType.FirstBox;
                 Assert.True(Screen.Find<RadioButton>(panel, "radioButtonAsymmetricSetup").Checked);
                 Screen.Find<RadioButton>(panel, "radioButtonSymetricSetup").PerformClick();
-                Assert.Equal(ArraySetupType.Full, ((hxwo)panel).SetupType);
+                Assert.Equal(ArraySetupType.Full, ((IArrayPropertiesView)panel).SetupType);
 
                 panel.Position = new global::Core.Vector3(1, 2, 3);
                 Assert.Equal(1.0.ToString("F2"), Screen.Find<LengthTextBoxGui>(panel, "textBoxX").Text);

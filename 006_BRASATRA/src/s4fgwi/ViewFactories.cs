@@ -29,7 +29,7 @@ namespace s4fgwi {
     }
     
     [System.ComponentModel.Composition.Export()]
-    public class SelectSystemDefinitionViewFactory : hxxt {
+    public class SelectSystemDefinitionViewFactory : ISelectSystemDefinitionViewFactory {
         
         private readonly IViewScaling scaling;
         
@@ -99,7 +99,7 @@ namespace s4fgwi {
     }
     
     [System.ComponentModel.Composition.Export()]
-    public class ChangeSystemViewFactory : hxxz {
+    public class ChangeSystemViewFactory : IChangeSystemViewFactory {
         
         private readonly IViewScaling scaling;
         
@@ -118,7 +118,7 @@ namespace s4fgwi {
     }
     
     [System.ComponentModel.Composition.Export()]
-    public class SummaryViewFactory : hxya {
+    public class SummaryViewFactory : IArrayPropertiesViewFactory {
         
         private readonly IDpiSettings dpiSettings;
         
@@ -133,7 +133,7 @@ namespace s4fgwi {
             this.units = units;
         }
         
-        public hxwo CreateArrayPropertiesView() {
+        public IArrayPropertiesView CreateArrayPropertiesView() {
             return new sidc(dpiSettings, units);
         }
     }

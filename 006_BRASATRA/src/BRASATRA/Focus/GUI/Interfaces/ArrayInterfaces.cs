@@ -11,9 +11,9 @@ namespace BRASATRA.Focus.GUI.Interfaces
     }
 
     /// <summary>The properties panel of a loudspeaker array (sidc); ValueChanged names the property the user changed.</summary>
-    public interface hxwo
+    public interface IArrayPropertiesView
     {
-        void kqqr(double value);
+        void SetDelay(double value);
         void SetBoxes(IEnumerable<BoxMeasurement> boxes);
         void SetModelName(string modelName);
         void SetShowBasicProperties(bool showBasicProperties);

@@ -123,19 +123,19 @@ namespace BRASATRA.Focus.GUI.Interfaces
         BRASATRA.Sync.UI.Interfaces.IResultFilter CreateResultFilter();
     }
 
-    public interface hxxt
+    public interface ISelectSystemDefinitionViewFactory
     {
         ISelectSystemDefinitionView CreateSelectSystemDefinitionView();
     }
 
-    public interface hxxz
+    public interface IChangeSystemViewFactory
     {
         IChangeSystemView CreateChangeSystemView();
     }
 
-    public interface hxya
+    public interface IArrayPropertiesViewFactory
     {
-        hxwo CreateArrayPropertiesView();
+        IArrayPropertiesView CreateArrayPropertiesView();
     }
 
     /// <summary>The expandable colour legend beside a map view (sibk).</summary>

@@ -15,7 +15,7 @@ namespace BRASATRA.Focus.GUI.WinForms
     /// <summary>
     /// Configuration UI for a SUBARRAY.
     /// </summary>
-    public class sidc : UserControl, hxwo
+    public class sidc : UserControl, IArrayPropertiesView
     {
         private const string QuantityLength = "Length";
         private const string QuantityAngle = "Angle";
@@ -100,7 +100,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// <summary>
         /// Shows the delay with no decimals, so 12.6 is displayed as "13".
         /// </summary>
-        public void kqqr(double value)
+        public void SetDelay(double value)
         {
             m_delayLabelText.Text = value.ToString("F0");
         }
@@ -305,7 +305,7 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// then finds the type already set and returns, so a programmatic change raises no
         /// SetupType event.
         /// </summary>
-        ArraySetupType hxwo.SetupType
+        ArraySetupType IArrayPropertiesView.SetupType
         {
             get
             {

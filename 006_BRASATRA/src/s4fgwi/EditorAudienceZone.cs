@@ -16,7 +16,7 @@ namespace s4fgwi
     /// Property view for listening areas. Area rows are stacked in a panel, and buttons raise
     /// request events for the presenter to handle.
     /// </summary>
-    public class sidr : UserControl, hxwz
+    public class sidr : UserControl, IAudienceZonesView
     {
         // Value constants
         private const string Length = "Length";
@@ -294,7 +294,7 @@ namespace s4fgwi
     /// MEF export. Each CreateAudienceZonesView call builds a new sidr that shares the injected manager.
     /// </summary>
     [System.ComponentModel.Composition.Export]
-    public class AudienceZonesViewFactory : hxxa
+    public class AudienceZonesViewFactory : IAudienceZonesViewFactory
     {
         private readonly lhyh _unitSystemManager;
 
@@ -315,7 +315,7 @@ namespace s4fgwi
         }
 
         
-        public hxwz CreateAudienceZonesView()
+        public IAudienceZonesView CreateAudienceZonesView()
         {
             return new sidr(_unitSystemManager);
         }

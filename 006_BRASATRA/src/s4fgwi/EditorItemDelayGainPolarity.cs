@@ -22,7 +22,7 @@ namespace s4fgwi
     /// Editor for a channel's gain, delay and polarity inversion. Each change is raised as its own
     /// event.
     /// </summary>
-    public class sidt : UserControl, hxxd
+    public class sidt : UserControl, IGainDelayPolarityEditor
     {
         // Value constants
         private const String Gain = "Gain";
@@ -305,7 +305,7 @@ namespace s4fgwi
     /// MEF export. The provider may be null, and sidt then uses its default.
     /// </summary>
     [Export]
-    public class GainDelayPolarityEditorFactory : hxxe
+    public class GainDelayPolarityEditorFactory : IGainDelayPolarityEditorFactory
     {
         private readonly aitz _imageProvider;
 
@@ -316,7 +316,7 @@ namespace s4fgwi
         }
 
         
-        public hxxd CreateGainDelayPolarityEditor()
+        public IGainDelayPolarityEditor CreateGainDelayPolarityEditor()
         {
             return new sidt(_imageProvider);
         }

@@ -35,7 +35,7 @@ namespace BRASATRA.Focus.GUI.Interfaces
 namespace BRASATRA.Focus.GUI.Interfaces
 {
     /// <summary>The gain / delay / polarity editor of an item (sidt): one event per value the user changes.</summary>
-    public interface hxxd
+    public interface IGainDelayPolarityEditor
     {
         event Action GainValueChanged;
         event Action DelayValueChanged;
@@ -53,8 +53,8 @@ namespace BRASATRA.Focus.GUI.Interfaces
     }
 
     /// <summary>Makes gain / delay / polarity editors.</summary>
-    public interface hxxe
+    public interface IGainDelayPolarityEditorFactory
     {
-        hxxd CreateGainDelayPolarityEditor();
+        IGainDelayPolarityEditor CreateGainDelayPolarityEditor();
     }
 }

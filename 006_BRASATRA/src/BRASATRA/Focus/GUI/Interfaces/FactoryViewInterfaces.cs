@@ -169,7 +169,7 @@ namespace BRASATRA.Focus.GUI.Interfaces
     /// The audience-zones list (sidr): add / copy requests, the coordinate toggle, the reference
     /// height, and the area rows.
     /// </summary>
-    public interface hxwz
+    public interface IAudienceZonesView
     {
         event Action RequestAddArea;
         event Action RequestCopyAreas;
@@ -186,9 +186,9 @@ namespace BRASATRA.Focus.GUI.Interfaces
         void SetReferenceHeight(double referenceHeight);
     }
 
-    public interface hxxa
+    public interface IAudienceZonesViewFactory
     {
-        hxwz CreateAudienceZonesView();
+        IAudienceZonesView CreateAudienceZonesView();
     }
 }
 

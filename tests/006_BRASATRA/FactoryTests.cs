@@ -129,7 +129,7 @@ namespace Tests.BRASATRAViews
 
                 // Closing the strategy section shrinks the dialog by its height.
                 int height = form.Height;
-                Screen.Click(Screen.Find<BRASATRA.GUI.mpnh>(form, "_smallButtonToggleStrategy"));
+                Screen.Click(Screen.Find<BRASATRA.GUI.SectionToggleButton>(form, "_smallButtonToggleStrategy"));
                 Assert.False(dialog.RequestDispatchingShowPanel);
                 Assert.Equal(height - Screen.Find<Panel>(form, "_panelAutoSplayStrategy").Height, form.Height);
 

@@ -35,8 +35,8 @@ namespace s4fgwi
         private System.Windows.Forms.RadioButton _radioButtonArcuate;
         private System.Windows.Forms.RadioButton _radioButtonConventional;
         private System.Windows.Forms.RadioButton _radioButtonSpiral;
-        private s3g.mpnh _smallButtonToggleStrategy;
-        private s3g.mpnh _smallButtonToggleTargetAreas;
+        private s3g.SectionToggleButton _smallButtonToggleStrategy;
+        private s3g.SectionToggleButton _smallButtonToggleTargetAreas;
         private side _treeViewTargetAudienceAreas;
         private bool _closeRequested;
         private bool _isClosing;
@@ -92,13 +92,13 @@ namespace s4fgwi
             this._checkBoxKeepArrayTiltAngle = new System.Windows.Forms.CheckBox();
             this._dividerLabel2 = new s3g.Divider();
             this._panelBoxStrategyTitle = new System.Windows.Forms.Panel();
-            this._smallButtonToggleStrategy = new s3g.mpnh();
+            this._smallButtonToggleStrategy = new s3g.SectionToggleButton();
             this._panelTargetAudienceAreas = new System.Windows.Forms.Panel();
             this._treeViewTargetAudienceAreas = new side();
             this._dividerLabel4 = new s3g.Divider();
             this._panelContainer = new System.Windows.Forms.Panel();
             this._panelTargetAreasTitle = new System.Windows.Forms.Panel();
-            this._smallButtonToggleTargetAreas = new s3g.mpnh();
+            this._smallButtonToggleTargetAreas = new s3g.SectionToggleButton();
             this._dividerLabel3 = new s3g.Divider();
             this._panelOkButton = new System.Windows.Forms.Panel();
             this._panelBoxSelection.SuspendLayout();
@@ -232,8 +232,8 @@ namespace s4fgwi
             // _smallButtonToggleStrategy
             // 
             this._smallButtonToggleStrategy.BackColor = System.Drawing.Color.Transparent;
-            this._smallButtonToggleStrategy.Mode = s3g.mpnf.Advanced;
-            this._smallButtonToggleStrategy.Look = ((s3g.mpng)(1));
+            this._smallButtonToggleStrategy.Mode = s3g.SectionToggleMode.Advanced;
+            this._smallButtonToggleStrategy.Look = ((s3g.SectionToggleLook)(1));
             this._smallButtonToggleStrategy.Cursor = System.Windows.Forms.Cursors.Hand;
             resources.ApplyResources(this._smallButtonToggleStrategy, "_smallButtonToggleStrategy");
             this._smallButtonToggleStrategy.Name = "_smallButtonToggleStrategy";
@@ -284,8 +284,8 @@ namespace s4fgwi
             // _smallButtonToggleTargetAreas
             // 
             this._smallButtonToggleTargetAreas.BackColor = System.Drawing.Color.Transparent;
-            this._smallButtonToggleTargetAreas.Mode = s3g.mpnf.Advanced;
-            this._smallButtonToggleTargetAreas.Look = ((s3g.mpng)(1));
+            this._smallButtonToggleTargetAreas.Mode = s3g.SectionToggleMode.Advanced;
+            this._smallButtonToggleTargetAreas.Look = ((s3g.SectionToggleLook)(1));
             this._smallButtonToggleTargetAreas.Cursor = System.Windows.Forms.Cursors.Hand;
             resources.ApplyResources(this._smallButtonToggleTargetAreas, "_smallButtonToggleTargetAreas");
             this._smallButtonToggleTargetAreas.Name = "_smallButtonToggleTargetAreas";

@@ -272,32 +272,32 @@ namespace s4fgwi
 
         public bool RequestDispatchingShowPanel
         {
-            get { return this._smallButtonToggleStrategy.Mode == mpnf.Advanced; }
+            get { return this._smallButtonToggleStrategy.Mode == SectionToggleMode.Advanced; }
             set
             {
                 if (value)
                 {
-                    this._smallButtonToggleStrategy.Mode = mpnf.Advanced;
+                    this._smallButtonToggleStrategy.Mode = SectionToggleMode.Advanced;
                 }
                 else
                 {
-                    this._smallButtonToggleStrategy.Mode = mpnf.Normal; 
+                    this._smallButtonToggleStrategy.Mode = SectionToggleMode.Normal; 
                 }
             }
         }
 
         public bool AreasSelectionShowPanel
         {
-            get { return this._smallButtonToggleTargetAreas.Mode == mpnf.Advanced; }
+            get { return this._smallButtonToggleTargetAreas.Mode == SectionToggleMode.Advanced; }
             set
             {
                 if (value)
                 {
-                    this._smallButtonToggleTargetAreas.Mode = mpnf.Advanced; 
+                    this._smallButtonToggleTargetAreas.Mode = SectionToggleMode.Advanced; 
                 }
                 else
                 {
-                    this._smallButtonToggleTargetAreas.Mode = mpnf.Normal; 
+                    this._smallButtonToggleTargetAreas.Mode = SectionToggleMode.Normal; 
                 }
             }
         }
@@ -488,12 +488,12 @@ namespace s4fgwi
             // The Visible test keeps repeated calls from growing or shrinking the window more than
             // once. The window height changes by the panel height, so the other sections keep
             // their size.
-            if ((this._smallButtonToggleStrategy.Mode == mpnf.Advanced) && !this._panelAutoSplayStrategy.Visible)
+            if ((this._smallButtonToggleStrategy.Mode == SectionToggleMode.Advanced) && !this._panelAutoSplayStrategy.Visible)
             {
                 this._panelAutoSplayStrategy.Visible = true;
                 this.Height += this._panelAutoSplayStrategy.Height;
             }
-            else if((this._smallButtonToggleStrategy.Mode == mpnf.Normal) && this._panelAutoSplayStrategy.Visible)
+            else if((this._smallButtonToggleStrategy.Mode == SectionToggleMode.Normal) && this._panelAutoSplayStrategy.Visible)
             {
                 this._panelAutoSplayStrategy.Visible = false;   
                 this.Height -= this._panelAutoSplayStrategy.Height;
@@ -509,12 +509,12 @@ namespace s4fgwi
             this._panelContainer.SuspendLayout();
             // Same rule as the strategy panel. The height changes only when visibility actually
             // flips.
-            if ((this._smallButtonToggleTargetAreas.Mode == mpnf.Advanced) && !this._panelTargetAudienceAreas.Visible)
+            if ((this._smallButtonToggleTargetAreas.Mode == SectionToggleMode.Advanced) && !this._panelTargetAudienceAreas.Visible)
             {
                 this._panelTargetAudienceAreas.Visible = true;
                 this.Height += this._panelTargetAudienceAreas.Height;
             }
-            else if ((this._smallButtonToggleTargetAreas.Mode == mpnf.Normal) && this._panelTargetAudienceAreas.Visible)
+            else if ((this._smallButtonToggleTargetAreas.Mode == SectionToggleMode.Normal) && this._panelTargetAudienceAreas.Visible)
             {
                 this._panelTargetAudienceAreas.Visible = false;
                 this.Height -= this._panelTargetAudienceAreas.Height;
@@ -637,13 +637,13 @@ namespace s4fgwi
         {
             // The button state is the source of truth. UpdateStrategyPanel then makes the panel
             // and the window height match it.
-            this._smallButtonToggleStrategy.Mode = this._smallButtonToggleStrategy.Mode == mpnf.Normal ? mpnf.Advanced : mpnf.Normal; 
+            this._smallButtonToggleStrategy.Mode = this._smallButtonToggleStrategy.Mode == SectionToggleMode.Normal ? SectionToggleMode.Advanced : SectionToggleMode.Normal; 
             this.UpdateStrategyPanel(); 
         }
 
         private void SmallButtonToggleTargetAreasClick(object sender, System.EventArgs e)
         {
-            this._smallButtonToggleTargetAreas.Mode = this._smallButtonToggleTargetAreas.Mode == mpnf.Normal ? mpnf.Advanced : mpnf.Normal;
+            this._smallButtonToggleTargetAreas.Mode = this._smallButtonToggleTargetAreas.Mode == SectionToggleMode.Normal ? SectionToggleMode.Advanced : SectionToggleMode.Normal;
             this.UpdateTargetAreasPanel(); 
         }
 

@@ -7,14 +7,14 @@ using System.Windows.Forms;
 namespace BRASATRA.GUI
 {
     /// <summary>The state of a section toggle button: section closed (Normal) or open (Advanced).</summary>
-    public enum mpnf
+    public enum SectionToggleMode
     {
         Normal,
         Advanced
     }
 
     /// <summary>What a section toggle button draws: plus / minus, or an arrow down / up.</summary>
-    public enum mpng
+    public enum SectionToggleLook
     {
         PlusMinus,
         Arrow
@@ -24,24 +24,24 @@ namespace BRASATRA.GUI
     /// A small button that opens and closes a section of a dialog (sicx); the owner flips Mode on
     /// Click. It draws + (arrow down) while Normal and - (arrow up) while Advanced.
     /// </summary>
-    public class mpnh : Control
+    public class SectionToggleButton : Control
     {
-        private mpnf _mode;
-        private mpng _look;
+        private SectionToggleMode _mode;
+        private SectionToggleLook _look;
 
-        public mpnh()
+        public SectionToggleButton()
         {
             SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.ResizeRedraw, true);
             Size = new Size(16, 16);
         }
 
-        public mpnf Mode
+        public SectionToggleMode Mode
         {
             get { return _mode; }
             set { _mode = value; Invalidate(); }
         }
 
-        public mpng Look
+        public SectionToggleLook Look
         {
             get { return _look; }
             set { _look = value; Invalidate(); }
@@ -59,9 +59,9 @@ namespace BRASATRA.GUI
             int y = (Height - size) / 2;
             using (var pen = new Pen(Enabled ? SystemColors.ControlText : SystemColors.GrayText))
             {
-                if (_look == mpng.Arrow)
+                if (_look == SectionToggleLook.Arrow)
                 {
-                    Point[] arrow = _mode == mpnf.Normal
+                    Point[] arrow = _mode == SectionToggleMode.Normal
                         ? new[] { new Point(x, y + size / 4), new Point(x + size, y + size / 4), new Point(x + size / 2, y + size * 3 / 4) }
                         : new[] { new Point(x, y + size * 3 / 4), new Point(x + size, y + size * 3 / 4), new Point(x + size / 2, y + size / 4) };
                     e.Graphics.DrawPolygon(pen, arrow);
@@ -69,7 +69,7 @@ namespace BRASATRA.GUI
                 }
                 e.Graphics.DrawRectangle(pen, x, y, size, size);
                 e.Graphics.DrawLine(pen, x + 2, y + size / 2, x + size - 2, y + size / 2);
-                if (_mode == mpnf.Normal)
+                if (_mode == SectionToggleMode.Normal)
                 {
                     e.Graphics.DrawLine(pen, x + size / 2, y + 2, x + size / 2, y + size - 2);
                 }

@@ -233,7 +233,7 @@ namespace s4fgwi
             // 
             this._smallButtonToggleStrategy.BackColor = System.Drawing.Color.Transparent;
             this._smallButtonToggleStrategy.Mode = s3g.SectionToggleMode.Advanced;
-            this._smallButtonToggleStrategy.Look = ((s3g.SectionToggleLook)(1));
+            this._smallButtonToggleStrategy.Look = s3g.SectionToggleLook.Arrow;
             this._smallButtonToggleStrategy.Cursor = System.Windows.Forms.Cursors.Hand;
             resources.ApplyResources(this._smallButtonToggleStrategy, "_smallButtonToggleStrategy");
             this._smallButtonToggleStrategy.Name = "_smallButtonToggleStrategy";
@@ -285,7 +285,7 @@ namespace s4fgwi
             // 
             this._smallButtonToggleTargetAreas.BackColor = System.Drawing.Color.Transparent;
             this._smallButtonToggleTargetAreas.Mode = s3g.SectionToggleMode.Advanced;
-            this._smallButtonToggleTargetAreas.Look = ((s3g.SectionToggleLook)(1));
+            this._smallButtonToggleTargetAreas.Look = s3g.SectionToggleLook.Arrow;
             this._smallButtonToggleTargetAreas.Cursor = System.Windows.Forms.Cursors.Hand;
             resources.ApplyResources(this._smallButtonToggleTargetAreas, "_smallButtonToggleTargetAreas");
             this._smallButtonToggleTargetAreas.Name = "_smallButtonToggleTargetAreas";

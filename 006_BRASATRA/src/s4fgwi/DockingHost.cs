@@ -1,10 +1,10 @@
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using hxwf = BRASATRA.Focus.GUI.Interfaces.IDockingHostInterface;
-using svfl = BRASATRA.GUI.WinForms.ExtendedControls.ActionExtensionMethods;
+using IDockingHostInterface = BRASATRA.Focus.GUI.Interfaces.IDockingHostInterface;
+using ActionExtensionMethods = BRASATRA.GUI.WinForms.ExtendedControls.ActionExtensionMethods;
 
 namespace s4fgwi {
-	internal class DockingHost:DockContent, hxwf{
+	internal class DockingHost:DockContent, IDockingHostInterface{
 		readonly string persistString;
 		Control hostedView;
 		/// <summary> 
@@ -19,7 +19,7 @@ namespace s4fgwi {
 			// Setting the same view again does nothing, so it is not cleared and re-added.
 			if (hostedView == view) return;
 			hostedView = (Control)view;
-			svfl.WaitableAction(ShowView);
+			ActionExtensionMethods.WaitableAction(ShowView);
 		}
 		void ShowView() {
 			// Only one view is hosted at a time; the previous one is removed first.

@@ -6,11 +6,11 @@ namespace s4fgwi
     using System.Linq;
     using System.Windows.Forms;
     using BRASATRA.Focus.GUI.Interfaces;
-    using hxwu = BRASATRA.Focus.GUI.Interfaces.IAudienceAreaRelativePropertiesView;
-    using svfv = BRASATRA.GUI.WinForms.ExtendedControls.LengthTextBoxGui;
-    using sucz = Core.DelegateExtensions;
+    using IAudienceAreaRelativePropertiesView = BRASATRA.Focus.GUI.Interfaces.IAudienceAreaRelativePropertiesView;
+    using LengthTextBoxGui = BRASATRA.GUI.WinForms.ExtendedControls.LengthTextBoxGui;
+    using DelegateExtensions = Core.DelegateExtensions;
     using BRASATRA.Focus.GUI.WinForms;
-    using lhyh = BRASATRA.Units.IUnitSystemManager;
+    using IUnitSystemManager = BRASATRA.Units.IUnitSystemManager;
 
     /// <summary>
     /// Property view for listening areas. Area rows are stacked in a panel, and buttons raise
@@ -22,14 +22,14 @@ namespace s4fgwi
         private const string Length = "Length";
 
 
-        private readonly lhyh _unitSystemManager;
+        private readonly IUnitSystemManager _unitSystemManager;
 
         private IContainer components;
         private Button _buttonAddArea;
         private Button _buttonCopyAreas;
         private TableLayoutPanel _tableLayout;
         private Button _toggleButtonUsePolarCoordinates;
-        private svfv _textBoxReferenceHeight;
+        private LengthTextBoxGui _textBoxReferenceHeight;
         private Label _labelReferenceHeight;
         private Panel _panelReferenceHeight;
         private Panel _stackPanelAreas;
@@ -40,7 +40,7 @@ namespace s4fgwi
         /// </summary>
         /// <param name="unitSystemManager">The unit system manager.</param>
         /// <exception cref="ArgumentNullException">unitSystemManager</exception>
-        public sidr(lhyh unitSystemManager)
+        public sidr(IUnitSystemManager unitSystemManager)
         {
             // Checked before InitializeComponent so a missing manager fails before any controls
             // are built.
@@ -98,11 +98,11 @@ namespace s4fgwi
         }
 
         
-        public void RemoveArea(hxwu area)
+        public void RemoveArea(IAudienceAreaRelativePropertiesView area)
         {
             // Single throws if the area is absent or present twice, so each area may appear in the
-            // panel only once. The cast also throws if any panel child is not an hxwu.
-            Control b = (Control)_stackPanelAreas.Controls.Cast<hxwu>().Single(sl => sl == area);
+            // panel only once. The cast also throws if any panel child is not an IAudienceAreaRelativePropertiesView.
+            Control b = (Control)_stackPanelAreas.Controls.Cast<IAudienceAreaRelativePropertiesView>().Single(sl => sl == area);
 
             _stackPanelAreas.Controls.Remove(b);
 
@@ -112,7 +112,7 @@ namespace s4fgwi
         }
 
         
-        public void AddArea(hxwu area)
+        public void AddArea(IAudienceAreaRelativePropertiesView area)
         {
             Control control = (Control)area;
 
@@ -122,7 +122,7 @@ namespace s4fgwi
         }
 
         
-        public void OrderAreas(IEnumerable<hxwu> areas)
+        public void OrderAreas(IEnumerable<IAudienceAreaRelativePropertiesView> areas)
         {
             Int32 index = 0;
             // The list is reversed so that its first area gets the highest child index. With Top
@@ -182,29 +182,29 @@ namespace s4fgwi
         
         private void OnAddAreaClick(Object sender, EventArgs e)
         {
-            sucz.SafeInvoke(RequestAddArea);
+            DelegateExtensions.SafeInvoke(RequestAddArea);
         }
 
         
         private void OnCopyAreasClick(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(RequestCopyAreas);
+            DelegateExtensions.SafeInvoke(RequestCopyAreas);
         }
 
         
         private void OnCoordinateTypeChangeClick(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(RequestPolarCoordinates);
+            DelegateExtensions.SafeInvoke(RequestPolarCoordinates);
         }
 
         
         private void OnPolarToggleClick(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(RequestCartesianCoordinates);
+            DelegateExtensions.SafeInvoke(RequestCartesianCoordinates);
         }
 
         
-        private void SetUnitQuantity(svfv textBox, String quantity)
+        private void SetUnitQuantity(LengthTextBoxGui textBox, String quantity)
         {
             textBox.UnitSystemManager = _unitSystemManager;
             textBox.UnitName = quantity;
@@ -232,7 +232,7 @@ namespace s4fgwi
             _buttonCopyAreas = new System.Windows.Forms.Button();
             _stackPanelAreas = new System.Windows.Forms.Panel();
             _tableLayout = new System.Windows.Forms.TableLayoutPanel();
-            _textBoxReferenceHeight = new svfv();
+            _textBoxReferenceHeight = new LengthTextBoxGui();
             _toggleButtonUsePolarCoordinates = new System.Windows.Forms.Button();
             _labelReferenceHeight = new System.Windows.Forms.Label();
             _panelReferenceHeight = new System.Windows.Forms.Panel();
@@ -286,7 +286,7 @@ namespace s4fgwi
         private void OnReferenceHeightChanged()
         {
             // Passes the text box's current value in the active unit.
-            sucz.SafeInvoke<Double>(ReferenceHeightValueChanged, _textBoxReferenceHeight.Value);
+            DelegateExtensions.SafeInvoke<Double>(ReferenceHeightValueChanged, _textBoxReferenceHeight.Value);
         }
     }
 
@@ -296,7 +296,7 @@ namespace s4fgwi
     [System.ComponentModel.Composition.Export]
     public class AudienceZonesViewFactory : IAudienceZonesViewFactory
     {
-        private readonly lhyh _unitSystemManager;
+        private readonly IUnitSystemManager _unitSystemManager;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="AudienceZonesViewFactory"/> class.
@@ -304,7 +304,7 @@ namespace s4fgwi
         /// <param name="unitSystemManager">The unit system manager.</param>
         /// <exception cref="ArgumentNullException">unitSystemManager</exception>
         [System.ComponentModel.Composition.ImportingConstructor]
-        public AudienceZonesViewFactory(lhyh unitSystemManager)
+        public AudienceZonesViewFactory(IUnitSystemManager unitSystemManager)
         {
             if (unitSystemManager == null)
             {

@@ -5,18 +5,18 @@ namespace s4fgwi
     using System.ComponentModel.Composition;
     using System.Drawing;
     using System.Windows.Forms;
-    using aitz = BRASATRA.Drawing.Themes.Interfaces.IIconLoader;
-    using aity = BRASATRA.Drawing.Themes.Interfaces.IIcon;
+    using IIconLoader = BRASATRA.Drawing.Themes.Interfaces.IIconLoader;
+    using IIcon = BRASATRA.Drawing.Themes.Interfaces.IIcon;
     using s4dth = BRASATRA.Drawing.Themes;
     using BRASATRA.Focus.GUI.Interfaces;
-    using svfw = BRASATRA.GUI.WinForms.ExtendedControls.UnitUpDown;
-    using lhym = BRASATRA.Units.ParameterBinding;
-    using lhyl = BRASATRA.Units.ParameterGroup;
-    using lhzy = BRASATRA.Units.GainFormatter;
+    using UnitUpDown = BRASATRA.GUI.WinForms.ExtendedControls.UnitUpDown;
+    using ParameterBinding = BRASATRA.Units.ParameterBinding;
+    using ParameterGroup = BRASATRA.Units.ParameterGroup;
+    using GainFormatter = BRASATRA.Units.GainFormatter;
     using lhyu = BRASATRA.Units.DelayFormatter<BRASATRA.Units.DelayUnit, BRASATRA.Units.DelayValue>;
-    using lhyn = BRASATRA.Units.FormatMode;
-    using lhyi = BRASATRA.Units.UnitSystemManager;
-    using sucz = Core.DelegateExtensions;
+    using FormatMode = BRASATRA.Units.FormatMode;
+    using UnitSystemManager = BRASATRA.Units.UnitSystemManager;
+    using DelegateExtensions = Core.DelegateExtensions;
 
     /// <summary>
     /// Editor for a channel's gain, delay and polarity inversion. Each change is raised as its own
@@ -30,9 +30,9 @@ namespace s4fgwi
 
         private IContainer components;
         private CheckBox _checkBoxInvertPolarity;
-        private svfw _unitValueUpDownDelay;
+        private UnitUpDown _unitValueUpDownDelay;
         private Label _labelDelay;
-        private svfw _unitValueUpDownGain;
+        private UnitUpDown _unitValueUpDownGain;
         private Label _labelGain;
         private TableLayoutPanel _tableLayoutPanel1;
         private Panel gainPanel;
@@ -46,7 +46,7 @@ namespace s4fgwi
         /// <summary>
         /// A null provider is replaced by a default one, so the control can be built without MEF.
         /// </summary>
-        public sidt(aitz imageProvider = null)
+        public sidt(IIconLoader imageProvider = null)
         {
             if (imageProvider == null)
             {
@@ -54,13 +54,13 @@ namespace s4fgwi
             }
             // The image is fetched before InitializeComponent builds the picture box, and assigned
             // after it.
-            aity warningImage = imageProvider.GetIcon("warning");
+            IIcon warningImage = imageProvider.GetIcon("warning");
             InitializeComponent();
             _warningPictureBox.Image = warningImage.Image;
 
             // One manager, built here, serves both fields. It replaces the managers and quantities
             // set in InitializeComponent.
-            lhym manager = CreateUnitSystemManager();
+            ParameterBinding manager = CreateUnitSystemManager();
             _unitValueUpDownDelay.ParameterName = Delay;
             _unitValueUpDownDelay.ConvertInfo = manager;
 
@@ -139,20 +139,20 @@ namespace s4fgwi
         /// Builds a unit collection with one range for gain and one for delay, under the Gain and
         /// Delay keys. Those keys must match the quantity names given to the up-downs.
         /// </summary>
-        private static lhym CreateUnitSystemManager()
+        private static ParameterBinding CreateUnitSystemManager()
         {
-            lhyl collection = new lhyl();
-            lhzy gainRange = new lhzy();
-            gainRange.Mode = default(lhyn);
+            ParameterGroup collection = new ParameterGroup();
+            GainFormatter gainRange = new GainFormatter();
+            gainRange.Mode = default(FormatMode);
             gainRange.Decimals = 1;
             gainRange.StepValue = 0.1;
             collection.SetScale(Gain, gainRange);
             lhyu delayRange = new lhyu();
-            delayRange.Mode = default(lhyn);
+            delayRange.Mode = default(FormatMode);
             delayRange.Decimals = 3;
             delayRange.StepValue = 1D;
             collection.SetScale(Delay, delayRange);
-            lhym manager = new lhym();
+            ParameterBinding manager = new ParameterBinding();
             manager.SetGroup(collection);
             return manager;
         }
@@ -160,7 +160,7 @@ namespace s4fgwi
         
         private void innerPolarityCheckboxChangedHandler(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(InvertPolarityChanged);
+            DelegateExtensions.SafeInvoke(InvertPolarityChanged);
         }
 
         
@@ -210,12 +210,12 @@ namespace s4fgwi
         {
             components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(s4fgwi.sidt));
-            lhyi delayUnitSystemManager = new lhyi();
-            lhyi gainUnitSystemManager = new lhyi();
+            UnitSystemManager delayUnitSystemManager = new UnitSystemManager();
+            UnitSystemManager gainUnitSystemManager = new UnitSystemManager();
             _checkBoxInvertPolarity = new System.Windows.Forms.CheckBox();
-            _unitValueUpDownDelay = new svfw();
+            _unitValueUpDownDelay = new UnitUpDown();
             _labelDelay = new System.Windows.Forms.Label();
-            _unitValueUpDownGain = new svfw();
+            _unitValueUpDownGain = new UnitUpDown();
             _labelGain = new System.Windows.Forms.Label();
             _tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             gainPanel = new System.Windows.Forms.Panel();
@@ -292,12 +292,12 @@ namespace s4fgwi
 
         private void OnGainValueChanged()
         {
-            sucz.SafeInvoke(GainValueChanged);
+            DelegateExtensions.SafeInvoke(GainValueChanged);
         }
 
         private void OnDelayValueChanged()
         {
-            sucz.SafeInvoke(DelayValueChanged);
+            DelegateExtensions.SafeInvoke(DelayValueChanged);
         }
     }
 
@@ -307,10 +307,10 @@ namespace s4fgwi
     [Export]
     public class GainDelayPolarityEditorFactory : IGainDelayPolarityEditorFactory
     {
-        private readonly aitz _imageProvider;
+        private readonly IIconLoader _imageProvider;
 
         [ImportingConstructor]
-        public GainDelayPolarityEditorFactory(aitz imageProvider)
+        public GainDelayPolarityEditorFactory(IIconLoader imageProvider)
         {
             _imageProvider = imageProvider;
         }

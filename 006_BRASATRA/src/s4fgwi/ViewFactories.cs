@@ -1,9 +1,9 @@
 namespace s4fgwi {
     using System.ComponentModel.Composition;
     using BRASATRA.Focus.GUI.WinForms;
-    using sibx = BRASATRA.Focus.GUI.WinForms.SelectSystemDefinitionView;
-    using lhyh = BRASATRA.Units.IUnitSystemManager;
-    using aitz = BRASATRA.Drawing.Themes.Interfaces.IIconLoader;
+    using SelectSystemDefinitionView = BRASATRA.Focus.GUI.WinForms.SelectSystemDefinitionView;
+    using IUnitSystemManager = BRASATRA.Units.IUnitSystemManager;
+    using IIconLoader = BRASATRA.Drawing.Themes.Interfaces.IIconLoader;
     using BRASATRA.Sync.UI.Interfaces;
     using BRASATRA.Focus.GUI.Interfaces;
     
@@ -42,22 +42,22 @@ namespace s4fgwi {
         /// Each call builds a new view around the shared scaling passed in at construction.
         /// </summary>
         public ISelectSystemDefinitionView CreateSelectSystemDefinitionView() {
-            return new sibx(scaling);
+            return new SelectSystemDefinitionView(scaling);
         }
     }
     
     [System.ComponentModel.Composition.Export()]
     public class UnitsViewFactory : IStepToolFactory {
         
-        private readonly lhyh units;
+        private readonly IUnitSystemManager units;
         
-        private readonly aitz drawing;
+        private readonly IIconLoader drawing;
         
         /// <summary>
         /// Both dependencies are stored as given and shared by every view created.
         /// </summary>
         [ImportingConstructor]
-        public UnitsViewFactory(lhyh units, aitz drawing) {
+        public UnitsViewFactory(IUnitSystemManager units, IIconLoader drawing) {
             this.units = units;
             this.drawing = drawing;
         }
@@ -109,11 +109,11 @@ namespace s4fgwi {
         }
         
         /// <summary>
-        /// Builds the same sibx type as SelectSystemDefinitionViewFactory.CreateSelectSystemDefinitionView, so one view class
+        /// Builds the same SelectSystemDefinitionView type as SelectSystemDefinitionViewFactory.CreateSelectSystemDefinitionView, so one view class
         /// serves both the change and select system definition screens.
         /// </summary>
         public IChangeSystemView CreateChangeSystemView() {
-            return new sibx(scaling);
+            return new SelectSystemDefinitionView(scaling);
         }
     }
     
@@ -122,13 +122,13 @@ namespace s4fgwi {
         
         private readonly IDpiSettings dpiSettings;
         
-        private readonly lhyh units;
+        private readonly IUnitSystemManager units;
         
         /// <summary>
         /// The DPI settings and units are passed unchanged to each new summary view.
         /// </summary>
         [ImportingConstructor]
-        public SummaryViewFactory(IDpiSettings dpiSettings, lhyh units) {
+        public SummaryViewFactory(IDpiSettings dpiSettings, IUnitSystemManager units) {
             this.dpiSettings = dpiSettings;
             this.units = units;
         }

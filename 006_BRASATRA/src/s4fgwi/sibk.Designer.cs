@@ -1,5 +1,5 @@
 using s3g = BRASATRA.GUI;
-using mpkv = BRASATRA.GUI.WinForms.ExtendedControls.CanvasPanel;
+using CanvasPanel = BRASATRA.GUI.WinForms.ExtendedControls.CanvasPanel;
 
 namespace s4fgwi
 {
@@ -32,7 +32,7 @@ namespace s4fgwi
         private void InitializeComponent()
         {
             this.panelColorLegendOpener = new System.Windows.Forms.Panel();
-            this.panelColorLegendRight = new mpkv();
+            this.panelColorLegendRight = new CanvasPanel();
             this.panelColorLegendRight.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -75,6 +75,6 @@ namespace s4fgwi
         #endregion
 
         private System.Windows.Forms.Panel panelColorLegendOpener;
-        private mpkv panelColorLegendRight;
+        private CanvasPanel panelColorLegendRight;
     }
 }

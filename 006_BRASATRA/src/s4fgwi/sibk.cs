@@ -3,8 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using s4fgi = BRASATRA.Focus.GUI.Interfaces;
 using s3g = BRASATRA.GUI;
-using sidg = BRASATRA.Focus.GUI.WinForms.DisplayLogger;
-using sidh = BRASATRA.Focus.GUI.WinForms.DisplayLogger;
+using DisplayLogger = BRASATRA.Focus.GUI.WinForms.DisplayLogger;
 
 namespace s4fgwi
 {
@@ -29,7 +28,7 @@ namespace s4fgwi
         private bool arrowsShifted;
         private bool mouseOver = false;
 
-        private sidg scaleInfo;
+        private DisplayLogger scaleInfo;
 
         public void SetColorLegend(s3g.mplo ti)
         {
@@ -81,7 +80,7 @@ namespace s4fgwi
         {
             Load += ExpandableColorLegend_Load;
             InitializeComponent();
-            this.scaleInfo = new sidh();
+            this.scaleInfo = new DisplayLogger();
         }
 
         private void ExpandableColorLegend_Load(object sender, EventArgs e)

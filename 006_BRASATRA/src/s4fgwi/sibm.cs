@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using s4syui = BRASATRA.Sync.UI.Interfaces;
 using s4ut = BRASATRA.Utils;
-using sucz = Core.DelegateExtensions;
+using DelegateExtensions = Core.DelegateExtensions;
 
 namespace s4fgwi
 {
@@ -55,7 +55,7 @@ namespace s4fgwi
                 filterResults = temp;
                 // The event is raised through a shared helper, so this code never checks it for
                 // null.
-                sucz.SafeInvoke(FilterResultsChanged);
+                DelegateExtensions.SafeInvoke(FilterResultsChanged);
             }
         }
 
@@ -65,7 +65,7 @@ namespace s4fgwi
             if (temp != filterResults)
             {
                 filterResults = temp;
-                sucz.SafeInvoke(FilterResultsChanged);
+                DelegateExtensions.SafeInvoke(FilterResultsChanged);
             }
         }
 

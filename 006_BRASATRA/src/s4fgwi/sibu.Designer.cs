@@ -1,6 +1,6 @@
-using lhyi = BRASATRA.Units.UnitSystemManager;
-using svfw = BRASATRA.GUI.WinForms.ExtendedControls.UnitUpDown;
-using svfu = BRASATRA.GUI.WinForms.ExtendedControls.UnitLabel;
+using UnitSystemManager = BRASATRA.Units.UnitSystemManager;
+using UnitUpDown = BRASATRA.GUI.WinForms.ExtendedControls.UnitUpDown;
+using UnitLabel = BRASATRA.GUI.WinForms.ExtendedControls.UnitLabel;
 
 namespace s4fgwi
 {
@@ -34,12 +34,12 @@ namespace s4fgwi
 		{
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(sibu));
-			lhyi unit1 = new lhyi();
-			lhyi unit2 = new lhyi();
-			lhyi unit3 = new lhyi();
-			lhyi unit4 = new lhyi();
-			this.stepMoveUpDown = new svfw();
-			this.stepMoveLabel = new svfu();
+			UnitSystemManager unit1 = new UnitSystemManager();
+			UnitSystemManager unit2 = new UnitSystemManager();
+			UnitSystemManager unit3 = new UnitSystemManager();
+			UnitSystemManager unit4 = new UnitSystemManager();
+			this.stepMoveUpDown = new UnitUpDown();
+			this.stepMoveLabel = new UnitLabel();
 			this.minusXButton = new System.Windows.Forms.Button();
 			this.plusXButton = new System.Windows.Forms.Button();
 			this.minusYButton = new System.Windows.Forms.Button();
@@ -52,8 +52,8 @@ namespace s4fgwi
 			this.label3 = new System.Windows.Forms.Label();
 			this.moveGroupBox = new System.Windows.Forms.GroupBox();
 			this.turnGroupBox = new System.Windows.Forms.GroupBox();
-			this.stepTurnLabel = new svfu();
-			this.stepTurnUpDown = new svfw();
+			this.stepTurnLabel = new UnitLabel();
+			this.stepTurnUpDown = new UnitUpDown();
 			this.label5 = new System.Windows.Forms.Label();
 			this.plusHorButton = new System.Windows.Forms.Button();
 			this.minusHorButton = new System.Windows.Forms.Button();
@@ -253,8 +253,8 @@ namespace s4fgwi
 
 		#endregion
 
-		private svfw stepMoveUpDown;
-		private svfu stepMoveLabel;
+		private UnitUpDown stepMoveUpDown;
+		private UnitLabel stepMoveLabel;
 		private System.Windows.Forms.Button minusXButton;
 		private System.Windows.Forms.Button plusXButton;
 		private System.Windows.Forms.Button minusYButton;
@@ -267,8 +267,8 @@ namespace s4fgwi
 		private System.Windows.Forms.Label label3;
 		private System.Windows.Forms.GroupBox moveGroupBox;
 		private System.Windows.Forms.GroupBox turnGroupBox;
-		private svfu stepTurnLabel;
-		private svfw stepTurnUpDown;
+		private UnitLabel stepTurnLabel;
+		private UnitUpDown stepTurnUpDown;
 		private System.Windows.Forms.Label label5;
 		private System.Windows.Forms.Button plusHorButton;
 		private System.Windows.Forms.Button minusHorButton;

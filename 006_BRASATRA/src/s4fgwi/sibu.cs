@@ -3,22 +3,22 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using aitz = BRASATRA.Drawing.Themes.Interfaces.IIconLoader;
+using IIconLoader = BRASATRA.Drawing.Themes.Interfaces.IIconLoader;
 using s4fgi = BRASATRA.Focus.GUI.Interfaces;
-using lhyh = BRASATRA.Units.IUnitSystemManager;
-using sucz = Core.DelegateExtensions;
+using IUnitSystemManager = BRASATRA.Units.IUnitSystemManager;
+using DelegateExtensions = Core.DelegateExtensions;
 
 namespace s4fgwi
 {
     public partial class sibu : UserControl, IDisposable, s4fgi.IStepTool
     {
-        private readonly aitz iconProvider;
+        private readonly IIconLoader iconProvider;
 
         /// <summary>
         /// Chains to the private constructor first, so the designer controls exist before units and
         /// handlers are assigned.
         /// </summary>
-        public sibu(lhyh units, aitz icons)
+        public sibu(IUnitSystemManager units, IIconLoader icons)
             : this()
         {
             iconProvider = icons;
@@ -147,57 +147,57 @@ namespace s4fgwi
 
         private void minusXButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.MoveMinusX);
+            DelegateExtensions.SafeInvoke(this.MoveMinusX);
         }
 
         private void plusXButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.MovePlusX);
+            DelegateExtensions.SafeInvoke(this.MovePlusX);
         }
 
         private void stepMoveUpDown_ValueChanged()
         {
-            sucz.SafeInvoke(this.MoveStepChanged);
+            DelegateExtensions.SafeInvoke(this.MoveStepChanged);
         }
 
         private void minusYButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.MoveMinusY);
+            DelegateExtensions.SafeInvoke(this.MoveMinusY);
         }
 
         private void plusYButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.MovePlusY);
+            DelegateExtensions.SafeInvoke(this.MovePlusY);
         }
 
         private void minusZButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.MoveMinusZ);
+            DelegateExtensions.SafeInvoke(this.MoveMinusZ);
         }
 
         private void plusZButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.MovePlusZ);
+            DelegateExtensions.SafeInvoke(this.MovePlusZ);
         }
 
         private void closeButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.CloseRequested);
+            DelegateExtensions.SafeInvoke(this.CloseRequested);
         }
 
         private void plusHorButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.TurnPlus);
+            DelegateExtensions.SafeInvoke(this.TurnPlus);
         }
 
         private void minusHorButton_Click(object sender, EventArgs e)
         {
-            sucz.SafeInvoke(this.TurnMinus);
+            DelegateExtensions.SafeInvoke(this.TurnMinus);
         }
 
         private void stepTurnUpDown_ValueChanged()
         {
-            sucz.SafeInvoke(this.TurnStepChanged);
+            DelegateExtensions.SafeInvoke(this.TurnStepChanged);
         }
 
         public event Action CloseRequested;
@@ -239,20 +239,20 @@ namespace s4fgwi
             // events as the minus buttons, and the others raise the plus events.
             this.keyActions = new Dictionary<Keys, Action>
             {
-                { Keys.Control | Keys.Left, () => sucz.SafeInvoke(this.MoveMinusX) },
-                { Keys.Control | Keys.Right, () => sucz.SafeInvoke(this.MovePlusX) },
-                { Keys.Control | Keys.Up, () => sucz.SafeInvoke(this.MovePlusY) },
+                { Keys.Control | Keys.Left, () => DelegateExtensions.SafeInvoke(this.MoveMinusX) },
+                { Keys.Control | Keys.Right, () => DelegateExtensions.SafeInvoke(this.MovePlusX) },
+                { Keys.Control | Keys.Up, () => DelegateExtensions.SafeInvoke(this.MovePlusY) },
 
-                { Keys.Control | Keys.Down, () => sucz.SafeInvoke(this.MoveMinusY) },
+                { Keys.Control | Keys.Down, () => DelegateExtensions.SafeInvoke(this.MoveMinusY) },
 
-                { Keys.Control | Keys.PageUp, () => sucz.SafeInvoke(this.MovePlusZ) },
-                { Keys.Control | Keys.PageDown, () => sucz.SafeInvoke(this.MoveMinusZ) },
+                { Keys.Control | Keys.PageUp, () => DelegateExtensions.SafeInvoke(this.MovePlusZ) },
+                { Keys.Control | Keys.PageDown, () => DelegateExtensions.SafeInvoke(this.MoveMinusZ) },
 
-                { Keys.Control | Keys.Oemplus, () => sucz.SafeInvoke(this.TurnPlus) },
-                { Keys.Control | Keys.OemMinus, () => sucz.SafeInvoke(this.TurnMinus) },
+                { Keys.Control | Keys.Oemplus, () => DelegateExtensions.SafeInvoke(this.TurnPlus) },
+                { Keys.Control | Keys.OemMinus, () => DelegateExtensions.SafeInvoke(this.TurnMinus) },
 
-                { Keys.Control | Keys.Add, () => sucz.SafeInvoke(this.TurnPlus) },
-                { Keys.Control | Keys.Subtract, () => sucz.SafeInvoke(this.TurnMinus) },
+                { Keys.Control | Keys.Add, () => DelegateExtensions.SafeInvoke(this.TurnPlus) },
+                { Keys.Control | Keys.Subtract, () => DelegateExtensions.SafeInvoke(this.TurnMinus) },
             };
         }
     }

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using BRASATRA.Focus.GUI.Interfaces;
-using svfl = BRASATRA.GUI.WinForms.ExtendedControls.ActionExtensionMethods;
+using ActionExtensionMethods = BRASATRA.GUI.WinForms.ExtendedControls.ActionExtensionMethods;
 using BRASATRA.Focus.GUI.WinForms;
 
 
@@ -34,27 +34,27 @@ namespace s4fgwi {
 				// Fraction to percent, truncated: 0.257 becomes 25. Values outside the bar's range
 				// are not clamped here.
 				progressValue = (int)(value * 100);
-				// Stores the value first, then queues the UI update through svfl, so setters may
+				// Stores the value first, then queues the UI update through ActionExtensionMethods, so setters may
 				// be called off the UI thread.
-				svfl.WaitableAction(UpdateProgress);
+				ActionExtensionMethods.WaitableAction(UpdateProgress);
 			}
 		}
 		public OptimizationRunState State {
 			set {
 				state = value;
-				svfl.WaitableAction(UpdateState);
+				ActionExtensionMethods.WaitableAction(UpdateState);
 			}
 		}
 		public OptimizationWarningLevel WarningLevel {
 			set {
 				warningLevel = value;
-				svfl.WaitableAction(UpdateWarningIcon);
+				ActionExtensionMethods.WaitableAction(UpdateWarningIcon);
 			}
 		}
 		public string WarningText {
 			set {
 				warningText = value;
-				svfl.WaitableAction(UpdateWarningText);
+				ActionExtensionMethods.WaitableAction(UpdateWarningText);
 			}
 		}
 		public event Action CancelClicked { add => cancelClicked += value; remove => cancelClicked -= value; }

@@ -1,6 +1,6 @@
 using s3g = BRASATRA.GUI;
-using side = BRASATRA.Focus.GUI.WinForms.SidebarTreeView;
-using sucz = Core.DelegateExtensions;
+using SidebarTreeView = BRASATRA.Focus.GUI.WinForms.SidebarTreeView;
+using DelegateExtensions = Core.DelegateExtensions;
 
 namespace s4fgwi
 {
@@ -37,14 +37,14 @@ namespace s4fgwi
         private System.Windows.Forms.RadioButton _radioButtonSpiral;
         private s3g.SectionToggleButton _smallButtonToggleStrategy;
         private s3g.SectionToggleButton _smallButtonToggleTargetAreas;
-        private side _treeViewTargetAudienceAreas;
+        private SidebarTreeView _treeViewTargetAudienceAreas;
         private bool _closeRequested;
         private bool _isClosing;
 
         private void AutoSplayGuiFormClosing(object mn, System.Windows.Forms.FormClosingEventArgs mo)
         {
             _isClosing = true;
-            sucz.SafeInvoke(Cancel);
+            DelegateExtensions.SafeInvoke(Cancel);
             _isClosing = false;
 
             if (!_closeRequested)
@@ -94,7 +94,7 @@ namespace s4fgwi
             this._panelBoxStrategyTitle = new System.Windows.Forms.Panel();
             this._smallButtonToggleStrategy = new s3g.SectionToggleButton();
             this._panelTargetAudienceAreas = new System.Windows.Forms.Panel();
-            this._treeViewTargetAudienceAreas = new side();
+            this._treeViewTargetAudienceAreas = new SidebarTreeView();
             this._dividerLabel4 = new s3g.Divider();
             this._panelContainer = new System.Windows.Forms.Panel();
             this._panelTargetAreasTitle = new System.Windows.Forms.Panel();

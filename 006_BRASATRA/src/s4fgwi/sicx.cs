@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using BRASATRA.GUI;
 using BRASATRA.Focus.GUI.WinForms;
 using BRASATRA.Focus.GUI.Interfaces;
-using sucz = Core.DelegateExtensions;
+using DelegateExtensions = Core.DelegateExtensions;
 namespace s4fgwi
 {
     /// <summary>
@@ -649,12 +649,12 @@ namespace s4fgwi
 
         private void ButtonStartAutoSplayClick(object sender, System.EventArgs e)
         {
-            sucz.SafeInvoke(AutoSplay); 
+            DelegateExtensions.SafeInvoke(AutoSplay); 
         }
 
         private void ButtonCancelClick(object sender, System.EventArgs e)
         {
-            sucz.SafeInvoke(Cancel); 
+            DelegateExtensions.SafeInvoke(Cancel); 
         }
 
         private void CheckBoxKeepArrayTiltAngleCheckedChanged(object sender, System.EventArgs e)

@@ -262,7 +262,7 @@ namespace Tests.BRASATRAViews
                 Assert.Equal(0, legend.Width);
 
                 ((IColorLegendView)legend).LegendVisible = true;
-                var colours = new BRASATRA.GUI.mplo(70, 100, "dB", Color.Red, Color.Yellow, Color.Green);
+                var colours = new BRASATRA.GUI.ColorLegend(70, 100, "dB", Color.Red, Color.Yellow, Color.Green);
                 legend.SetColorLegend(colours);
                 using (var bitmap = new Bitmap(scale.Width, scale.Height))
                 {

@@ -21,7 +21,7 @@ namespace s4fgwi
         /// </summary>
         private const int ARROW_HEIGHT = 10;
 
-        private s3g.mplo colorLegend;
+        private s3g.ColorLegend colorLegend;
 
         private bool legendVisible;
         private bool legendOpened = false;
@@ -30,9 +30,9 @@ namespace s4fgwi
 
         private DisplayLogger scaleInfo;
 
-        public void SetColorLegend(s3g.mplo ti)
+        public void SetColorLegend(s3g.ColorLegend legend)
         {
-            colorLegend = ti;
+            colorLegend = legend;
         }
 
         public object GetView()

@@ -81,9 +81,9 @@ namespace BRASATRA.GUI
     /// Draws a colour scale (the legend of a result map): the colours from Maximum at the top to
     /// Minimum at the bottom, with the value at each colour band's edge in a font of TextHeight pixels.
     /// </summary>
-    public class mplo
+    public class ColorLegend
     {
-        public mplo(double minimum, double maximum, string unit, params Color[] colors)
+        public ColorLegend(double minimum, double maximum, string unit, params Color[] colors)
         {
             if (colors == null || colors.Length == 0)
             {

@@ -143,7 +143,7 @@ namespace BRASATRA.Focus.GUI.Interfaces
     {
         event Action OpenedChanged;
         event Action LegendClicked;
-        void SetColorLegend(BRASATRA.GUI.mplo legend);
+        void SetColorLegend(BRASATRA.GUI.ColorLegend legend);
         object GetView();
         bool LegendVisible { get; set; }
         bool ArrowsShifted { get; set; }

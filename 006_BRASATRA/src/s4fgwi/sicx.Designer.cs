@@ -41,7 +41,7 @@ namespace s4fgwi
         private bool _closeRequested;
         private bool _isClosing;
 
-        private void AutoSplayGuiFormClosing(object mn, System.Windows.Forms.FormClosingEventArgs mo)
+        private void AutoSplayGuiFormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
             _isClosing = true;
             DelegateExtensions.SafeInvoke(Cancel);
@@ -49,7 +49,7 @@ namespace s4fgwi
 
             if (!_closeRequested)
             {
-                mo.Cancel = true;
+                e.Cancel = true;
             }
         }
 

@@ -40,11 +40,11 @@ namespace BRASATRA.Focus.GUI.WinForms
             }
         }
 
-        public void ForwardMouseEvent(System.Windows.Forms.MouseEventArgs ts)
+        public void ForwardMouseEvent(System.Windows.Forms.MouseEventArgs e)
         {
             if (queryResultView != null)
             {
-                queryResultView.ForwardMouseEvent(ts);
+                queryResultView.ForwardMouseEvent(e);
             }
         }
 

@@ -2,7 +2,7 @@
  * Computes one level per frequency from the difference spectra and the curves of areas whose TargetInfos
  * kind is awjd, and stores the result in a ResultHolder. The constructor registers the three
  * inputs with the base sink and records them, then the result, in dependencies. UpdateSink fills a
- * new nssp between xerg and xerj.
+ * new AmplitudeSpectrum between xerg and xerj.
  */
 using System;
 using System.Collections.Generic;
@@ -47,10 +47,10 @@ internal class ResultCalculator : SinkBase
     protected override void UpdateSink(IList<IDataObject> notificationSources)
     {
         result.BeginUpdate();
-        var fvec = new nssp(differences.Spectra[0].Frequencies);
+        var fvec = new AmplitudeSpectrum(differences.Spectra[0].Frequencies);
         for (int i = 0; i < fvec.Count; ++i)
         {
-            fvec[i] = new nsss(ComputeLevel(i));
+            fvec[i] = new Amplitude(ComputeLevel(i));
         }
         result.Result = fvec;
         result.EndUpdate();

@@ -1,5 +1,5 @@
 /*
- * Filter1D data object holding one nssp result; its setter only stores the value, so
+ * Filter1D data object holding one AmplitudeSpectrum result; its setter only stores the value, so
  * ResultCalculator brackets the write with xerg and xerj.
  */
 using BRASATRA.ObjectModel;
@@ -7,14 +7,14 @@ using BRASATRA.ObjectModel.Interfaces;
 
 internal class ResultHolder : DataObjectBase
 {
-    private nssp result;
+    private AmplitudeSpectrum result;
 
     public ResultHolder() : base(DataObjectType.Filter1D)
     {
 
     }
 
-    public nssp Result
+    public AmplitudeSpectrum Result
     {
         get
         {

@@ -117,10 +117,10 @@ internal class SpectrumSmoother : SinkBase
         ListenerState fvec = spectra.Spectra[0].Frequencies;
         CheckLogarithmic(fvec);
 
-        nsso sqrtMulMaxToFreq = new nsso(fvec);
-        nsso sqrtMulMaxFromFreq = new nsso(fvec);
+        LevelLogFreqTransferFunction sqrtMulMaxToFreq = new LevelLogFreqTransferFunction(fvec);
+        LevelLogFreqTransferFunction sqrtMulMaxFromFreq = new LevelLogFreqTransferFunction(fvec);
         FillMultipliers(fvec, sqrtMulMaxToFreq, sqrtMulMaxFromFreq);
-        SmoothMultipliers(fvec, sqrtMulMaxFromFreq, sqrtMulMaxToFreq, out nsso smoothedFromFreq, out nsso smoothedToFreq);
+        SmoothMultipliers(fvec, sqrtMulMaxFromFreq, sqrtMulMaxToFreq, out LevelLogFreqTransferFunction smoothedFromFreq, out LevelLogFreqTransferFunction smoothedToFreq);
         ApplyMultipliers(smoothedToFreq, smoothedFromFreq);
     }
 
@@ -132,13 +132,13 @@ internal class SpectrumSmoother : SinkBase
         }
     }
 
-    private void FillMultipliers(ListenerState fvec, nsso toV, nsso fromV)
+    private void FillMultipliers(ListenerState fvec, LevelLogFreqTransferFunction toV, LevelLogFreqTransferFunction fromV)
     {
         for (int i = 0; i < fvec.Count; ++i)
         {
             ComputeMultipliers(out double multToF, out double multFromF, i);
-            toV[i] = new Bound(new nsss(1d / multToF));
-            fromV[i] = new Bound(new nsss(multFromF));
+            toV[i] = new Bound(new Amplitude(1d / multToF));
+            fromV[i] = new Bound(new Amplitude(multFromF));
         }
     }
 
@@ -146,21 +146,21 @@ internal class SpectrumSmoother : SinkBase
     /// A 1/24-octave grid gives d = 8 and halfSmoothWindow ceil(3.5) = 4, so 4 entries at each end
     /// are restored unsmoothed; a 1/3-octave grid gives d = 1 and restores none.
     /// </summary>
-    private void SmoothMultipliers(ListenerState fvec, nsso first, nsso second, out nsso smoothedFirst, out nsso smoothedSecond)
+    private void SmoothMultipliers(ListenerState fvec, LevelLogFreqTransferFunction first, LevelLogFreqTransferFunction second, out LevelLogFreqTransferFunction smoothedFirst, out LevelLogFreqTransferFunction smoothedSecond)
     {
         double d = 1d / (3 * OctaveStep(fvec));
         d = Math.Max(d, 1);
-        nsvb sqrtMult = new nssd(d);
-        smoothedFirst = nstu.Smooth(first, sqrtMult);
-        smoothedSecond = nstu.Smooth(second, sqrtMult);
+        IDataGrid sqrtMult = new RectangularKernel(d);
+        smoothedFirst = PhaseSmoother.Smooth(first, sqrtMult);
+        smoothedSecond = PhaseSmoother.Smooth(second, sqrtMult);
         int halfSmoothWindow = (int)Math.Ceiling(0.5 * d - 0.5);
         CopyEdges(first, smoothedFirst, halfSmoothWindow);
         CopyEdges(second, smoothedSecond, halfSmoothWindow);
     }
 
-    private void ApplyMultipliers(nsso nulls, nsso toWrite)
+    private void ApplyMultipliers(LevelLogFreqTransferFunction nulls, LevelLogFreqTransferFunction toWrite)
     {
-        nsso nullsMulToWrite = nulls * toWrite;
+        LevelLogFreqTransferFunction nullsMulToWrite = nulls * toWrite;
         for (int i = 0; i < result.Spectra.Count; ++i)
         {
             result.Spectra[i] = spectra.Spectra[i] * nullsMulToWrite;
@@ -206,15 +206,15 @@ internal class SpectrumSmoother : SinkBase
     }
 
     /// <summary>
-    /// Any other grid is compared against an nssg built from its first value, last value and count.
+    /// Any other grid is compared against a LogFrequencySet built from its first value, last value and count.
     /// </summary>
     private bool IsLogarithmic(ListenerState fv)
     {
-        if (fv is nssg)
+        if (fv is LogFrequencySet)
         {
             return true;
         }
-        nssg log = new nssg(fv[0], fv[fv.Count - 1], fv.Count);
+        LogFrequencySet log = new LogFrequencySet(fv[0], fv[fv.Count - 1], fv.Count);
         return AreClose(fv, log);
     }
     /// <summary>
@@ -241,7 +241,7 @@ internal class SpectrumSmoother : SinkBase
         return Math.Log(fv[1] / fv[0], 2);
     }
 
-    private void CopyEdges(nsso src, nsso dst, int smoothWindow)
+    private void CopyEdges(LevelLogFreqTransferFunction src, LevelLogFreqTransferFunction dst, int smoothWindow)
     {
         for (int i = 0; i < smoothWindow; ++i)
         {

@@ -12,13 +12,6 @@ using System.Linq;
 using BRASATRA.ObjectModel;
 using BRASATRA.ObjectModel.Data_Processing_Abstraction;
 using BRASATRA.ObjectModel.Data_Processing_Logic;
-using tetm = ProductFunction;
-using tetp = SumFunction;
-using tetl = ConstantFunction;
-using tetj = LogarithmFunction;
-using teto = DifferenceFunction;
-using tetn = SquareRootFunction;
-using tete = CompositionFunction;
 
 internal class ModelSolver : SinkBase
 {
@@ -44,9 +37,9 @@ internal class ModelSolver : SinkBase
     /// average, sumOfSquares, conjugate and the six term fields below are rebuilt for each
     /// frequency and read by SumTerms. Objectives must therefore be built one frequency at a time.
     /// </summary>
-    private tetm average;
+    private ProductFunction average;
     private SumOfSquaresFunction sumOfSquares;
-    private tetj conjugate;
+    private LogarithmFunction conjugate;
     private ObjectiveFunction deviationTerm;
     private ObjectiveFunction spreadTerm;
     private ObjectiveFunction acausalTerm;
@@ -248,7 +241,7 @@ internal class ModelSolver : SinkBase
 
     /// <summary>
     /// average is rebuilt only when causal curves exist; otherwise it is not read, because every
-    /// term that uses it also needs causalCount &gt; 0. Every tetl constant has dimension 2 *
+    /// term that uses it also needs causalCount &gt; 0. Every ConstantFunction constant has dimension 2 *
     /// variableCount, matching the SumOfSquaresFunction.
     /// </summary>
     private void BuildBase(int fIdx)
@@ -263,10 +256,10 @@ internal class ModelSolver : SinkBase
                     sourceExprs.Add(conjugatedFunctions[j, fIdx]);
                 }
             }
-            average = new tetm(new tetp(sourceExprs), new tetl(2 * variableCount, 1d / causalCount));
+            average = new ProductFunction(new SumFunction(sourceExprs), new ConstantFunction(2 * variableCount, 1d / causalCount));
         }
         sumOfSquares = new SumOfSquaresFunction(variableCount * 2);
-        conjugate = new tetj(sumOfSquares);
+        conjugate = new LogarithmFunction(sumOfSquares);
     }
 
     /// <summary>
@@ -286,7 +279,7 @@ internal class ModelSolver : SinkBase
     }
 
     /// <summary>
-    /// With every weight 0 and bypassOptimization set, tetp receives an empty list.
+    /// With every weight 0 and bypassOptimization set, SumFunction receives an empty list.
     /// </summary>
     private ObjectiveFunction SumTerms()
     {
@@ -315,7 +308,7 @@ internal class ModelSolver : SinkBase
         {
             terms.Add(stabilityTerm);
         }
-        return new tetp(terms);
+        return new SumFunction(terms);
     }
 
     private double MaxWeight()
@@ -338,13 +331,13 @@ internal class ModelSolver : SinkBase
 
     private ObjectiveFunction CreateDeviationTerm(ObjectiveFunction xconj, ObjectiveFunction filterExpr, double factor)
     {
-        teto conjMulAbsx = new teto(xconj, filterExpr);
-        return new tetm(new tetl(2 * variableCount, factor), conjMulAbsx);
+        DifferenceFunction conjMulAbsx = new DifferenceFunction(xconj, filterExpr);
+        return new ProductFunction(new ConstantFunction(2 * variableCount, factor), conjMulAbsx);
     }
 
     /// <summary>
     /// xconj receives the causal combination average, not the conjugate. Each causal curve's term
-    /// uses delays[j] and weights[j]. The sum is paired with 1 / total causal weight inside a tetn;
+    /// uses delays[j] and weights[j]. The sum is paired with 1 / total causal weight inside a SquareRootFunction;
     /// for weights 1 and 3, that constant is 0.25.
     /// </summary>
     private ObjectiveFunction CreateSpreadTerm(ObjectiveFunction xconj, int ifs, double factor)
@@ -355,24 +348,24 @@ internal class ModelSolver : SinkBase
         {
             if (!isAcausal[j])
             {
-                teto conjMulAbsx = new teto(conjugatedFunctions[j, ifs], xconj);
-                tetl absOfTauDirOfMm = new tetl(2 * variableCount, delays[j]);
-                teto mulAbsOfTauDir = new teto(conjMulAbsx, absOfTauDirOfMm);
-                tetm squaredMulAbsOfTauDir = new tetm(mulAbsOfTauDir, mulAbsOfTauDir);
-                tetl absOfBM = new tetl(2 * variableCount, weights[j]);
+                DifferenceFunction conjMulAbsx = new DifferenceFunction(conjugatedFunctions[j, ifs], xconj);
+                ConstantFunction absOfTauDirOfMm = new ConstantFunction(2 * variableCount, delays[j]);
+                DifferenceFunction mulAbsOfTauDir = new DifferenceFunction(conjMulAbsx, absOfTauDirOfMm);
+                ProductFunction squaredMulAbsOfTauDir = new ProductFunction(mulAbsOfTauDir, mulAbsOfTauDir);
+                ConstantFunction absOfBM = new ConstantFunction(2 * variableCount, weights[j]);
                 absOfBW += weights[j];
-                tetm mmAbs2expr = new tetm(absOfBM, squaredMulAbsOfTauDir);
+                ProductFunction mmAbs2expr = new ProductFunction(absOfBM, squaredMulAbsOfTauDir);
                 mmAbs2.Add(mmAbs2expr);
             }
         }
-        tetp sumOfMmAbs2 = new tetp(mmAbs2);
-        tetn sumSquareMag = new tetn(new tetm(new tetl(2 * variableCount, 1d / absOfBW), sumOfMmAbs2));
-        return new tetm(new tetl(2 * variableCount, factor), sumSquareMag);
+        SumFunction sumOfMmAbs2 = new SumFunction(mmAbs2);
+        SquareRootFunction sumSquareMag = new SquareRootFunction(new ProductFunction(new ConstantFunction(2 * variableCount, 1d / absOfBW), sumOfMmAbs2));
+        return new ProductFunction(new ConstantFunction(2 * variableCount, factor), sumSquareMag);
     }
 
     /// <summary>
-    /// Mirrors BuildBase for acausal curves: their conjugated functions go into a tetp paired with
-    /// 1 / acausalCount, then into a teto with the conjugate.
+    /// Mirrors BuildBase for acausal curves: their conjugated functions go into a SumFunction paired with
+    /// 1 / acausalCount, then into a DifferenceFunction with the conjugate.
     /// </summary>
     private ObjectiveFunction CreateAcausalTerm(ObjectiveFunction xconj, int ifs, double factor)
     {
@@ -384,18 +377,18 @@ internal class ModelSolver : SinkBase
                 acausalMms.Add(conjugatedFunctions[j, ifs]);
             }
         }
-        tetp sumOfMms = new tetp(acausalMms);
-        tetm massAmp = new tetm(sumOfMms, new tetl(2 * variableCount, 1d / acausalCount));
-        teto conjMassMulAmp = new teto(massAmp, xconj);
+        SumFunction sumOfMms = new SumFunction(acausalMms);
+        ProductFunction massAmp = new ProductFunction(sumOfMms, new ConstantFunction(2 * variableCount, 1d / acausalCount));
+        DifferenceFunction conjMassMulAmp = new DifferenceFunction(massAmp, xconj);
 
-        return new tetm(new tetl(2 * variableCount, factor), conjMassMulAmp);
+        return new ProductFunction(new ConstantFunction(2 * variableCount, factor), conjMassMulAmp);
     }
 
     private ObjectiveFunction CreateNormTerm(ObjectiveFunction xconj, double factor)
     {
-        tete correls = new tete(new PNormFunction(variableCount, 20), xconj);
-        tetj absCorrels = new tetj(correls);
-        return new tetm(new tetl(2 * variableCount, factor), absCorrels);
+        CompositionFunction correls = new CompositionFunction(new PNormFunction(variableCount, 20), xconj);
+        LogarithmFunction absCorrels = new LogarithmFunction(correls);
+        return new ProductFunction(new ConstantFunction(2 * variableCount, factor), absCorrels);
     }
 
     /// <summary>
@@ -410,17 +403,17 @@ internal class ModelSolver : SinkBase
         powerMultipliers[0] = xconj;
         for (int i = 1; i < 3; ++i)
         {
-            powerMultipliers[i] = new tetm(powerMultipliers[i - 1], powerMultipliers[i - 1]);
+            powerMultipliers[i] = new ProductFunction(powerMultipliers[i - 1], powerMultipliers[i - 1]);
         }
 
-        tete cVectorMatMulPower = new tete(diffMatrix, powerMultipliers[2]);
-        return new tetm(new tetl(2 * variableCount, factor), cVectorMatMulPower);
+        CompositionFunction cVectorMatMulPower = new CompositionFunction(diffMatrix, powerMultipliers[2]);
+        return new ProductFunction(new ConstantFunction(2 * variableCount, factor), cVectorMatMulPower);
     }
 
     private ObjectiveFunction CreateStabilityTerm(ObjectiveFunction xconj)
     {
-        tetj abs2X = new tetj(xconj);
-        return new tetm(abs2X, abs2X);
+        LogarithmFunction abs2X = new LogarithmFunction(xconj);
+        return new ProductFunction(abs2X, abs2X);
     }
 
     /// <summary>
@@ -596,7 +589,7 @@ internal class ModelSolver : SinkBase
                 for (int fs = 0; fs < frequencyCount; ++fs)
                 {
                     curveFunctions[count, fs] = new GroupedComplexFunction(curve, fs);
-                    conjugatedFunctions[count, fs] = new tetj(curveFunctions[count, fs]);
+                    conjugatedFunctions[count, fs] = new LogarithmFunction(curveFunctions[count, fs]);
                 }
                 ++count;
             }

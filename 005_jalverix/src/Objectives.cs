@@ -2,7 +2,7 @@
  * Written from its callers (the first commit has no copy): the objective-function algebra and the
  * minimiser of the optimiser. An objective maps a real vector x (real and imaginary parts of the
  * channel weights) to a value and its gradient. The combinators build one objective per frequency
- * out of terms (ModelSolver names them tetm, tetp, ... by alias). IterationOptimizer minimises one
+ * out of terms. IterationOptimizer minimises one
  * objective by nonlinear conjugate gradients with a backtracking line search.
  */
 using System;

@@ -9,8 +9,8 @@ using BRASATRA.ObjectModel.Data_Processing_Logic;
 [Export(typeof(IRoomSimulator))]
 public class SolverFactory : IRoomSimulator
 {
-    public Agent Simulate(IRenderJob sqxj, IOptimizerInputs sqxk, OptimizationSettings sqxl, IScene sqxm)
+    public Agent Simulate(IRenderJob job, IOptimizerInputs inputs, OptimizationSettings settings, IScene scene)
     {
-        return new ModelSolver(sqxj, sqxk, sqxl, sqxm, true);
+        return new ModelSolver(job, inputs, settings, scene, true);
     }
 }

@@ -9,8 +9,8 @@ using BRASATRA.ObjectModel.Data_Processing_Logic;
 [Export(typeof(IOcclusionModel))]
 public class StepSolverFactory : IOcclusionModel
 {
-    public Agent Occlude(ReceiverAreas sqxj, IOptimizerInputs sqxk, FilterChannelGroups sqxl, OptimizationSettings sqxm, IFilterSet sqxn)
+    public Agent Occlude(ReceiverAreas receiverAreas, IOptimizerInputs inputs, FilterChannelGroups channelGroups, OptimizationSettings settings, IFilterSet filterSet)
     {
-        return new ReceiverPlacementSink(sqxj, sqxk, sqxl, sqxm, sqxn);
+        return new ReceiverPlacementSink(receiverAreas, inputs, channelGroups, settings, filterSet);
     }
 }

@@ -22,20 +22,20 @@ internal class GroupedComplexFunction : ObjectiveFunction
 	/// <summary>
 	/// Initializes a new instance of the <see cref="GroupedComplexFunction"/> class.
 	/// </summary>
-	/// <param name="portFixedReceiverPressureCalculator">The channel groups whose complex sums are evaluated.</param>
+	/// <param name="channelResult">The channel groups whose complex sums are evaluated.</param>
 	/// <param name="frequencyIndex">
 	/// The frequency index at which the objective function is evaluated.
 	/// </param>
-	internal GroupedComplexFunction(ChannelResult portFixedReceiverPressureCalculator, int frequencyIndex)
+	internal GroupedComplexFunction(ChannelResult channelResult, int frequencyIndex)
 	{
-		this.channelResult = portFixedReceiverPressureCalculator;
+		this.channelResult = channelResult;
 		this.frequencyIndex = frequencyIndex;
 		this.dimension = 0;
-		foreach (var contributingReceiverPressureCalculator in portFixedReceiverPressureCalculator.Channels)
+		foreach (var group in channelResult.Channels)
 		{
 			// Each area adds two entries; for example, groups with 3 and 2 areas give a dimension
 			// of 10.
-			this.dimension += 2 * contributingReceiverPressureCalculator.Responses.Count;
+			this.dimension += 2 * group.Responses.Count;
 		}
 	}
 	public override int Dimension => this.dimension;
@@ -44,12 +44,12 @@ internal class GroupedComplexFunction : ObjectiveFunction
 	{
 		double result = 0;
 		int index = 0;
-		foreach (var contributingReceiverPressureCalculator in this.channelResult.Channels)
+		foreach (var group in this.channelResult.Channels)
 		{
 			double re = 0, im = 0;
 			// Example: one area with factor 1+2i and x = (3, 4) gives re = -5 and im = 10, so the
 			// value is 125.
-			this.SumGroup(x, contributingReceiverPressureCalculator, out re, out im, ref index);
+			this.SumGroup(x, group, out re, out im, ref index);
 
 			result += (re * re) + (im * im);
 		}
@@ -61,15 +61,15 @@ internal class GroupedComplexFunction : ObjectiveFunction
 		double[] result = new double[this.dimension];
 
 		int index = 0;
-		foreach (var contributingReceiverPressureCalculator in this.channelResult.Channels)
+		foreach (var group in this.channelResult.Channels)
 		{
 			double re = 0, im = 0;
-			int u = index;
-			this.SumGroup(x, contributingReceiverPressureCalculator, out re, out im, ref index);
+			int groupStart = index;
+			this.SumGroup(x, group, out re, out im, ref index);
 			// SumGroup advances index past the group; restoring it lets AddGroupGradient write to
 			// the same slots SumGroup just read.
-			index = u;
-			this.AddGroupGradient(contributingReceiverPressureCalculator, re, im, result, ref index);
+			index = groupStart;
+			this.AddGroupGradient(group, re, im, result, ref index);
 		}
 		return result;
 	}
@@ -93,15 +93,15 @@ internal class GroupedComplexFunction : ObjectiveFunction
 		{
 			var factor = area.get_Transfer(this.frequencyIndex);
 
-			double reqw = factor.Real;
-			double impc = -factor.Imaginary;
-			double impf = factor.Imaginary;
-			double req = factor.Real;
+			double reByWeightRe = factor.Real;
+			double reByWeightIm = -factor.Imaginary;
+			double imByWeightRe = factor.Imaginary;
+			double imByWeightIm = factor.Real;
 
 			// These are the partial derivatives of re² + im² with respect to the real and
 			// imaginary parts of the weight; for the example above they are 30 and 40.
-			result[index] = 2.0 * ( re * reqw + im * impf );
-			result[index + 1] = 2.0 * ( re * impc + im * req );
+			result[index] = 2.0 * ( re * reByWeightRe + im * imByWeightRe );
+			result[index + 1] = 2.0 * ( re * reByWeightIm + im * imByWeightIm );
 			index += 2;
 		}
 	}

@@ -1,6 +1,6 @@
 /*
  * Owns one ReceiverAreaSink and a ReceiverPlacementSink that writes into it, both built once in
- * the constructor. Weights exposes the sink, Recalculate calls the calculator's rvih, and
+ * the constructor. Weights exposes the sink, Recalculate calls the calculator's Refresh, and
  * GetCalculator returns the same calculator instance.
  */
 using BRASATRA.ObjectModel;

@@ -84,8 +84,8 @@ internal class ModelSolver : SinkBase
     }
 
     /// <summary>
-    /// Either failed check calls scene.xeri and returns before xerg, so nothing in the scene is
-    /// written. After xerg the order matters: CountCurves sizes the arrays used by ComputeDelays
+    /// Either failed check calls scene.CancelUpdate and returns before BeginUpdate, so nothing in the scene is
+    /// written. After BeginUpdate the order matters: CountCurves sizes the arrays used by ComputeDelays
     /// and BuildFunctions, and BuildObjectives reads Depth, Height and the conjugated functions.
     /// </summary>
     protected override void UpdateSink(IList<IDataObject> notificationSources)
@@ -133,8 +133,8 @@ internal class ModelSolver : SinkBase
     }
 
     /// <summary>
-    /// Requires one TargetInfos entry per area, the same xphg count in every entry, and that many Channels
-    /// in every curve. Later steps index TargetInfos by area position, and DistanceLog pairs xphg[k] with
+    /// Requires one TargetInfos entry per area, the same ChannelGroupWeights count in every entry, and that many Channels
+    /// in every curve. Later steps index TargetInfos by area position, and DistanceLog pairs ChannelGroupWeights[k] with
     /// channel k.
     /// </summary>
     private bool HasConsistentShapes()
@@ -163,8 +163,8 @@ internal class ModelSolver : SinkBase
 
     /// <summary>
     /// Uses the frequencies of the first area with entries and returns an inclusive index range,
-    /// taking the smaller and larger pxtf item as bounds. With frequencies 100, 200, 400, 800 and
-    /// pxtf (300, 150), loIdx is 1; the second loop stops at 400 &gt; 300, so hiIdx is 1. Bounds
+    /// taking the smaller and larger OptimizationFrequencyRange item as bounds. With frequencies 100, 200, 400, 800 and
+    /// OptimizationFrequencyRange (300, 150), loIdx is 1; the second loop stops at 400 &gt; 300, so hiIdx is 1. Bounds
     /// (250, 300) give loIdx 2 and hiIdx 1, so the method returns false.
     /// </summary>
     private bool TryGetFrequencyRange(out ListenerState frequencyVector, out int loIdx, out int hiIdx)
@@ -263,8 +263,8 @@ internal class ModelSolver : SinkBase
     }
 
     /// <summary>
-    /// The first four weights are divided by MaxWeight: with ymmk 2 and ymml 4, the deviation
-    /// factor is 0.5 and the spread factor is 1. ymmo is passed unscaled. If only ymmo is positive,
+    /// The first four weights are divided by MaxWeight: with PowerEfficiency 2 and SoundLevelDistribution 4, the deviation
+    /// factor is 0.5 and the spread factor is 1. FilterSmoothness is passed unscaled. If only FilterSmoothness is positive,
     /// MaxWeight is 0, but no division by it runs.
     /// </summary>
     private void BuildWeightedTerms(int fIdx, TargetHolder cVector)
@@ -419,7 +419,7 @@ internal class ModelSolver : SinkBase
     /// <summary>
     /// Sizes come from the first curve of the first non-empty area, which exists because
     /// TryGetFrequencyRange has already succeeded. Channel groups with 2 and 3 levels give
-    /// variableCount 5. Areas of 3 and 2 entries, the second of kind awjd, give curveCount 5,
+    /// variableCount 5. Areas of 3 and 2 entries, the second of kind Avoid, give curveCount 5,
     /// causalCount 3 and acausalCount 2.
     /// </summary>
     private void CountCurves()
@@ -511,7 +511,7 @@ internal class ModelSolver : SinkBase
     }
 
     /// <summary>
-    /// Weights xphc by curve count: 3 curves at 2 and 1 curve at 5 give (6 + 5) / 4 = 2.75. With no
+    /// Weights RelativeTargetLevel by curve count: 3 curves at 2 and 1 curve at 5 give (6 + 5) / 4 = 2.75. With no
     /// causal area the result is NaN, and then NormalizeDelays never runs.
     /// </summary>
     private double AverageMagnitude()
@@ -561,7 +561,7 @@ internal class ModelSolver : SinkBase
     }
 
     /// <summary>
-    /// With one group, xphg 1, corrLine 4 and xphd.Decibels 10: log2 4 = 2, so the term is 10^-2 = 0.01
+    /// With one group, ChannelGroupWeights 1, corrLine 4 and LevelDecreaseFromFrontToBack.Decibels 10: log2 4 = 2, so the term is 10^-2 = 0.01
     /// and the result is ln 0.01, about -4.605.
     /// </summary>
     private double DistanceLog(int coilIdx, double[] corrLine)

@@ -216,7 +216,7 @@ public class ObjectiveFunctionWeightFactors : IPersistentObject, IDataSerializab
 
 	/// <summary>
 	/// Each value is read straight into its field, so no WeightsChanged is raised; the fallback
-	/// passed to trhd is 1.0 for every weight except avoidance, which gets 0.0.
+	/// passed to ExchangePrimitive is 1.0 for every weight except avoidance, which gets 0.0.
 	/// </summary>
 	public void Load(IPropertyStore store, PropertyPrefix prefix, ReadContext context)
 	{

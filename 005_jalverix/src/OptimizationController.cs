@@ -37,7 +37,7 @@ internal class OptimizationController : IOptimizationViewModel
 	private Computation computation;
 
 	/// <summary>
-	/// The four agents are returned by the stage callbacks; ReleaseResources calls rvih on each of
+	/// The four agents are returned by the stage callbacks; ReleaseResources calls Release on each of
 	/// them.
 	/// </summary>
 	private Agent occlusionAgent;
@@ -255,7 +255,7 @@ internal class OptimizationController : IOptimizationViewModel
 
 	private void UpdateHostState()
 	{
-		// The host flag is true for every computation state except vixl.
+		// The host flag is true for every computation state except Running.
 		optimizerHost.IsStartEnabled = computation.State != ComputationStates.Running;
 	}
 
@@ -289,7 +289,7 @@ internal class OptimizationController : IOptimizationViewModel
 
 	private void StoreDependencies(OptimizationStatusFactory optimizationStatusFactory, IFilterBankProvider filterBankProvider, OptimizationStateFactory optimizationStateFactory, NeverWarnFactory neverWarnFactory, ProgressStateFactory progressStateFactory, IRenderJobProvider renderJobProvider, CanStartStateFactory2 canStartStateFactory, IOcclusionModel occlusionModel, IReflectionModel reflectionModel, IRoomSimulator roomSimulator, ISceneProvider sceneProvider, IFilterDesigner filterDesigner, IOptimizerHostProvider hostProvider, ICoefficientSource coefficientSource, IMaterialResolver materialResolver, IAcousticLookup acousticLookup)
 	{
-		// Each collaborator goes through ArgumentGuard.vtib with a label before any of them is
+		// Each collaborator goes through ArgumentGuard.NotNull with a label before any of them is
 		// stored; hostProvider is checked here and then used by ConnectHost.
 		ArgumentGuard.NotNull(optimizationStatusFactory, "optimizationStatusFactory");
 		ArgumentGuard.NotNull(optimizationStateFactory, "optimizationStateFactory");

@@ -1,8 +1,8 @@
 /*
  * Optimization settings data object: receiver densities, distribution mode, weight preset and
  * weights, normalization mode, frequency range, unspecified-region mode and accuracy. Each setter
- * stores its value, calls xerj and then fjtw with the property name. It owns a weights object
- * whose WeightsChanged is forwarded to xerj. Choosing a preset rewrites four weights through
+ * stores its value, calls EndUpdate and then OnPropertyChanged with the property name. It owns a weights object
+ * whose WeightsChanged is forwarded to EndUpdate. Choosing a preset rewrites four weights through
  * SetPresetWeights. The constructor resets to defaults, and Load and Save persist every value
  * under prefixed keys, with the weights stored through the registry.
  */
@@ -56,7 +56,7 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 	private ObjectiveFunctionWeightPresets weightPreset;
 
 	/// <summary>
-	/// Owned weights; OnWeightsChanged forwards their changes to xerj.
+	/// Owned weights; OnWeightsChanged forwards their changes to EndUpdate.
 	/// </summary>
 	private ObjectiveFunctionWeightFactors weights;
 
@@ -95,7 +95,7 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		set
 		{
 			// Every setter follows this pattern with no equality check, so assigning the same
-			// value still calls xerj and fjtw.
+			// value still calls EndUpdate and OnPropertyChanged.
 			receiverLineDensity = value;
 			base.EndUpdate();
 			base.OnPropertyChanged("ReceiverLineDensity");
@@ -138,7 +138,7 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		}
 		set
 		{
-			// The preset is applied before xerj and fjtw, so the weight setters have already
+			// The preset is applied before EndUpdate and OnPropertyChanged, so the weight setters have already
 			// raised their own changes, and listeners to the preset change see the updated
 			// weights.
 			weightPreset = value;
@@ -224,7 +224,7 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 
 	public void Load(IPropertyStore store, PropertyPrefix prefix, ReadContext context)
 	{
-		// Load assigns fields directly and calls neither xerj nor fjtw.
+		// Load assigns fields directly and calls neither EndUpdate nor OnPropertyChanged.
 		store.ExchangePrimitive(prefix + "_receiverLineDensity", out receiverLineDensity, 1.0);
 		store.ExchangePrimitive(prefix + "_receiverSurfaceDensity", out receiverSurfaceDensity, 1.0);
 		// The weights object is replaced by the one the registry builds from the store.
@@ -276,7 +276,7 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		receiverLineDensity = source.ReceiverLineDensity;
 		receiverSurfaceDensity = source.ReceiverSurfaceDensity;
 		// The weight copy raises all five flags, and the preset is copied without being applied,
-		// so the weights stay exactly as in the source; ObjectiveFunctionWeights gets no fjtw.
+		// so the weights stay exactly as in the source; ObjectiveFunctionWeights gets no OnPropertyChanged.
 		weights.CopyFrom(source.ObjectiveFunctionWeights);
 		weightPreset = source.ObjectiveFunctionWeightPreset;
 		distributionMode = source.ReceiverDistributionMode;
@@ -324,7 +324,7 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 
 	private void OnWeightsChanged(ObjectiveFunctionWeightFactors.WeightFlags flags)
 	{
-		// Any weight change calls xerj, but fjtw is not called for it.
+		// Any weight change calls EndUpdate, but OnPropertyChanged is not called for it.
 		base.EndUpdate();
 	}
 
@@ -356,7 +356,7 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		{
 			throw new Exception("Invalid paramters to set objective function weights.");
 		}
-		// Each setter raises its own WeightsChanged, so one preset can call xerj up to four times.
+		// Each setter raises its own WeightsChanged, so one preset can call EndUpdate up to four times.
 		weights.PowerEfficiency = ReceiverSourceAdapter.BlendAdditive(headroomRatio, levelRatio);
 		weights.SoundLevelDistribution = ReceiverSourceAdapter.ComplementProduct(headroomRatio, levelRatio);
 		weights.Headroom = ReceiverSourceAdapter.ScaleComplement(headroomRatio, levelRatio);

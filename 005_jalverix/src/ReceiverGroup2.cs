@@ -1,7 +1,7 @@
 /*
  * Named, fixed group of ChannelInfo members, copied from the sequence passed in. AveragePosition
- * is the mean of lflk over every mbfp entry of every member. AverageOffset applies qbyr to each
- * entry's lfll.wdlw(lflm) and then to their sum. Count counts members, not entries.
+ * is the mean of Position over every Positions entry of every member. AverageOffset applies Normalized to each
+ * entry's Orientation.Forward(Axis) and then to their sum. Count counts members, not entries.
  */
 using System.Linq;
 using System.Collections.Generic;

@@ -1,8 +1,8 @@
 /*
  * Computes one level per frequency from the difference spectra and the curves of areas whose TargetInfos
- * kind is awjd, and stores the result in a ResultHolder. The constructor registers the three
+ * kind is Target, and stores the result in a ResultHolder. The constructor registers the three
  * inputs with the base sink and records them, then the result, in dependencies. UpdateSink fills a
- * new AmplitudeSpectrum between xerg and xerj.
+ * new AmplitudeSpectrum between BeginUpdate and EndUpdate.
  */
 using System;
 using System.Collections.Generic;
@@ -58,7 +58,7 @@ internal class ResultCalculator : SinkBase
 
     /// <summary>
     /// Averages the natural-log levels over qualifying curves, then returns sqrt(exp(mean)). Log
-    /// levels ln 4 and ln 16 average to ln 8, giving sqrt(8), about 2.83. With no awjd curve the
+    /// levels ln 4 and ln 16 average to ln 8, giving sqrt(8), about 2.83. With no Target curve the
     /// count is 0 and the result is 1.
     /// </summary>
     private double ComputeLevel(int fIdx)

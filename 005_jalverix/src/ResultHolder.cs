@@ -1,6 +1,6 @@
 /*
  * Filter1D data object holding one AmplitudeSpectrum result; its setter only stores the value, so
- * ResultCalculator brackets the write with xerg and xerj.
+ * ResultCalculator brackets the write with BeginUpdate and EndUpdate.
  */
 using BRASATRA.ObjectModel;
 using BRASATRA.ObjectModel.Interfaces;

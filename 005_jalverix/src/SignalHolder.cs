@@ -23,7 +23,7 @@ internal class SignalHolder : DataObjectBase
         set
         {
             this.signal = value;
-            // Unlike the other holders, storing a value here calls xerj immediately.
+            // Unlike the other holders, storing a value here calls EndUpdate immediately.
             this.EndUpdate();
         }
     }

@@ -1,6 +1,6 @@
 /*
  * Owns a FrameHolder and a CoherentGroupSink that writes into it, both built from the constructor
- * arguments. Refresh calls the sink's rvih, and Target and GetSmoother return the same instances.
+ * arguments. Refresh calls the sink's Refresh, and Target and GetSmoother return the same instances.
  */
 using BRASATRA.ObjectModel.Data_Processing_Logic;
 using BRASATRA.SignalProc.FR;

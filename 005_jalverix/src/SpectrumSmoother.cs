@@ -1,7 +1,7 @@
 /*
  * Rescales each difference spectrum frequency by frequency, using group power sums from the
- * cumulative curve's frame. Between xerg and xerj, UpdateSink copies the spectra, extends the
- * copies flat outside the pxtf band, and then sets each output to its input spectrum times a
+ * cumulative curve's frame. Between BeginUpdate and EndUpdate, UpdateSink copies the spectra, extends the
+ * copies flat outside the OptimizationFrequencyRange band, and then sets each output to its input spectrum times a
  * smoothed factor. The smoothing width follows the octave spacing, so the frequency grid must pass
  * the logarithmic check.
  */
@@ -59,8 +59,8 @@ internal class SpectrumSmoother : SinkBase
     }
 
     /// <summary>
-    /// lowIndex is the first index at or above pxtf.Item1 and highIndex the last at or below
-    /// pxtf.Item2: frequencies 100, 200, 400, 800 and band (150, 500) give 1 and 2.
+    /// lowIndex is the first index at or above OptimizationFrequencyRange.Item1 and highIndex the last at or below
+    /// OptimizationFrequencyRange.Item2: frequencies 100, 200, 400, 800 and band (150, 500) give 1 and 2.
     /// </summary>
     private void FindBandEdges()
     {

@@ -19,20 +19,20 @@ internal class ReceiverGroup2 : ChannelGroupDefinition
 		get
 		{
 			FilterGains result = new FilterGains(0.0, 0.0, 0.0);
-			int num = 0;
+			int entryCount = 0;
 			for (int i = 0; i < channels.Count; i++)
 			{
 				for (int j = 0; j < channels[i].Positions.Count; j++)
 				{
 					result += channels[i].Positions[j].Position;
-					num++;
+					entryCount++;
 				}
 			}
-			if (num > 0)
+			if (entryCount > 0)
 			{
-				// The divisor counts entries, not members: members with 1 and 3 entries give num =
+				// The divisor counts entries, not members: members with 1 and 3 entries give entryCount =
 				// 4 and a scale of 0.25; with no entries the result stays zero.
-				result *= 1.0 / (double)num;
+				result *= 1.0 / entryCount;
 			}
 			return result;
 		}
@@ -43,7 +43,7 @@ internal class ReceiverGroup2 : ChannelGroupDefinition
 		get
 		{
 			FilterGains result = new FilterGains(0.0, 0.0, 0.0);
-			int num = 0;
+			int entryCount = 0;
 			for (int i = 0; i < channels.Count; i++)
 			{
 				for (int j = 0; j < channels[i].Positions.Count; j++)
@@ -51,10 +51,10 @@ internal class ReceiverGroup2 : ChannelGroupDefinition
 					ReceiverPosition position = channels[i].Positions[j];
 					FilterGains offset = position.Orientation.Forward(position.Axis).Normalized();
 					result += offset;
-					num++;
+					entryCount++;
 				}
 			}
-			if (num > 0)
+			if (entryCount > 0)
 			{
 				result = result.Normalized();
 			}

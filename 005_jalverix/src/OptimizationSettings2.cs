@@ -230,28 +230,28 @@ public class OptimizationSettings2 : DataObjectBase, OptimizationSettings, IData
 		// The weights object is replaced by the one the registry builds from the store.
 		weights.WeightsChanged -= OnWeightsChanged;
 		weights = (ObjectiveFunctionWeightFactors)DataObjectRegistry.Read(store, prefix + "_objectiveFunctionWeights", context);
-		int item;
-		store.ExchangePrimitive(prefix + "_objectiveFunctionWeightPreset", out item, 2);
-		weightPreset = (ObjectiveFunctionWeightPresets)item;
+		int storedWeightPreset;
+		store.ExchangePrimitive(prefix + "_objectiveFunctionWeightPreset", out storedWeightPreset, 2);
+		weightPreset = (ObjectiveFunctionWeightPresets)storedWeightPreset;
 		// Applying the preset right after reading it overwrites the loaded power, distribution,
 		// headroom and avoidance for the four named presets, and smoothness stays as loaded; any
 		// other preset value keeps all loaded weights.
 		ApplyWeightPreset();
 		weights.WeightsChanged += OnWeightsChanged;
-		int item2;
-		store.ExchangePrimitive(prefix + "_receiverDistributionMode", out item2, 0);
-		distributionMode = (DistributionMode)item2;
-		int item3;
-		store.ExchangePrimitive(prefix + "_filterNormalizationMode", out item3, 2);
-		normalizationMode = (FilterNormalizationModes)item3;
+		int storedDistributionMode;
+		store.ExchangePrimitive(prefix + "_receiverDistributionMode", out storedDistributionMode, 0);
+		distributionMode = (DistributionMode)storedDistributionMode;
+		int storedNormalizationMode;
+		store.ExchangePrimitive(prefix + "_filterNormalizationMode", out storedNormalizationMode, 2);
+		normalizationMode = (FilterNormalizationModes)storedNormalizationMode;
 		// The fallbacks here, 20 to 20000 Hz and accuracy 0.5, differ from ResetToDefaults, which
 		// sets 62.5 to 16000.1 and 1.0.
 		store.ExchangePrimitive(prefix + "_optimizationFrequencyRangeMin", out double minFrequency, 20.0);
 		store.ExchangePrimitive(prefix + "_optimizationFrequencyRangeMax", out double maxFrequency, 20000.0);
 		frequencyRange = new Tuple<double, double>(minFrequency, maxFrequency);
-		int item4;
-		store.ExchangePrimitive(prefix + "_unspecifiedRegionsHandlingMode", out item4, 1);
-		unspecifiedRegionsMode = (DontCareMode)item4;
+		int storedUnspecifiedRegionsMode;
+		store.ExchangePrimitive(prefix + "_unspecifiedRegionsHandlingMode", out storedUnspecifiedRegionsMode, 1);
+		unspecifiedRegionsMode = (DontCareMode)storedUnspecifiedRegionsMode;
 		store.ExchangePrimitive(prefix + "_optimizationAccuracy", out accuracy, 0.5);
 	}
 

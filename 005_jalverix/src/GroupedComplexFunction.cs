@@ -79,7 +79,7 @@ internal class GroupedComplexFunction : ObjectiveFunction
 		re = 0; im = 0;
 		foreach (var area in group.Responses)
 		{
-			Complex factor = area.get_Transfer(this.frequencyIndex);
+			Complex factor = area[this.frequencyIndex];
 
 			re += factor.Real * x[index] - factor.Imaginary * x[index + 1];
 			im += factor.Real * x[index + 1] + factor.Imaginary * x[index];
@@ -91,7 +91,7 @@ internal class GroupedComplexFunction : ObjectiveFunction
 	{
 		foreach (var area in group.Responses)
 		{
-			var factor = area.get_Transfer(this.frequencyIndex);
+			var factor = area[this.frequencyIndex];
 
 			double reByWeightRe = factor.Real;
 			double reByWeightIm = -factor.Imaginary;

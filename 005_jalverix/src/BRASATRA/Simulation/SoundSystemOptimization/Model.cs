@@ -255,8 +255,6 @@ public class AreaGeometry : ComplexSpectrum
 
 	public void SetValue(int index, Complex value) => this[index] = value;
 
-	public Complex get_Transfer(int index) => this[index];
-
 	public static AreaGeometry operator /(AreaGeometry spectrum, AmplitudeSpectrum levels)
 	{
 		var result = new AreaGeometry(spectrum);

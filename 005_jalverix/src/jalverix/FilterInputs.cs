@@ -429,15 +429,15 @@ namespace jalverix
         }
         public int Length {
             get {
-                int num = 0;
+                int activeCount = 0;
                 if (entries != null) {
                     foreach (FilterChannel channel in entries) {
                         if (channel.IsActive) {
-                            num++;
+                            activeCount++;
                         }
                     }
                 }
-                return num;
+                return activeCount;
             }
         }
         public System.Collections.Generic.List<int> Indices {
@@ -495,60 +495,60 @@ namespace jalverix
             filterChannels.EndUpdate();
         }
         private void BuildChannels() {
-            System.Collections.Generic.List<FilterChannel> list = new System.Collections.Generic.List<FilterChannel>();
-            System.Collections.Generic.List<int> list2 = new System.Collections.Generic.List<int>();
+            System.Collections.Generic.List<FilterChannel> channels = new System.Collections.Generic.List<FilterChannel>();
+            System.Collections.Generic.List<int> channelCounts = new System.Collections.Generic.List<int>();
             s4co.ColorVector direction = speakerArrays.Arrays[0].Direction;
             s4ge.ProjectionPlane plane = new s4ge.ProjectionPlane(speakerArrays.Arrays[0].Center, direction, new s4co.ColorVector(0.0, 0.0, 1.0));
             for (int i = 0; i < frequencyGroups.Groups.Count; i++) {
                 if (objectiveSettings.Rolloff == RolloffMode.Steep && filterDesigns.Designs[i].Kind == InputKind.Woofer || objectiveSettings.Rolloff == RolloffMode.Shallow && filterDesigns.Designs[i].Kind == InputKind.Tweeter) {
-                    list2.Add(0);
+                    channelCounts.Add(0);
                 } else {
-                    System.Collections.Generic.List<s4ge.EdgeSegment> list3 = new System.Collections.Generic.List<s4ge.EdgeSegment>();
+                    System.Collections.Generic.List<s4ge.EdgeSegment> segments = new System.Collections.Generic.List<s4ge.EdgeSegment>();
                     foreach (s4ge.IFrequencyBand band in frequencyGroups.Groups[i].Bands) {
                         s4ge.EdgeSegment segment = band.Intersect(plane);
                         if (segment != null) {
-                            list3.Add(segment);
+                            segments.Add(segment);
                         }
                     }
-                    System.Collections.Generic.List<FilterChannel> list4 = CreateChannels(list3, i);
-                    list2.Add(list4.Count);
-                    list.AddRange(list4);
+                    System.Collections.Generic.List<FilterChannel> groupChannels = CreateChannels(segments, i);
+                    channelCounts.Add(groupChannels.Count);
+                    channels.AddRange(groupChannels);
                 }
             }
-            filterChannels.Indices = list2;
-            filterChannels.Entries = list;
+            filterChannels.Indices = channelCounts;
+            filterChannels.Entries = channels;
         }
         private System.Collections.Generic.List<FilterChannel> CreateChannels(System.Collections.Generic.List<s4ge.EdgeSegment> segments, int designIndex) {
-            System.Collections.Generic.List<FilterChannel> list = new System.Collections.Generic.List<FilterChannel>();
+            System.Collections.Generic.List<FilterChannel> channels = new System.Collections.Generic.List<FilterChannel>();
             if (segments.Count > 0) {
-                System.Collections.Generic.List<s4ge.EdgeSegment> list2 = MergeSegments(segments);
-                System.Collections.Generic.List<s4ge.EdgeSegment> list3 = SortSegments(list2);
-                double num = s4co.ColorVector.Separation(list3[0].Start, list3[list3.Count - 1].End);
-                foreach (s4ge.EdgeSegment segment in list3) {
+                System.Collections.Generic.List<s4ge.EdgeSegment> merged = MergeSegments(segments);
+                System.Collections.Generic.List<s4ge.EdgeSegment> sorted = SortSegments(merged);
+                double totalLength = s4co.ColorVector.Separation(sorted[0].Start, sorted[sorted.Count - 1].End);
+                foreach (s4ge.EdgeSegment segment in sorted) {
                     FilterChannel channel = new FilterChannel();
                     channel.StartPoint = ToPlanePoint(segment.Start);
                     channel.EndPoint = ToPlanePoint(segment.End);
                     if (channel.StartPoint.Lateral >= 0.0) {
                         if (channel.EndPoint.Lateral >= 0.0) {
-                            double num2 = filterDesigns.Designs[designIndex].Range.Value;
-                            double num3 = filterDesigns.Designs[designIndex].Level.Value + 0.5 * num2;
-                            channel.StartLevel = new s4si.DecibelValue(num3 - num2 * (list3[0].Start - segment.Start).Length / num);
-                            channel.EndLevel = new s4si.DecibelValue(num3 - num2 * (list3[0].Start - segment.End).Length / num);
+                            double range = filterDesigns.Designs[designIndex].Range.Value;
+                            double center = filterDesigns.Designs[designIndex].Level.Value + 0.5 * range;
+                            channel.StartLevel = new s4si.DecibelValue(center - range * (sorted[0].Start - segment.Start).Length / totalLength);
+                            channel.EndLevel = new s4si.DecibelValue(center - range * (sorted[0].Start - segment.End).Length / totalLength);
                             channel.IsActive = filterDesigns.Designs[designIndex].Kind == InputKind.FullRange;
-                            list.Add(channel);
+                            channels.Add(channel);
                         }
                     }
                 }
             }
-            return list;
+            return channels;
         }
         private System.Collections.Generic.List<s4ge.EdgeSegment> MergeSegments(System.Collections.Generic.List<s4ge.EdgeSegment> segments) {
-            System.Collections.Generic.List<s4ge.EdgeSegment> list = new System.Collections.Generic.List<s4ge.EdgeSegment>(segments);
-            System.Collections.Generic.List<s4ge.EdgeSegment> list2 = new System.Collections.Generic.List<s4ge.EdgeSegment>();
-            while (list.Count > 0) {
-                list2.Add(TakeMerged(list));
+            System.Collections.Generic.List<s4ge.EdgeSegment> remaining = new System.Collections.Generic.List<s4ge.EdgeSegment>(segments);
+            System.Collections.Generic.List<s4ge.EdgeSegment> merged = new System.Collections.Generic.List<s4ge.EdgeSegment>();
+            while (remaining.Count > 0) {
+                merged.Add(TakeMerged(remaining));
             }
-            return list2;
+            return merged;
         }
         private s4ge.EdgeSegment TakeMerged(System.Collections.Generic.List<s4ge.EdgeSegment> remaining) {
             s4ge.EdgeSegment segment = remaining[0];
@@ -568,20 +568,20 @@ namespace jalverix
             return false;
         }
         private bool TryMerge(s4ge.EdgeSegment target, s4ge.EdgeSegment other) {
-            double num = 1E-12;
-            if (s4co.ColorVector.Separation(target.Start, other.Start) < num) {
+            double tolerance = 1E-12;
+            if (s4co.ColorVector.Separation(target.Start, other.Start) < tolerance) {
                 target.Start = other.End;
                 return true;
             }
-            if (s4co.ColorVector.Separation(target.Start, other.End) < num) {
+            if (s4co.ColorVector.Separation(target.Start, other.End) < tolerance) {
                 target.Start = other.Start;
                 return true;
             }
-            if (s4co.ColorVector.Separation(target.End, other.Start) < num) {
+            if (s4co.ColorVector.Separation(target.End, other.Start) < tolerance) {
                 target.End = other.End;
                 return true;
             }
-            if (s4co.ColorVector.Separation(target.End, other.End) < num) {
+            if (s4co.ColorVector.Separation(target.End, other.End) < tolerance) {
                 target.End = other.Start;
                 return true;
             }

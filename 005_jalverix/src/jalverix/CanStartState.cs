@@ -56,10 +56,10 @@ namespace jalverix
 
     private void UpdateState()
     {
-      var flag = this.ComputeIsDone();
-      if( flag != this._isDone )
+      var isDone = this.ComputeIsDone();
+      if( isDone != this._isDone )
       {
-        this._isDone = flag;
+        this._isDone = isDone;
         this._dispatcher.Post(this.RaiseCompleted);
       }
     }

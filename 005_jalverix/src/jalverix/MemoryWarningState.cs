@@ -59,10 +59,10 @@ namespace jalverix
 		{
 			lock( this._syncRoot )
 			{
-				var flag = this.ComputeIsReady();
-				if( flag != this._isReady )
+				var isReady = this.ComputeIsReady();
+				if( isReady != this._isReady )
 				{
-					this._isReady = flag;
+					this._isReady = isReady;
 					this._dispatcher.Post(this.RaiseReady);
 				}
 			}

@@ -424,13 +424,13 @@ internal class ModelSolver : SinkBase
     /// </summary>
     private void CountCurves()
     {
-        foreach (AreaResult coil in setup.Elements)
+        foreach (AreaResult area in setup.Elements)
         {
-            if (coil.Entries.Count > 0)
+            if (area.Entries.Count > 0)
             {
-                frequencyCount = coil.Entries[0].Channels[0].Responses[0].Frequencies.Count;
+                frequencyCount = area.Entries[0].Channels[0].Responses[0].Frequencies.Count;
                 variableCount = 0;
-                foreach(ChannelGroupResult seg in coil.Entries[0].Channels)
+                foreach(ChannelGroupResult seg in area.Entries[0].Channels)
                 {
                     variableCount += seg.Responses.Count;
                 }
@@ -440,23 +440,23 @@ internal class ModelSolver : SinkBase
         curveCount = 0;
         causalCount = 0;
         acausalCount = 0;
-        for (int coilIdx = 0; coilIdx < setup.Elements.Count; ++coilIdx)
+        for (int areaIdx = 0; areaIdx < setup.Elements.Count; ++areaIdx)
         {
-            int coilCount = setup.Elements[coilIdx].Entries.Count;
-            curveCount += coilCount;
-            if (inputs.TargetInfos[coilIdx].AreaType == AreaKind.Avoid)
+            int areaCurveCount = setup.Elements[areaIdx].Entries.Count;
+            curveCount += areaCurveCount;
+            if (inputs.TargetInfos[areaIdx].AreaType == AreaKind.Avoid)
             {
-                acausalCount += coilCount;
+                acausalCount += areaCurveCount;
             }
             else
             {
-                causalCount += coilCount;
+                causalCount += areaCurveCount;
             }
         }
     }
 
     /// <summary>
-    /// For causal areas, raw delays are stored first; dstIdx is then rewound to coilStart so
+    /// For causal areas, raw delays are stored first; dstIdx is then rewound to areaStart so
     /// NormalizeDelays rewrites the same slots rather than the next area's.
     /// </summary>
     private void ComputeDelays()
@@ -470,42 +470,42 @@ internal class ModelSolver : SinkBase
 
         for (int i = 0; i < setup.Elements.Count; ++i)
         { 
-            int coilStart = dstIdx;
-            AreaResult coil = setup.Elements[i];
+            int areaStart = dstIdx;
+            AreaResult area = setup.Elements[i];
             if (inputs.TargetInfos[i].AreaType == AreaKind.Avoid)
             {
-                MarkAcausal(coil, ref dstIdx, i);
+                MarkAcausal(area, ref dstIdx, i);
                 continue;
             }
-            for (int j = 0; j < coil.Entries.Count; ++j)
+            for (int j = 0; j < area.Entries.Count; ++j)
             {
-                ComputeDelay(coil, j, ref dstIdx, i);
+                ComputeDelay(area, j, ref dstIdx, i);
             }
-            dstIdx = coilStart;
-            NormalizeDelays(coil, ref dstIdx, i, avMagnitude);
+            dstIdx = areaStart;
+            NormalizeDelays(area, ref dstIdx, i, avMagnitude);
         }
     }
 
-    private void MarkAcausal(AreaResult coilToCopy, ref int dstIdx, int coilIdx)
+    private void MarkAcausal(AreaResult areaToCopy, ref int dstIdx, int areaIdx)
     {
-        for (int j = 0; j < coilToCopy.Entries.Count; ++j)
+        for (int j = 0; j < areaToCopy.Entries.Count; ++j)
         {
             isAcausal[dstIdx] = true;
-            weights[dstIdx] = inputs.TargetInfos[coilIdx].Weight;
+            weights[dstIdx] = inputs.TargetInfos[areaIdx].Weight;
             ++dstIdx;
         }
     }
 
-    private void ComputeDelay(AreaResult coil, int curvIdx, ref int dstIdx, int coilIdx)
+    private void ComputeDelay(AreaResult area, int curvIdx, ref int dstIdx, int areaIdx)
     {
-        ChannelResult curve = coil.Entries[curvIdx];
+        ChannelResult curve = area.Entries[curvIdx];
         double[] corrLines = new double[curve.Channels.Count];
         for (int k = 0; k < curve.Channels.Count; ++k)
         {
             corrLines[k] = curve.Channels[k].Level;
         }
-        delays[dstIdx] = DistanceLog(coilIdx, corrLines);
-        weights[dstIdx] = inputs.TargetInfos[coilIdx].Weight;
+        delays[dstIdx] = DistanceLog(areaIdx, corrLines);
+        weights[dstIdx] = inputs.TargetInfos[areaIdx].Weight;
         isAcausal[dstIdx] = false;
         ++dstIdx;
     }
@@ -535,13 +535,13 @@ internal class ModelSolver : SinkBase
     /// difference equals ln(10^(difference / 10)), so a difference of 10 leaves the area's delays
     /// averaging ln 10, about 2.303.
     /// </summary>
-    private void NormalizeDelays(AreaResult coil, ref int dstIdx, int coilIdx, double avMagnitude)
+    private void NormalizeDelays(AreaResult area, ref int dstIdx, int areaIdx, double avMagnitude)
     {
-        double currentAvDelay = AverageDelay(coil, dstIdx);
+        double currentAvDelay = AverageDelay(area, dstIdx);
         double log10 = Math.Log(10);
-        for (int j = 0; j < coil.Entries.Count; ++j)
+        for (int j = 0; j < area.Entries.Count; ++j)
         {
-            delays[dstIdx] += -currentAvDelay + 0.1 * log10 * (inputs.TargetInfos[coilIdx].RelativeTargetLevel.Decibels - avMagnitude);
+            delays[dstIdx] += -currentAvDelay + 0.1 * log10 * (inputs.TargetInfos[areaIdx].RelativeTargetLevel.Decibels - avMagnitude);
             ++dstIdx;
         }
     }
@@ -549,27 +549,27 @@ internal class ModelSolver : SinkBase
     /// <summary>
     /// An area without entries yields NaN, but the NormalizeDelays loop then does not run.
     /// </summary>
-    private double AverageDelay(AreaResult coil, int srcIdx)
+    private double AverageDelay(AreaResult area, int srcIdx)
     {
         double av = 0;
-        for (int j = 0; j < coil.Entries.Count; ++j)
+        for (int j = 0; j < area.Entries.Count; ++j)
         {
             av += delays[srcIdx];
             ++srcIdx;
         }
-        return av / coil.Entries.Count;
+        return av / area.Entries.Count;
     }
 
     /// <summary>
     /// With one group, ChannelGroupWeights 1, corrLine 4 and LevelDecreaseFromFrontToBack.Decibels 10: log2 4 = 2, so the term is 10^-2 = 0.01
     /// and the result is ln 0.01, about -4.605.
     /// </summary>
-    private double DistanceLog(int coilIdx, double[] corrLine)
+    private double DistanceLog(int areaIdx, double[] corrLine)
     {
         double sqDist = 0;
         for (int k = 0; k < corrLine.Length; ++k)
         {
-            sqDist += inputs.TargetInfos[coilIdx].ChannelGroupWeights[k] * Math.Pow(10, -Math.Log(corrLine[k], 2) * inputs.TargetInfos[coilIdx].LevelDecreaseFromFrontToBack.Decibels / 10);
+            sqDist += inputs.TargetInfos[areaIdx].ChannelGroupWeights[k] * Math.Pow(10, -Math.Log(corrLine[k], 2) * inputs.TargetInfos[areaIdx].LevelDecreaseFromFrontToBack.Decibels / 10);
         }
         return Math.Log(sqDist);
     }
@@ -582,9 +582,9 @@ internal class ModelSolver : SinkBase
         curveFunctions = new ObjectiveFunction[curveCount, frequencyCount];
         conjugatedFunctions = new ObjectiveFunction[curveCount, frequencyCount];
         int count = 0;
-        foreach (AreaResult coil in setup.Elements)
+        foreach (AreaResult area in setup.Elements)
         {
-            foreach (ChannelResult curve in coil.Entries)
+            foreach (ChannelResult curve in area.Entries)
             {
                 for (int fs = 0; fs < frequencyCount; ++fs)
                 {

@@ -192,6 +192,9 @@ limit MaxWeight 50
             var back = wrapper.Engine.CoordinateAt(1);
             Assert.True(front > back);
             Assert.Equal(1, wrapper.Engine.IndexOf(back - 0.01));
+            // two count limits for one box type merge to the smaller
+            var named = Definition("Linearray", Rigging + "limit MaxCountOfType 5 * top\nlimit MaxCountOfType 2 * top\n").LoadLinearArray();
+            Assert.Equal(2.0, named.Data["grid"].LimitsByName["top"].Scale);
 
             s3.AudioBuffer response;
             var at = new Vector3(2, 0.5, -1);

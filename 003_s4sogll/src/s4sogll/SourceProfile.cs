@@ -71,13 +71,11 @@ namespace s4sogll
 							threshold = new LimitRule(AccessMode.Truncate, amount, true, "", "");
 							break;
 						case eaba.ArgumentRecord.ArgumentKind.MaxCountOfType:
-							if (!limitsByName.Keys.Contains(name)) {
-								if (limitsByName.ContainsKey(name)) {
-									var oldLimit = limitsByName[name];
-									amount = oldLimit.IsValid ? Math.Min(amount, oldLimit.Scale) : amount;
-								}
-								limitsByName.Add(name, new LimitRule(AccessMode.NamedMaxCount, amount, true, name, label));
+							if (limitsByName.ContainsKey(name)) {
+								var oldLimit = limitsByName[name];
+								amount = oldLimit.IsValid ? Math.Min(amount, oldLimit.Scale) : amount;
 							}
+							limitsByName[name] = new LimitRule(AccessMode.NamedMaxCount, amount, true, name, label);
 							break;
 					}
 				}

@@ -70,7 +70,7 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
 
         definition = null;
         config = new FilterBankConfig();
-        string vUt = Enumerable.ElementAt<ISystemSource>(clusterView.pimm.Values, 0).Name;
+        string vUt = Enumerable.ElementAt<ISystemSource>(clusterView.Sources.Values, 0).Name;
         BoxTag vNe = new BoxTag("box 0", 0d, 0d, 0d, 0d, 0d, 0d, vUt);
         config.nnws.lrpp(vNe);
         engine.nokb.ypug.ktct(config, clusterView.pimm.phhk);

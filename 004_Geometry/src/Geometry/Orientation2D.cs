@@ -110,8 +110,7 @@ public class Orientation2D :
 		PropertyName localDataItemLabel,
 		DataReader sequenceStack
 	) {
-		// Save writes the fields directly under the "Rotation" suffix, while Load reads through
-		// ObjectRegistry. The two formats must stay compatible.
+		// Saved through ObjectRegistry under the "Rotation" suffix, where Load reads it.
 		ObjectRegistry.SaveObject ( rotation, loadSave, localDataItemLabel + "Rotation", sequenceStack ); }
 
 

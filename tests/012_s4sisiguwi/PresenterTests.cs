@@ -142,6 +142,9 @@ namespace Tests.s4sisiguwi
                     tracker.Count(10, 4, 0);
                     Assert.Equal(3, Child<Panel>(list, "_panelAreaEditors").Controls.Count);
                     Assert.Equal(3, ((Control)included).Controls.Find("_checkBoxIgnoreArea", true).Length);
+                    // and loses them again: the list of areas to include drops it too.
+                    tracker.Count(10, 0, 0);
+                    Assert.Equal(2, ((Control)included).Controls.Find("_checkBoxIgnoreArea", true).Length);
                 }
                 roles.Release();
                 simplified.Dispose();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.Composition;
 
 using IFilterDesign = DataSource;
@@ -85,13 +86,17 @@ namespace jalverix
 
         private bool HasDesignsChanged()
         {
-            if (shownDesigns.Count != designs.TargetInfos.Count)
+            // Compared with the designs that RebuildEditors would show now, so an area that gains or loses
+            // its receivers counts as a change.
+            List<IFilterDesign> toShow = designs.TargetInfos.Where((design, index) => index >= stages.ReceiversInAreas.Count
+              || stages.ReceiversInAreas[index].Positions.Count > 0 || design.AreaType == InputKind.Excluded).ToList();
+            if (shownDesigns.Count != toShow.Count)
             {
                 return true;
             }
             for (int index = 0; index < shownDesigns.Count; index++)
             {
-                if (shownDesigns[index] != designs.TargetInfos[index])
+                if (shownDesigns[index] != toShow[index])
                 {
                     return true;
                 }

@@ -121,6 +121,9 @@ namespace Tests.BRASATRAViews
                 Assert.Equal("Version 2.1", Screen.Find<Label>(tile, "_versionLabel").Text);
                 Assert.Equal(300, tile.Width);
             }
+            var bare = new SoundSourceItemPanelView(); // shown with no tool list set
+            using (Screen.Show(bare))
+                Assert.NotEmpty(Screen.Field<ToolTip>(bare, "_toolTip").GetToolTip(Screen.Find<PictureBox>(bare, "_pictureBoxToolTipIcon")));
         }
 
         [Fact]

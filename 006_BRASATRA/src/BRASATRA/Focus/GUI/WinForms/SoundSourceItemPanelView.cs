@@ -34,8 +34,9 @@ namespace BRASATRA.Focus.GUI.WinForms
         /// </summary>
         public SoundSourceItemPanelView()
         {
-            // Starts empty so the tooltip leaves out the spatializer line until a value is set.
+            // Starts empty so the tooltip leaves out the spatializer line and the tool list until they are set.
             _spatializerInformation = string.Empty;
+            _audioSoftwareTools = new List<AudioSoftwareToolInfo>();
             InitializeComponent();
 
             _contentPanel.BackColor = DefaultBackColor;
@@ -152,10 +153,6 @@ namespace BRASATRA.Focus.GUI.WinForms
             return sb.ToString();
         }
 
-        /// <summary>
-        /// Throws if SetAudioSoftwareToolInformation was never called, because _audioSoftwareTools
-        /// is still null when Load builds the tooltip.
-        /// </summary>
         private bool AreAudioSoftwareToolsAvailable() => _audioSoftwareTools.Any();
 
         private bool HasSpatializerInformation() => !string.IsNullOrEmpty(_spatializerInformation);

@@ -45,7 +45,7 @@ namespace App.Grid
         public void Detach()
         {
             hostContext.PropertyChanged -= OnHostPropertyChanged;
-            for (int i = 0; i < hostContext.Bands.Count; i++)
+            for (int i = 0; i < nodes.Count; i++)
             {
                 (nodes[i] as CurveNode).DetachFromHost();
             }
@@ -83,7 +83,7 @@ namespace App.Grid
         internal void SwitchProfile(Canvas canvas)
         {
             hostContext.PropertyChanged -= OnHostPropertyChanged;
-            for (int i = 0; i < hostContext.Bands.Count; i++)
+            for (int i = 0; i < nodes.Count; i++)
             {
                 (nodes[i] as CurveNode).DetachFromHost();
             }

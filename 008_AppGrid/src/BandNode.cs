@@ -249,10 +249,10 @@ namespace App.Grid
     private void ApplyThemeColor()
     {
       themeColor = settings.ThemeColor;
-      (shapes.ElementAt(0) as
+      (shapes.Last() as
          s4dtd.StyledCurve).LineColor =
          palette.GetColor(themeColor);
-      (shapes.ElementAt(0) as
+      (shapes.Last() as
          s4dtd.StyledCurve).FillColor =
          palette.GetColor(themeColor);
     }

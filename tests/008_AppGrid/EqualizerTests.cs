@@ -112,6 +112,11 @@ namespace Tests.AppGrid
                     Assert.True(Count(bitmap, red) > 50);
                 }
             }
+
+            // a band added while the chart is open, then closing
+            var grown = Host();
+            using (Gui(grown, out _))
+                grown.Bands.Add(new BandSettings { ThemeColor = "Blue", ThemeColorDark = "Navy", Type = FilterKind.Bell });
         }
 
         [Fact]
@@ -140,6 +145,16 @@ namespace Tests.AppGrid
                 Mouse(view, "OnMouseDown", MouseButtons.Right, Pixel(0.5, 0.1));
                 Assert.DoesNotContain(host.Bands, b => b.Selected);
             }
+
+            // a theme colour set while a band is selected goes to its handle, not to the selection ring
+            var palette = new BRASATRA.Drawing.Themes.Interfaces.ColorPalette();
+            var outline = new global::Geometry.Polygon(new[] { new global::Core.Vector2(0, 0), new global::Core.Vector2(1, 0), new global::Core.Vector2(0, 1) });
+            var handle = new BandNode(bell, new LogAxisScale(new DualGainSetting(-48, 48)), palette, "Left",
+                new S4.Drawing.StyledCurve(outline, palette.GetColor("Blue"), palette.GetColor("Blue")));
+            bell.Selected = true;
+            bell.ThemeColor = "Green";
+            bell.Selected = false;
+            Assert.Equal(palette.GetColor("Green").Value, handle.Shapes.Single().LineColor.Value);
         }
 
         [Fact]

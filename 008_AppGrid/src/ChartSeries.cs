@@ -248,8 +248,8 @@ namespace App.Grid
     private void OnThemeColorChanged()
     {
       this.themeColor = this.settings.ThemeColor;
-      (this.layers.ElementAt<AxisMarker>(0) as StyledCurve).LineColor = this.palette.GetColor(this.themeColor);
-      (this.layers.ElementAt<AxisMarker>(0) as StyledCurve).FillColor = this.palette.GetColor(this.themeColor);
+      (this.layers.Last<AxisMarker>() as StyledCurve).LineColor = this.palette.GetColor(this.themeColor);
+      (this.layers.Last<AxisMarker>() as StyledCurve).FillColor = this.palette.GetColor(this.themeColor);
     }
 
     private void OnPlacementChanged(object sender, EventArgs e)

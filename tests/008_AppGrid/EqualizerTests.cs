@@ -148,13 +148,16 @@ namespace Tests.AppGrid
 
             // a theme colour set while a band is selected goes to its handle, not to the selection ring
             var palette = new BRASATRA.Drawing.Themes.Interfaces.ColorPalette();
-            var outline = new global::Geometry.Polygon(new[] { new global::Core.Vector2(0, 0), new global::Core.Vector2(1, 0), new global::Core.Vector2(0, 1) });
+            var outline = new global::Geometry.Polygon(new[] { new global::Core.Vector2(0, 1), new global::Core.Vector2(1, 1), new global::Core.Vector2(1, 0), new global::Core.Vector2(0, 0) });
             var handle = new BandNode(bell, new LogAxisScale(new DualGainSetting(-48, 48)), palette, "Left",
+                new S4.Drawing.StyledCurve(outline, palette.GetColor("Blue"), palette.GetColor("Blue")));
+            var series = new ChartSeries(bell, new LogAxisScale(new DualGainSetting(-48, 48)), palette,
                 new S4.Drawing.StyledCurve(outline, palette.GetColor("Blue"), palette.GetColor("Blue")));
             bell.Selected = true;
             bell.ThemeColor = "Green";
             bell.Selected = false;
             Assert.Equal(palette.GetColor("Green").Value, handle.Shapes.Single().LineColor.Value);
+            Assert.Equal(palette.GetColor("Green").Value, series.Shapes.Single().LineColor.Value);
         }
 
         [Fact]

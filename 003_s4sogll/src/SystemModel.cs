@@ -635,14 +635,14 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
     internal void AddBox(string boxName, ISystemSource source, Point boxPosition, Orientation boxOrientation)
     {
         string vUt;
-        // A null source falls back to the first system source in clusterView.pimm.
+        // A null source falls back to the first system source in clusterView.Sources.
         if (source != null)
         {
             vUt = source.Name;
         }
         else
         {
-            vUt = Enumerable.ElementAt<ISystemSource>(this.clusterView.pimm.Values, 0).Name;
+            vUt = Enumerable.ElementAt<ISystemSource>(this.clusterView.Sources.Values, 0).Name;
         }
 
         BoxTag vNe = new BoxTag(boxName, boxPosition.get_mkmw(0), boxPosition.get_mkmw(1), boxPosition.get_mkmw(2), boxOrientation.get_wlys(0), boxOrientation.get_wlys(1), boxOrientation.get_wlys(2), vUt);

@@ -89,7 +89,7 @@ namespace jalverix
             // Compared with the designs that RebuildEditors would show now, so an area that gains or loses
             // its receivers counts as a change.
             List<IFilterDesign> toShow = designs.TargetInfos.Where((design, index) => index >= stages.ReceiversInAreas.Count
-              || stages.ReceiversInAreas[index].Positions.Count > 0 || design.AreaType == InputKind.Excluded).ToList();
+              || this.HasEditor(index)).ToList();
             if (shownDesigns.Count != toShow.Count)
             {
                 return true;
@@ -111,10 +111,7 @@ namespace jalverix
             List<object> views = new List<object>();
             for (int index = 0; index < designs.TargetInfos.Count; index++)
             {
-                // Create editor for the current area item only if there are receivers
-                // in that area (or if it's the Always area).
-                if (stages.ReceiversInAreas[index].Positions.Count > 0
-                  || designs.TargetInfos[index].AreaType == InputKind.Excluded)  // Always.
+                if (this.HasEditor(index))
                 {
                     IDisposableHandle controller = controllerFactory.Create(designs.TargetInfos[index]);
                     controllers.Add(controller);
@@ -127,6 +124,14 @@ namespace jalverix
                 }
             }
             listEditor.SetItems(views);
+        }
+
+        private bool HasEditor(int index)
+        {
+            // Create editor for the current area item only if there are receivers
+            // in that area (or if it's the Always area).
+            return stages.ReceiversInAreas[index].Positions.Count > 0
+              || designs.TargetInfos[index].AreaType == InputKind.Excluded;  // Always.
         }
 
         private void DisposeControllers()

@@ -324,6 +324,8 @@ namespace Editors {
 				foreach (var slope in this.Slopes) {
 					slopeComboBox.Items.Add(string.Format("{0} {1}", parameters.Format(SlopeKey, slope), Strings.TextSlopeUnit));
 				}
+				
+				slopeComboBox.SelectedIndex = Math.Min(this.SlopeIndex, slopeComboBox.Items.Count - 1);
 			}
 		}
 		

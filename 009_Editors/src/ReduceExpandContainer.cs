@@ -103,8 +103,6 @@ namespace Editors
         {
             _panelFilterEditorLabels.Visible = true;
             _panelFilter.Controls.Clear();
-            _panelExpandReduce.Location = new Point(_panelMaster.Width + _panelFilterEditorLabels.Width + _panelFilter.Width, 0);
-            this.Width = _panelMaster.Width + _panelFilterEditorLabels.Width + _panelFilter.Width + _panelExpandReduce.Width;
             int left =  0;
             foreach (object item in filterEditors)
             {
@@ -114,6 +112,8 @@ namespace Editors
                 left += filterEditor.Width ;
             }
             _panelFilter.Width = left + 10;
+            _panelExpandReduce.Location = new Point(_panelMaster.Width + _panelFilterEditorLabels.Width + _panelFilter.Width, 0);
+            this.Width = _panelMaster.Width + _panelFilterEditorLabels.Width + _panelFilter.Width + _panelExpandReduce.Width;
         }
 
         #endregion IContainerView2 implementation

@@ -62,6 +62,7 @@ namespace Tests.Editors
             Assert.Equal(87, passEditor.Width);
             var slope = Child<Panel>(passEditor, "_panel1").Controls.OfType<ComboBox>().Single();
             Assert.Equal(new object[] { "12 dB/oct", "24 dB/oct" }, slope.Items.Cast<object>());
+            Assert.Equal(0, slope.SelectedIndex);
             slope.SelectedIndex = 1;
             Assert.Equal(1, pass.SelectedSlopeIndex);
         }
@@ -155,6 +156,8 @@ namespace Tests.Editors
             container.ShowExpandedLayout(new MasterEditor(), new List<object> { editor });
             var filters = Child<Panel>(container, "_panelFilter");
             Assert.Same(editor, filters.Controls[0]);
+            Assert.Equal(editor.Width + 10, filters.Width);
+            Assert.Equal(260 + 75 + filters.Width, Child<Panel>(container, "_panelExpandReduce").Left);
             Assert.True(Child<Panel>(container, "_panelFilterEditorLabels").Controls[0] is FilterEditorLabels);
             container.ShowCompactLayout(new MasterViewer(), new List<object> { viewer });
             Assert.Same(viewer, filters.Controls[0]);

@@ -24,6 +24,10 @@ namespace Persistence {
 			this.archive.Finish(this.buffer.ToBytes());
 		}
 
+		public void Close() {
+			this.archive.Close();
+		}
+
 		public override void WriteSerializable2<T>(StorageKey key, T value) {
 			this.buffer.SetStruct<T>(key, value);
 		}

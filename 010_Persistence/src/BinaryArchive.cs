@@ -27,8 +27,13 @@ namespace Persistence {
 
             if( mode == ArchiveStore.StorageMode.Inline ) {
                 stream = new FileStream( path, FileMode.Open,   FileAccess.Read );
-                ReadHeader();
-                ReadIndex();
+                try {
+                    ReadHeader();
+                    ReadIndex();
+                } catch {
+                    stream.Close();
+                    throw;
+                }
             } else {
                 stream = new FileStream( path, FileMode.Create, FileAccess.Write );
                 InitializeWrite();
@@ -36,7 +41,7 @@ namespace Persistence {
         }
 
         ~BinaryArchive() {
-            stream.Close();
+            stream?.Close();
         }
 
         // MAIN
@@ -51,6 +56,10 @@ namespace Persistence {
             WriteHeader();
             WriteBlock( data );
             WriteIndex();
+            stream.Close();
+        }
+
+        internal void Close() {
             stream.Close();
         }
 

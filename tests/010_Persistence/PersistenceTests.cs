@@ -183,6 +183,11 @@ namespace Tests.Persistence
                 Node root = (Node)LoadSaveManager.LoadDictionary(input, Root, new ValueStore());
                 CheckGraph(root);
                 Assert.Equal("1.2", root.MadeBy);
+                input.Close();
+
+                File.WriteAllBytes(path, BitConverter.GetBytes(100L));
+                Assert.Throws<InvalidDataException>(() => new ArchiveStore(path, ArchiveStore.StorageMode.Inline, compress));
+                File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
             }
             finally
             {

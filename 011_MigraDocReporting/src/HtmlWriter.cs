@@ -145,12 +145,9 @@ namespace MigraDocReporting
 
             if (format.Type == CellType.Custom)
                 {
-                XmlAttribute attrBGcolor = doc.CreateAttribute("bgcolor");
-                attrBGcolor.Value = ToHexColor(format.Background);
-                textResult.Attributes.Append(attrBGcolor);
-                XmlAttribute attrColor = doc.CreateAttribute("color");
-                attrColor.Value = ToHexColor(format.Foreground);
-                textResult.Attributes.Append(attrColor);
+                XmlAttribute attrStyle = doc.CreateAttribute("style");
+                attrStyle.Value = "background-color:" + ToHexColor(format.Background) + ";color:" + ToHexColor(format.Foreground);
+                textResult.Attributes.Append(attrStyle);
                 }
             else
                 {

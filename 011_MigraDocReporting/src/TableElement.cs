@@ -9,13 +9,9 @@ namespace MigraDocReporting
     {
         private readonly TableGrid grid;
 
-        /// <summary>
-        /// RowCount reads grid.ColumnCount and ColumnCount below reads grid.RowCount, so callers
-        /// get the two values swapped.
-        /// </summary>
         public int RowCount
         {
-            get { return grid.ColumnCount; }
+            get { return grid.RowCount; }
         }
 
         public bool HasBorder
@@ -67,7 +63,7 @@ namespace MigraDocReporting
 
         public int ColumnCount
         {
-            get { return grid.RowCount; }
+            get { return grid.ColumnCount; }
         }
 
         public void SetCell(int row, int column, CellFormat cellFormat)

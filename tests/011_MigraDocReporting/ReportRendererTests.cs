@@ -30,6 +30,7 @@ namespace Tests.MigraDocReporting
         {
             var factory = new ElementFactory();
             var table = factory.GetCell(2, 3);
+            Assert.Equal(new[] { 2, 3 }, new[] { table.RowCount, table.ColumnCount });
             table.SetText(0, 0, new TextRun("MergedHead"));
             table.SetCell(0, 0, new CellFormat(CellType.Heading) { JoinRight = 1 });
             table.SetText(1, 0, new TextRun("CellOne"));
@@ -139,6 +140,7 @@ namespace Tests.MigraDocReporting
             AssertTexts(text, false);
             Assert.Contains("<h2>1.1 Coverage</h2>", text);
             Assert.Contains("data:image/png;base64,", text);
+            Assert.Contains("style=\"background-color:#000080;color:#FFFFFF\">CellThree", text);
             File.Delete(path);
         }
 

@@ -11,6 +11,10 @@ partial class AreaSettingsEditor
     /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
     protected override void Dispose(bool disposing)
     {
+        if (disposing)
+        {
+            _areaSettings.PropertyChanged -= OnSettingsPropertyChanged;
+        }
         if (disposing && (components != null))
         {
             components.Dispose();

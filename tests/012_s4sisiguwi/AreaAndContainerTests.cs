@@ -43,10 +43,13 @@ namespace Tests.s4sisiguwi
                 var error = Assert.Throws<Exception>(() => balcony.Raise("Colour"));
                 Assert.Equal("Unknown property changed(ASE): Colour", error.Message);
 
-                // A shorter list reuses the first editor and drops the other.
+                // A shorter list reuses the first editor and drops the other, which stops following its area.
+                var droppedExclude = Child<RadioButton>(rows[1], "_radioButtonExclude");
                 list.SetItems(new IAreaTargetInfo[] { stage });
                 Assert.Equal("Stage", Child<Label>(Child<Panel>(list.GetView(), "_panelAreaEditors").Controls[0], "_labelArea").Text);
                 Assert.Single(Child<Panel>(list.GetView(), "_panelAreaEditors").Controls);
+                stage.AreaType = AreaKind.Exclude;
+                Assert.False(droppedExclude.Checked);
             }
         }
 

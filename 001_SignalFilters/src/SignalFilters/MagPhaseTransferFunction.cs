@@ -73,7 +73,7 @@ namespace SignalFilters
         {
             // A fresh identity is assigned, as in the other conversion constructors.
             id = new ObjectIdentity();
-            // The spectrum's Count member supplies the frequency list.
+            // The spectrum's frequency list is shared.
             frequencyList = spectrum.Frequencies;
             valueArray = new AmplitudePhase[frequencyList.Count];
             for (int i = 0; i < frequencyList.Count; i++)

@@ -93,8 +93,8 @@ namespace SignalFilters
         public TransferFunction(ComplexSpectrum input, ComplexSpectrum output)
         {
             id = new SignalCore.ObjectIdentity();
-            // The input spectrum's Count member supplies the frequency list that the output
-            // spectrum is checked against.
+            // The input spectrum's frequency list is the one that the output spectrum is
+            // checked against.
             Frequencies = input.Frequencies;
             if (!Frequencies.Matches(output.Frequencies))
             {

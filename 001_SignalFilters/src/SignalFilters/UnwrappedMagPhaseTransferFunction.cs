@@ -74,7 +74,7 @@ namespace SignalFilters
         {
             // A fresh identity is assigned, as in the other conversion constructors.
             id = new ObjectIdentity();
-            // The spectrum's Count member supplies the frequency list.
+            // The spectrum's frequency list is shared.
             Frequencies = spectrum.Frequencies;
             valueArray = new UnwrappedAmplitudePhase[Frequencies.Count];
             for (int i = 0; i < Frequencies.Count; i++)

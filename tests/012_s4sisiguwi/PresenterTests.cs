@@ -145,8 +145,11 @@ namespace Tests.s4sisiguwi
                     // and loses them again: the list of areas to include drops it too.
                     tracker.Count(10, 0, 0);
                     Assert.Equal(2, ((Control)included).Controls.Find("_checkBoxIgnoreArea", true).Length);
+                    // Released, the role list no longer follows the areas.
+                    roles.Release();
+                    tracker.Count(10, 4, 0);
+                    Assert.Equal(2, Child<Panel>(list, "_panelAreaEditors").Controls.Count);
                 }
-                roles.Release();
                 simplified.Dispose();
             }
         }

@@ -36,6 +36,7 @@ namespace jalverix
 
         public void Release()
         {
+            stages.AreasChanged -= this.Rebuild;
             this.DisposeHandles();
         }
 

@@ -309,6 +309,8 @@ namespace Tests.Geometry
             Assert.Equal(new[] { 16d, 1d }, polygons.Select(p => Math.Round(Area(p), 6)).ToArray());
             // The bar's ends split the sides of the outline.
             Assert.Equal(6, polygons[0].PointCount);
+            // Turning back along a slanted edge is half a turn, also where the cosine rounds past -1.
+            Assert.Equal(Math.PI, P(1.1, 2.3).AngleTo(P(-3.3000000000000003, -6.8999999999999995)).Angle, 12);
         }
 
         static double Area(Polygon polygon)

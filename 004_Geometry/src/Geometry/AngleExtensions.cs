@@ -9,7 +9,7 @@ namespace Geometry
         /// </summary>
         public static Rotation2D AngleTo(this Point2D from, Point2D to)
         {
-            double theta = Acos(from * to / (from.Magnitude() * to.Magnitude()));
+            double theta = Acos(Max(-1.0, Min(1.0, from * to / (from.Magnitude() * to.Magnitude()))));
             // A non-positive cross product means a clockwise turn, so the angle is measured the
             // long way round.
             if (from.X * to.Y - from.Y * to.X <= 0)

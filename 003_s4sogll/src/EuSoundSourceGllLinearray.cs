@@ -41,7 +41,7 @@ internal static class LevelTableBuilder
                 levels.Add(row);
                 // Documents with a shared registry read banks from the common table; all others
                 // read their own registry entries by index.
-                if (documents[documentIndex].Registry.Kind == RegistryKind.Shared)
+                if (documents[documentIndex].Registry.Root == SortKind.Shared)
                 {
                     AddTableLevels(table, indices, row);
                 }
@@ -74,7 +74,7 @@ internal static class LevelTableBuilder
     {
         for (int i = 0; i < indices.Count; i++)
         {
-            var bank = documents[documentIndex].Registry.Entries[indices[i]].Bank;
+            var bank = documents[documentIndex].Registry.Slots[indices[i]].Model;
             for (int j = 0; j < bank.Forces.Count; j++)
             {
                 row[i] += bank.Forces[j].Value;
@@ -87,7 +87,7 @@ internal static class LevelTableBuilder
     /// </summary>
     private static void AddModelLevels(IList<IDocument> documents, int documentIndex, ICollection<int> indices, IList<double> row)
     {
-        var bank = documents[documentIndex].Model.Bank;
+        var bank = documents[documentIndex].Model.Model;
         for (int i = 0; i < indices.Count; i++)
         {
             for (int j = 0; j < bank.Forces.Count; j++)

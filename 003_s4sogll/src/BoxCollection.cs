@@ -228,7 +228,7 @@ public class BoxCollection : CloneableBase, INode, IChartSeries, IBounds
         solver.Refresh();
         solver.Instance.ApplyConfig(this.view.SpecSet);
         this.solvers.Add(solver);
-        var box = new SoundSource(Mode.Cluster, this.boxes.Count, this.view.Sources, solver.Instance.Config.Geometries[0], this.view.SpecSet, false, null, null) { Minimum = position, Maximum = orientation, Mean = level, Deviation = delay };
+        var box = new SoundSource(Mode.Free, this.boxes.Count, this.view.Sources, solver.Instance.Config.Geometries[0], this.view.SpecSet, false, null, null) { Minimum = position, Maximum = orientation, Mean = level, Deviation = delay };
         this.boxes.Add(box);
         this.UpdateSolverTransform(box.Length);
         box.Changed += this.OnBoxChanged;

@@ -405,7 +405,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
                 m_boxTypes[BoxGeometries[l-1].hnvd()].Name);
             string boxName = m_boxTypes[BoxGeometries[l].hnvd()].Name;
             LabeledScale cd = _ConnectorWithNames(boxName, connectorName);
-            SoundSource newBox = new SoundSource(Mode.Undefined, l, _BoxTypeDefinitionFor(connectorName).Item2,
+            SoundSource newBox = new SoundSource(Mode.LineArray, l, _BoxTypeDefinitionFor(connectorName).Item2,
                 BoxGeometries[l], m_arraySystem.bedq, m_frame.Subject.IsActive, null, cd.Entries);
             m_boxes.Add(newBox);
             _OnBoxesAdded(this, new List<SoundSource>{ newBox });
@@ -421,7 +421,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
                 m_boxTypes[BoxGeometries[l-1].hnvd()].Name);
             string boxName = m_boxTypes[BoxGeometries[l].hnvd()].Name;
             LabeledScale cd = _ConnectorWithNames(boxName, connectorName);
-            SoundSource newBox = new SoundSource(Mode.Undefined, l, _BoxTypeDefinitionFor(connectorName).Item2,
+            SoundSource newBox = new SoundSource(Mode.LineArray, l, _BoxTypeDefinitionFor(connectorName).Item2,
                 ((ArrayGeometryList<ArrayGeometryTable>)reversedLayout.ypug.dyat)[l], m_arraySystem.bedq,
                 m_frame.Subject.IsActive, null, cd.Entries);
             m_boxes.Add(newBox);
@@ -489,7 +489,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
                     }
                 }
             }
-            SoundSource newBox = new SoundSource(Mode.Undefined,m_boxes.Count,boxDefinitions,bodeAdd,
+            SoundSource newBox = new SoundSource(Mode.LineArray,m_boxes.Count,boxDefinitions,bodeAdd,
                 m_arraySystem.bedq,m_frame.Subject.IsActive,null,conDef.Entries);
             m_boxes.Add(newBox);
             // Appending to BoxGeometries as well keeps m_boxes[i] paired with BoxGeometries[i].
@@ -625,7 +625,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
     
     private void _SetCenterOfMassInSoundsystemCoordinates() {
         // Active frames chain each cabinet from the previous one: its position comes from the
-        // previous cabinet's Length, and its angle is the previous Maximum[1] minus its own
+        // previous cabinet's GlobalPosition, and its angle is the previous Maximum[1] minus its own
         // Summary.Item2.
         if (m_frame.Subject.IsActive) {
             Point boxPositionInSoundsystemCoordinates = m_frame.Subject.Offset;
@@ -634,7 +634,7 @@ public class FrameModel : CloneableBase, INode, IStepConfig
                 box.SetPositionAndOrientation(boxPositionInSoundsystemCoordinates,
                     new Orientation(0, previousOrientation[1] - box.Summary.Item2, 0));
                 previousOrientation = box.Maximum;
-                boxPositionInSoundsystemCoordinates = box.Length;
+                boxPositionInSoundsystemCoordinates = box.GlobalPosition;
             }
         }
         else {

@@ -1,10 +1,10 @@
 /// <summary>
-/// Internal four-value mode, First to Fourth, visible only inside this assembly.
+/// Internal four-value mode of a SoundSource, Loudspeaker to LineArray, visible only inside this assembly.
 /// </summary>
 internal enum Mode
 {
-    First,
-    Second,
-    Third,
-    Fourth,
+    Loudspeaker,
+    Free,
+    Box,
+    LineArray,
 }

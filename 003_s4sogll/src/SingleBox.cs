@@ -31,7 +31,7 @@ public class SingleBox : CloneableBase, INode, IBinarySeries, IBounds
         this.CreateSolver();
         this.position = new Point(this.solver.Instance.Position[0], this.solver.Instance.Position[1], this.solver.Instance.Position[2]);
         this.orientation = new Orientation(this.solver.Instance.Orientation[0], this.solver.Instance.Orientation[1], this.solver.Instance.Orientation[2]);
-        this.source = new SoundSource(Mode.Single, 0, loudspeakerView.Sources, this.solver.Instance.Config.Geometries[0], this.view.SpecSet, false, null, null);
+        this.source = new SoundSource(Mode.Loudspeaker, 0, loudspeakerView.Sources, this.solver.Instance.Config.Geometries[0], this.view.SpecSet, false, null, null);
         this.source.Changed += this.OnSourceChanged;
     }
     internal ArraySolver Solver { get { return this.solver; } }

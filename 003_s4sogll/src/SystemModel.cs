@@ -582,7 +582,7 @@ public class SystemModel : CloneableBase, INode, ISystemBuilder, IBounds
         List<SoundSource> _adds = new List<SoundSource>();
         for (var vS = boxes.Count; vS < ((ArrayGeometryList<BoxTag>)config.nnws).vdhk; vS++)
         {
-            var vNwIt = new SoundSource(Mode.vbjy, vS, this.clusterView.pimm, ((ArrayGeometryList<ArrayGeometryTable>)engine.nokb.ypug.dyat).get_vdhk(vS), this.clusterView.pimm, false, ((ArrayGeometryList<BoxTag>)config.nnws).get_vdhk(vS), null);
+            var vNwIt = new SoundSource(Mode.Box, vS, this.clusterView.pimm, ((ArrayGeometryList<ArrayGeometryTable>)engine.nokb.ypug.dyat).get_vdhk(vS), this.clusterView.pimm, false, ((ArrayGeometryList<BoxTag>)config.nnws).get_vdhk(vS), null);
             // New boxes are subscribed so that their changes raise XglcConfig on this model;
             // refreshed boxes keep their existing subscription.
             vNwIt.Changed += new PropertyChangedHandler(OnBoxChanged);

@@ -63,7 +63,7 @@ namespace BRASATRA.Geometry
 
 		public Identity Id => id;
 
-		public string TypeName2 => PositionTypeName;
+		public string TypeName => PositionTypeName;
 
 		public TypeDescriptor TypeDescriptor => descriptor;
 

@@ -134,7 +134,7 @@ namespace MigraDocReporting
                         tableCell.Shading.Color = DocumentConverter.ToMigraColor(definition.RuleStyle[cellType].Background);
                         tableCell.Format.Font.Color = DocumentConverter.ToMigraColor(definition.RuleStyle[cellType].Foreground);
                     }
-                    // Non-Normal cells take their own alignment; Normal cells take the style
+                    // Non-Default cells take their own alignment; Default cells take the style
                     // alignment.
                     if (cellType == CellType.Custom || grid.GetCell(r, c).Type != CellType.Default)
                     {

@@ -64,8 +64,8 @@ namespace MigraDocReporting
                 {
                 throw new ArgumentOutOfRangeException("The scale relativ to the report page has to be 1 or smaller.");
                 }
-            // The context document stores the image, and only the name it returns is passed to the
-            // writer.
+            // The context's image store saves the image to a temporary file, and only the file name it
+            // returns is passed to the writer.
             string imageFilename = context.ImageStore.SaveTempImage(image);
             writer.Write(imageFilename, annotation, scale);
             }
